@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using Elleza.IXRORIO.Core.LicenseEnums;
+using Elleza.IXRORIO.Core;
+using Newtonsoft.Json;
+
+namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
+{
+    /// <summary>
+    /// Class CNCLine.
+    /// Implements the <see cref="Versions.v1_0_0_0.Message.CNCLine" />
+    /// </summary>
+    /// <seealso cref="Versions.v1_0_0_0.Message.CNCLine" />
+    [JsonObject(MemberSerialization.OptIn, ItemRequired = Required.Always)]
+    public class CNCLine : v1_0_0_0.Message.CNCLine, IDCIMessageProperties
+    {
+
+        /// <summary>
+        /// Gets or sets the associated identifier.
+        /// </summary>
+        /// <value>The associated identifier.</value>
+        public string AssociatedId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the client identifier.
+        /// </summary>
+        /// <value>The client identifier.</value>
+        public string ClientId { get; set; }
+
+        #region Construction
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CNCLine" /> class.
+        /// </summary>
+        /// <param name="p_intent">The p intent.</param>
+        /// <param name="p_machineId">The p machine identifier.</param>
+        /// <param name="p_machineName">Name of the p machine.</param>
+        /// <param name="p_paths">The p paths.</param>
+        public CNCLine(MessageIntent p_intent, Int32 p_machineId, String p_machineName, IEnumerable<String> p_paths)
+            : base(p_intent, p_machineId, p_machineName, p_paths)
+        {
+        }
+        #endregion
+    }
+}

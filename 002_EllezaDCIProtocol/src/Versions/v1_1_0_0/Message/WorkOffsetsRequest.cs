@@ -1,0 +1,45 @@
+using System;
+
+using System.Collections.Generic;
+using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
+using Elleza.IXRORIO.Core.LicenseEnums;
+using Elleza.IXRORIO.Core;
+using Newtonsoft.Json;
+
+namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
+{
+    /// <summary>
+    /// Class WorkOffsetsRequest.
+    /// Implements the <see cref="Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.WorkOffsetsRequest" />
+    /// </summary>
+    /// <seealso cref="Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.WorkOffsetsRequest" />
+    [JsonObject(MemberSerialization.OptIn, ItemRequired = Required.Always)]
+    public class WorkOffsetsRequest : v1_0_0_0.Message.WorkOffsetsRequest, IDCIMessageProperties
+    {
+        /// <summary>
+        /// Gets or sets the associated identifier.
+        /// </summary>
+        /// <value>The associated identifier.</value>
+        public string AssociatedId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the client identifier.
+        /// </summary>
+        /// <value>The client identifier.</value>
+        public string ClientId { get; set; }
+
+        #region Construction
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="WorkOffsetsRequest" /> class.
+        /// </summary>
+        /// <param name="p_machineId">The p machine identifier.</param>
+        /// <param name="p_machineName">Name of the p machine.</param>
+        /// <param name="p_paths">The p paths.</param>
+        public WorkOffsetsRequest(Int32 p_machineId, String p_machineName, IEnumerable<String> p_paths)
+            : base(p_machineId, p_machineName, p_paths)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
+{
+    using Newtonsoft.Json;
+    using System;
+
+    [Serializable]
+    public class ParameterRequest : v1_2_0_0.Message.ParameterRequest
+    {
+        public ParameterRequest(
+            int p_machineId,
+            string p_machineName,
+            System.Collections.Generic.IEnumerable<string> p_paths) : base(p_machineId, p_machineName, p_paths)
+        {
+        }
+    }
+}

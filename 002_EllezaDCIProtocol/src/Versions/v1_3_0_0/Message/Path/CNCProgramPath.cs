@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+using System;
+
+namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.Path
+{
+    [Serializable]
+    public class CNCProgramPath : v1_2_0_0.Message.Path.CNCProgramPath
+    {
+    }
+}

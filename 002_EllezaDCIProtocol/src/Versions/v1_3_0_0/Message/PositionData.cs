@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+using System;
+
+namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
+{
+    [Serializable]
+    public class PositionData : v1_2_0_0.Message.PositionData
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
+{
+    using Newtonsoft.Json;
+    using System;
+
+    [Serializable]
+    public class ProtocolVersions : v1_2_0_0.Message.ProtocolVersions
+    {
+        public ProtocolVersions(MessageIntent p_intent) : base(p_intent)
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
+{
+    using Newtonsoft.Json;
+    using System;
+
+    [Serializable]
+    public class WorkOffsetsResponse : v1_2_0_0.Message.WorkOffsetsResponse
+    {
+        public WorkOffsetsResponse(
+            int p_machineId,
+            string p_machineName,
+            System.Collections.Generic.IEnumerable<string> p_paths) :
+
+            base(p_machineId, p_machineName, p_paths)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Elleza.IXRORIO.Core
+{
+    /// <summary>
+    /// Starts at 1, so 0 is not a valid option.
+    /// </summary>
+    public enum CurrentCustomVariableColor
+    {
+        CustomVariableIndicatorOnly = 1,
+        EquipmentListAndCustomVariableIndicator = 2
+    }
+}

@@ -1,0 +1,20 @@
+using System.Xml.Serialization;
+using Elleza.IXRORIO.Core.Tenants;
+using System.Web;
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using Elleza.IXRORIO.Security.Common.ServiceContracts;
+
+namespace Elleza.IXRORIO.Core.DataContracts.Generic
+{
+    /// <summary>
+    /// MappingId is a string rather than an int. It ties ResourceKey to its localized
+    /// ResourceString.
+    /// </summary>
+    public class ODIEquipmentCardMappingResource
+    {
+
+        public string MappingId { get; set; } 
+        public string ResourceKey { get; set; }
+        public string ResourceString { get; set; }
+    }
+}

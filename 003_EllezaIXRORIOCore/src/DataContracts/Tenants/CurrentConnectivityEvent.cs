@@ -1,0 +1,15 @@
+using System;
+
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
+{
+	/// <summary>
+	/// ConnectivityType and StatusAction are bytes, so their codes range 0 to 255.
+	/// </summary>
+	public class CurrentConnectivityEvent
+	{
+		public int EquipmentId { get; set; }
+		public byte ConnectivityType { get; set; }
+		public System.DateTimeOffset TimeStamp { get; set; }
+		public byte StatusAction { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+{
+    /// <summary>
+    /// Communication kind, identified by role and type.
+    /// </summary>
+    public class Communication
+    {
+        public int CommunicationId { get; set; }	
+        public string CommunicationRole { get; set; }
+        public string CommunicationType { get; set; }
+    }
+}

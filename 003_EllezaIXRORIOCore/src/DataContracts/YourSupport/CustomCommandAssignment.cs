@@ -1,0 +1,13 @@
+namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+{
+    /// <summary>
+    /// Whether a command is active on one equipment.
+    /// </summary>
+    public class CustomCommandAssignment
+    {
+        public int customCommandId { get; set; }
+        public int equipmentId { get; set; }
+        public bool isActive { get; set; }
+    }
+    
+}

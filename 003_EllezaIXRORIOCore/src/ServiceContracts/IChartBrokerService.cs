@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.IO;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+using Elleza.IXRORIO.Core.DataContracts.Generic;
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+
+namespace Elleza.IXRORIO.Core.ServiceContracts
+{
+    /// <summary>
+    /// Operations that return Stream send raw bytes, and the implementation must set the content
+    /// type and must not close the stream early.
+    /// </summary>
+    [ServiceContract]
+    public interface IChartBrokerService
+    {
+        [WebInvoke(UriTemplate = "/GetChartStream/", Method = "POST")]
+        Stream GetChartStream(CReportTreeFilter reportFilter);
+
+        [WebInvoke(UriTemplate = "/GetReportDataCommon/", Method = "POST")]
+        Stream GetReportStreamCommon(ReportFilter reportFilter);
+
+        [WebInvoke(UriTemplate = "/GetReportData/", Method = "POST")]
+        Stream GetReportStream(CReportTreeFilter reportFilter);
+
+        [WebInvoke(UriTemplate = "/GetExportToData/", Method = "POST")]
+        Stream GetExportToDataStream(CReportTreeFilter reportFilter);
+
+        /// <summary>
+        /// A single int body parameter means the POST body must be a bare JSON number unless the
+        /// endpoint default is wrapped.
+        /// </summary>
+        [WebInvoke(UriTemplate = "/GetChartAPIPriorUsage/", Method = "POST")]
+        List<APIDataUsage> GetChartAPIPriorUsage(int p_nDays);
+
+        [WebInvoke(UriTemplate = "/UpdateAppUsageProperties/", Method = "POST")]
+        bool UpdateAppUsageProperties(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVChartStream/", Method = "POST")]
+        Stream GetRTVChartStream(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVEquipmentStatusTimelineChart/", Method = "POST")]
+        Stream GetRTVEquipmentStatusTimelineChart(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVPartCountsChartData/", Method = "POST")]
+        Stream GetRTVPartCountsChart(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVTargetUtilizationChart/", Method = "POST")]
+        Stream GetRTVTargetUtilizationChart(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVTargetUtilizationChart2/", Method = "POST")]
+        Stream GetRTVTargetUtilizationChart2(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVTMACEquipmentStatusGridChart/", Method = "POST")]
+        Stream GetRTVTMACEquipmentStatusGridChart(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetRTVPartsPerHourChart/", Method = "POST")]
+        Stream GetRTVPartsPerHourChart(RTVChartFilter rtvChartFilter);
+
+        [WebInvoke(UriTemplate = "/GetSavedChart/", Method = "POST")]
+        Stream GetSavedChart(SavedFilter savedFilter);
+
+        [WebInvoke(UriTemplate = "/GetStreamSavedReport/", Method = "POST")]
+        Stream GetStreamSavedReport(SavedFilter savedFilter);
+
+        /// <summary>
+        /// Declared POST although it takes no body, so callers must POST, and a GET to this route
+        /// will not match.
+        /// </summary>
+        [WebInvoke(UriTemplate = "/GetImportTemplateToDataStream/", Method = "POST")]
+        Stream GetImportTemplateToDataStream();
+
+        /// <summary>
+        /// The whole request body is handed over as the stream, so multipart framing, if present,
+        /// is left in place for the implementation to handle.
+        /// </summary>
+        [WebInvoke(UriTemplate = "/UploadImportTemplate/", Method = "POST")]
+        bool UploadImportTemplate(Stream stream);
+    }
+}

@@ -1,0 +1,56 @@
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+
+namespace Elleza.IXRORIO.Core.ServiceContracts
+{
+    /// <summary>
+    /// Contract for email templates and aliases. The empty template and {id} share the base
+    /// address.
+    /// </summary>
+    [ServiceContract()]
+    public interface IEmailTemplateService
+    {
+        [WebGet(UriTemplate = "")]
+        List<EmailTemplate> GetAllEmailTemplates();
+
+        [WebGet(UriTemplate = "GetAliases")]
+        IEnumerable<EmailTemplateAlias> GetAliases();
+
+        [WebGet(UriTemplate = "GetAllAliasUsers")]
+        IEnumerable<EmailTemplateAlias_User> GetAllAliasUsers();
+
+        /// <summary>
+        /// Returns an int whose meaning is set by the implementation.
+        /// </summary>
+        [WebInvoke(UriTemplate = "ManageEmailAlias", Method = "PUT")]
+        int ManageAlias(EmailTemplateAlias p_alias);
+
+        [WebGet(UriTemplate = "GetAllEmailTemplatesSync")]
+        List<EmailTemplate> GetAllEmailTemplatesSync();
+
+        /// <summary>
+        /// Catches any single segment that is not already a literal route such as GetAliases.
+        /// Adding a new literal route changes which requests reach here.
+        /// </summary>
+        [WebGet(UriTemplate = "{id}")]
+        EmailTemplate GetEmailTemplate(string id);
+
+        [WebInvoke(UriTemplate = "GetEmailTemplateByAliasName", Method = "POST")]
+        EmailTemplate GetEmailTemplateByAliasName(string p_aliasName);
+
+        [WebInvoke(UriTemplate = "", Method = "POST")]
+        EmailTemplate CreateEmailTemplate(EmailTemplate instance);
+
+        [WebInvoke(UriTemplate = "", Method = "PUT")]
+        bool UpdateEmailTemplate(EmailTemplate instance);
+
+        /// <summary>
+        /// Wrapped style is needed for seven parameters. templateName is serialized as the enum
+        /// member and must match a defined member.
+        /// </summary>
+        [WebInvoke(UriTemplate = "SendUserEmail", Method = "POST", BodyStyle = WebMessageBodyStyle.Wrapped)]
+        bool SendUserEmail(User instance, string password, MessagingTemplateNames templateName, string accountNmber, string acctPassword, string weServerURL, bool p_sendMarketing);
+    }
+}

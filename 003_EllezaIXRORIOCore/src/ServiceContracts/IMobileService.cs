@@ -1,0 +1,61 @@
+using Elleza.IXRORIO.Core.DataContracts.Generic;
+using Elleza.IXRORIO.Core.DataContracts.Main;
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using System.Collections.Generic;
+using System.IO;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+
+namespace Elleza.IXRORIO.Core.ServiceContracts {
+
+    [ServiceContract]
+    public interface IMobileService {
+
+        /// <summary>
+        /// Credentials go in a POST body so they stay out of the URL.
+        /// </summary>
+        [WebInvoke(Method = "POST", UriTemplate = "login")]
+        LoginResponse Login(LoginRequest request);
+
+
+        [WebInvoke(Method = "POST", UriTemplate = "GetComparisonChartDataJson")]
+        List<MobileChartData> GetComparisonChartDataJson(MobileReportFilter reportData);
+
+        /// <summary>
+        /// Returns the chart image as a string rather than a stream.
+        /// </summary>
+        [WebInvoke(Method = "POST", UriTemplate = "GetTimelineChartImage")]
+        string GetTimelineChartImage(MobileReportFilter reportData);
+
+        [WebGet(UriTemplate = "GetRTVEquipmentStatusGrid")]
+        List<EquipmentCurrentStatusData> GetRTVEquipmentStatusGrid();
+
+        [WebInvoke(UriTemplate = "InsertAppUsageData", Method = "POST")]
+        string InsertAppUsageData(AppUsageRequest appUsageObj);
+
+        [WebInvoke(UriTemplate = "GetWebChartData", Method = "POST")]
+        List<EquipmentData> GetWebChartData(ReportFilter reportFilter);
+
+        [WebInvoke(UriTemplate = "GetWebEquipmentStatusTrendData", Method = "POST")]
+        List<EquipmentStatusPerPeriodData> GetWebEquipmentStatusTrendData(ReportFilter reportFilter);
+
+        [WebInvoke(UriTemplate = "GetCurrentStatus", Method = "POST")]
+        List<EquipmentCurrentData> GetCurrentStatus(ReportFilter reportFilter);
+
+        /// <summary>
+        /// Returning Stream lets the implementation write raw content and bypass the usual
+        /// serializer.
+        /// </summary>
+        [WebInvoke(UriTemplate = "GetCurrentStatusStream", Method = "POST")]
+        Stream GetCurrentStatusStream(ReportFilter reportFilter);
+
+        /// <summary>
+        /// Route name differs from the method name; clients call PreviousPasswordExists.
+        /// </summary>
+        [WebInvoke(UriTemplate = "PreviousPasswordExists", Method = "POST")]
+        string CheckPreviousPasswords(PasswordExistsRequest passwordExistsRequest);
+
+        [WebInvoke(UriTemplate = "ChangePassword", Method = "POST")]
+        bool ChangePassword(DataContracts.Tenants.User instance);
+    }
+}

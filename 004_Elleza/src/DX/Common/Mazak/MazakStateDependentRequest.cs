@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using Elleza.DX.Common.Helper;
+using Elleza.DX.Common.Logging;
+using Elleza.DX.Common.Mazak.Interfaces;
+
+namespace Elleza.DX.Common.Mazak
+{
+	/// <summary>
+	/// Caches the comments of the main and executing programs and rereads the program contents only
+	/// when the reported program number changes.
+	/// </summary>
+	public class MazakStateDependentRequest
+	{
+		private IMazakWrapper m_wrapper;
+
+		private string m_progNumMain;
+
+		private string m_progNumExecuting;
+
+		private string m_comments;
+
+		private string m_commentsExec;
+
+		private string m_parentName;
+		private string m_parentGuid;
+
+		private bool m_supportsLongFileNames;
+
+		private bool m_canLog;
+
+		public MazakStateDependentRequest(IMazakWrapper p_wrapper, string p_parentName, string p_parentGuid)
+		{
+			m_wrapper = p_wrapper;
+
+			m_parentName = p_parentName;
+			m_parentGuid = p_parentGuid;
+
+			// Logging is enabled only when both the parent name and guid are given.
+			m_canLog = !string.IsNullOrEmpty(m_parentName) && !string.IsNullOrEmpty(m_parentGuid);
+		}
+
+		/// <summary>
+		/// Returns "NONE" on any exception or empty result. A path is used only when exactly one
+		/// parameter is given; otherwise it is an empty string.
+		/// </summary>
+		public string GetValue(MazakVariable p_enumVar, List<string> p_parameters)
+		{
+			string result = "NONE";
+			try
+			{
+				// Only part_number_fep uses the executing program; every other variable uses the
+				// main program's comments.
+				bool flag = p_enumVar != MazakVariable.part_number_fep;
+
+				updateComments(flag);
+
+				string path = p_parameters.Count == 1 ? p_parameters[0] : "";
+
+				string comments = flag ? m_comments : m_commentsExec;
+
+				switch (p_enumVar)
+				{
+					case MazakVariable.part_number_fmp:
+					case MazakVariable.part_number_fep:
+						// Only CR and LF are trimmed from the ends.
+						result = CNCProgramHelper.GetPartNumberFromNCLines(path, comments).Trim("\r\n".ToCharArray());
+						break;
+					case MazakVariable.program_comment:
+						if (path.Equals(""))
+						{
+							// With no path, the raw cached main-program comments are returned,
+							// even when the executing program was just refreshed.
+							result = m_comments;
+						}
+						else
+						{
+							result = CNCProgramHelper.GetPartNumberFromNCLines(path, comments).Trim(Environment.NewLine.ToCharArray());
+						}
+						break;
+				}
+			}
+			catch (Exception ex)
+			{
+                if (m_canLog)
+                {
+                    DXLogger.Equipment(ex, m_parentName, global::Elleza.DX.Common.Logging.LogHelper.EquipmentAppenderType.Error, m_parentGuid, "");
+                }
+
+                return "NONE";
+			}
+            if (!string.IsNullOrEmpty(result))
+            {
+                return result;
+            }
+            return "NONE";
+		}
+
+		/// <summary>
+		/// Asks the wrapper for the current program number on every call. The main and executing
+		/// caches are tracked separately, so each refreshes only on its own change.
+		/// </summary>
+		private void updateComments(bool p_main)
+		{
+			string text;
+			bool flag = false;
+
+			if (p_main)
+			{
+				text = m_wrapper.GetMainPro(0).Key;
+				if (m_progNumMain != text)
+				{
+					m_progNumMain = text;
+					flag = true;
+				}
+			}
+			else
+			{
+				int num, num2;
+
+				text = m_wrapper.GetRunningPro2(0, out num, out num2);
+
+				if (m_progNumExecuting != text)
+				{
+					m_progNumExecuting = text;
+					flag = true;
+				}
+			}
+
+			if (flag)
+			{
+				if (p_main)
+				{
+					m_comments = getComments(text, true);
+					return;
+				}
+				m_commentsExec = getComments(text, false);
+			}
+		}
+
+		/// <summary>
+		/// The p_isMainProgram argument does not affect the result; contents are fetched by program
+		/// number alone.
+		/// </summary>
+		private string getComments(string p_progNum, bool p_isMainProgram)
+		{
+			return CNCProgramHelper.GetComments(m_wrapper.GetProgramContents(p_progNum));
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using Dapper;
+using Elleza.IXRORIO.Service.DXDB.Base;
+using System;
+
+namespace Elleza.IXRORIO.Service.DXDB.Entities
+{
+    [Table("Constants")]
+    public class Constants : ICloneable
+    {
+        [Key]
+        public int constantId { get; set; }
+        public string constantName { get; set; }
+        public string constantDisplayName { get; set; }
+        public string constantValue { get; set; }
+        public string constantDescription { get; set; }
+        public int statusId { get; set; }
+
+        /// <summary>
+        /// Two rows that differ only in constantId compare equal, because the key is left out of
+        /// the comparison.
+        /// </summary>
+        public override bool Equals( object obj )
+        {
+            var a = obj as Constants;
+            if ( a != null )
+            {
+                return (a.constantName == constantName &&
+                 a.constantDisplayName == constantDisplayName &&
+                 a.constantValue == constantValue &&
+                 a.constantDescription == constantDescription &&
+                 a.statusId == statusId);
+            }
+            return false;            
+        }
+
+        public override int GetHashCode()
+        {
+            // Every string field is dereferenced here, so hashing a record with a null name,
+            // display name, value or description throws NullReferenceException, while Equals
+            // treats two nulls as equal.
+            return (constantName.GetHashCode() ^
+                   constantDisplayName.GetHashCode() ^
+                   constantValue.GetHashCode() ^
+                   constantDescription.GetHashCode() ^
+                   statusId.GetHashCode() );
+        }
+
+        public Object Clone()
+        {
+            return this.MemberwiseClone();
+        }
+    }
+}

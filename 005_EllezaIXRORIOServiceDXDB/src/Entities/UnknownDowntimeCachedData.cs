@@ -1,0 +1,20 @@
+using System;
+using Elleza.IXRORIO.Service.DXDB.Base;
+
+namespace Elleza.IXRORIO.Service.DXDB.Entities
+{
+    /// <summary>
+    /// Plain cached pair; the clone is fully independent because both members are value types.
+    /// </summary>
+    public class UnknownDowntimeCachedData : ICloneable
+    {
+        public int equipmentId { get; set; }
+        public DateTime timeStamp { get; set; }
+
+        public Object Clone()
+        {
+            return this.MemberwiseClone();
+        }
+    }
+
+}

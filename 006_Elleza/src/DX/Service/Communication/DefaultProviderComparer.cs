@@ -1,0 +1,25 @@
+using System;
+using System.Collections;
+using Elleza.DX.Common;
+
+namespace Elleza.DX.Service.Communication
+{
+    class DefaultProviderComparer : IEqualityComparer
+    {
+        public virtual bool Equals(object x, object y)
+        {
+            var valX = x as Nullable<VPLCCommunicationProvider>;
+            var valY = y as Nullable<VPLCCommunicationProvider>;
+
+            // A null or non-provider argument is never equal, not even to another null.
+            return valX.HasValue && valY.HasValue && valX.Value == valY.Value;
+        }
+
+        public int GetHashCode(object obj)
+        {
+            // The hash ignores the DCI grouping above, so hashed lookups can separate values this
+            // comparer calls equal.
+            return obj.GetHashCode();
+        }
+    }
+}
