@@ -4,6 +4,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Elleza.slnx -c Debug -v:q -nologo -clp:NoSummary
 cd tests/Elleza.Tests/bin
+log=$(mktemp)
 set +e
 MONO_IOMAP=all mono xunit.console.exe Elleza.Tests.dll -noshadow -parallel none "$@" | tee /tmp/elleza-tests.log
 rc=${PIPESTATUS[0]}
