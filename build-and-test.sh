@@ -6,10 +6,10 @@ dotnet build Elleza.slnx -c Debug -v:q -nologo -clp:NoSummary
 cd tests/Elleza.Tests/bin
 log=$(mktemp)
 set +e
-MONO_IOMAP=all mono xunit.console.exe Elleza.Tests.dll -noshadow -parallel none "$@" | tee /tmp/elleza-tests.log
+MONO_IOMAP=all mono xunit.console.exe Elleza.Tests.dll -noshadow -parallel none "$@" | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E 'Total: [0-9]+' /tmp/elleza-tests.log | tail -1)
+summary=$(grep -E 'Total: [0-9]+' "$log" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
