@@ -44,6 +44,28 @@ namespace Elleza.IXRORIO.Core
          [LicenseCategoryAttribute(LicenseCategory.Temporally)]
          [LicenseFeatureAttribute(LicenseFeature.None)]
          Expiration,
+         //level
+         [LicenseCategoryAttribute(LicenseCategory.None)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         NoLicense,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         ViewOnly,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         BasicReadWrite,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         ProExecute,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         HistoryAndDataStorage,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         SilverADSAdapter,
+         [LicenseCategoryAttribute(LicenseCategory.Level)]
+         [LicenseFeatureAttribute(LicenseFeature.None)]
+         SilverNoADSAdapter,
       }
       #endregion
 
@@ -67,6 +89,18 @@ namespace Elleza.IXRORIO.Core
          [Description( "CGTech VERICUT Maintenance Data" )]
          [LicenseStatusAttribute(LicenseStatus.Inactive)]
          MaintenanceData = 8,
+         ScriptOnly = 16,
+         Basic = 32,
+         DCI = 64,
+         DCI_Standard_ReadData = 128,
+         DataExchange = 256,
+         DataSubscription = 512,
+         IntelligentExchange = 1024,
+         Playback = 2048,
+         Program = 4096,
+         ProgramData = 8192,
+         ProgramSwapper = 16384,
+         XML_Interface = 32768,
       }
       #endregion
 
@@ -92,7 +126,9 @@ namespace Elleza.IXRORIO.Core
       public enum DCIEquipmentLicenseType
       {
          Precheck = 1,
-         Streaming = 2
+         Streaming = 2,
+         VoyaSentry = 3,
+         VoyaRanger = 4
       }
       #endregion
 
