@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
 	/// <summary>
 	/// Empty namespace keeps the serialized element names free of a namespace.

@@ -1,4 +1,4 @@
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
     /// <summary>
     /// Usage report where every value, including the timestamp, is kept as a string.

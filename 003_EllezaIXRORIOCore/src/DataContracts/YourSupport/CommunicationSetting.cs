@@ -1,4 +1,4 @@
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
     /// <summary>
     /// Named setting value for a communication and a version.

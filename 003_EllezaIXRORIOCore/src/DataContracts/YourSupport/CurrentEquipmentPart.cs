@@ -1,6 +1,6 @@
 using System;
 
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
     /// <summary>
     /// Part currently on an equipment; currentlyActive is an int flag.

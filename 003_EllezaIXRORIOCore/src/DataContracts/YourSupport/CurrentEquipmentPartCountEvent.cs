@@ -1,6 +1,6 @@
 using System;
 
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
     /// <summary>
     /// Latest part count for an equipment, with confirmed good and scrap totals that may be null.

@@ -1,4 +1,4 @@
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
     /// <summary>
     /// Whether a command is active on one equipment.

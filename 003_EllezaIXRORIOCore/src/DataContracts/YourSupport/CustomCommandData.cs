@@ -1,4 +1,4 @@
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
 	/// <summary>
 	/// fields ommited: UserLogin, File Location, HasFile

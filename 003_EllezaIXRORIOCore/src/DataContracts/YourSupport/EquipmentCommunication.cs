@@ -1,6 +1,6 @@
 using System;
 
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
 	/// <summary>
 	/// Binary-serialized link between equipment and a communication, with settings and maps kept as

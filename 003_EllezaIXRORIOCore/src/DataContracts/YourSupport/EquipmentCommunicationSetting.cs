@@ -1,6 +1,6 @@
 using System;
 
-namespace Elleza.IXRORIO.Core.DataContracts.YourSupport
+namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 {
 	/// <summary>
 	/// Setting row plus joined fields that can be cloned.
