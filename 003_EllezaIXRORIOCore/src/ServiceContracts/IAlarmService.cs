@@ -11,6 +11,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     public interface IAlarmService
     {        
+        [OperationContract]
         [WebGet( UriTemplate = "/GetAlarmTypesAll/" )]
         List<DataContracts.Tenants.AlarmType> GetAlarmTypesAll();
 
@@ -18,6 +19,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The service id is a string path segment, and any numeric parsing happens in the
         /// implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllDxActiveAlarms/{p_serviceId}")]
         List<ActiveAlarms> GetAllDxActiveAlarms(string p_serviceId);
     }

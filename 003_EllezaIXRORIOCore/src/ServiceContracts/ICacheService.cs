@@ -14,6 +14,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <summary>
         /// The route name GetTimes differs from the method name, so clients call GetTimes.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "GetTimes", ResponseFormat = WebMessageFormat.Json)]
         ConcurrentDictionary<string, DateTime> CacheTimes();
     }

@@ -13,15 +13,18 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     public interface IConstantsService
     {
         // Misc        
+        [OperationContract]
         [WebInvoke(UriTemplate = "CreateConstant", Method = "POST")]
         Elleza.IXRORIO.Core.DataContracts.Tenants.Constant CreateConstant(Elleza.IXRORIO.Core.DataContracts.Tenants.Constant instance);
 
         /// <summary>
         /// PUT, unlike CreateConstant, which is POST. Routes match on verb as well as on path.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "UpdateConstant", Method = "PUT")]
         bool UpdateConstant(Elleza.IXRORIO.Core.DataContracts.Tenants.Constant instance);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllConstants/")]
         List<Elleza.IXRORIO.Core.DataContracts.Tenants.Constant> GetAllConstants();
     }

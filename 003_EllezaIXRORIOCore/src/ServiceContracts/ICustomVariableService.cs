@@ -14,24 +14,30 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     {
         #region ICustomVariableType
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetCustomVariableType/{id}")]
         CustomVariableType GetCustomVariableType(string id);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllCustomVariableType")]
         List<CustomVariableType> GetAllCustomVariableType();
         #endregion
 
         #region ICustomVariable
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllCustomVariableByType/{id}")]
         List<CustomVariable> GetAllCustomVariableByType(string id);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetCustomVariables/")]
         List<CustomVariable> GetCustomVariables();
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "CreateCustomVariable", Method = "POST")]
         CustomVariable CreateCustomVariable(CustomVariable instance);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "UpdateCustomVariable", Method = "PUT")]
         bool UpdateCustomVariable(CustomVariable instance);
 
@@ -39,6 +45,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Delete is a PUT that carries the whole variable in the body rather than an id in the
         /// route, so clients must send the full record.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "DeleteCustomVariable", Method = "PUT")]
         bool DeleteCustomVariable(CustomVariable instance);
 
@@ -46,9 +53,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The two sync routes return full lists with no filter, so the response grows with the
         /// number of variables.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllCustomVariablesForSync/")]
         List<CustomVariable> GetAllCustomVariablesForSync();
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllCustomVariableCurrentForSync/")]
         List<CustomVariableCurrent> GetAllCustomVariableCurrentForSync();
         #endregion

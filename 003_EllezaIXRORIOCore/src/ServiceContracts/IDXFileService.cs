@@ -21,6 +21,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <returns>
         ///    DX file
         /// </returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/GetFilebyID", Method = "PUT")]
         DxFile GetFileByID(int p_fileID);
 
@@ -36,6 +37,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <returns>
         ///    DX file
         /// </returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/GetFileByName", Method = "PUT", BodyStyle = WebMessageBodyStyle.Wrapped)]
         DxFile GetFileByName(string p_fileName, string p_fileTypeName);
 
@@ -44,6 +46,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// </summary>
         /// <param name="p_fileType">File type name</param>
         /// <returns>DxFileList</returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/GetFilesByType/", Method = "PUT")]
         List<DxFile> GetFilesByType(string p_fileType);
 
@@ -52,6 +55,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// </summary>
         /// <param name="p_dxfile">DX file to be updated</param>
         /// <returns>Updated record count</returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/UpdateFile", Method = "PUT")]
         int UpdateFile(DxFile p_dxfile);
 
@@ -60,6 +64,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// </summary>
         /// <param name="p_serviceID">DX service id</param>
         /// <returns>True if migrated scripts otherwise false</returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/HasSvcMigratedScripts", Method = "PUT")]
         bool HasSvcMigratedScripts(int p_serviceID);
 
@@ -68,6 +73,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// </summary>
         /// <param name="p_serviceID">DX Service Id</param>
         /// <param name="p_state">State value</param>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/UpdateScriptMigration/", Method = "POST", BodyStyle = WebMessageBodyStyle.Wrapped)]
         void UpdateScriptMigration(int p_serviceID, string p_state);
     }

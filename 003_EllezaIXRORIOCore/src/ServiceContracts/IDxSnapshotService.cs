@@ -25,6 +25,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <param name="p_userID">
         /// User Id
         /// </param>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/SaveDXConfig/", Method = "PUT", BodyStyle = WebMessageBodyStyle.Wrapped)]
         bool SaveDXConfig(int p_svcID, string p_notes, int p_userID);
 
@@ -37,6 +38,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <returns>
         ///    A list of the DX service snapshots
         /// </returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/GetSnapshotHist/", Method = "PUT")]
         List<DxServiceSnapshot> GetSnapshotHist(int p_serviceID);
 
@@ -52,6 +54,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <returns>
         ///     Response stream
         /// </returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/ExportDXConfig/", Method = "PUT", BodyStyle = WebMessageBodyStyle.Wrapped)]
         Stream ExportDXConfig(int p_snapshotID, int p_serviceID);
 
@@ -64,6 +67,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <param name="p_serviceID">
         /// DX Service Id
         /// </param>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/RestoreDXConfig/", Method = "PUT", BodyStyle = WebMessageBodyStyle.Wrapped)]
         void RestoreDXConfig(int p_snapshotID, int p_serviceID);
     }

@@ -12,9 +12,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     public interface IEquipmentProcessService
     {
+        [OperationContract]
         [WebGet(UriTemplate = "")]
         List<EquipmentProcess> GetAllEquipmentProcesses();
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetDxAllEquipmentProcesses/")]
         List<EquipmentProcess> GetDxAllEquipmentProcesses();
 
@@ -22,15 +24,19 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The equipment id arrives as a route string, and parsing it is left to the
         /// implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllEquipmentProcessesByEquipmentId/{p_sEquipmentId}")]
         List<EquipmentProcess> GetAllEquipmentProcessesByEquipmentId(string p_sEquipmentId);
 
+        [OperationContract]
         [WebGet(UriTemplate = "{id}")]
         EquipmentProcess GetEquipmentProcess(string id);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "POST")]
         EquipmentProcess CreateEquipmentProcess(EquipmentProcess instance);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "PUT")]
         bool UpdateEquipmentProcess(EquipmentProcess instance);
     }

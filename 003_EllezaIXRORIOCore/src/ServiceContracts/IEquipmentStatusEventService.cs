@@ -17,14 +17,17 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// POST carries the filter object in the body; the result is a raw stream, so WCF does not
         /// serialise it and callers parse the body themselves.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/GetEquipmentStatusEventByFilter/", Method = "POST")]
         System.IO.Stream GetEquipmentStatusEventByFilter(DataModifyFilter filter);
+        [OperationContract]
         [WebInvoke(UriTemplate = "/UpdateEquipmentStatusEvent/", Method = "PUT")]
         bool UpdateEquipmentStatusEvent(EquipmentStatusEvent instance);
 
         /// <summary>
         /// POST instead of DELETE so that the id list can travel in the body.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/RemoveEquipmentStatusEvent/", Method = "POST")]
         bool RemoveEquipmentStatusEvent(List<string> ids);
     }

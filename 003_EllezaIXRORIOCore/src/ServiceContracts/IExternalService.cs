@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract()]
     public interface IExternalService
     {
+        [OperationContract]
         [WebGet(UriTemplate = "/TeamsChannels")]
         List<TeamsChannel> GetTeamsChannels();
 
@@ -19,16 +20,20 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Separate route from "/TeamsChannels"; the literal "NoError" segment takes precedence
         /// over the "{p_teamsChannelId}" template.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/TeamsChannels/NoError")]
         List<TeamsChannel> GetTeamsChannelsNoError();
 
+        [OperationContract]
         [WebGet(UriTemplate = "/TeamsChannels/{p_teamsChannelId}")]
         TeamsChannel GetTeamsChannelById(string p_teamsChannelId);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TeamsChannels", Method = "POST",
           RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
         bool CreateTeamsChannel(TeamsChannel p_channel);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TeamsChannels", Method = "PUT",
         RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
         bool UpdateTeamsChannel(TeamsChannel p_channel);
@@ -37,6 +42,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// WrappedRequest puts the channel in a JSON member named p_channel, while the id comes
         /// from the path.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TeamsChannels/{p_teamsChannelId}", BodyStyle = WebMessageBodyStyle.WrappedRequest, Method = "PUT",
         RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
         bool UpdateTeamsChannelById(TeamsChannel p_channel, string p_teamsChannelId);
@@ -44,6 +50,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <summary>
         /// DELETE with a body: the whole channel object is sent, not just an id in the URI.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TeamsChannels", Method = "DELETE")]
         bool DeleteTeamsChannel(TeamsChannel p_channel);
 

@@ -16,6 +16,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The file name and type are path segments, so names containing dots or slashes must be
         /// URL-encoded.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/FileUpload/{fileName}/{fileType}", Method = "POST")]
         string FileUpload(string fileName, string fileType, Stream fileStream);
     }

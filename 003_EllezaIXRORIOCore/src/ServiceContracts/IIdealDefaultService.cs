@@ -13,18 +13,22 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     public interface IIdealDefaultService
     {
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllIdealDefaults/")]
         List<IdealDefault> GetAllIdealDefaults();
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "CreateIdealDefault", Method = "POST")]
         IdealDefault CreateIdealDefault(IdealDefault instance);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "UpdateIdealDefault", Method = "PUT")]
         bool UpdateIdealDefault(IdealDefault instance);
 
         /// <summary>
         /// Deletion uses PUT with the full object in the body, not the DELETE verb.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "DeleteIdealDefault", Method = "PUT")]
         bool DeleteIdealDefault(IdealDefault instance);
     }

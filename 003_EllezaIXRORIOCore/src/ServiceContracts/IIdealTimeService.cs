@@ -15,26 +15,33 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     public interface IIdealTimeService
     {
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllIdealTimes/")]
         List<IdealTime> GetAllIdealTimes();
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllIdealTimesStream/")]
         Stream GetAllIdealTimesStream();
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "CreateIdealTime", Method = "POST")]
         IdealTime CreateIdealTime(IdealTime instance);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "UpdateIdealTime", Method = "PUT")]
         bool UpdateIdealTime(IdealTime instance);
 
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "SaveDefaultIdealTimes", Method = "PUT")]
         void SaveDefaultIdealTimes(List<IdealTime> instances);
 
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "SaveAssignedIdealTimes", Method = "PUT")]
         void SaveAssignedIdealTimes(List<IdealTime> instances);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "/SaveAssignedIdealTimesStream/", Method = "POST")]
         void SaveAssignedIdealTimesStream(Stream p_oStream);
 
@@ -42,6 +49,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// IsForced arrives as a string because path variables bind only to strings; its parsing is
         /// left to the implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetIdealTimesForSync/{dxServiceID}/{IsForced}")]
         Stream GetIdealTimesForSync(string dxServiceID, string IsForced);
 
@@ -49,12 +57,14 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The service id comes from the path and the body is read as a raw stream, which must be
         /// the last parameter.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/UpdateIdealTimeSyncTable/{dxServiceID}", Method = "POST")]
         bool UpdateIdealTimeSyncTable(string dxServiceID, Stream idealTimes);
 
         /// <summary>
         /// No input and no result, so callers cannot tell from the response what was populated.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "PopulateDefaultIdealTimes", Method = "POST")]
         void PopulateDefaultIdealTimes();
     }

@@ -11,6 +11,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     interface IIntegrationActivityService
     {
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "POST")]
         IntegrationActivity CreateIntegrationActivity(IntegrationActivity instance);
     }

@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
     [ServiceContract]
     public interface IIntegrationService {
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/UpdateWorkOrderOperationExt/")]
         string UpdateWorkOrderOperationExt(WorkOrderOperationExtData instance);
 
@@ -19,6 +20,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// POST rather than GET because the lookup key travels in a request body, which WebGet
         /// cannot carry.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "/GetWorkOrderOperationExt/")]
         WorkOrderOperationExt GetWorkOrderOperationExt(WorkOrderOperationExtData instance);
 
@@ -26,12 +28,15 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// Path segment {id} binds by name to the string parameter; renaming either side breaks the
         /// binding.
         /// </summary>
+        [OperationContract]
         [WebInvoke( Method = "PUT", UriTemplate = "/DeleteIntegrationQueue/{id}")]
         bool DeleteIntegrationQueue(string id);
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/IncrementAttemptIntegrationQueue/{id}")]
         bool IncrementAttemptIntegrationQueue(string id);
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/InsertIntegrationActivity/")]
         IntegrationActivity InsertIntegrationActivity(IntegrationActivity instance);
 
@@ -39,12 +44,15 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// Bare single string parameter, so with the default bare body style the body must be that
         /// one serialized string.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/CreateIntegrationQueueSummarizedEvents/")]
         bool CreateIntegrationQueueSummarizedEvents(string p_interval);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "/GetIntegrationSetting/")]
         IntegrationSetting GetIntegrationSetting(IntegrationSetting instance);
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/UpdateIntegrationSetting/")]
         bool UpdateIntegrationSetting(IntegrationSetting instance);
 

@@ -9,6 +9,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
     [ServiceContract]
     public interface IMetricService {
 
+        [OperationContract]
         [WebGet(UriTemplate = "")]
         List<MetricDefinition> GetAllMetrics();
 
@@ -16,9 +17,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// Catch-all {id}; only UpdateMetrics and UpdateMetricTargets have literal routes, and
         /// those are PUT.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "{id}")]
         MetricDefinition GetMetric(string id);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "")]
         MetricDefinition CreateMetric(MetricDefinition instance);
 
@@ -26,13 +29,16 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// PUT "/UpdateMetrics" takes a whole list, while PUT on the root updates one metric; both
         /// exist side by side.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/UpdateMetrics")]
         bool UpdateMetrics(List<MetricDefinition> instance);
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "")]
         bool UpdateMetric(MetricDefinition instance);
 
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/UpdateMetricTargets")]
         bool UpdateMetricTargets(MetricTarget instance);
     }

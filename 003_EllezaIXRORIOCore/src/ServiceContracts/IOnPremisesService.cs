@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// <summary>
         /// GET returning bool, usable as a reachability check.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/ping")]
         bool Ping();
 
@@ -19,6 +20,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// Takes a batch of accounts and returns a collection of accounts, so one call can send and
         /// receive several.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/heartbeat")]
         IEnumerable<AccountOnPremises> UpdateHeartBeats(IEnumerable<AccountOnPremises> p_accounts);
 
@@ -26,9 +28,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts {
         /// Empty template maps PUT on the root to a single account update; the batch form lives
         /// under "/updateAccounts".
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "")]
         bool UpdateAccount(AccountOnPremises p_account);
 
+        [OperationContract]
         [WebInvoke(Method = "PUT", UriTemplate = "/updateAccounts")]
         bool UpdateAccounts(IEnumerable<AccountOnPremises> p_accounts);
     }

@@ -15,6 +15,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     {
 
         #region Plants
+        [OperationContract]
         [WebGet(UriTemplate = "")]
         List<Plant> GetAllPlants();
 
@@ -22,12 +23,15 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// A single-segment template matches any value, including the literal names of other
         /// routes, so new literal routes must not clash with it.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "{id}")]
         Plant GetPlant(string id);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "POST")]
         Plant CreatePlant(Plant instance);
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "PUT")]
         bool UpdatePlant(Plant instance);
 
@@ -37,10 +41,12 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <summary>
         /// Takes the full list of user-group to plant links in one POST.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/UpdateUserGroupPlant/", Method = "POST")]
         bool UpdateUserGroupPlant(List<UserGroup_Plant> instance);
 
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllUserGroupPlants")]
         List<UserGroup_Plant> GetAllUserGroupPlants();
 
@@ -48,6 +54,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Returns only the plants visible to the calling user; no user id is passed, so the
         /// caller's identity decides it.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllPlantsUser")]
         List<Plant> GetAllPlantsUser();
 

@@ -15,18 +15,23 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     public interface IRTVSettingsService
     {
         #region Settings
+        [OperationContract]
         [WebGet(UriTemplate = "", ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare)]
         List<Setting> GetAllSettings();
 
+        [OperationContract]
         [WebGet(UriTemplate = "{id}", ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare)]
         Setting GetSettingByID(string id);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/user/{userID}/{settingName}")]
         List<Setting> GetAllSettingsByUserID(string userID, string settingName);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/user/{userID}")]
         Stream GetStreamAllSettingsForUser(string userID);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/userGroup/{userGroupID}/{settingName}")]
         List<Setting> GetAllSettingsByUserGroupID(string userGroupID, string settingName);
 
@@ -35,6 +40,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Wrapped body style is needed because userID and forUserGroups are not in the route and
         /// must come as named members of the JSON body.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/name/{settingName}", BodyStyle = WebMessageBodyStyle.Wrapped, Method = "POST")]
         Stream GetStreamSettingByName(string settingName, int? userID, bool forUserGroups);
 
@@ -42,10 +48,12 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The dictionary maps a setting id to the last update stamp the client holds, so only
         /// settings changed since then come back.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/modified/{settingName}", BodyStyle = WebMessageBodyStyle.Wrapped, Method = "POST")]
         Stream GetStreamModifiedSettings(string settingName, Dictionary<int, byte[]> settingsLastUpdate);
 
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "createSetting", Method = "POST")]
         Setting CreateSetting(Setting instance);
 
@@ -53,10 +61,12 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Wrapped lets settings and sendMessage be sent as separate body members; sendMessage is
         /// false when left out.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "createSettings", Method = "POST", BodyStyle = WebMessageBodyStyle.Wrapped)]
         List<Setting> CreateSettings(List<Setting> settings, bool sendMessage = false);
 
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "PUT")]
         bool UpdateSetting(Setting instance);
 
@@ -64,10 +74,12 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// <summary>
         /// DELETE on the collection route reads settingID from the body, not from the URI.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "DELETE")]
         bool DeleteSetting(int settingID);
 
 
+        [OperationContract]
         [WebGet(UriTemplate = "/userGroups/{settingName}")]
         List<DataItem> GetUserGroupsAndSettings(string settingName);
 
@@ -75,9 +87,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The HTTP method is a custom verb, not a standard one, so clients must send exactly this
         /// method name on the base route.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "IsSettingOnSchedule")]
         bool IsSettingOnSchedule(int settingID);
 
+        [OperationContract]
         [WebGet(UriTemplate = "/settingTypes")]
         List<SettingType> GetAllSettingTypes();
         #endregion

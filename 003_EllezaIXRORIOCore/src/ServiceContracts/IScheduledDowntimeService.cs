@@ -15,6 +15,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
 
 
         #region Get
+        [OperationContract]
         [WebGet(UriTemplate = "/ScheduledDowntimes/")]
         List<ScheduledDowntime> GetAvailableScheduledDowntimes();
 
@@ -22,11 +23,13 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Separate route from GetAvailableScheduledDowntimes so that sync clients can be served a
         /// different set.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/ScheduledDowntimesForSync/")]
         List<ScheduledDowntime> GetAvailableScheduledDowntimesForSync();
         #endregion
 
         #region Create and Update
+        [OperationContract]
         [WebInvoke(UriTemplate = "/ScheduledDowntimes/", Method = "POST")]
         ScheduledDowntime CreateScheduledDowntime(ScheduledDowntime instance);
 
@@ -34,6 +37,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Unlike most update operations in these contracts, this one returns the stored entity,
         /// not a bool.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/ScheduledDowntimes/", Method = "PUT")]
         ScheduledDowntime UpdateScheduledDowntime(ScheduledDowntime instance);
 

@@ -16,15 +16,18 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     {
         #region CertificateStore
 
+        [OperationContract]
         [WebGet(UriTemplate = "/Certificates/")]
         IList<CertificateStore> GetAllCertificates();
 
         /// <summary>
         /// Returns only the certificates marked as trusted, a subset of GetAllCertificates.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/Certificates/Trusted/")]
         IList<CertificateStore> GetAllTrustedCertificates();
 
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "POST")]
         CertificateStore CreateCertificate(CertificateStore p_oCertStore);
 

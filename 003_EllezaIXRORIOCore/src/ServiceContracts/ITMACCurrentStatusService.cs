@@ -8,9 +8,11 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     public interface ITMACCurrentStatusService
     {
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllTMACCurrentStatuses/")]
         List<TMACCurrentStatus> GetAllTMACCurrentStatuses();
 
+        [OperationContract]
         [WebGet(UriTemplate = "/GetTMACCurrentStatus/{id}")]
         TMACCurrentStatus GetTMACCurrentStatus(string id);
 
@@ -18,12 +20,14 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Relative templates without a leading slash resolve against the service base address,
         /// same as the ones with it.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "CreateTMACCurrentStatus", Method = "POST")]
         TMACCurrentStatus CreateTMACCurrentStatus(TMACCurrentStatus instance);
 
         /// <summary>
         /// The bool result is the only signal of failure returned to the caller.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "UpdateTMACCurrentStatus", Method = "PUT")]
         bool UpdateTMACCurrentStatus(TMACCurrentStatus instance);
     }

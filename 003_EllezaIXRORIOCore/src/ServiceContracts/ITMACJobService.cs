@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The equipment-process id is a URI segment string; parsing and validation happen in the
         /// implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllTMACJobsByEquipmentProcessId/{p_sEquipmentProcessId}")]
         List<TMACJob> GetAllTMACJobsByEquipmentProcessId(string p_sEquipmentProcessId);
     }

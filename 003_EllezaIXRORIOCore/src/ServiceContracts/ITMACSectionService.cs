@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// The equipment-process id is a URI segment string; parsing and validation happen in the
         /// implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetAllTMACSectionsByEquipmentProcessId/{p_sEquipmentProcessId}")]
         List<TMACSection> GetAllTMACSectionsByEquipmentProcessId(string p_sEquipmentProcessId);
     }

@@ -9,12 +9,14 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     public interface ITMACService
     {
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TMAC/Charts/Events/", Method = "POST")]
         Stream GetTMACEventsStream(TMACReportFilter p_oReportFilter);
 
         /// <summary>
         /// "type" binds from the URI while the unwrapped body carries only the event id list.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TMAC/Charts/Data/{type}/", Method = "POST")]
         Stream GetTMACDataStream(string type, List<int> p_lstEventIds);
 
@@ -22,6 +24,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// Wrapped style is required because two body parameters cannot be sent bare; the JSON keys
         /// must match the parameter names.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/TMAC/Charts/Data/Learned/", 
             Method = "POST",
             BodyStyle = WebMessageBodyStyle.Wrapped)]

@@ -8,6 +8,7 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
     [ServiceContract]
     public interface ITableSyncService
     {
+        [OperationContract]
         [WebGet(UriTemplate = "")]
         List<TableSync> GetAllTableSync();
 
@@ -15,12 +16,14 @@ namespace Elleza.IXRORIO.Core.ServiceContracts
         /// PUT on the root deletes the listed rows because a DELETE would not carry a list body
         /// here.
         /// </summary>
+        [OperationContract]
         [WebInvoke(UriTemplate = "", Method = "PUT")]
         bool DeleteTableSync(List<TableSync> items);
 
         /// <summary>
         /// The service id is a URI segment string, so callers must escape it.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "/GetTableSyncByServiceId/{serviceId}")]
         List<TableSync> GetTableSyncByServiceId(string serviceId);
     }
