@@ -40,6 +40,23 @@ namespace Elleza.IXRORIO.Core
             return getMemberAttributes<DescriptionAttribute>(p_value).FirstOrDefault()?.Description ?? p_value?.ToString();
         }
 
+        /// <summary>
+        /// Finds the member of enum T whose Description is p_description.
+        /// </summary>
+        public static bool TryDescriptionParse<T>(this string p_description, out T p_value) where T : struct
+        {
+            foreach (T item in Enum.GetValues(typeof(T)))
+            {
+                if (item.GetDescription() == p_description)
+                {
+                    p_value = item;
+                    return true;
+                }
+            }
+            p_value = default(T);
+            return false;
+        }
+
         public static string GetResourceKey(this Enum p_value)
         {
             return getMemberAttributes<ResourceKeyAttribute>(p_value).FirstOrDefault()?.Name ?? p_value.ToString();

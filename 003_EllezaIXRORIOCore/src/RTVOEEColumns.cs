@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Base;
 
 namespace Elleza.IXRORIO.Core
 {

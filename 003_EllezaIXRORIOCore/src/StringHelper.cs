@@ -80,7 +80,7 @@ public static class StringHelper {
     return v_list;
   }
 
-  public static string ConvertListIntToCommaSeparated(List<int> p_intList) {
+  public static string ConvertListIntToCommaSeparated(this List<int> p_intList) {
     if (p_intList == null || p_intList.Count == 0) {
       return string.Empty;
     }
@@ -89,7 +89,7 @@ public static class StringHelper {
     return v_commaSepraratedInt;
   }
 
-  public static string ConvertListStringToCommaSeparated(List<string> p_intList) {
+  public static string ConvertListStringToCommaSeparated(this List<string> p_intList) {
     if (p_intList == null || p_intList.Count == 0) {
       return string.Empty;
     }
@@ -354,7 +354,7 @@ public static class StringHelper {
     return v_operationTime;
   }
 
-  public static string ConvertInvalidXMLChars(string p_sXml) {
+  public static string ConvertInvalidXMLChars(this string p_sXml) {
     // Escapes every '&' not already followed by "amp;". Other entities such as "&lt;" are escaped
     // too.
     return System.Text.RegularExpressions.Regex.Replace(p_sXml, @"&(?!amp;)", (match) => "&amp;");

@@ -3,12 +3,10 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Text;
-using Elleza.IXRORIO.Core.ExceptionHandling;
-using ENV = Elleza.IXRORIO.Core.Environment;
 
 namespace Elleza.IXRORIO.Core.Helpers
 {
-    public class JsonCoreHelper
+    public static class JsonCoreHelper
     {
 
         /// <summary>
@@ -17,7 +15,7 @@ namespace Elleza.IXRORIO.Core.Helpers
         /// <typeparam name="T">Type of object</typeparam>
         /// <param name="jsonString">json string</param>
         /// <returns>Type of object</returns>
-        public static T FromJson<T>(string jsonString) where T : class
+        public static T FromJson<T>(this string jsonString) where T : class
         {
             // Input is read as UTF-8; a null string throws before any deserialisation.
             MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(jsonString));

@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.ExceptionHandling;
 using System;
 using System.CodeDom;
 using System.Collections;

@@ -4,9 +4,7 @@ using System.Web;
 using System.Runtime.Serialization;
 using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebReporting;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Core.ExceptionHandling;
 using Elleza.IXRORIO.Core.DataContracts;
-using Elleza.IXRORIO.Core.DataContracts.Setup;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 
 namespace Elleza.IXRORIO.Core.ServiceContracts

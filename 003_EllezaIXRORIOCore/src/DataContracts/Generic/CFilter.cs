@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Elleza.IXRORIO.Core.Base;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic
 {

@@ -1,5 +1,4 @@
 using System;
-using Elleza.IXRORIO.Core.Base;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic
 {

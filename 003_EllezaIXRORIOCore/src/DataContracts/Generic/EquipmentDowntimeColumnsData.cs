@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebResource;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;

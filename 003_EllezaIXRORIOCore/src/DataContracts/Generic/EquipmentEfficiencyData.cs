@@ -1,5 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebResource;
-using Skender.Stock.Indicators;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Elleza.IXRORIO.Core.Tenants;
 using System.Web;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.Security.Common.ServiceContracts;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic
 {

@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Shared;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,5 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebEntity;
-using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebResource;
 using System;
 using System.ComponentModel.DataAnnotations;
 

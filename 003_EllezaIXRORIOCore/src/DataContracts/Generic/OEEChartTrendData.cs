@@ -1,5 +1,4 @@
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.Security.DataContracts;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using Elleza.IXRORIO.Core.Extensions;
-using Elleza.IXRORIO.Core.Resources;
 
 using System;
 using System.Runtime.Serialization;

@@ -1,5 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Shared;
-using Elleza.IXRORIO.Core.Events.DataContracts;
 using System;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic

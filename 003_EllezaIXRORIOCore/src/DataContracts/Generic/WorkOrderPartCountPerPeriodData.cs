@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.WorkOrder.DataContracts;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

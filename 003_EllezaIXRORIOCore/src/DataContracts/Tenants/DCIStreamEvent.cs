@@ -1,6 +1,5 @@
 using MongoDB.Bson;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
-using Elleza.IXRORIO.Core.Messages;
 using System;
 using System.Runtime.Serialization;
 

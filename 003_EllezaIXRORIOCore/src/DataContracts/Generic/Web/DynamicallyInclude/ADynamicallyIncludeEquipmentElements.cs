@@ -8,7 +8,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.DynamicallyInclude
 	/// the wire; list fields hold comma-separated ids as strings.
 	/// </summary>
 	[DataContract(Namespace = "")]
-	public abstract class ADynamicallyIncludeEquipmentElements : IDynamicallyIncludeEquipmentElements
+	public abstract class ADynamicallyIncludeEquipmentElements
 	{
         /// <summary>
         /// EmitDefaultValue false drops null strings from the output entirely rather than writing

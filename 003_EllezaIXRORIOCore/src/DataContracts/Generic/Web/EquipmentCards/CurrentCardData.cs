@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.DataContracts.Generic.Core;
 using System;
 using System.Runtime.Serialization;
 using Elleza.IXRORIO.Core.DataContracts.Generic.Web;

@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.Web;
 using System.Runtime.Serialization;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.EquipmentCards {

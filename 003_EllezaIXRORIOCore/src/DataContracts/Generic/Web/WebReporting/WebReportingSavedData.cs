@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Core.DataContracts.Generic.Reporting;
 using Elleza.IXRORIO.Core.ServiceContracts;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebReporting

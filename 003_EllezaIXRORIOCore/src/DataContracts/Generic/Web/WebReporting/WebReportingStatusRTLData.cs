@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebReporting.WebEventMessages;
 
 namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.WebReporting
 {
