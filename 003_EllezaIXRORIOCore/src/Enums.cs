@@ -953,6 +953,8 @@ namespace Elleza.IXRORIO.Core
         EquipmentPartNumber = 2,
         EquipmentUserUserGroupPartNumber = 3,
         EquipmentNone = 4,
+        EquipmentUser = 5,
+        EquipmentUserGroup = 6,
     }
     public enum GroupingUserGroups
     {
@@ -1131,4 +1133,30 @@ namespace Elleza.IXRORIO.Core
         Only = 3
     }
 
+    /// <summary>
+    /// What a web report's equipment section groups by; stored by name.
+    /// </summary>
+    public enum DisplayGroupForEquipment
+    {
+        Equipment = 0,
+        Users = 1,
+        Company = 2
+    }
+    /// <summary>
+    /// How the equipment of a mapping is picked; stored as the integer text ("0" report group).
+    /// </summary>
+    public enum EquipmentDisplayGroupingEnum
+    {
+        ReportGroup = 0,
+        ByPlant = 1,
+        ByPlantIncludeEquipmentNameSearch = 2
+    }
+    public enum SelectMultipleEquipmentsDefaultActionEnum
+    {
+        NoAction = 0
+    }
+    public enum EquipmentGroupingEnum
+    {
+        None = 0
+    }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 
 namespace Elleza.IXRORIO.Core

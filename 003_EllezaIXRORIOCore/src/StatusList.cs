@@ -14,6 +14,7 @@ namespace Elleza.IXRORIO.Core
         Active = 7,
         Inactive = 8,
         Closed = 9,
-        Confirmed = 10
+        Confirmed = 10,
+        Hold = 11
     }
 }

@@ -52,8 +52,8 @@ namespace Elleza.IXRORIO.Core
 
             // A saved setting with no weekday on either side and no quick select is treated as
             // Today.
-            if (p_savedConfigTimeFrameSettings.StartDay == (int)TimeFrameDays.DateOnly &&
-                p_savedConfigTimeFrameSettings.StopDay == (int)TimeFrameDays.DateOnly &&
+            if (p_savedConfigTimeFrameSettings.StartDay == (int)TimeFrameDays.None &&
+                p_savedConfigTimeFrameSettings.StopDay == (int)TimeFrameDays.None &&
                 qsType == QuickSelect.None)
             {
                 qsType = QuickSelect.Today;
@@ -93,11 +93,11 @@ namespace Elleza.IXRORIO.Core
                     DayOfWeek? startDay = (DayOfWeek)weekDayNow;
                     DayOfWeek? endDay = null;
 
-                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None)
                     {
                         startDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StartDay;
                     }
-                    if (p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.None)
                     {
                         endDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StopDay;
                     }
@@ -120,7 +120,7 @@ namespace Elleza.IXRORIO.Core
                     {
                         // The same weekday saved explicitly on both sides means a full 7-day span.
                         // A window derived from only one side covers just that day.
-                        if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly && p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.DateOnly)
+                        if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None && p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.None)
                         {
                             nDaysDiff = 7;
                         }
@@ -190,7 +190,7 @@ namespace Elleza.IXRORIO.Core
                     // The week starts on Sunday unless a start weekday is saved.
                     DayOfWeek qsStartDay = DayOfWeek.Sunday;
 
-                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None)
                     {
                         qsStartDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StartDay;
                     }
@@ -377,8 +377,8 @@ namespace Elleza.IXRORIO.Core
             DateTime startDate = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 0, 0, 0, 0);
             DateTime stopDate = startDate.AddDays(1);
 
-            if (p_savedConfigTimeFrameSettings.StartDay == (int)TimeFrameDays.DateOnly &&
-                p_savedConfigTimeFrameSettings.StopDay == (int)TimeFrameDays.DateOnly &&
+            if (p_savedConfigTimeFrameSettings.StartDay == (int)TimeFrameDays.None &&
+                p_savedConfigTimeFrameSettings.StopDay == (int)TimeFrameDays.None &&
                 qsType == QuickSelect.None)
             {
                 qsType = QuickSelect.Today;
@@ -415,11 +415,11 @@ namespace Elleza.IXRORIO.Core
                     DayOfWeek? startDay = null;
                     DayOfWeek? endDay = null;
 
-                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None)
                     {
                         startDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StartDay;
                     }
-                    if (p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.None)
                     {
                         endDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StopDay;
                     }
@@ -437,7 +437,7 @@ namespace Elleza.IXRORIO.Core
 
                     if (startDay == endDay)
                     {
-                        if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly && p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.DateOnly)
+                        if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None && p_savedConfigTimeFrameSettings.StopDay != (int)TimeFrameDays.None)
                         {
                             nDaysDiff = 7;
                         }
@@ -503,7 +503,7 @@ namespace Elleza.IXRORIO.Core
                     DayOfWeek dayOfWeek = dtNow.DayOfWeek;
                     DayOfWeek qsStartDay = DayOfWeek.Sunday;
 
-                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.DateOnly)
+                    if (p_savedConfigTimeFrameSettings.StartDay != (int)TimeFrameDays.None)
                     {
                         qsStartDay = (DayOfWeek)p_savedConfigTimeFrameSettings.StartDay;
                     }

@@ -97,13 +97,13 @@ namespace Elleza.IXRORIO.Core
             if (currentWOOStatusId == p_wooStatusIdToBeSet) return validStatusToBeSet;
 
             //if closed cannot be set to hold...
-            if (p_wooStatusIdToBeSet == (int)StatusList.Hold && currentWOOStatusId == (int)StatusList.Close) return validStatusToBeSet;
+            if (p_wooStatusIdToBeSet == (int)StatusList.Hold && currentWOOStatusId == (int)StatusList.Closed) return validStatusToBeSet;
             //if closed and no pass param...
-            if ((currentWOOStatusId == (int)StatusList.Close && !p_passClosed) || (p_passClosed && currentWOOStatusId == (int)StatusList.Close && p_wooStatusIdToBeSet != (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Active)) return validStatusToBeSet;
+            if ((currentWOOStatusId == (int)StatusList.Closed && !p_passClosed) || (p_passClosed && currentWOOStatusId == (int)StatusList.Closed && p_wooStatusIdToBeSet != (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Active)) return validStatusToBeSet;
             //if inactive and not set to active, hold or closed...
-            if (currentWOOStatusId == (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Active && p_wooStatusIdToBeSet != (int)StatusList.Close && p_wooStatusIdToBeSet != (int)StatusList.Hold) return validStatusToBeSet;
+            if (currentWOOStatusId == (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Active && p_wooStatusIdToBeSet != (int)StatusList.Closed && p_wooStatusIdToBeSet != (int)StatusList.Hold) return validStatusToBeSet;
             //if active and not set to inactive, hold or closed...
-            if (currentWOOStatusId == (int)StatusList.Active && p_wooStatusIdToBeSet != (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Close && p_wooStatusIdToBeSet != (int)StatusList.Hold) return validStatusToBeSet;
+            if (currentWOOStatusId == (int)StatusList.Active && p_wooStatusIdToBeSet != (int)StatusList.Inactive && p_wooStatusIdToBeSet != (int)StatusList.Closed && p_wooStatusIdToBeSet != (int)StatusList.Hold) return validStatusToBeSet;
 
             validStatusToBeSet = true;
             return validStatusToBeSet;
@@ -689,9 +689,9 @@ namespace Elleza.IXRORIO.Core
                         PartNumberId = item.PartNumberId,
                         PartNumber = item.PartNumber,
                         TimeStamp = item.TimeStamp,
-                        StatusId = (byte)(item.StatusAction == (int)WooAction.Start ? StatusList.Active : StatusList.Inactive), //in this context statusaction as same status id in the final context...
+                        StatusId = (byte)(item.StatusAction == (int)StatusActionTypes.Start ? StatusList.Active : StatusList.Inactive), //in this context statusaction as same status id in the final context...
                         StatusAction = item.StatusAction,
-                        StatusResourceKey = item.StatusAction == (int)WooAction.Start ? "Status.Active" : "Status.Inactive",
+                        StatusResourceKey = item.StatusAction == (int)StatusActionTypes.Start ? "Status.Active" : "Status.Inactive",
                     });
                 }
             }
@@ -804,7 +804,7 @@ namespace Elleza.IXRORIO.Core
                     PerPeriodData newItemPerPeriodData = null;
                     foreach (var wooEventItem in lstWOOInstance)
                     {
-                        if (wooEventItem.StatusId != (int)StatusList.Inactive && wooEventItem.StatusId != (int)StatusList.Close)
+                        if (wooEventItem.StatusId != (int)StatusList.Inactive && wooEventItem.StatusId != (int)StatusList.Closed)
                         {
 
                             // oldStatusAction is never updated, so every active-type event with a

@@ -11,6 +11,17 @@ namespace  Elleza.IXRORIO.Core.DataContracts.Generic
       [DataContract(Name = "EquipmentData")][Serializable]
     public class EquipmentData
     {
+      /// <summary>
+      /// Connection status of equipment reached through the PC link (0 and 1 are the plain
+      /// DCS offline and online states).
+      /// </summary>
+      public enum eConnectionStatus
+      {
+         DCSByPCStatusOffline = 2,
+         DCSByPCStatusOnline = 3,
+         DCSByPCAndDCSStatusOffline = 4,
+         DCSByPCAndDCSStatusOnline = 5
+      }
 
 
       [DataMember]

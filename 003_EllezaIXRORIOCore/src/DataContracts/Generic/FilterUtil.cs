@@ -1231,7 +1231,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         {
             // shift names (all names in backend)  
             string SelectedShift = (string)(filterDataContainer.FilterData[FilterName.ShiftNames.ToString()]) ?? string.Empty;
-            HashSet<string> ShiftNames = CHashSetUtil<string>.CreateFromArray(SelectedShift);
+            HashSet<string> ShiftNames = CHashSetUtil<string>.CreateFromArray(SelectedShift.Split(','));
 
             (p_reportTreeFilter as CReportTreeFilter).UpdateBaseFilter(FilterName.ShiftNames, ShiftNames);
             return p_reportTreeFilter;
@@ -1243,7 +1243,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         public static AReportFilter SetValueToReportTreeFilter(FilterName p_filterName, FilterDataContainer filterDataContainer, AReportFilter p_reportTreeFilter)
         {
             string ShiftIds = (string)(filterDataContainer.FilterData[p_filterName.ToString()]) ?? string.Empty;
-            HashSet<string> _ShiftIds = CHashSetUtil<string>.CreateFromArray(ShiftIds);
+            HashSet<string> _ShiftIds = CHashSetUtil<string>.CreateFromArray(ShiftIds.Split(','));
 
             (p_reportTreeFilter as CReportTreeFilter).UpdateBaseFilter(p_filterName, _ShiftIds);
             return p_reportTreeFilter;
@@ -1251,7 +1251,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         public static AReportFilter SetValueToReportTreeFilter(FilterName p_filterName, string p_value, AReportFilter p_reportTreeFilter)
         {
             string _p_value = p_value ?? string.Empty;
-            HashSet<string> list = CHashSetUtil<string>.CreateFromArray(_p_value);
+            HashSet<string> list = CHashSetUtil<string>.CreateFromArray(_p_value.Split(','));
 
             (p_reportTreeFilter as CReportTreeFilter).UpdateBaseFilter(p_filterName, list);
             return p_reportTreeFilter;
@@ -1264,7 +1264,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         public static AReportFilter SetValueForShiftMaxStopDatetime(FilterName p_filterName, FilterDataContainer filterDataContainer, AReportFilter p_reportTreeFilter)
         {
             string ShiftMaxStopDatetime = GetShiftStopDateTime(p_reportTreeFilter as CReportTreeFilter) ?? string.Empty;
-            HashSet<string> list = CHashSetUtil<string>.CreateFromArray(ShiftMaxStopDatetime);
+            HashSet<string> list = CHashSetUtil<string>.CreateFromArray(ShiftMaxStopDatetime.Split(','));
             (p_reportTreeFilter as CReportTreeFilter).UpdateBaseFilter(p_filterName, list);
             return p_reportTreeFilter;
         }

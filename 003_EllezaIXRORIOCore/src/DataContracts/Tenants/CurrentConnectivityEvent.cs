@@ -11,5 +11,18 @@ namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 		public byte ConnectivityType { get; set; }
 		public System.DateTimeOffset TimeStamp { get; set; }
 		public byte StatusAction { get; set; }
+
+		public enum eConnectivityTypes
+		{
+			DCSOnly = 1,
+			PCOnly = 2,
+			Both = 3
+		}
+
+		public enum eStatusActions
+		{
+			disconnected = 0,
+			connected = 1
+		}
 	}
 }

@@ -229,8 +229,8 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web
          if ( p_eventData.Color == COLOR_TRANSPARENT && p_eventData.StatusId == 0 )
             ConnectivityType = string.Empty;
          else
-            ConnectivityType = ( p_eventData.StatusId == (int)SourceType.Source ) ? Elleza.IXRORIO.Core.ConnectivityType.Source.GetDescription() :
-                ( p_eventData.StatusId == (int)SourceType.Command ) ? Elleza.IXRORIO.Core.ConnectivityType.Command.GetDescription() : Elleza.IXRORIO.Core.ConnectivityType.Rest.GetDescription();
+            ConnectivityType = ( p_eventData.StatusId == (int)Elleza.IXRORIO.Core.ConnectivityType.Source ) ? Elleza.IXRORIO.Core.ConnectivityType.Source.GetDescription() :
+                ( p_eventData.StatusId == (int)Elleza.IXRORIO.Core.ConnectivityType.Command ) ? Elleza.IXRORIO.Core.ConnectivityType.Command.GetDescription() : Elleza.IXRORIO.Core.ConnectivityType.Rest.GetDescription();
 
          ConnectivityColor = GetColor( p_eventData.Color );
 

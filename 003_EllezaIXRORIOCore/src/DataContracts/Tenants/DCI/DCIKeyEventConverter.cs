@@ -57,7 +57,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Tenants.DCI
                     // source, or empty if every entry is null.
                     if (val != null)
                     {
-                        writer.WriteStringValue(val);
+                        JsonSerializer.Serialize(writer, val, options);
                     }
                 }
                 writer.WriteEndArray();
@@ -70,7 +70,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Tenants.DCI
                 {
                     if (val != null)
                     {
-                        writer.WriteStringValue(val);
+                        JsonSerializer.Serialize(writer, val, options);
                     }
                 }
                 writer.WriteEndArray();
