@@ -98,6 +98,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         #region -- SQL --
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection connection = new SQLiteConnection(m_connectionString);
             RetryAction(connection.Open, "GetOpenConnection");
             return connection;

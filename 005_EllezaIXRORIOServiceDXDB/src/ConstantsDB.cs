@@ -33,6 +33,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 		#region private methods
 		private SQLiteConnection GetOpenConnection()
 		{
+			DXDBSchema.CreateMissingTables(m_connectionString);
 			SQLiteConnection conn = new SQLiteConnection(m_connectionString);
 			RetryAction( conn.Open, "GetOpenConnection" );
 			return conn;

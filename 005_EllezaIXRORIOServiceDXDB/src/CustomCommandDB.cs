@@ -497,6 +497,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <returns></returns>
         private SQLiteConnection GetOpenConnection()
 		{
+			DXDBSchema.CreateMissingTables(m_connectionString);
 			SQLiteConnection conn = new SQLiteConnection(m_connectionString);
 			RetryAction(conn.Open, "GetOpenConnection");
 			return conn;

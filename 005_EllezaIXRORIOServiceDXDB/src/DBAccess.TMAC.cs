@@ -156,6 +156,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             var dx = new SQLiteConnection(m_connectionString);
             RetryAction(dx.Open, "GetOpenConnection");
             return dx;

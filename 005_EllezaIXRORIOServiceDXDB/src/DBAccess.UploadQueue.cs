@@ -24,6 +24,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             var dx = new SQLiteConnection(m_connectionString);
             EquipmentDB.RetryAction(dx.Open, "Open Connection");
             return dx;

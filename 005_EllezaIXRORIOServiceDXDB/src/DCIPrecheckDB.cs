@@ -137,6 +137,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(this.m_sConnectionString);
             var conn = new SQLiteConnection(this.m_sConnectionString);
             // If opening never succeeds, this still returns the connection, unopened. The caller's
             // BeginTransaction then throws outside its own try block.

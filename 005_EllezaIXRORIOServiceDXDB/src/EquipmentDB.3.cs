@@ -285,6 +285,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             // Opening is wrapped in RetryAction. The caller owns the returned connection and must
             // dispose it.
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection cnn = new SQLiteConnection(m_connectionString);
             RetryAction(cnn.Open, "GetOpenConnection");
             return cnn;

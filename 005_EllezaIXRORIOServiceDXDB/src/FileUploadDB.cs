@@ -42,6 +42,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection connection = new SQLiteConnection(m_connectionString);
             EquipmentDB.RetryAction(connection.Open, "Open Connection");
             return connection;

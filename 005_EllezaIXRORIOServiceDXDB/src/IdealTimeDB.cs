@@ -152,6 +152,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             var connection = new SQLiteConnection(m_connectionString);
 
             RetryAction(() =>

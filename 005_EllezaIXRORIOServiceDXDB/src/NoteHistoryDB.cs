@@ -116,6 +116,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection con = new SQLiteConnection(m_connectionString);
             RetryAction(con.Open, "GetOpenConnection");
             return con;

@@ -106,6 +106,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection con = new SQLiteConnection(m_connectionString);
             RetryAction(con.Open, "GetOpenConnection");
             return con;

@@ -430,6 +430,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         private Devart.Data.SQLite.SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             Devart.Data.SQLite.SQLiteConnection connection = new Devart.Data.SQLite.SQLiteConnection(m_connectionString);
             RetryAction(new Action(((System.Data.Common.DbConnection)connection).Open), "GetOpenConnection");
             return connection;

@@ -257,6 +257,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         private SQLiteConnection GetOpenConnection()
         {            
             //try getting a connection open
+            DXDBSchema.CreateMissingTables(m_sConnectionString);
             SQLiteConnection oCon = new SQLiteConnection(m_sConnectionString);
             // Open is attempted up to four times: the first call and then three retries, 100 ms
             // apart. The last failure is rethrown.

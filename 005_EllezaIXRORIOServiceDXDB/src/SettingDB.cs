@@ -106,6 +106,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <returns>SQLiteConnection</returns>
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             SQLiteConnection oCon = new SQLiteConnection(m_connectionString);
             Console.WriteLine(Process.GetCurrentProcess().MainModule.FileName);
            

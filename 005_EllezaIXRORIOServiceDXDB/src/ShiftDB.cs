@@ -464,6 +464,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_sConnectionString);
             var c = new SQLiteConnection(m_sConnectionString);
             RetryAction(c.Open, "GetOpenConnection");
 

@@ -436,6 +436,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             var conn = new SQLiteConnection(m_connectionString);
             // Opening is retried because it can fail when the SQLite file is briefly busy.
             RetryAction(conn.Open, "GetOpenConnection");

@@ -75,6 +75,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         private SQLiteConnection GetOpenConnection()
         {
+            DXDBSchema.CreateMissingTables(m_connectionString);
             var sqlConnection = new SQLiteConnection(m_connectionString);
             // Opening a SQLite connection can fail briefly while another connection holds the
             // file, so the open is retried; the caller owns the connection and must dispose it.

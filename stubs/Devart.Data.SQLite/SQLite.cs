@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Mono.Data.Sqlite;
 
 namespace Devart.Data.SQLite
@@ -89,11 +90,25 @@ namespace Devart.Data.SQLite
         public override void Cancel() => m_inner.Cancel();
         public override void Prepare() => m_inner.Prepare();
         protected override DbParameter CreateDbParameter() => m_inner.CreateParameter();
-        public override int ExecuteNonQuery() => SQLiteException.Run(m_inner.ExecuteNonQuery);
-        public override object ExecuteScalar() => SQLiteException.Run(m_inner.ExecuteScalar);
+        public override int ExecuteNonQuery() => SQLiteException.Run(bound().ExecuteNonQuery);
+        public override object ExecuteScalar() => SQLiteException.Run(bound().ExecuteScalar);
         public new SQLiteDataReader ExecuteReader() => (SQLiteDataReader)ExecuteDbDataReader(CommandBehavior.Default);
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) =>
-            new SQLiteDataReader(SQLiteException.Run(() => m_inner.ExecuteReader(behavior)));
+            new SQLiteDataReader(SQLiteException.Run(() => bound().ExecuteReader(behavior)));
+
+        /// <summary>Mono.Data.Sqlite would bind a DateTimeOffset as its culture's text: it is bound as round-trip text.</summary>
+        private SqliteCommand bound()
+        {
+            foreach (DbParameter p in m_inner.Parameters)
+            {
+                if (p.Value is DateTimeOffset d)
+                {
+                    p.DbType = DbType.String;
+                    p.Value = d.ToString("o");
+                }
+            }
+            return m_inner;
+        }
 
         protected override void Dispose(bool disposing)
         {
@@ -123,8 +138,8 @@ namespace Devart.Data.SQLite
         public override bool HasRows => m_inner.HasRows;
         public override bool IsClosed => m_inner.IsClosed;
         public override int RecordsAffected => m_inner.RecordsAffected;
-        public override object this[int ordinal] => m_inner[ordinal];
-        public override object this[string name] => m_inner[name];
+        public override object this[int ordinal] => GetValue(ordinal);
+        public override object this[string name] => GetValue(GetOrdinal(name));
         public override bool Read() => SQLiteException.Run(m_inner.Read);
         public override bool NextResult() => SQLiteException.Run(m_inner.NextResult);
         public override void Close() => m_inner.Close();
@@ -139,7 +154,7 @@ namespace Devart.Data.SQLite
         public override decimal GetDecimal(int ordinal) => m_inner.GetDecimal(ordinal);
         public override double GetDouble(int ordinal) => m_inner.GetDouble(ordinal);
         public override IEnumerator GetEnumerator() => m_inner.GetEnumerator();
-        public override Type GetFieldType(int ordinal) => m_inner.GetFieldType(ordinal);
+        public override Type GetFieldType(int ordinal) => isDateTimeOffset(ordinal) ? typeof(DateTimeOffset) : m_inner.GetFieldType(ordinal);
         public override float GetFloat(int ordinal) => m_inner.GetFloat(ordinal);
         public override Guid GetGuid(int ordinal) => m_inner.GetGuid(ordinal);
         public override short GetInt16(int ordinal) => m_inner.GetInt16(ordinal);
@@ -148,8 +163,22 @@ namespace Devart.Data.SQLite
         public override string GetName(int ordinal) => m_inner.GetName(ordinal);
         public override int GetOrdinal(string name) => m_inner.GetOrdinal(name);
         public override string GetString(int ordinal) => m_inner.GetString(ordinal);
-        public override object GetValue(int ordinal) => m_inner.GetValue(ordinal);
-        public override int GetValues(object[] values) => m_inner.GetValues(values);
+
+        /// <summary>Columns declared DATETIMEOFFSET hold round-trip text and are read back as DateTimeOffset.</summary>
+        public override object GetValue(int ordinal)
+        {
+            var value = m_inner.GetValue(ordinal);
+            return value is string s && isDateTimeOffset(ordinal) ? DateTimeOffset.Parse(s, CultureInfo.InvariantCulture) : value;
+        }
+
+        public override int GetValues(object[] values)
+        {
+            int count = Math.Min(values.Length, FieldCount);
+            for (int i = 0; i < count; i++) values[i] = GetValue(i);
+            return count;
+        }
+
+        private bool isDateTimeOffset(int ordinal) => string.Equals(m_inner.GetDataTypeName(ordinal), "DATETIMEOFFSET", StringComparison.OrdinalIgnoreCase);
         public override bool IsDBNull(int ordinal) => m_inner.IsDBNull(ordinal);
 
         protected override void Dispose(bool disposing)
