@@ -9,7 +9,7 @@ namespace Elleza.IXRORIO.Service.DXCommon
     /// Builds the catalog of PCSDB variables that machine connections can read or write. Each entry
     /// carries a display name, a description, a direction and a system-constant flag.
     /// </summary>
-    public class CVPLCVariableHelper
+    public partial class CVPLCVariableHelper
     {
         /// <summary>
         /// Gets PCSDB Variables

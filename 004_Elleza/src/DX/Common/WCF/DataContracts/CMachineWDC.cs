@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.CBase;
 using System;
 using System.Runtime.Serialization;
 
