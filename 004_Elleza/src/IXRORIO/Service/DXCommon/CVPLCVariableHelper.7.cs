@@ -8,6 +8,9 @@ namespace Elleza.IXRORIO.Service.DXCommon
 {
     public partial class CVPLCVariableHelper
     {
+        /// <summary>Start of the display name of every VERICUT precheck variable.</summary>
+        private const string VERICUT_PRECHECK_PREFIX = "Precheck ";
+
         /// <summary>
         /// Builds one entry for each HeidenhainVariable member that has a case below. Entries
         /// follow Enum.GetValues order, which sorts by the members' numeric values, not by the

@@ -7,6 +7,22 @@ namespace Elleza.DX.Common.Dornier.Communication
 {
     public class ProductionCounterMessage : ADornierMessage
     {
+        #region Types
+
+        /// <summary>Data block code byte of a production counter telegram.</summary>
+        public enum DataBlockCode
+        {
+            ProductionBlockRequest = 0x01
+        }
+
+        /// <summary>Which counters a production counter request asks for.</summary>
+        public enum ProductionCounterRequest
+        {
+            CountersSinceStopMessage = 0x02
+        }
+
+        #endregion Types
+
         #region Members
 
         private List<DornierVariable> m_supportedDXVariables;

@@ -623,7 +623,7 @@ namespace Elleza.DX.Common.WCF.DataContracts
             }
 
             string sRet = string.Copy(p_sValue);
-            foreach(Match oMatch in SRegExUtil.DataAnyParam.Matches(p_sValue))
+            foreach(Match oMatch in g_oDataAnyParam.Matches(p_sValue))
             {
                 sRet = sRet.Replace(oMatch.Value, "*");
             }

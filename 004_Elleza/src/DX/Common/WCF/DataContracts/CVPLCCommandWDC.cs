@@ -200,7 +200,7 @@ namespace Elleza.DX.Common.WCF.DataContracts
             if (String.IsNullOrEmpty(this.EquipmentID))
                 throw new Exception(String.Format("Equipment ID is not defined for the command '{0}'", this.Name));
 
-            if (this.Startup == VPLCGroupStartup.None)
+            if (this.Startup == VPLCStartupType.NONE)
                 throw new Exception(String.Format("Startup type is not defined for the command '{0}'", this.Name));
 
 

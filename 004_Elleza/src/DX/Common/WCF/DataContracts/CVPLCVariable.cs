@@ -285,7 +285,7 @@ namespace Elleza.DX.Common.WCF.DataContracts
             Path = p_path;
         }
 
-        public CVPLCVariable(VPLCCommunicationProvider p_enumProvider, string p_sFunctionName, string p_sShortDescription, string p_sVerboseDescription, bool p_bIsConstant)
+        public CVPLCVariable(VPLCCommunicationProvider p_enumProvider, string p_sFunctionName, string p_sShortDescription, string p_sVerboseDescription, bool p_bIsConstant = false)
         {
             Provider = p_enumProvider;
             VariableName = p_sFunctionName;

@@ -100,7 +100,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.CurrentData
         {
             // A null or empty display mode falls back to PPS, so setLabelsForDisplayAs always
             // compares against a known value.
-            m_displayAs = string.IsNullOrEmpty(p_displayAs) ? PPHDisplayAs.PPS.ToString() : p_displayAs;
+            m_displayAs = string.IsNullOrEmpty(p_displayAs) ? PPHDisplayAs.Hour.ToString() : p_displayAs;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.CurrentData
         {
             // Resource keys are renamed in place on the shared card objects. The trailing ToList
             // forces the lazy Select to run; without it, no key would change.
-            if (m_displayAs == PPHDisplayAs.PPM.ToString())
+            if (m_displayAs == PPHDisplayAs.Minute.ToString())
             {
                 // The presence check covers only the plan key; when it is missing, the percent key
                 // is left as it is, even if it is present.
@@ -129,7 +129,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.CurrentData
                     }).ToList();
                 }
             }
-            else if (m_displayAs == PPHDisplayAs.PPS.ToString())
+            else if (m_displayAs == PPHDisplayAs.Hour.ToString())
             {
                 // This is the reverse swap, which restores the PPH keys that an earlier PPM pass
                 // on the same list replaced.
