@@ -15,7 +15,11 @@ namespace Elleza.IXRORIO.DuplexHttp
   /// <summary>
   /// The numeric values are part of the contract and must stay stable.
   /// </summary>
-  HttpSession = 1
+  HttpSession = 1,
+  /// <summary>
+  /// The session id travels in the SOAP headers of each message.
+  /// </summary>
+  EnabledForSoapHeaders = 2
  }
 
  //
