@@ -1,4 +1,4 @@
-using Focas1;
+using static Focas1;
 using Elleza.DX.Common;
 using Elleza.DX.Common.Helper;
 using Elleza.DX.Common.WCF.DataContracts;
