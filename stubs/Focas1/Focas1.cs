@@ -13,8 +13,11 @@ public class Focas1
 {
     public enum focas_ret
     {
-        EW_PROTOCOL = -17, EW_SOCKET = -16, EW_HANDLE = -8, EW_BUSY = -1, EW_OK = 0, EW_FUNC = 1, EW_LENGTH = 2,
-        EW_NUMBER = 3, EW_ATTRIB = 4, EW_DATA = 5, EW_NOOPT = 6, EW_BUFFER = 10, EW_MODE = 12, EW_REJECT = 13, EW_PASSWD = 17
+        EW_UNKNOWN = -18, EW_PROTOCOL = -17, EW_SOCKET = -16, EW_NODLL = -15, EW_BUS = -11, EW_SYSTEM2 = -10, EW_HSSB = -9, EW_HANDLE = -8,
+        EW_VERSION = -7, EW_UNEXP = -6, EW_SYSTEM = -5, EW_PARITY = -4, EW_MMCSYS = -3, EW_RESET = -2, EW_BUSY = -1, EW_OK = 0,
+        EW_FUNC = 1, EW_LENGTH = 2, EW_NUMBER = 3, EW_ATTRIB = 4, EW_DATA = 5, EW_NOOPT = 6, EW_PROT = 7, EW_OVRFLOW = 8, EW_PARAM = 9,
+        EW_BUFFER = 10, EW_PATH = 11, EW_MODE = 12, EW_REJECT = 13, EW_DTSRVR = 14, EW_ALARM = 15, EW_STOP = 16, EW_PASSWD = 17,
+        DNC_CANCEL = -32768, DNC_OPENERR = -514, DNC_NOFILE = -516, DNC_READERR = -517
     }
     public const short EW_PROTOCOL = (short)focas_ret.EW_PROTOCOL;
     public const short EW_SOCKET = (short)focas_ret.EW_SOCKET;
@@ -29,7 +32,8 @@ public class Focas1
     public const short EW_PASSWD = (short)focas_ret.EW_PASSWD;
 
     private static Dictionary<string, string> s_values;
-    private static ushort s_hHandle;
+    private static ushort s_hLastHandle;
+    private static readonly HashSet<ushort> s_handles = new HashSet<ushort>();
     private static short s_shPath = 1;
 
     public static short cnc_allclibhndl3(string ip, ushort port, int timeout, out ushort FlibHndl)
@@ -40,13 +44,14 @@ public class Focas1
             return EW_SOCKET;
         s_values = File.ReadAllLines(sFile).Where(l => l.Contains("=")).Select(l => l.Split(new[] { '=' }, 2))
             .GroupBy(a => a[0].Trim()).ToDictionary(g => g.Key, g => g.Last()[1].Trim());
-        FlibHndl = ++s_hHandle;
+        FlibHndl = ++s_hLastHandle;
+        s_handles.Add(FlibHndl);
         return EW_OK;
     }
 
     public static short cnc_freelibhndl(ushort FlibHndl)
     {
-        return FlibHndl == s_hHandle && FlibHndl != 0 ? EW_OK : (short)focas_ret.EW_HANDLE;
+        return s_handles.Remove(FlibHndl) ? EW_OK : (short)focas_ret.EW_HANDLE;
     }
 
     private static string Value(string p_sKey)
@@ -55,12 +60,18 @@ public class Focas1
         return s_values != null && s_values.TryGetValue(p_sKey, out sValue) ? sValue : null;
     }
 
-    private static object Convert(string p_sValue, Type p_type)
+    private static object Convert(string p_sValue, Type p_type, object p_oCurrent = null)
     {
         if (p_type == typeof(string))
             return p_sValue ?? "";
         if (p_type == typeof(char[]))
             return (p_sValue ?? "").ToCharArray();
+        if (p_type.IsArray && p_oCurrent != null)
+        {
+            Array values = (Array)Convert(p_sValue, p_type, null);
+            Array.Copy(values, (Array)p_oCurrent, Math.Min(values.Length, ((Array)p_oCurrent).Length));
+            return p_oCurrent;
+        }
         if (p_type.IsArray)
             return ToArray((p_sValue ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => Convert(s.Trim(), p_type.GetElementType())).ToArray(), p_type.GetElementType());
         return System.Convert.ChangeType(string.IsNullOrEmpty(p_sValue) ? "0" : p_sValue, p_type, System.Globalization.CultureInfo.InvariantCulture);
@@ -76,7 +87,7 @@ public class Focas1
     // Fills every public field of the caller's block from the keys below p_sKey; nested blocks are filled in turn.
     private static short Fill(ushort p_hHandle, object p_oBlock, string p_sKey)
     {
-        if (p_hHandle == 0 || p_hHandle != s_hHandle)
+        if (Check(p_hHandle) != EW_OK)
             return (short)focas_ret.EW_HANDLE;
         foreach (var field in p_oBlock.GetType().GetFields())
         {
@@ -88,7 +99,7 @@ public class Focas1
                 field.SetValue(p_oBlock, oNested);
             }
             else
-                field.SetValue(p_oBlock, Convert(Value(sKey), field.FieldType));
+                field.SetValue(p_oBlock, Convert(Value(sKey), field.FieldType, field.GetValue(p_oBlock)));
         }
         return EW_OK;
     }
@@ -96,7 +107,7 @@ public class Focas1
     // Copies the input's text for p_sKey into the caller's buffer.
     private static short Text(ushort p_hHandle, string p_sKey, char[] p_buffer, ref int p_nLength)
     {
-        if (p_hHandle == 0 || p_hHandle != s_hHandle)
+        if (Check(p_hHandle) != EW_OK)
             return (short)focas_ret.EW_HANDLE;
         string sText = Value(p_sKey) ?? "";
         p_nLength = Math.Min(sText.Length, Math.Min(p_buffer.Length, p_nLength));
@@ -104,16 +115,21 @@ public class Focas1
         return EW_OK;
     }
 
+    private static short Check(ushort p_hHandle)
+    {
+        return s_handles.Contains(p_hHandle) ? EW_OK : (short)focas_ret.EW_HANDLE;
+    }
+
     private static short Number<T>(ushort p_hHandle, string p_sKey, out T p_value)
     {
         p_value = (T)Convert(Value(p_sKey), typeof(T));
-        return p_hHandle != 0 && p_hHandle == s_hHandle ? EW_OK : (short)focas_ret.EW_HANDLE;
+        return Check(p_hHandle);
     }
 
     // Writes the caller's block back under p_sKey, so that later reads see it.
     private static short Store(ushort p_hHandle, object p_oBlock, string p_sKey)
     {
-        if (p_hHandle == 0 || p_hHandle != s_hHandle)
+        if (Check(p_hHandle) != EW_OK)
             return (short)focas_ret.EW_HANDLE;
         foreach (var field in p_oBlock.GetType().GetFields())
         {
@@ -130,7 +146,7 @@ public class Focas1
     {
         s_sUpload = Value("upload." + p_sProgram);
         s_nUploaded = 0;
-        return p_hHandle != 0 && p_hHandle == s_hHandle ? (s_sUpload == null ? EW_DATA : EW_OK) : (short)focas_ret.EW_HANDLE;
+        return Check(p_hHandle) != EW_OK ? Check(p_hHandle) : s_sUpload == null ? EW_DATA : EW_OK;
     }
 
     private const short EW_DATA = (short)focas_ret.EW_DATA;
@@ -167,14 +183,14 @@ public class Focas1
         path_no = s_shPath;
         return Number(FlibHndl, "getpath.maxpath_no", out maxpath_no);
     }
-    public static short cnc_setpath(ushort FlibHndl, short path_no) { s_shPath = path_no; return Number(FlibHndl, "", out int nUnused); }
+    public static short cnc_setpath(ushort FlibHndl, short path_no) { s_shPath = path_no; return Check(FlibHndl); }
     public static short cnc_getfigure(ushort FlibHndl, short data_type, out short valid_fig, short[] dec_fig_in, short[] dec_fig_out)
     {
         short[] figures = (short[])Convert(Value("getfigure." + data_type), typeof(short[]));
         valid_fig = (short)Math.Min(figures.Length, dec_fig_in.Length);
         Array.Copy(figures, dec_fig_in, valid_fig);
         Array.Copy(figures, dec_fig_out, Math.Min(valid_fig, dec_fig_out.Length));
-        return Number(FlibHndl, "", out int nUnused);
+        return Check(FlibHndl);
     }
     public static short cnc_modal(ushort FlibHndl, short type, short block, ODBMDL_3 a) { return Fill(FlibHndl, a, "modal." + type); }
     public static short cnc_rdactpt(ushort FlibHndl, out int prog_no, out int blk_no) { Number(FlibHndl, "rdactpt.blk_no", out blk_no); return Number(FlibHndl, "rdactpt.prog_no", out prog_no); }
@@ -206,7 +222,7 @@ public class Focas1
         num = (uint)Math.Min(num, data.Length);
         for (uint i = 0; i < num; i++)
             data[i] = (double)Convert(Value("rdpmacror2." + type + "." + (s_no + i)), typeof(double));
-        return Number(FlibHndl, "", out int nUnused);
+        return Check(FlibHndl);
     }
     public static short cnc_rdposition(ushort FlibHndl, short type, ref short data_num, ODBPOS a) { Number(FlibHndl, "rdposition.data_num", out data_num); return Fill(FlibHndl, a, "rdposition"); }
     public static short cnc_rdprgnum(ushort FlibHndl, ODBPRO a) { return Fill(FlibHndl, a, "rdprgnum"); }
@@ -226,45 +242,56 @@ public class Focas1
     }
     public static short pmc_rdpmctitle(ushort FlibHndl, ODBPMCTITLE a) { return Fill(FlibHndl, a, "rdpmctitle"); }
 
-    public class ODBSYS { }
-    public class ODBST { }
-    public class ODBALM { }
-    public class ALMINFO_2 { }
-    public class ODBALMMSG { }
-    public class ODBALMMSG2 { }
-    public class ODBEXEPRG { }
-    public class ODBMDL_3 { }
-    public class ODBAXDT { }
-    public class ODBAXISNAME { }
-    public class ODBCMD { }
-    public class ODBSPDI { }
-    public class ODBDY2_1 { }
+    // The blocks the DX code reads, with the fields it uses; arrays have the library's sizes.
+    public class ODBSYS { public short addinfo; public short max_axis; public char[] cnc_type = new char[2]; public char[] mt_type = new char[2]; public char[] series = new char[4]; public char[] version = new char[4]; public char[] axes = new char[2]; }
+    public class ODBST { public short tmmode; public short aut; public short run; public short motion; public short mstb; public short emergency; public short alarm; public short edit; }
+    public class ODBALM { public short data; }
+    public class ALMINFO2_data { public int alm_no; public short msg_len; public string alm_msg; }
+    public class ALMINFO_2 { public ALMINFO2_data msg1, msg2, msg3, msg4, msg5; }
+    public class ODBALMMSG_data { public int alm_no; public short type; public short msg_len; public string alm_msg; }
+    public class ODBALMMSG { public ODBALMMSG_data msg1; }
+    public class ODBALMMSG2_data { public int alm_no; public short type; public short msg_len; public string alm_msg; }
+    public class ODBALMMSG2 { public ODBALMMSG2_data msg1, msg2, msg3, msg4, msg5, msg6, msg7, msg8, msg9, msg10; }
+    public class ODBEXEPRG { public char[] name = new char[36]; public int o_num; }
+    public class MODAL_AUX_data { public int aux_data; }
+    public class ODBMDL_3 { public MODAL_AUX_data aux; }
+    public class ODBAXDT_data { public string name; public int data; public short dec; public short unit; }
+    public class ODBAXDT { public ODBAXDT_data data1, data2, data3, data4, data5, data6, data7, data8, data9, data10, data11, data12, data13, data14, data15, data16, data17, data18, data19, data20; }
+    public class ODBAXISNAME_data { public char name; public char suff; }
+    public class ODBAXISNAME { public ODBAXISNAME_data data1, data2, data3, data4, data5, data6, data7, data8; }
+    public class ODBCMD_data { public int cmd_val; public int dec_val; }
+    public class ODBCMD { public ODBCMD_data cmd0, cmd1, cmd2, cmd3, cmd4, cmd5, cmd6, cmd7, cmd8, cmd9, cmd10, cmd11, cmd12, cmd13, cmd14, cmd15, cmd16, cmd17, cmd18, cmd19, cmd20, cmd21, cmd22, cmd23, cmd24, cmd25, cmd26, cmd27, cmd28, cmd29; }
+    public class ODBSPDI_data { public byte sgnl1; }
+    public class ODBSPDI { public ODBSPDI_data di1, di2, di3, di4, di5, di6, di7, di8; }
+    public class POS { public int[] absolute = new int[3]; }
+    public class ODBDY2_1 { public short axis; public int alarm; public int prgnum; public int prgmnum; public int seqnum; public int actf; public int acts; public POS pos; }
     public class ODBM { public short datano; public int mcr_val; public short dec_val; }
-    public class IODBSGNL { }
-    public class IODBPSD_1 { }
-    public class IODBPSD_3 { }
-    public class IODBPSD_4 { }
-    public class ODBPDFDRV { }
-    public class ODBPM { }
-    public class ODBPOS { }
-    public class ODBPRO { }
-    public class ODBSPEED { }
-    public class ODBSPN { }
-    public class ODBSPLOAD { }
-    public class ODBTOFS { }
-    public class ODBTLINF2 { }
-    public class IODBZOFS { }
-    public class ODBACT { }
-    public class ODBACT2 { }
-    public class IODBPMC0 { }
-    public class IODBPMC1 { }
-    public class IODBPMC2 { }
-    public class ODBPMCTITLE { }
-    public class ODBAXDT_data { }
-    public class ODBCMD_data { }
-    public class ODBSPDI_data { }
-    public class ODBALMMSG2_data { }
-    public class ALMINFO2_data { }
-    public class REALPRM { }
-    public class POSELMALL { }
+    public class IODBSGNL { public short datano; public short type; public short mode; public short hndl_ax; public short hndl_mv; public short rpd_ovrd; public short jog_ovrd; public short feed_ovrd; public short spdl_ovrd; public short blck_del; public short sngl_blck; public short machn_lock; public short dry_run; public short mem_prtct; public short feed_hold; }
+    public class IODBPSD_1 { public short datano; public short type; public byte cdata; public short idata; public int ldata; }
+    public class IODBPSD_3_data { public byte[] cdatas = new byte[32]; public short[] idatas = new short[32]; public int[] ldatas = new int[32]; }
+    public class IODBPSD_3 { public short datano; public short type; public IODBPSD_3_data datas; }
+    public class REALPRM { public int prm_val; public int dec_val; }
+    public class IODBPSD_4_data { public REALPRM rdata1, rdata2, rdata3, rdata4, rdata5, rdata6, rdata7, rdata8; }
+    public class IODBPSD_4 { public short datano; public short type; public IODBPSD_4_data rdatas; }
+    public class ODBPDFDRV { public short max_num; public string drive1, drive2, drive3, drive4, drive5, drive6, drive7, drive8, drive9, drive10, drive11, drive12, drive13, drive14, drive15, drive16; }
+    public class ODBPM { public int mcr_val; public short dec_val; }
+    public class POSELM { public int data; public short dec; public short unit; public short disp; public char name; public char suff; }
+    public class POSELMALL { public POSELM abs, mach, rel, dist; }
+    public class ODBPOS { public POSELMALL p1, p2, p3, p4, p5, p6, p7, p8; }
+    public class ODBPRO { public short data; public short mdata; }
+    public class SPEEDELM { public int data; public short dec; public short unit; }
+    public class ODBSPEED { public SPEEDELM actf, acts; }
+    public class ODBSPN { public short datano; public short type; public short[] data = new short[4]; }
+    public class LOADELM { public int data; public short dec; public short unit; }
+    public class SPLOADELM { public LOADELM spload, spspeed; }
+    public class ODBSPLOAD { public SPLOADELM spload1, spload2, spload3, spload4; }
+    public class ODBTOFS { public short datano; public short type; public int data; }
+    public class ODBTLINF2 { public short ofs_type; public short use_no; public short ofs_enable; }
+    public class IODBZOFS { public short datano; public short type; public int[] data = new int[8]; }
+    public class ODBACT { public int data; }
+    public class ODBACT2 { public short datano; public short type; public int[] data = new int[4]; }
+    public class IODBPMC0 { public short type_a; public short type_d; public short datano_s; public short datano_e; public byte[] cdata = new byte[5]; }
+    public class IODBPMC1 { public short type_a; public short type_d; public short datano_s; public short datano_e; public short[] idata = new short[5]; }
+    public class IODBPMC2 { public short type_a; public short type_d; public short datano_s; public short datano_e; public int[] ldata = new int[5]; }
+    public class ODBPMCTITLE { public string mtb; public string machine; public string type; }
 }

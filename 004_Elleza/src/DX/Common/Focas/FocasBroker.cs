@@ -210,7 +210,7 @@ namespace Elleza.DX.Common.Focas
             {
                 // cnc_getpath's result is expected to parse as a short; otherwise short.Parse
                 // throws.
-                short maxPath = short.Parse(m_wrapper.cnc_getpath());
+                short maxPath = short.Parse(m_wrapper.cnc_getpath(false));
                 for (short i = 1; i <= maxPath; i++)
                 {
                     m_wrapper.SetPath(i);
@@ -387,7 +387,7 @@ namespace Elleza.DX.Common.Focas
 
         private string getMaxPaths()
         {
-            string result = m_wrapper.cnc_getpath();
+            string result = m_wrapper.cnc_getpath(false);
             return $"max paths: {result}";
         }
 

@@ -365,7 +365,7 @@ namespace Elleza.DX.Common.Focas
 				case 17: return Focas1.focas_ret.EW_PASSWD;
 				// Enum.IsDefined needs the value in the enum's underlying type. A short is passed
 				// here, so this only succeeds if focas_ret is backed by short.
-				default: return System.Enum.IsDefined(typeof(Elleza.DX.Common.Focas.Focas1.focas_ret), p_code) ? (Elleza.DX.Common.Focas.Focas1.focas_ret)p_code : Focas1.focas_ret.EW_UNKNOWN;
+				default: return System.Enum.IsDefined(typeof(Focas1.focas_ret), p_code) ? (Focas1.focas_ret)p_code : Focas1.focas_ret.EW_UNKNOWN;
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace Elleza.DX.Common.Mazak
         /// </summary>
         public static void ThrowExceptionIfNecessary(int p_iResult)
         {
-            if (p_iResult == (int)Ntif.MazError.MAZERR_NORMAL) return;
+            if (p_iResult == (int)Ntif.MazError.MAZERR_OK) return;
             ThrowExceptionIfNecessary((Ntif.MazError)p_iResult);
         }
         /// <summary>
@@ -38,7 +38,7 @@ namespace Elleza.DX.Common.Mazak
         /// </summary>
         public static void ThrowExceptionIfNecessary(Ntif.MazError p_eResult)
         {
-            if (p_eResult == Ntif.MazError.MAZERR_NORMAL) return;
+            if (p_eResult == Ntif.MazError.MAZERR_OK) return;
 
             string msg = GetReturnMessage(p_eResult);
 
@@ -106,7 +106,7 @@ namespace Elleza.DX.Common.Mazak
                 strbMessage.Append("ERROR - An attempt to input tool data was made, but the tool data interferes. ");
             else if (p_enumReturnCode == Ntif.MazError.MAZERR_NONE)
                 strbMessage.Append("ERROR - No specified program. ");
-            else if (p_enumReturnCode == Ntif.MazError.MAZERR_NORMAL)
+            else if (p_enumReturnCode == Ntif.MazError.MAZERR_OK)
                 strbMessage.Append("ERROR - Normally completed. ");
             else if (p_enumReturnCode == Ntif.MazError.MAZERR_OPTION)
                 strbMessage.Append("ERROR - No option. ");
@@ -1965,7 +1965,7 @@ namespace Elleza.DX.Common.Mazak
         /// </summary>
         static public TimeSpan ToTimeSpan(Ntif.MAZ_NCTIME p_oNcTime)
         {
-            return new TimeSpan(p_oNcTime.hor, p_oNcTime.min, p_oNcTime.sec);
+            return new TimeSpan((int)p_oNcTime.hor, (int)p_oNcTime.min, (int)p_oNcTime.sec);
         }
 
         /// <summary>
@@ -2009,8 +2009,8 @@ namespace Elleza.DX.Common.Mazak
             var sts = new MazakAxisStatus();
             sts.IsValid = p_Sts.GetBit(0);
             sts.IsSubMicron = p_Sts.GetBit(1);
-            sts.Unit = p_Sts.GetBit(2) ? MazakPositionUnit.Inch : MazakPositionUnit.Metric;
-            sts.AxisType = p_Sts.GetBit(3) ? MazakAxisType.Rotational : MazakAxisType.Linear;
+            sts.Unit = p_Sts.GetBit(2) ? MazakPositionUnit.inch : MazakPositionUnit.mm;
+            sts.AxisType = p_Sts.GetBit(3) ? MazakAxisType.Rotary : MazakAxisType.Linear;
             // Bit 4 has inverted sense: a set bit means the feedrate is not valid. A status of
             // 0x10 therefore gives IsFeedrateValid false.
             sts.IsFeedrateValid = !p_Sts.GetBit(4);
@@ -2025,7 +2025,7 @@ namespace Elleza.DX.Common.Mazak
         {
             var sts = new MazakWorkCoordStatus();
             sts.IsAxisValid = p_Sts.GetBit(0);
-            sts.AxisType = p_Sts.GetBit(1) ? MazakAxisType.Rotational : MazakAxisType.Linear;
+            sts.AxisType = p_Sts.GetBit(1) ? MazakAxisType.Rotary : MazakAxisType.Linear;
 
             return sts;
         }
