@@ -6,7 +6,6 @@ using log4net;
 using Opc.Ua;
 using Opc.Ua.Client;
 using System.Security.Cryptography.X509Certificates;
-using Elleza.IXRORIO.Security;
 
 namespace Elleza.IXRORIO.Service.OPC {
     /// <summary>

@@ -1,4 +1,3 @@
-using Elleza.IXRORIO.Core.Extensions;
 
 namespace Elleza.IXRORIO.Service.OPC
 {

@@ -1,8 +1,5 @@
 using Opc.Ua;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Logging;
-using Elleza.IXRORIO.Model;
-using Elleza.IXRORIO.Service.OPC.UA.Siemens.Events;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -368,7 +365,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
                 return strResult;
             }
 
-            if (enumType == SiemensVariableType.Parameters)
+            if (enumType == SiemensVariableType.R)
             {
                 int iName;
 

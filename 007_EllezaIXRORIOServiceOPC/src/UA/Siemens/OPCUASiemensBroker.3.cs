@@ -2,7 +2,6 @@ using log4net;
 using Opc.Ua;
 using Opc.Ua.Client;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Service.OPC.UA.Siemens.Enum;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,13 +1,6 @@
 using Opc.Ua;
 using Opc.Ua.Client;
-using Elleza.IXRORIO.Config;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.DataAccess;
-using Elleza.IXRORIO.Service.OPC.Base.Config;
-using Elleza.IXRORIO.Service.OPC.Base.Discovery;
-using Elleza.IXRORIO.Service.OPC.UA.Base;
-using Elleza.IXRORIO.Service.OPC.UA.Configuration;
-using Elleza.IXRORIO.Service.OPC.UA.RealTimeData2;
 using System;
 
 namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
@@ -61,7 +54,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
             m_broker.UnsubscribeFromSimilarItems("Sub Program ");
             m_broker.UnsubscribeFromSimilarItems("User Frame Count ");
             // The "Variables " prefix covers every controller variable item, whatever its
-            // category. That includes the ChannelUser, ChannelMacro and GlobalUser names, which
+            // category. That includes the MGUD, SGUD and GUD names, which
             // all start with "Variables {category} ...".
             m_broker.UnsubscribeFromSimilarItems("Variables ");
 
@@ -90,9 +83,9 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
                 m_broker.SubscribeToItem(String.Format("Geo Axis Count [{0}]", i), "ns=2;s=" + GetGeoAxisCountQuery(ch), 1000, this.onGeoAxisCountChange);
 
                 // CHAN USER variables
-                string category = SiemensVariableType.ChannelUser.ToString();
+                string category = SiemensVariableType.MGUD.ToString();
                 // Variable item names follow the pattern "Variables {category} {variable}
-                // [{channel}]". For channel 1 in this category that gives "Variables ChannelUser
+                // [{channel}]". For channel 1 in this category that gives "Variables MGUD
                 // _ROT_AX_NAME_EXIST_1 [1]". The category text comes from the enum's ToString, so
                 // renaming an enum member changes these names.
                 m_broker.SubscribeToItem(String.Format("Variables {0} _ROT_AX_NAME_EXIST_1 [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesRotAxNameExist1Query(ch), 1000, this.onVariableChange);
@@ -105,10 +98,10 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
                 m_broker.SubscribeToItem(String.Format("Variables {0} _TOOL_CHANGE_ROT_AX_POS_ENABLE [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesToolChangeRotAxPosEnableQuery(ch), 1000, this.onVariableChange);
 
                 // CHAN MACRO variables
-                category = SiemensVariableType.ChannelMacro.ToString();
-                // From here on, category holds ChannelMacro. The query builders still carry the
+                category = SiemensVariableType.SGUD.ToString();
+                // From here on, category holds SGUD. The query builders still carry the
                 // ChannelUserVariables prefix in their names, but the display names use the
-                // ChannelMacro category text.
+                // SGUD category text.
                 m_broker.SubscribeToItem(String.Format("Variables {0} E_MEAS [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesEMeasQuery(ch), 1000, this.onVariableChange);
                 // Items in these lists go to one of two handlers, onVariableChange or
                 // onVariablesChange. The handler chosen for each name decides how its value
@@ -190,7 +183,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
                 m_broker.SubscribeToItem(String.Format("Variables {0} _E_S_NEW [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesESNewQuery(ch), 1000, this.onVariableChange);
                 // Numbered entries such as "_E_TR 1" through "_E_TR 8" each have their own query
                 // builder and their own display name. The number is placed before the channel
-                // suffix, giving "Variables ChannelMacro _E_TR 3 [2]" for entry 3 of channel 2.
+                // suffix, giving "Variables SGUD _E_TR 3 [2]" for entry 3 of channel 2.
                 m_broker.SubscribeToItem(String.Format("Variables {0} _E_TR 1 [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesETrQuery1(ch), 1000, this.onVariablesChange);
                 m_broker.SubscribeToItem(String.Format("Variables {0} _E_TR 2 [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesETrQuery2(ch), 1000, this.onVariablesChange);
                 m_broker.SubscribeToItem(String.Format("Variables {0} _E_TR 3 [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesETrQuery3(ch), 1000, this.onVariablesChange);
@@ -416,11 +409,11 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
                 m_broker.SubscribeToItem(String.Format("Variables {0} _ZSFR [{1}]", category, i), "ns=2;s=" + GetChannelUserVariablesZsfrQuery(ch), 1000, this.onVariablesChange);
 
 
-                // The GlobalUser category is still subscribed inside the channel loop. Its names
+                // The GUD category is still subscribed inside the channel loop. Its names
                 // carry the channel suffix, and ch is passed to each builder, so every channel
                 // gets its own copy of these items.
-                category = SiemensVariableType.GlobalUser.ToString();
-                // Display names for this block read "Variables GlobalUser _DIGIT [n]". They begin
+                category = SiemensVariableType.GUD.ToString();
+                // Display names for this block read "Variables GUD _DIGIT [n]". They begin
                 // with "Variables ", so the same prefix removal at the top clears them.
                 m_broker.SubscribeToItem(String.Format("Variables {0} _DIGIT [{1}]", category, i), "ns=2;s=" + GetGlobalUserVariablesDigitQuery(ch), 1000, this.onVariableChange);
                 m_broker.SubscribeToItem(String.Format("Variables {0} _F_NCK_CHAN_INFO [{1}]", category, i), "ns=2;s=" + GetGlobalUserVariablesFNckChanInfoQuery(ch), 1000, this.onVariablesChange);

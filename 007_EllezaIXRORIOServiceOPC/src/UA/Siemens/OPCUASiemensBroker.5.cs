@@ -2,7 +2,6 @@ using Opc.Ua;
 using Opc.Ua.Client;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.OPC.UA;
-using Elleza.IXRORIO.Service.OPC.UA.Huettinger;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;

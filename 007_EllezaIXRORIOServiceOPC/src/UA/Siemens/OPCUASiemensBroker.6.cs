@@ -140,17 +140,17 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens {
         }
 
         /// <summary>
-        /// Identifiers matching none of the prefixes yield None.
+        /// Identifiers matching none of the prefixes yield NONE.
         /// </summary>
         private SiemensVariableType getVariableGudTypeFromNodeIdentifier(MonitoredItem p_oMonitoredItem) {
             var sId = p_oMonitoredItem.ResolvedNodeId.Identifier.ToString();
-            var eType = SiemensVariableType.None;
+            var eType = SiemensVariableType.NONE;
             if (sId.StartsWith(SGUD_PREFIX)) {
                 eType = SiemensVariableType.SGUD;
             } else if (sId.StartsWith(MGUD_PREFIX)) {
                 eType = SiemensVariableType.MGUD;
             } else if (sId.StartsWith(GUD_PREFIX)) {
-                eType = SiemensVariableType.GlobalUnit;
+                eType = SiemensVariableType.GUD;
             }
 
             return eType;
@@ -193,8 +193,8 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens {
 
         private void setupVariables(int p_iPath,SiemensVariableType p_eType) {
             setupVariables(p_iPath);
-            // The None type never gets its own variable dictionary.
-            if (p_eType != SiemensVariableType.None && !m_dictVariables[p_iPath].ContainsKey(p_eType)) {
+            // The NONE type never gets its own variable dictionary.
+            if (p_eType != SiemensVariableType.NONE && !m_dictVariables[p_iPath].ContainsKey(p_eType)) {
                 m_dictVariables[p_iPath][p_eType] = new ConcurrentDictionary<string, string>();
             }
         }

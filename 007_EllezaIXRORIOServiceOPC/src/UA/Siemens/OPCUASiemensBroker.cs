@@ -7,7 +7,6 @@ using Opc.Ua;
 using Opc.Ua.Client;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.OPC;
-using Elleza.IXRORIO.Security;
 
 namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
 {
