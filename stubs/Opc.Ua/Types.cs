@@ -37,8 +37,9 @@ namespace Opc.Ua
                 usNamespace = ushort.Parse(sRest.Substring(3, iEnd - 3));
                 sRest = sRest.Substring(iEnd + 1);
             }
-            var sValue = sRest.Length < 2 ? string.Empty : sRest.Substring(2);
-            switch (Array.IndexOf(s_arrPrefixes, sRest.Length < 2 ? sRest : sRest.Substring(0, 2)))
+            var sPrefix = sRest.Length < 2 ? sRest : sRest.Substring(0, 2);
+            var sValue = sRest.Substring(sPrefix.Length);
+            switch (Array.IndexOf(s_arrPrefixes, sPrefix))
             {
                 case 0: return new NodeId(uint.Parse(sValue), usNamespace);
                 case 1: return new NodeId(sValue, usNamespace);

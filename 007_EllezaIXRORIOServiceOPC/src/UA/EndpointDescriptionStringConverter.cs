@@ -10,7 +10,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA
   /// <summary>
   /// Turns an endpoint into string settings keyed by OPCUASettings names and back again.
   /// </summary>
-  public class EndpointDescriptionStringConverter
+  public static class EndpointDescriptionStringConverter
     {
 
     /// <summary>
@@ -77,7 +77,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA
     /// Throws on a null or empty dictionary and returns null when no URI is found. Keys match
     /// whatever their case; values that fail to parse leave the endpoint defaults in place.
     /// </summary>
-    public static EndpointDescriptionString ConvertToEndpointDescriptionString(Dictionary<string, string> p_oInstance)
+    public static EndpointDescriptionString ConvertToEndpointDescriptionString(this Dictionary<string, string> p_oInstance)
     {
       if(p_oInstance == null)
         throw new ArgumentNullException("p_oInstance");
@@ -156,7 +156,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA
     /// for example one anonymous token with no ids gives ",,Anonymous|". A null collection gives an
     /// empty string.
     /// </summary>
-    public static string FlattenUserIdentityTokensToString(UserTokenPolicyCollection p_colUITs)
+    public static string FlattenUserIdentityTokensToString(this UserTokenPolicyCollection p_colUITs)
     {
       var sResult = string.Empty;
 
