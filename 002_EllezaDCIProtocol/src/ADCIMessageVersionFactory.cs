@@ -28,7 +28,7 @@ namespace Elleza.DCI.Protocol
                 };
             }
         }
-        protected static Version LatestVersion { get { return Version.Parse("1.3"); } }
+        protected internal static Version LatestVersion { get { return Version.Parse("1.3"); } }
 
         public ADCIMessageVersionFactory(string p_version)
         {

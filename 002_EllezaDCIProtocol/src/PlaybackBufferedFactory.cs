@@ -30,14 +30,14 @@ namespace Elleza.DCI.Protocol
             // class.
             if (m_version < Version.Parse("1.3"))
                 return new Versions.v1_2_0_0.Message.PlaybackBuffered(Versions.v1_0_0_0.Message.ADCIMessage.MessageIntent.Request,
-                                             p_machineId, p_machineName, p_filter)
+                                             p_machineId, p_machineName, p_filter, null)
                 {
                     AssociatedId = string.IsNullOrEmpty(p_sAssociatedId) ? null : p_sAssociatedId,
                     ClientId = string.IsNullOrEmpty(p_sClientId) ? null : p_sClientId
                 };
             else
                 return new Versions.v1_3_0_0.Message.PlaybackBuffered(Versions.v1_0_0_0.Message.ADCIMessage.MessageIntent.Request,
-                                             p_machineId, p_machineName, p_filter)
+                                             p_machineId, p_machineName, p_filter, null)
                 {
                     AssociatedId = string.IsNullOrEmpty(p_sAssociatedId) ? null : p_sAssociatedId,
                     ClientId = string.IsNullOrEmpty(p_sClientId) ? null : p_sClientId

@@ -68,9 +68,8 @@ namespace Elleza.DCI.Protocol
         /// <returns></returns>
         public byte[] CreateMessageAsBuf(Versions.v1_0_0_0.Message.ADCIMessage p_msg, Guid p_originMsgId)
         {
-            // A null version is passed through to DCITCPProtocolFactory.Create, which decides what
-            // a null version means.
-            return CreateMessageAsBuf(p_msg, p_originMsgId, null);
+            // Without a version the message is framed as the base protocol version.
+            return CreateMessageAsBuf(p_msg, p_originMsgId, DCITCPProtocol.VERSION.ToString());
         }
 
         /// <summary>
@@ -89,7 +88,7 @@ namespace Elleza.DCI.Protocol
         public byte[] CreateMessageAsBuf(Versions.v1_0_0_0.Message.ADCIMessage p_msg)
         {
             // Guid.Empty here means the message is not a reply to an earlier message.
-            return CreateMessageAsBuf(p_msg, Guid.Empty, null);
+            return CreateMessageAsBuf(p_msg, Guid.Empty, DCITCPProtocol.VERSION.ToString());
         }
 
         /// <summary>
@@ -166,7 +165,7 @@ namespace Elleza.DCI.Protocol
         public byte[] GetMessageBufFromTotalBytes(byte[] p_buf)
         {
             //Create IDCITCPProtocol to use
-            IDCITCPProtocol oProtocol = DCITCPProtocolFactory.Create(ADCITCPProtocol.VersionFromBytes(p_buf));
+            IDCITCPProtocol oProtocol = DCITCPProtocolFactory.Create(ADCITCPProtocol.GetVersionFromTotalBytes(p_buf));
 
             //Get Header length and Length of Pure Message
             int iHeaderLength = ADCITCPProtocol.HeaderLength();

@@ -2,7 +2,6 @@ namespace Elleza.DCI.Protocol
 {
     using Newtonsoft.Json;
 
-    using Elleza.DCI.Protocol.Messages;
 
     using System;
     using System.Collections.Generic;

@@ -249,13 +249,13 @@ namespace Elleza.DCI.Protocol.Mocks
 
             DiscreteData l_retVal = new DiscreteDataFactory(p_version).Create();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.Alarms, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.ActiveAlarms, version))
                 l_retVal.ActiveAlarms = AlarmHelper.GetAlarmsFromRecords(GetMockActiveAlarms(), p_version);
 
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.AxisPositions, version))
                 l_retVal.AxisPositions = GetMockAxisPositions(p_version);
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.AxisFeedrates, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.AxisFeedRates, version))
                 l_retVal.AxisFeedRates = GetMockAxisFeedRates();
 
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.AxisFeedType, version))
@@ -279,7 +279,7 @@ namespace Elleza.DCI.Protocol.Mocks
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.EstopState, version))
                 l_retVal.EstopState = GetMockEstopState();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.FeedrateOverride, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.FeedRateOverrides, version))
                 l_retVal.FeedRateOverride = GetMockFeedrateOverride();
 
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.Line, version))
@@ -294,7 +294,7 @@ namespace Elleza.DCI.Protocol.Mocks
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.OptionalStop, version))
                 l_retVal.OptionalStop = GetMockOptionalStop();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.PathFeedrate, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.PathFeedRates, version))
                 l_retVal.PathFeedRate = GetMockPathFeedrate();
 
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.ProgramName, version))
@@ -315,19 +315,19 @@ namespace Elleza.DCI.Protocol.Mocks
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleDirections, version))
                 l_retVal.SpindleDirections = GetMockSpindleDirections();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleLoad, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleLoads, version))
                 l_retVal.SpindleLoads = GetMockSpindleLoads();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleOverride, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleOverrides, version))
                 l_retVal.SpindleOverrides = GetMockSpindleOverrides();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleSpeed, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleSpeeds, version))
                 l_retVal.SpindleSpeeds = GetMockSpindleSpeeds();
 
             if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SubProgram, version))
                 l_retVal.SubProgram = GetMockSubProgram();
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.ToolNumber, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.ToolId, version))
                 l_retVal.ToolId = GetMockToolId();
 
             // One subscription controls both the diameter and the length offset, so they are set
@@ -338,7 +338,7 @@ namespace Elleza.DCI.Protocol.Mocks
                 l_retVal.ToolLengthOffset = GetMockToolLengthOffset();
             }
 
-            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.WorkOffset, version))
+            if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.WorkOffsets, version))
                 l_retVal.WorkOffset = GetMockWorkOffsetName();
 
             // BlockNumber and SpindleLoadPercents exist only on the v1.2 type. The cast is needed,
@@ -350,7 +350,7 @@ namespace Elleza.DCI.Protocol.Mocks
                 if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.BlockNumber, version))
                     discreteData.BlockNumber = GetMockBlockNumber();
 
-                if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleLoadPercent, version))
+                if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.SpindleLoadPercents, version))
                     discreteData.SpindleLoadPercents = GetMockSpindleLoadPercents();
             }
 
@@ -363,7 +363,7 @@ namespace Elleza.DCI.Protocol.Mocks
                 if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.OptionalStopButtonEngaged, version))
                     discreteData.OptionalStopButtonEngaged = GetMockOptionalStopButtonEngaged();
 
-                if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.OptionalStopButtonState, version))
+                if (DiscreteData.CheckVersion(DCIStreamedDataSubscription.OptionalStopState, version))
                     discreteData.OptionalStopState = GetMockOptionalStopState();
             }
 

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using System;
 using System.ComponentModel;
 using System.Net;

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 {
@@ -48,7 +48,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
         [JsonIgnore]
         public override DCIEventType EventType
         {
-            get { return DCIEventType.None; }
+            get { return DCIEventType.NONE; }
         }
 
         /// <summary>

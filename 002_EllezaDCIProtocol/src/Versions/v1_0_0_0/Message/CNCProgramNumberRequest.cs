@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json;
 
@@ -28,7 +28,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 
         public override LicenseFeature LicenseFeature { get { return LicenseFeature.DataSubscription; } }
 
-        public override DCIEventType EventType { get { return DCIEventType.ERROR; } }
+        public override DCIEventType EventType { get { return DCIEventType.Error; } }
         #endregion
         #region Construction
         /// <summary>

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using System.Collections.Generic;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
 using System.Collections.Generic;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message

@@ -141,7 +141,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
          // Alarms accumulate rather than replace: each merge appends the incoming alarms to those
          // already held, so merging the same snapshot twice lists its alarms twice. A null
          // subscription list means every field is accepted.
-         if (p_discrete?.ActiveAlarms?.Count() > 0 && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.AlarmsAdded)))
+         if (p_discrete?.ActiveAlarms?.Count() > 0 && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.ActiveAlarms)))
          {
             if (ActiveAlarms == null)
                ActiveAlarms = new List<Alarm>();
@@ -154,7 +154,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 
          // A scalar field is overwritten with the latest non-empty value. Merging "100" and then
          // "" leaves "100".
-         if (!String.IsNullOrEmpty(p_discrete?.PathFeedRate) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.PathFeedRate)))
+         if (!String.IsNullOrEmpty(p_discrete?.PathFeedRate) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.PathFeedRates)))
             PathFeedRate = p_discrete.PathFeedRate;
 
          if (p_discrete?.AxisFeedRates?.Count() > 0 && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.AxisFeedRates)))
@@ -194,7 +194,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
          if (!String.IsNullOrEmpty(p_discrete?.EstopState) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.EstopState)))
             EstopState = p_discrete.EstopState;
 
-         if (!String.IsNullOrEmpty(p_discrete?.FeedRateOverride) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.FeedRateOverride)))
+         if (!String.IsNullOrEmpty(p_discrete?.FeedRateOverride) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.FeedRateOverrides)))
             FeedRateOverride = p_discrete.FeedRateOverride;
 
          if (!String.IsNullOrEmpty(p_discrete?.Line) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.Line)))
@@ -233,7 +233,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
          }
 
          // The subscription value here is singular, SpindleLoad, while the property is plural.
-         if (p_discrete?.SpindleLoads?.Count() > 0 && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.SpindleLoad)))
+         if (p_discrete?.SpindleLoads?.Count() > 0 && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.SpindleLoads)))
          {
             if (SpindleLoads == null)
                SpindleLoads = new List<string>();
@@ -264,13 +264,13 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
             ToolId = p_discrete.ToolId;
 
          // A single ToolOffset subscription controls both the length and the diameter offset.
-         if (!String.IsNullOrEmpty(p_discrete?.ToolLengthOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.ToolOffset)))
+         if (!String.IsNullOrEmpty(p_discrete?.ToolLengthOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.ToolOffsets)))
             ToolLengthOffset = p_discrete.ToolLengthOffset;
 
-         if (!String.IsNullOrEmpty(p_discrete?.ToolDiameterOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.ToolOffset)))
+         if (!String.IsNullOrEmpty(p_discrete?.ToolDiameterOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.ToolOffsets)))
             ToolDiameterOffset = p_discrete.ToolDiameterOffset;
 
-         if (!String.IsNullOrEmpty(p_discrete?.WorkOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.WorkOffset)))
+         if (!String.IsNullOrEmpty(p_discrete?.WorkOffset) && (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.WorkOffsets)))
             WorkOffset = p_discrete.WorkOffset;
       }
 

@@ -1,4 +1,4 @@
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
 

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message

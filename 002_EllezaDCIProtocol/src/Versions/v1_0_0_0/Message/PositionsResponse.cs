@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 {

@@ -1,4 +1,4 @@
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 
 namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message

@@ -1,5 +1,5 @@
 using System;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json;
 

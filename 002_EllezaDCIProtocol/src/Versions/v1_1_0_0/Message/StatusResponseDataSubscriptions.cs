@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json;
 
@@ -19,7 +19,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
         public override Versions.v1_0_0_0.Message.ADCIMessage.MessageResponseType MsgResponseType { get { return Versions.v1_0_0_0.Message.ADCIMessage.MessageResponseType.Asynchronous; } }
         public override Boolean RequiresAuthentication { get { return true; } }
         public override LicenseFeature LicenseFeature { get { return LicenseFeature.DataSubscription; } }
-        public override DCIEventType EventType { get { return DCIEventType.ERROR; } }
+        public override DCIEventType EventType { get { return DCIEventType.Error; } }
         /// <summary>
         /// MachineID and MachineName are plain auto-properties here, so they hold whatever is set
         /// rather than anything derived.

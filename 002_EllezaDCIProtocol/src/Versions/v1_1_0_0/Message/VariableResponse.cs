@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
 using Newtonsoft.Json;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 
 namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
@@ -19,7 +19,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
         public override Versions.v1_0_0_0.Message.ADCIMessage.MessageResponseType MsgResponseType { get { return Versions.v1_0_0_0.Message.ADCIMessage.MessageResponseType.Asynchronous; } }
         public override Boolean RequiresAuthentication { get { return true; } }
         public override LicenseFeature LicenseFeature { get { return LicenseFeature.DataSubscription; } }
-        public override DCIEventType EventType { get { return DCIEventType.ERROR; } }
+        public override DCIEventType EventType { get { return DCIEventType.Error; } }
         public override Int32 MachineID { get; set; }
         public override String MachineName { get; set; }
 

@@ -67,7 +67,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_2_0_0.Message
             {
                 // The same subscription rule as the block number applies here, keyed on
                 // SpindleLoad rather than on a spindle-load-percents item.
-                if (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.SpindleLoad))
+                if (p_items == null || p_items.Any(x => x == DCIStreamedDataSubscription.SpindleLoads))
                 {
                     // Concat cannot start from null, so the first merge seeds an empty list before
                     // the incoming values are appended.

@@ -2,7 +2,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_2_0_0.Message
 {
     using Newtonsoft.Json;
     using Newtonsoft.Json.Converters;
-    using Elleza.IXRORIO.Core.LicenseEnums;
+    using static Elleza.IXRORIO.Core.LicenseEnums;
     using System;
 
     [Serializable]

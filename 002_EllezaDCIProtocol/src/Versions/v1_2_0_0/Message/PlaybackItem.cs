@@ -2,7 +2,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_2_0_0.Message
 {
     using Newtonsoft.Json;
     using Elleza.IXRORIO.Core;
-    using Elleza.IXRORIO.Core.LicenseEnums;
+    using static Elleza.IXRORIO.Core.LicenseEnums;
     using System;
     using v1_0_0_0_Message = Versions.v1_0_0_0.Message;
 

@@ -2,9 +2,9 @@ namespace Elleza.DCI.Protocol.Versions.v1_2_0_0.Message
 {
     using System;
     using System.Collections.Generic;
-    using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
+    using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
     using Elleza.IXRORIO.Core;
-    using Elleza.IXRORIO.Core.LicenseEnums;
+    using static Elleza.IXRORIO.Core.LicenseEnums;
     using Versions.v1_0_0_0.Message;
     using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using Elleza.DCI.Protocol.Types;
 using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
 
 namespace Elleza.DCI.Protocol.Versions.v1_2_0_0.Message

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
 {

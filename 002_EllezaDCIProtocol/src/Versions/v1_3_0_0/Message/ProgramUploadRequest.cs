@@ -4,7 +4,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_3_0_0.Message
     using Newtonsoft.Json.Converters;
     using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
     using Elleza.IXRORIO.Core;
-    using Elleza.IXRORIO.Core.LicenseEnums;
+    using static Elleza.IXRORIO.Core.LicenseEnums;
     using System;
     using System.ComponentModel;
     using System.Runtime.Serialization;

@@ -1,5 +1,5 @@
 using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Core;
 using Newtonsoft.Json.Serialization;
 using Newtonsoft.Json;
