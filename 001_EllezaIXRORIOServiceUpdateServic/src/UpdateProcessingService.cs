@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
+using ServiceController = ServiceControlManager.ServiceController;
 
 namespace Elleza.IXRORIO.Service.UpdateService
 {
@@ -119,7 +120,7 @@ namespace Elleza.IXRORIO.Service.UpdateService
                     {
                         var bHasNewVersion = db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable, false);
 
-                        if (bHasNewVersion == true)
+                        if (bHasNewVersion == true && !string.IsNullOrEmpty(db.GetSettingValue<string>(SettingDB.DownloadedPath, "")))
                         {
                             DXLogger.Debug("Updating DXService : Start", "");
 
