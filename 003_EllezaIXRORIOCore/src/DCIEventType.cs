@@ -40,5 +40,57 @@ namespace Elleza.IXRORIO.Core
         [Description("DCIPrecheckEvent")]
         [EnumMember()]
         DCIPrecheckEvent = 6,
+
+        [Description("Request")]
+        [EnumMember()]
+        Request = 7,
+
+        [Description("General")]
+        [EnumMember()]
+        General = 8,
+
+        [Description("Data")]
+        [EnumMember()]
+        Data = 9,
+
+        [Description("Notification")]
+        [EnumMember()]
+        Notification = 10,
+
+        [Description("Playback")]
+        [EnumMember()]
+        Playback = 11,
+
+        [Description("Program")]
+        [EnumMember()]
+        Program = 12,
+
+        [Description("ProgramUpload")]
+        [EnumMember()]
+        ProgramUpload = 13,
+
+        [Description("KeyEventList")]
+        [EnumMember()]
+        KeyEventList = 14,
+
+        [Description("Data_Exchange")]
+        [EnumMember()]
+        Data_Exchange = 15,
+
+        [Description("AssociatedId")]
+        [EnumMember()]
+        AssociatedId = 16,
+
+        [Description("MIN")]
+        [EnumMember()]
+        MIN = 17,
+
+        [Description("Interpretation")]
+        [EnumMember()]
+        Interpretation = 18,
+
+        [Description("DCIMessageToUpload")]
+        [EnumMember()]
+        DCIMessageToUpload = 19,
     }
 }

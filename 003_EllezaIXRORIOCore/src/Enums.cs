@@ -102,6 +102,8 @@ namespace Elleza.IXRORIO.Core
         HaasNGC = 5,
         [Description("Mazak")]
         MazakDCI = 6,
+        [Description("External")]
+        EXTERN = 7,
     }
     /// <summary>
     /// Each member names one streamed signal; DCISourceDefault marks the source it is defaulted
