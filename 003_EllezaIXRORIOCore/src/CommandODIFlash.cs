@@ -6,6 +6,7 @@ namespace Elleza.IXRORIO.Core
     public enum CommandODIFlash
     {
         On = 1,
-        Off = 2
+        Off = 2,
+        ClearCommand = 3
     }
 }

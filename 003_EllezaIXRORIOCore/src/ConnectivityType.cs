@@ -12,6 +12,10 @@ namespace Elleza.IXRORIO.Core
         [Description("Command")]
         Command = 2,
         [Description("Cloud")]
-        Rest = 3
+        Rest = 3,
+        [Description("Connectivity Loss")]
+        ConnectivityLoss = 4,
+        [Description("Automation")]
+        Automation = 5
     }
 }

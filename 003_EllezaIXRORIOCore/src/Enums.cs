@@ -76,7 +76,10 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         Precheck = 1,
-        OfflinePrecheck = 2
+        OfflinePrecheck = 2,
+        Approved = 3,
+        Denied = 4,
+        Manual = 5
     }
     /// <summary>
     /// The integer values start at 0, so a default-initialized DCISources field equals FocasDCI
@@ -336,7 +339,10 @@ namespace Elleza.IXRORIO.Core
         None = 0,
         ODI_Equipment_Assigned_by_Device = 1,
         ODI_Equipment_Assigned_by_User = 2,
-        ODI_EquipmentGroup_Assigned_by_Device = 3
+        ODI_EquipmentGroup_Assigned_by_Device = 3,
+        autoLogin = 4,
+        Multi = 5,
+        Default = 6
     }
     /// <summary>
     /// DevicePlatforms has no member at 0; an unset value falls outside the named members.
@@ -654,6 +660,7 @@ namespace Elleza.IXRORIO.Core
         UnknownDowntime = 2,
         Planned_Downtime = 3,
         Unplanned_Downtime = 4,
+        Abnormal = 5
     }
     public enum EquipmentStatusVisualizationChartType
     {
@@ -1073,7 +1080,9 @@ namespace Elleza.IXRORIO.Core
         None = 0,
         Part = 1,
         User = 2,
-        WorkOrder = 3
+        WorkOrder = 3,
+        PG = 4,
+        ACQ = 5
     }
     public enum KeyValueCardType
     {
@@ -1103,7 +1112,10 @@ namespace Elleza.IXRORIO.Core
         qualifier = 2,
         nativeCode = 3,
         nativeSeverity = 4,
-        content = 5
+        content = 5,
+        VALUE = 6,
+        RESULTINPACKAGE = 7,
+        Device_XElement = 8
     }
     /// <summary>
     /// MachineFilter also uses -1 for None, which makes All the default value of 0.

@@ -7,6 +7,7 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         Email,
-        MicrosoftTeams
+        MicrosoftTeams,
+        Sms
     }
 }

@@ -11,6 +11,7 @@ namespace Elleza.IXRORIO.Core
         QualityTarget,
         OeeMethodId,
         OeeTarget,
-        EfficiencyTarget
+        EfficiencyTarget,
+        MetricTargetPercent
     }
 }

@@ -8,6 +8,7 @@ namespace Elleza.IXRORIO.Core
         ODIUnknownDtTimeFrame = 1,
         ODIUnknownDtExludeLessThan = 2,
         ODINoteHistoryTimeFrame = 3,
-        EfficiencyTarget = 4
+        EfficiencyTarget = 4,
+        NoteAutoExpiryAfterInHours = 5
     }
 }

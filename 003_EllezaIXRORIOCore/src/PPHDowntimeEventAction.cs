@@ -7,6 +7,8 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         Insert = 1,
-        Delete = 2
+        Delete = 2,
+        GeneralStatusChanged = 3,
+        StatusChanged = 4
     }
 }

@@ -7,6 +7,12 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         WorkOrder = 1,
-        WorkOrderOperation = 2
+        WorkOrderOperation = 2,
+        OperationExists = 3,
+        OperationNotExists = 4,
+        WorkOrderNotExists = 5,
+        Allowed = 6,
+        NotUniqueWorkOrderNumber = 7,
+        NotUniqueWorkOrderOperationNumber = 8
     }
 }

@@ -12,11 +12,15 @@ namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 		public System.DateTimeOffset TimeStamp { get; set; }
 		public byte StatusAction { get; set; }
 
+		/// <summary>
+		/// Numbered with ConnectivityType, which callers pass in: a connectivity loss is DCSOnly,
+		/// an automation event PCOnly.
+		/// </summary>
 		public enum eConnectivityTypes
 		{
-			DCSOnly = 1,
-			PCOnly = 2,
-			Both = 3
+			DCSOnly = 4,
+			PCOnly = 5,
+			Both = 6
 		}
 
 		public enum eStatusActions
