@@ -11,6 +11,7 @@ using Dapper;
 using Devart.Data.SQLite;
 using System.Threading;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using CurrentConnectivityEvent = Elleza.IXRORIO.Service.DXDB.Entities.CurrentConnectivityEvent;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -13,6 +13,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading;
 using TMACCurrentStatus = Elleza.IXRORIO.Core.DataContracts.Tenants.TMACCurrentStatus;
+using TMACField = Elleza.IXRORIO.Service.DXDB.Entities.TMACField;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -19,10 +19,21 @@ namespace Elleza.IXRORIO.Service.DXDB
     /// </summary>
     public class UploadQueueDB
     {
-        private readonly string m_connectionString =
-            ConfigurationManager.ConnectionStrings["SQLLiteDB"].ConnectionString;
+        private readonly string m_connectionString;
 
-        private SQLiteConnection GetOpenConnection()
+        public UploadQueueDB() : this(ConfigurationManager.ConnectionStrings["SQLLiteDB"].ConnectionString)
+        {
+        }
+
+        /// <summary>
+        /// The same queue in another database (DCIUploadQueueDB).
+        /// </summary>
+        protected UploadQueueDB(string p_connectionString)
+        {
+            m_connectionString = p_connectionString;
+        }
+
+        protected SQLiteConnection GetOpenConnection()
         {
             DXDBSchema.CreateMissingTables(m_connectionString);
             var dx = new SQLiteConnection(m_connectionString);

@@ -7,6 +7,10 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.DX.Common;
+using DxServiceLogSetting = Elleza.IXRORIO.Service.DXDB.Entities.DxServiceLogSetting;
+using EquipmentStatusGroup = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup;
+using EquipmentStatusGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroupAssignment;
+using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup_EquipmentStatus;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -393,7 +397,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             string strCurrentCycleStatusCode = string.Empty;
 
-            strCurrentCycleStatusCode = EquipmentHelper.GetEquipmentIdentifierForTypeFromLists(EquipmentID, InCycle, GetAllCurrentEquipmentStatuses(), GetAllStatuses(), GetAllEquipmentStatusTypes());
+            strCurrentCycleStatusCode = EquipmentHelper.GetCurrentDowntimeStatusCodeFromLists(EquipmentID, InCycle, GetAllCurrentEquipmentStatuses(), GetAllStatuses(), GetAllEquipmentStatusTypes());
 
             if (!string.IsNullOrEmpty(strCurrentCycleStatusCode))
             {

@@ -8,7 +8,6 @@ using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.DX.Common;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Service.DXDB.Resources;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 
 namespace Elleza.IXRORIO.Service.DXDB

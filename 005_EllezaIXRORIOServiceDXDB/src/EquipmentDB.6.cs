@@ -8,9 +8,9 @@ using System.Data;
 using Devart.Data.SQLite;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
-using Elleza.IXRORIO.Service.DXDB.Entities.DataCaching;
 using Elleza.DX.Common.Logging;
 using System.Data.SqlTypes;
+using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
 
 //IMPORTANT REMINDERS
 
@@ -555,7 +555,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             /// </summary>
             protected internal virtual List<long> RequestEquipmentAssignedToShift(int p_nEquipmentId, SQLiteConnection connection)
             {
-                return ShiftHelper.GetShiftIdsForEquipmentShiftGroupFromLists(p_nEquipmentId,
+                return ShiftHelper.GetShiftIdsForEquipmentFromLists(p_nEquipmentId,
                                                                 this.GetAllEquipmentShiftGroups(),
                                                                 this.m_oShiftDB.GetAllShiftGroups(),
                                                                 this.m_oShiftDB.GetAllShifts(),

@@ -11,6 +11,10 @@ using Elleza.IXRORIO.Core.DataContracts;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
+using PartCountData = Elleza.IXRORIO.Service.DXDB.Entities.PartCountData;
+using PartCountGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroupAssignment;
+using PartCountGroup_PartCount = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroup_PartCount;
+using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

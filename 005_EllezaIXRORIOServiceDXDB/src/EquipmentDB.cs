@@ -46,7 +46,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         #region Constructors ...
 
         /// <summary>
-        /// This constructor uses the given connection string and does not create a SettingDB.
+        /// This constructor uses the given connection string, also for its SettingDB.
         /// </summary>
         protected internal EquipmentDB(string connectionString)
         {
@@ -56,6 +56,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             m_idealTimeDB = new IdealTimeDB(m_connectionString);
             m_workOrderDB = new WorkOrderDB(m_connectionString);
             m_userDB = new UserDB(m_connectionString);
+            m_settingDB = new SettingDB(m_connectionString);
         }
 
         #endregion Constructors ...
@@ -218,22 +219,22 @@ namespace Elleza.IXRORIO.Service.DXDB
                         // The four calls run in a fixed order: InCycle, PlannedDowntime,
                         // UnplannedDowntime, then Abnormal. The equipment's statuses appear in the
                         // result in that order.
-                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.InCycle);
+                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.Cycle);
                         if (resultTemp != null && resultTemp.Count > 0)
                         {
                             result.AddRange(resultTemp);
                         }
-                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.PlannedDowntime);
+                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.Planned_Downtime);
                         if (resultTemp != null && resultTemp.Count > 0)
                         {
                             result.AddRange(resultTemp);
                         }
-                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.UnplannedDowntime);
+                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.Unplanned_Downtime);
                         if (resultTemp != null && resultTemp.Count > 0)
                         {
                             result.AddRange(resultTemp);
                         }
-                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.Abnormal);
+                        resultTemp = getEquimentStatusAssignedByStatusType(equipmentID, equipmentData, uniqueEqStatusIds, EquipmentStatusTypes.UnknownDowntime);
                         if (resultTemp != null && resultTemp.Count > 0)
                         {
                             result.AddRange(resultTemp);
@@ -272,7 +273,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             List<EquipmentStatusData> result = new List<EquipmentStatusData>();
 
-            if (equipmentStatusTypes != EquipmentStatusTypes.Abnormal)
+            if (equipmentStatusTypes != EquipmentStatusTypes.UnknownDowntime)
             {
 
 

@@ -88,7 +88,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         {
                             fileType = (int)p_eUploadFileType,
                             maxAttempts = p_nMaxAttempts,
-                            status = (short)FileUploadStatus.Pending
+                            status = (short)FileUploadStatus.PreProcessed
                         }).ToList();
             }
         }
@@ -107,7 +107,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             }
         }
         /// <summary>
-        /// Records the file first and then signals the matching service helper. Only TmacTrx
+        /// Records the file first and then signals the matching service helper. Only TMAC
         /// uploads trigger a purge, and every other type keeps its old rows here.
         /// </summary>
         public void ProcessSingleFile(IFileUploadHelper p_oUploadHelper, string p_sFileName)
@@ -116,25 +116,25 @@ namespace Elleza.IXRORIO.Service.DXDB
 
             switch (p_oUploadHelper.FileUploadType)
             {
-                case FileUploadType.TmacTrx:
+                case FileUploadType.TMAC:
                     TMACFileUploadHelper.TriggerWinServiceProcess();
                     break;
-                case FileUploadType.RequestLogs:
+                case FileUploadType.Logs:
                     RequestLogsHelper.TriggerWinServiceProcess();
                     break;
             }
 
             //when a new batch file is uploaded, purge old batch upload records
-            if(p_oUploadHelper.FileUploadType == FileUploadType.TmacTrx)
+            if(p_oUploadHelper.FileUploadType == FileUploadType.TMAC)
             {
-                PurgeOldRecords(FileUploadType.TmacTrx);
+                PurgeOldRecords(FileUploadType.TMAC);
             }
         }
         public void InsertRecord(string p_sFileName, FileUploadType p_eUploadFileType)
         {
             using (SQLiteConnection connection = GetOpenConnection())
             {
-                // New rows always start with zero attempts and Pending status. Nothing here checks
+                // New rows always start with zero attempts and PreProcessed status. Nothing here checks
                 // for duplicate file names.
                 string sql = @"INSERT INTO [FileUpload] ([fileType],[receivedDate],[fileName],[uploadAttempts],[uploadStatus])VALUES(@fileType,@receivedDate,@fileName,@uploadAttempts,@uploadStatus)";
 
@@ -145,7 +145,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     receivedDate = DateTime.Now,
                     fileName = p_sFileName,
                     uploadAttempts = 0,
-                    uploadStatus = (short)FileUploadStatus.Pending
+                    uploadStatus = (short)FileUploadStatus.PreProcessed
                 });
 
             }
@@ -223,7 +223,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             {
                 DXLogger.Debug(string.Format("FileUploadDB.UpdatePendingUpload: File [{0}] upload attempt {1} succeeded", p_oPendingUpload.fileName, p_oPendingUpload.uploadAttempts + 1), "");
 
-                SetUploadStatus((int)p_oPendingUpload.fileUploadId, FileUploadStatus.Complete);
+                SetUploadStatus((int)p_oPendingUpload.fileUploadId, FileUploadStatus.Uploaded);
                 p_oUploadHelper.UploadSuccess(p_oPendingUpload.fileName);
             }
             else

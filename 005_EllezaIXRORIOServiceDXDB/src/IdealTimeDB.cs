@@ -10,6 +10,7 @@ using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -12,6 +12,16 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
+using EquipmentCurrentPartNumberData = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentCurrentPartNumberData;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using PartCount = Elleza.IXRORIO.Service.DXDB.Entities.PartCount;
+using PartCountGroup = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroup;
+using PartCountGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroupAssignment;
+using PartCountGroup_PartCount = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroup_PartCount;
+using PartCountType = Elleza.IXRORIO.Service.DXDB.Entities.PartCountType;
+using PartCountTypeData = Elleza.IXRORIO.Service.DXDB.Entities.PartCountTypeData;
+using PartNumber = Elleza.IXRORIO.Service.DXDB.Entities.PartNumber;
+using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -1,6 +1,7 @@
 using Dapper;
 using Devart.Data.SQLite;
 using Elleza.DX.Common;
+using Logging = Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using System;
 using System.Collections.Generic;

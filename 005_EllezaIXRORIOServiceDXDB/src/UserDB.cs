@@ -13,6 +13,8 @@ using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXCommon.CurrentData;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
+using User = Elleza.IXRORIO.Service.DXDB.Entities.User;
+using User_UserGroup = Elleza.IXRORIO.Service.DXDB.Entities.User_UserGroup;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -13,6 +13,10 @@ using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Threading;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using WorkOrder = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrder;
+using WorkOrderIdentifier = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderIdentifier;
+using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -658,13 +662,13 @@ namespace Elleza.IXRORIO.Service.DXDB
                     // of only non-numbers therefore yields an empty result.
                     equipmentWorkOrderData = GetAllWorkOrdersData(getParameterForEquipmentIds(p_parameterData));
                     break;
-                case WOFilterType.ActiveWorkOrder:
+                case WOFilterType.ActiveWorkOrders:
                     equipmentWorkOrderData.ActiveWorkOrders = GetActiveWorkOrdersData(getParameterForEquipmentIds(p_parameterData), GetAllWorkOrders());
                     break;
-                case WOFilterType.InactiveWorkOrder:
+                case WOFilterType.InactiveWorkOrders:
                     equipmentWorkOrderData.InactiveWorkOrders = GetInactiveWorkOrderData(getParameterForEquipmentIds(p_parameterData), GetAllWorkOrders());
                     break;
-                case WOFilterType.OnDemandWorkOrder:
+                case WOFilterType.WorkOrderOnDemand:
                     // For on-demand requests, p_parameterData holds the work order and operation
                     // numbers, not equipment ids.
                     equipmentWorkOrderData = GetAllWorkOrdersOnDemand(p_parameterData);
@@ -1209,7 +1213,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             var workOrderOperation = GetActiveWorkOrderOperationByEquipmentId(p_equipmentId, p_partNumber);
             // If no active operation for this part is on the equipment, the quantity is silently
             // dropped.
-            updateWorkOrderOperationNew(workOrderOperation, p_quantity, PartCountTypes.GoodPart);
+            updateWorkOrderOperationNew(workOrderOperation, p_quantity, PartCountTypes.Good);
         }
         /// <summary>
         /// Adds the provided quantity to scrap parts new
@@ -1219,7 +1223,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <param name="p_quantity">Quantity (Scrap Parts)</param>
         public void AddScrapPartsNew(int p_equipmentId, String p_partNumber, int p_quantity) {
             var workOrderOperation = GetActiveWorkOrderOperationByEquipmentId(p_equipmentId, p_partNumber);
-            updateWorkOrderOperationNew(workOrderOperation, p_quantity, PartCountTypes.ScrapPart);
+            updateWorkOrderOperationNew(workOrderOperation, p_quantity, PartCountTypes.Scrap);
         }
         /// <summary>
         /// Adds the quantity to the new count of the given part type
@@ -1233,7 +1237,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             int iResult = 0;
             if (workOrderOperation != null)
             {
-                if (p_partCountTypes == PartCountTypes.GoodPart)
+                if (p_partCountTypes == PartCountTypes.Good)
                 {
                     iResult = workOrderOperation.goodPartsNew == null ? 0 : workOrderOperation.goodPartsNew.Value;
                     // Counts accumulate on top of any earlier unconfirmed quantity; for example,
@@ -1241,7 +1245,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     // queued.
                     workOrderOperation.goodPartsNew = iResult + p_quantity;
                 }
-                if (p_partCountTypes == PartCountTypes.ScrapPart)
+                if (p_partCountTypes == PartCountTypes.Scrap)
                 {
                     iResult = workOrderOperation.scrapPartsNew == null ? 0 : workOrderOperation.scrapPartsNew.Value;
                     workOrderOperation.scrapPartsNew = iResult + p_quantity;

@@ -1,5 +1,4 @@
 using Dapper;
-using Elleza.IXRORIO.Service.DXDB.Base;
 using System;
 
 namespace Elleza.IXRORIO.Service.DXDB.Entities

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dapper;
-using Elleza.IXRORIO.Service.DXDB.Base;
 
 namespace Elleza.IXRORIO.Service.DXDB.Entities
 {

@@ -1,5 +1,4 @@
 using System;
-using Elleza.IXRORIO.Service.DXDB.Base;
 
 namespace Elleza.IXRORIO.Service.DXDB.Entities
 {

@@ -1,7 +1,6 @@
 using System;
 using Dapper;
 using Elleza.IXRORIO.Core.Interfaces;
-using Elleza.IXRORIO.Service.DXDB.Base;
 
 namespace Elleza.IXRORIO.Service.DXDB.Entities
 {

@@ -1,6 +1,5 @@
 using System;
 using Dapper;
-using Elleza.IXRORIO.Service.DXDB.Base;
 
 namespace Elleza.IXRORIO.Service.DXDB.Entities
 {

@@ -1,7 +1,5 @@
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.Core;
 using Elleza.IXRORIO.Service.DXDB.Entities;
-using Elleza.IXRORIO.Service.DXDB.TypeConverter;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,5 @@
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.JSON;
-using Elleza.IXRORIO.Service.DXCommon.Providers.Common;
-using Elleza.IXRORIO.Service.DXDB.Providers.Common;
 using System;
 using System.Linq;
 using System.Runtime.Serialization.Json;
@@ -53,7 +50,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Helpers
         /// </summary>
         public override FileUploadType FileUploadType
         {
-            get { return FileUploadType.UploadLogs; }
+            get { return FileUploadType.Logs; }
         }
 
         /// <summary>

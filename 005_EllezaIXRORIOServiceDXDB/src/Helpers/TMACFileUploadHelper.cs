@@ -27,7 +27,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Helpers
 
         public override string FolderName => "TMAC Files";
         public override short MaxAttempts => 10;
-        public override FileUploadType FileUploadType => FileUploadType.TMAC_File;
+        public override FileUploadType FileUploadType => FileUploadType.TMAC;
 
         public override void UploadSuccess(string p_sFileName)
         {
