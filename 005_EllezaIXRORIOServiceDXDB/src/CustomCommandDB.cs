@@ -10,6 +10,9 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CustomCommand = Elleza.IXRORIO.Service.DXDB.Entities.CustomCommand;
+using CustomCommandAssignment = Elleza.IXRORIO.Service.DXDB.Entities.CustomCommandAssignment;
+using CustomCommandData = Elleza.IXRORIO.Service.DXDB.Entities.CustomCommandData;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

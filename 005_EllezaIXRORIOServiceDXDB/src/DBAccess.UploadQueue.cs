@@ -10,6 +10,7 @@ using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
+using MessagingTemplate = Elleza.IXRORIO.Core.DataContracts.Tenants.MessagingTemplate;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

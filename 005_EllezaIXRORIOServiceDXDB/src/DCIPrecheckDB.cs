@@ -9,6 +9,7 @@ using System.Configuration;
 using System.Linq;
 using System.Threading;
 using PrecheckValue = Elleza.IXRORIO.Core.DataContracts.Tenants.DCI.DCIPrecheckValue;
+using DCIPrecheckEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.DCI.DCIPrecheckEvent;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

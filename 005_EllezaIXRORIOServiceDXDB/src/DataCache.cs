@@ -479,14 +479,14 @@ namespace Elleza.IXRORIO.Service.DXDB
                 return;
             }
 
-            DXLogger.Equipment("CacheLog - Start " + p_methodName + " =============================", p_equipmentID, LogHelper.EquipmentAppenderType.RollingFileAppenderDebug, "", "");
+            DXLogger.Equipment("CacheLog - Start " + p_methodName + " =============================", p_equipmentID, LogHelper.EquipmentAppenderType.Verbose, "", "");
             foreach (CurrentEquipmentStatus o in pCurrentEquipmentStatusList)
             {
                 // The timestamp is written with seven fractional-second digits and a 12-hour clock
                 // with AM/PM, so rows that differ only by ticks can still be told apart.
-                DXLogger.Equipment(string.Format("CacheLog - currentEquipmentStatus Eq: {0} Status Id: {1} - Active: {2} TimeStamp: {3} ", o.equipmentID, o.equipmentStatusID, o.currentlyActive, o.timeStamp.ToString("MM/dd/yyyy hh:mm:ss.fffffff tt")), p_equipmentID, LogHelper.EquipmentAppenderType.RollingFileAppenderDebug, "", "");
+                DXLogger.Equipment(string.Format("CacheLog - currentEquipmentStatus Eq: {0} Status Id: {1} - Active: {2} TimeStamp: {3} ", o.equipmentID, o.equipmentStatusID, o.currentlyActive, o.timeStamp.ToString("MM/dd/yyyy hh:mm:ss.fffffff tt")), p_equipmentID, LogHelper.EquipmentAppenderType.Verbose, "", "");
             }
-            DXLogger.Equipment("CacheLog - End " + p_methodName + " =============================", p_equipmentID, LogHelper.EquipmentAppenderType.RollingFileAppenderDebug, "", "");
+            DXLogger.Equipment("CacheLog - End " + p_methodName + " =============================", p_equipmentID, LogHelper.EquipmentAppenderType.Verbose, "", "");
         }
 
 

@@ -6,11 +6,12 @@ using Elleza.IXRORIO.Service.DXDB.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DxServiceLogSetting = Elleza.IXRORIO.Service.DXDB.Entities.DxServiceLogSetting;
+using DxServiceLogSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.DxServiceLogSetting;
 using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
 using EquipmentStatusGroup = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup;
 using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup_EquipmentStatus;
 using EquipmentStatusType = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusType;
+using CurrentEquipmentPart = Elleza.IXRORIO.Service.DXDB.Entities.CurrentEquipmentPart;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

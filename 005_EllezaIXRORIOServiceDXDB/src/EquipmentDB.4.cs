@@ -11,6 +11,7 @@ using DxServiceLogSetting = Elleza.IXRORIO.Service.DXDB.Entities.DxServiceLogSet
 using EquipmentStatusGroup = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup;
 using EquipmentStatusGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroupAssignment;
 using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup_EquipmentStatus;
+using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

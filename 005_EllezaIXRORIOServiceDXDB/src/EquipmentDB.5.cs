@@ -9,6 +9,8 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.DX.Common;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
+using InvalidDataException = Elleza.IXRORIO.Service.DXDB.Helpers.InvalidDataException;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

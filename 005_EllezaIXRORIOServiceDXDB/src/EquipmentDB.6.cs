@@ -11,6 +11,7 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.DX.Common.Logging;
 using System.Data.SqlTypes;
 using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
+using EquipmentStatusType = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusType;
 
 //IMPORTANT REMINDERS
 
@@ -107,7 +108,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                     EquipmentStatusId = m_previouslyActivePlannedDowntimeStatus,
                                     StatusAction = 0,
                                     timeStamp = currentEquipmentStatus.timeStamp,
-                                    PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                    PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
 
                             UploadQueueHelper.InsertRequest(eventPrevPlannedDowntime);
@@ -152,7 +153,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
                                 StatusAction = 1,
                                 timeStamp = currentEquipmentStatus.timeStamp,
-                                PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                             };
                             UploadQueueHelper.InsertRequest(newEvent);
 
@@ -195,7 +196,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                     EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
                                     StatusAction = 0,
                                     timeStamp = currentEquipmentStatus.timeStamp,
-                                    PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                    PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
 
                                 UploadQueueHelper.InsertRequest(eventPrevPlannedDowntime);

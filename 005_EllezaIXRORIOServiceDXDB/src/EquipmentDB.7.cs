@@ -15,6 +15,10 @@ using PartCountData = Elleza.IXRORIO.Service.DXDB.Entities.PartCountData;
 using PartCountGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroupAssignment;
 using PartCountGroup_PartCount = Elleza.IXRORIO.Service.DXDB.Entities.PartCountGroup_PartCount;
 using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
+using CurrentEquipmentPart = Elleza.IXRORIO.Service.DXDB.Entities.CurrentEquipmentPart;
+using EquipmentProcess = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentProcess;
+using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
+using ShiftBreak = Elleza.IXRORIO.Service.DXDB.Entities.ShiftBreak;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -15,6 +15,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Diagnostics.Contracts;
 using System.Linq;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -152,7 +153,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             // unchanged.
             switch (p_odiCommandType)
             {
-                case ODICommandType.NoCommand:
+                case ODICommandType.None:
                     p_eqCommandData.commandMessage = null;
                     p_eqCommandData.commandFlash = null;
                     p_eqCommandData.commandAlarm = null;
@@ -217,7 +218,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             if (eqODI == null)
             {
                 eqODI = new EquipmentCurrentCommandData();
-                eqODI.CommandFlash = CommandODIFlash.ClearCommand.ToString();
+                eqODI.CommandFlash = CommandODIFlash.Off.ToString();
             }
             return eqODI;
         }

@@ -11,6 +11,7 @@ using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

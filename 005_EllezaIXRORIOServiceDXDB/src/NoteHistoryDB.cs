@@ -317,7 +317,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             var lstNoteHistoryAll = GetAllNoteHistory().Where(x => x.equipmentId == equipmentId).OrderByDescending(y => y.timeStamp).ToList();
 
             // get the settings from the database
-            IEquipmentSetting setting = EquipmentSettingDB.GetEquipmentSettingByEquipmentAndSettingValue(equipmentId, ODIEquipmentSettings.NoteAutoExpiryAfterInHours.ToString());
+            IEquipmentSetting setting = EquipmentSettingDB.GetEquipmentSettingByEquipmentAndSettingValue(equipmentId, ODIEquipmentSettings.ODINoteHistoryTimeFrame.ToString());
 
             User activeUser = null;
             CurrentEquipmentPart currentPart = null;
@@ -370,7 +370,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             List<NoteHistory> lstExpiredNotes = new List<NoteHistory>();
 
             // ReSharper disable once InconsistentNaming
-            IEquipmentSetting NoteExpirySetting = EquipmentSettingDB.GetEquipmentSettingByEquipmentAndSettingValue(p_equipmentId, ODIEquipmentSettings.NoteAutoExpiryAfterInHours.ToString());
+            IEquipmentSetting NoteExpirySetting = EquipmentSettingDB.GetEquipmentSettingByEquipmentAndSettingValue(p_equipmentId, ODIEquipmentSettings.ODINoteHistoryTimeFrame.ToString());
             if((lstNoteHistory.Count > 0) && (NoteExpirySetting != null))
             {
                 if(String.IsNullOrEmpty(NoteExpirySetting.SettingValue))

@@ -22,6 +22,11 @@ using PartCountType = Elleza.IXRORIO.Service.DXDB.Entities.PartCountType;
 using PartCountTypeData = Elleza.IXRORIO.Service.DXDB.Entities.PartCountTypeData;
 using PartNumber = Elleza.IXRORIO.Service.DXDB.Entities.PartNumber;
 using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
+using CurrentEquipmentPart = Elleza.IXRORIO.Service.DXDB.Entities.CurrentEquipmentPart;
+using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
+using ItemFormat = Elleza.IXRORIO.Service.DXDB.Entities.ItemFormat;
+using PPHDowntimeSum = Elleza.IXRORIO.Service.DXDB.Entities.PPHDowntimeSum;
+using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -595,7 +600,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             where x.equipmentId == equipmentId && lstPartCountId.Contains(x.partCountId) && x.lastTimeStamp >= m_PartStart
                             select x).Sum<CurrentEquipmentPartCount>((CurrentEquipmentPartCount y) => y.quantity);
                 IEquipmentSetting equipmentSetting = this.EquipmentSettingDB.GetEquipmentSettingByEquipmentAndSettingValue(equipmentId, 
-                    MetricTargetEquipmentSettings.MetricTargetPercent.ToString());
+                    MetricTargetEquipmentSettings.EfficiencyTarget.ToString());
 
                 // The efficiency target from the equipment setting is applied to the ideal
                 // operation time before the rate is worked out.
@@ -1138,7 +1143,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     UploadQueueHelper.InsertRequest(partCountEvent);
                     NoteHistory entity = new NoteHistory()
                     {
-                        noteType = NotesType.ScrapPartsNotes.ToString(),
+                        noteType = NotesType.PartCount.ToString(),
                         equipmentId = p_equipmentId,
                         userId = userId,
                         timeStamp = m_now,

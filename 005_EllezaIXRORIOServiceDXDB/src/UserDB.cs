@@ -15,6 +15,7 @@ using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using User = Elleza.IXRORIO.Service.DXDB.Entities.User;
 using User_UserGroup = Elleza.IXRORIO.Service.DXDB.Entities.User_UserGroup;
+using User_Equipment = Elleza.IXRORIO.Service.DXDB.Entities.User_Equipment;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -17,6 +17,7 @@ using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
 using WorkOrder = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrder;
 using WorkOrderIdentifier = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderIdentifier;
 using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
+using ItemFormat = Elleza.IXRORIO.Service.DXDB.Entities.ItemFormat;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -1169,7 +1170,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             {
                 var strQuery = "Select * from ItemFormat where itemType=@type";
                 // The formats are read straight from SQLite on every call; they are not cached.
-                var listItemFormat = sqlConnection.Query<ItemFormat>(strQuery, new { type = (byte)ItemDataType.WorkOrder }).ToList();
+                var listItemFormat = sqlConnection.Query<ItemFormat>(strQuery, new { type = (byte)ItemTypes.WorkOrder }).ToList();
                 var validWorkOrder = PartNumberHelper.IsPartNumberFormatValid(listItemFormat, p_workOrderNumber);
                 if (validWorkOrder == true)
                 {
@@ -1580,8 +1581,8 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <returns>The status of the validation</returns>
         public ValidateWorkOrderOperationCreation AllowAddWorkOrderOperation(int p_equipmentId, string p_workOrderNumber, string p_operationNumber)
         {
-            // OperationExists is also what is returned when the lookup throws.
-            ValidateWorkOrderOperationCreation returnValue = ValidateWorkOrderOperationCreation.OperationExists;
+            // None (the operation exists) is also what is returned when the lookup throws.
+            ValidateWorkOrderOperationCreation returnValue = ValidateWorkOrderOperationCreation.None;
             try
             {
                 var allWOOs = GetWorkOrderOperationByWorkOrderNumbers(p_workOrderNumber);
@@ -1593,12 +1594,12 @@ namespace Elleza.IXRORIO.Service.DXDB
                                                                       && x.operation.ToLowerInvariant().Equals(p_operationNumber.ToLowerInvariant()))
                                                                                         .FirstOrDefault() == null)
                     {
-                        returnValue = ValidateWorkOrderOperationCreation.OperationNotExists;
+                        returnValue = ValidateWorkOrderOperationCreation.WorkOrderOperation;
                     }
                 }
                 else
                 {
-                    returnValue = ValidateWorkOrderOperationCreation.WorkOrderNotExists;
+                    returnValue = ValidateWorkOrderOperationCreation.WorkOrder;
                 }
                 return returnValue;
 

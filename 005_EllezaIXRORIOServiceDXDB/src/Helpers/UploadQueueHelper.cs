@@ -3,6 +3,7 @@ using Elleza.IXRORIO.Service.DXDB.Entities;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using TMACCurrentStatus = Elleza.IXRORIO.Core.DataContracts.Tenants.TMACCurrentStatus;
 
 namespace Elleza.IXRORIO.Service.DXDB.Helpers
 {
