@@ -12,6 +12,7 @@ using EquipmentStatusGroup = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatu
 using EquipmentStatusGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroupAssignment;
 using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup_EquipmentStatus;
 using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -683,9 +684,9 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                 if (lstStatusCache != null)
                 {
-                    // The new entry is added to the result of Clone and the whole list is then
+                    // The new entry is added to the cloned list and the whole list is then
                     // stored again, rather than appending to the list object held in the cache.
-                    lstUnknownDowntimeCachedData = lstStatusCache.Clone();
+                    lstUnknownDowntimeCachedData = DataCache.CloneList(lstStatusCache);
                 }
 
                 lstUnknownDowntimeCachedData.Add(unknownDowntimeCachedData);

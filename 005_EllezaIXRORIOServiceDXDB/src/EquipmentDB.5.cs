@@ -11,6 +11,7 @@ using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
 using InvalidDataException = Elleza.IXRORIO.Service.DXDB.Helpers.InvalidDataException;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

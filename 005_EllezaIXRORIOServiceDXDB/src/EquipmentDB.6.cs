@@ -12,6 +12,7 @@ using Elleza.DX.Common.Logging;
 using System.Data.SqlTypes;
 using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
 using EquipmentStatusType = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusType;
+using TimeHelper = Elleza.IXRORIO.Core.TimeHelper;
 
 //IMPORTANT REMINDERS
 

@@ -16,6 +16,7 @@ using System.Diagnostics;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -202,7 +202,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             if (type.ToUpper() != IDEAL_TIME_CYCLE && type.ToUpper() != IDEAL_TIME_OPERATION && type.ToUpper() != IDEAL_TIME_SETUP)
             {
-                DXLogger.Equipment("GetCurrentEquipmentPartIdealTime: Invalid type argument: " + (string.IsNullOrEmpty(type) ? "" : type), equipmentID); 
+                DXLogger.Equipment("GetCurrentEquipmentPartIdealTime: Invalid type argument: " + (string.IsNullOrEmpty(type) ? "" : type), equipmentID, LogHelper.EquipmentAppenderType.Error);
                 return "NA";
             }
 

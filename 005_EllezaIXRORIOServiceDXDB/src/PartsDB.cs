@@ -27,6 +27,7 @@ using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
 using ItemFormat = Elleza.IXRORIO.Service.DXDB.Entities.ItemFormat;
 using PPHDowntimeSum = Elleza.IXRORIO.Service.DXDB.Entities.PPHDowntimeSum;
 using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -18,6 +18,7 @@ using WorkOrder = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrder;
 using WorkOrderIdentifier = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderIdentifier;
 using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
 using ItemFormat = Elleza.IXRORIO.Service.DXDB.Entities.ItemFormat;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
