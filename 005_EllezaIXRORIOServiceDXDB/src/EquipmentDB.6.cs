@@ -8,9 +8,11 @@ using System.Data;
 using Devart.Data.SQLite;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
-using Elleza.IXRORIO.Service.DXDB.Entities.DataCaching;
 using Elleza.DX.Common.Logging;
 using System.Data.SqlTypes;
+using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
+using EquipmentStatusType = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusType;
+using TimeHelper = Elleza.IXRORIO.Core.TimeHelper;
 
 //IMPORTANT REMINDERS
 
@@ -107,7 +109,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                     EquipmentStatusId = m_previouslyActivePlannedDowntimeStatus,
                                     StatusAction = 0,
                                     timeStamp = currentEquipmentStatus.timeStamp,
-                                    PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                    PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
 
                             UploadQueueHelper.InsertRequest(eventPrevPlannedDowntime);
@@ -152,7 +154,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
                                 StatusAction = 1,
                                 timeStamp = currentEquipmentStatus.timeStamp,
-                                PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                             };
                             UploadQueueHelper.InsertRequest(newEvent);
 
@@ -195,7 +197,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                     EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
                                     StatusAction = 0,
                                     timeStamp = currentEquipmentStatus.timeStamp,
-                                    PPHDowntimeEventAction = PPHDowntimeEventAction.DeletePPHDowntime
+                                    PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
 
                                 UploadQueueHelper.InsertRequest(eventPrevPlannedDowntime);
@@ -555,7 +557,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             /// </summary>
             protected internal virtual List<long> RequestEquipmentAssignedToShift(int p_nEquipmentId, SQLiteConnection connection)
             {
-                return ShiftHelper.GetShiftIdsForEquipmentShiftGroupFromLists(p_nEquipmentId,
+                return ShiftHelper.GetShiftIdsForEquipmentFromLists(p_nEquipmentId,
                                                                 this.GetAllEquipmentShiftGroups(),
                                                                 this.m_oShiftDB.GetAllShiftGroups(),
                                                                 this.m_oShiftDB.GetAllShifts(),

@@ -10,6 +10,8 @@ using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using WorkOrderOperation = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderOperation;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -200,7 +202,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             if (type.ToUpper() != IDEAL_TIME_CYCLE && type.ToUpper() != IDEAL_TIME_OPERATION && type.ToUpper() != IDEAL_TIME_SETUP)
             {
-                DXLogger.Equipment("GetCurrentEquipmentPartIdealTime: Invalid type argument: " + (string.IsNullOrEmpty(type) ? "" : type), equipmentID); 
+                DXLogger.Equipment("GetCurrentEquipmentPartIdealTime: Invalid type argument: " + (string.IsNullOrEmpty(type) ? "" : type), equipmentID, LogHelper.EquipmentAppenderType.Error);
                 return "NA";
             }
 
