@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Linq;
 using Elleza.DX.Common.WCF.DataContracts;
 
@@ -19,6 +20,31 @@ namespace Elleza.DX.Common
                 // match is not touched. A null list does nothing.
                 if (p_lst.Any(x => x.Key == p_sKey) == true) { p_lst.First(x => x.Key == p_sKey).Value = p_sValue; }
                 else { p_lst.Add(new CStringDictionaryWDC(p_sKey, p_sValue, p_sExtendedData)); }
+            }
+        }
+
+        /// <summary>
+        /// Adds the item unless it is null.
+        /// </summary>
+        public static void AddIfNotNull<T>(this ICollection<T> p_col, T p_item)
+        {
+            if (p_item != null)
+                p_col.Add(p_item);
+        }
+
+        /// <summary>
+        /// Reads a structure from its native byte layout, as a native library filled it.
+        /// </summary>
+        public static T Deserialize<T>(this byte[] p_data) where T : struct
+        {
+            GCHandle oHandle = GCHandle.Alloc(p_data, GCHandleType.Pinned);
+            try
+            {
+                return (T)Marshal.PtrToStructure(oHandle.AddrOfPinnedObject(), typeof(T));
+            }
+            finally
+            {
+                oHandle.Free();
             }
         }
     }

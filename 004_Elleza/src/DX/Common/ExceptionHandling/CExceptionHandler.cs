@@ -2,11 +2,11 @@ using System;
 
 namespace Elleza.DX.Common.ExceptionHandling
 {
-    public class CExceptionHandler
+    public static class CExceptionHandler
     {
         // If thread abort exception - return false to not be rethrown (no popup)
         // else return true on all other exceptions
-        public static bool HandleException(Exception p_oException)
+        public static bool HandleException(this Exception p_oException)
         {
             // Only ThreadAbortException is logged here, and false tells the caller not to rethrow.
             // All other exceptions return true without logging.
@@ -18,7 +18,7 @@ namespace Elleza.DX.Common.ExceptionHandling
             return true;
         }
 
-        public static bool HandleException(Exception p_oException, string p_equipmentName, string p_guid)
+        public static bool HandleException(this Exception p_oException, string p_equipmentName, string p_guid)
         {
             if (p_oException is System.Threading.ThreadAbortException)
             {

@@ -7,6 +7,8 @@ using Elleza.IXRORIO.Core.DataContracts.Main;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Service.DXCommon.CurrentData;
+using EquipmentStatusData = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusData;
+using NoteHistoryData = Elleza.IXRORIO.Service.DXCommon.CurrentData.NoteHistoryData;
 
 namespace Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts
 {

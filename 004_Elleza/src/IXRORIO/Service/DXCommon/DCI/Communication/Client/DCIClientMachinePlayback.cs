@@ -1,5 +1,5 @@
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
 using Elleza.IXRORIO.Core;
 using System.Collections.Generic;
 using System.Linq;
