@@ -11,6 +11,8 @@ namespace Elleza.DX.Common {
         Both,
         
         EquipmentStatusEventOnly,
+        
+        ActiveRecord,
     }
     
     /// <summary>Variable of CARON TMAC</summary>
@@ -1249,6 +1251,8 @@ namespace Elleza.DX.Common {
         Flash,
         
         Alarm,
+        
+        Custom,
     }
     
     /// <summary>Variable of OPC UA</summary>
