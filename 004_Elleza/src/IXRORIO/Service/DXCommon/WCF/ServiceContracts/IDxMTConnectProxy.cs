@@ -17,6 +17,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts
         /// </summary>
         /// <param name="p_body"></param>
         /// <returns></returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/RequestWithValidation/", Method = "POST", RequestFormat = WebMessageFormat.Json)]
         string RequestWithValidation(MTConnectProxyParameters p_body);
 
@@ -27,6 +28,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts
         /// </summary>
         /// <param name="p_body"></param>
         /// <returns></returns>
+        [OperationContract]
         [WebInvoke(UriTemplate = "/Request/", Method = "POST", RequestFormat = WebMessageFormat.Json)]
         string Request(MTConnectProxyParameters p_body);
     }
