@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
+using Elleza.IXRORIO.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -113,10 +113,10 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
                 {
                     // Each supported type maps to exactly one protocol. A type added to
                     // CNCTypesSupported without a case here resolves to an empty protocol.
-                    case HeidenhainCNCTypes.ITNC530:
-                        sProtocol = ProtocolsSupported[HeidenhainProtocols.TCPIP.ToString()];
+                    case HeidenhainCNCTypes.iTNC530:
+                        sProtocol = ProtocolsSupported[HeidenhainProtocols.TCP_IP.ToString()];
                         break;
-                    case HeidenhainCNCTypes.TNC6xx_NCK:
+                    case HeidenhainCNCTypes.TNC640:
                         sProtocol = ProtocolsSupported[HeidenhainProtocols.RPC.ToString()];
                         break;
                 }
@@ -127,7 +127,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
 
         /// <summary>
         /// Accepts either form held in CNCTypesSupported: the local enum name (for example
-        /// "ITNC530") or the library enum name (for example "DNC_CNC_TYPE_ITNC"). Both comparisons
+        /// "iTNC530") or the library enum name (for example "DNC_CNC_TYPE_ITNC"). Both comparisons
         /// are ordinal and case-sensitive. Returns null when nothing matches, including for null or
         /// empty input.
         /// </summary>
@@ -760,8 +760,8 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
             // HeidenhainCNCTypes member with the same name and a case in GetProtocol.
             m_dCNCTypesSupported = new Dictionary<string, string>
             {
-                {HeidenhainCNCTypes.ITNC530.ToString(), HeidenhainDNCLib.DNC_CNC_TYPE.DNC_CNC_TYPE_ITNC.ToString()},
-                {HeidenhainCNCTypes.TNC6xx_NCK.ToString(), HeidenhainDNCLib.DNC_CNC_TYPE.DNC_CNC_TYPE_TNC6xx_NCK.ToString()}
+                {HeidenhainCNCTypes.iTNC530.ToString(), HeidenhainDNCLib.DNC_CNC_TYPE.DNC_CNC_TYPE_ITNC.ToString()},
+                {HeidenhainCNCTypes.TNC640.ToString(), HeidenhainDNCLib.DNC_CNC_TYPE.DNC_CNC_TYPE_TNC6xx_NCK.ToString()}
             };
             #endregion
 
@@ -771,7 +771,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
             m_dProtocolsSupported = new Dictionary<string, string>
             {
                 {HeidenhainProtocols.RPC.ToString(), HeidenhainDNCLib.DNC_PROTOCOL.DNC_PROT_RPC.ToString()},
-                {HeidenhainProtocols.TCPIP.ToString(), HeidenhainDNCLib.DNC_PROTOCOL.DNC_PROT_TCPIP.ToString()}
+                {HeidenhainProtocols.TCP_IP.ToString(), HeidenhainDNCLib.DNC_PROTOCOL.DNC_PROT_TCPIP.ToString()}
             };
             #endregion
         }

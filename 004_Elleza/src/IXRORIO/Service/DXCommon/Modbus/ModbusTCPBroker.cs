@@ -1,5 +1,4 @@
 using log4net;
-using Elleza.IXRORIO.Core.Util;
 using Elleza.IXRORIO.Service.DXCommon.Modbus.Data;
 using Elleza.IXRORIO.Service.DXCommon.Modbus.Providers;
 using System;
