@@ -2,7 +2,8 @@
 // It simulates one controller whose values come from the run's input: a text file of "key=value" lines,
 // named by the environment variable FOCAS1_INPUT (default: Focas1.txt in the working directory), read again
 // on each cnc_allclibhndl3. A key is the function name without its prefix, then the struct's field path
-// (e.g. "sysinfo.cnc_type=30", "macro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated.
+// (e.g. "sysinfo.cnc_type=30", "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated,
+// and a program to upload is "upload.<name>=<text>" with \n for line ends (upstart3 names it O<number>).
 // A missing file answers EW_SOCKET like an unreachable controller; missing keys read as zero or empty.
 using System;
 using System.Collections.Generic;
@@ -64,6 +65,8 @@ public class Focas1
     {
         if (p_type == typeof(string))
             return p_sValue ?? "";
+        if (p_type == typeof(char))
+            return string.IsNullOrEmpty(p_sValue) ? '\0' : p_sValue[0];
         if (p_type == typeof(char[]))
             return (p_sValue ?? "").ToCharArray();
         if (p_type.IsArray && p_oCurrent != null)
@@ -144,7 +147,7 @@ public class Focas1
 
     private static short UploadStart(ushort p_hHandle, string p_sProgram)
     {
-        s_sUpload = Value("upload." + p_sProgram);
+        s_sUpload = Value("upload." + p_sProgram)?.Replace("\\n", "\n");
         s_nUploaded = 0;
         return Check(p_hHandle) != EW_OK ? Check(p_hHandle) : s_sUpload == null ? EW_DATA : EW_OK;
     }
