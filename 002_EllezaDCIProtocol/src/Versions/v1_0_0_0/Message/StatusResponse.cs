@@ -14,7 +14,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
     {
         public override MessageResponseType MsgResponseType => MessageResponseType.Asynchronous;
         public override bool RequiresAuthentication => true;
-        public override LicenseFeature LicenseFeature => LicenseFeature.NULL;
+        public override LicenseFeature LicenseFeature => LicenseFeature.None;
 
         [JsonProperty(Order = 7,NullValueHandling=NullValueHandling.Ignore)]
         public virtual IEnumerable<string> Paths { get; set; }

@@ -10,7 +10,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
     {
         public override MessageType MsgCategory => MessageType.PollRateUpdate;
         public override bool RequiresAuthentication => true;
-        public override LicenseFeature LicenseFeature => LicenseFeature.NULL;
+        public override LicenseFeature LicenseFeature => LicenseFeature.None;
 
         public override DCIEventType EventType => DCIEventType.Notification;
 

@@ -13,7 +13,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
         public override MessageType MsgCategory => MessageType.SupportedMachines;
         public override MessageResponseType MsgResponseType => MessageResponseType.Synchronous;
         public override bool RequiresAuthentication => true;
-        public override LicenseFeature LicenseFeature => LicenseFeature.NULL;
+        public override LicenseFeature LicenseFeature => LicenseFeature.None;
         public override DCIEventType EventType => DCIEventType.General;
 
 

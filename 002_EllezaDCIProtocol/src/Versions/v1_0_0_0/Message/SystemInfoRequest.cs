@@ -11,7 +11,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
         public override MessageType MsgCategory => MessageType.SysInfo;
         public override MessageResponseType MsgResponseType => MessageResponseType.Asynchronous;
         public override bool RequiresAuthentication => true;
-        public override LicenseFeature LicenseFeature => LicenseFeature.NULL;
+        public override LicenseFeature LicenseFeature => LicenseFeature.None;
         public override DCIEventType EventType => DCIEventType.Request;
 
         public SystemInfoRequest(int p_machineId, string p_machineName) : base(MessageIntent.Request, p_machineId, p_machineName)
