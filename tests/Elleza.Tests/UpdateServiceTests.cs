@@ -1,0 +1,164 @@
+using Dapper;
+using Elleza.IXRORIO.Service.UpdateService;
+using Elleza.IXRORIO.Service.UpdateService.DB;
+using Ionic.Zip;
+using Microsoft.CSharp;
+using Microsoft.Win32;
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using ServiceController = ServiceControlManager.ServiceController;
+
+namespace Elleza.Tests
+{
+    // Each test registers a DX service (a small ServiceBase program run by mono-service) in Mono's registry, with a
+    // folder holding its database, and lets the update service tick once.
+    public class UpdateServiceTests : IDisposable
+    {
+        private const string DxServiceName = "Elleza DataXchange IXRORIO Service";
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "UpdateServiceTests-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_dxPath;
+        private readonly string m_zipPath;
+        private readonly string m_previousDirectory = Environment.CurrentDirectory;
+        private readonly ServiceController m_dx = new ServiceController(DxServiceName);
+
+        static UpdateServiceTests()
+        {
+            // Mono reads it once, at the first use of the registry.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "UpdateServiceTests-registry"));
+        }
+
+        public UpdateServiceTests()
+        {
+            m_dxPath = Directory.CreateDirectory(Path.Combine(m_root, "DX")).FullName;
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(m_root, "UpdateService")).FullName);
+            File.WriteAllText(Path.Combine(m_dxPath, "Settings.xml"), "old");
+
+            string sProgram = Path.Combine(m_dxPath, "Dx" + Guid.NewGuid().ToString("N") + ".exe");
+            var oResults = new CSharpCodeProvider().CompileAssemblyFromSource(
+                new CompilerParameters(new[] { "System.dll", "System.ServiceProcess.dll" }, sProgram) { GenerateExecutable = true },
+                "class Dx : System.ServiceProcess.ServiceBase { static void Main() { Run(new Dx()); } " +
+                "protected override void OnStart(string[] args) { System.IO.File.AppendAllText(\"service.txt\", \"OnStart\\n\"); } " +
+                "protected override void OnStop() { System.IO.File.AppendAllText(\"service.txt\", \"OnStop\\n\"); } }");
+            Assert.Empty(oResults.Errors);
+
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + DxServiceName))
+            {
+                key.SetValue("ImagePath", sProgram);
+                key.SetValue("DisplayName", DxServiceName);
+            }
+            m_dx.Start();
+
+            m_zipPath = Path.Combine(m_root, "Updates", "DXService.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(m_zipPath));
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("Settings.xml", "new");
+                zip.AddEntry("Modules/Module.txt", "module");
+                zip.Save(m_zipPath);
+            }
+        }
+
+        private string ConnectionString => "data source=" + Path.Combine(m_dxPath, "DXServiceDB.db");
+
+        private SettingDB MakeDatabase()
+        {
+            using (var conn = new Devart.Data.SQLite.SQLiteConnection(ConnectionString))
+            {
+                conn.Open();
+                conn.Execute("CREATE TABLE AppSetting (AppSettingId INTEGER PRIMARY KEY, AppSetting TEXT, AppSettingValue TEXT); CREATE TABLE UploadQueue (UploadQueueId INTEGER PRIMARY KEY)");
+            }
+            return new SettingDB(ConnectionString);
+        }
+
+        // What the DX service did: OnStart, OnStop, ...
+        private string[] Calls => File.ReadAllLines(Path.Combine(m_dxPath, "service.txt"));
+
+        private static readonly string[] Restarted = { "OnStart", "OnStop", "OnStart" };
+
+        private void Tick(Func<bool> p_done)
+        {
+            var service = new UpdateProcessingService();
+            service.OnStart();
+            for (int i = 0; i < 240 && !p_done(); i++)
+            {
+                Thread.Sleep(250);
+            }
+            Thread.Sleep(1000); // the tick's ServiceController, polling every 250 ms, sees DX started and returns
+            service.OnStop();
+        }
+
+        private void AssertUpdateApplied()
+        {
+            Assert.Equal("new", File.ReadAllText(Path.Combine(m_dxPath, "Settings.xml")));
+            Assert.Equal("module", File.ReadAllText(Path.Combine(m_dxPath, "Modules", "Module.txt")));
+            string sBackup = Assert.Single(Directory.GetDirectories(Path.Combine(m_dxPath, "Backups")));
+            Assert.Equal("old", File.ReadAllText(Path.Combine(sBackup, "Settings.xml")));
+            Assert.False(Directory.Exists(Path.Combine(m_root, "Updates", "DXService")));
+            Assert.Equal(Restarted, Calls);
+        }
+
+        [Fact]
+        public void DownloadedUpdateIsApplied()
+        {
+            SettingDB db = MakeDatabase();
+            db.UpdateSetting(SettingDB.DownloadedPath, m_zipPath);
+            db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
+
+            Tick(() => !db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable) && Calls.Length == 3);
+
+            AssertUpdateApplied();
+            Assert.False(db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable));
+        }
+
+        [Fact]
+        public void EmptyDownloadedPathSkipsUpdate()
+        {
+            SettingDB db = MakeDatabase();
+            db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
+            db.UpdateSetting(SettingDB.DXServiceRestart, true);
+
+            Tick(() => !db.GetSettingValue<bool>(SettingDB.DXServiceRestart) && Calls.Length == 3);
+
+            Assert.False(Directory.Exists(Path.Combine(m_dxPath, "Backups")));
+            Assert.Equal(Restarted, Calls);
+        }
+
+        [Fact]
+        public void RestartFlagRestartsDx()
+        {
+            SettingDB db = MakeDatabase();
+            db.UpdateSetting(SettingDB.DXServiceRestart, true);
+
+            Tick(() => !db.GetSettingValue<bool>(SettingDB.DXServiceRestart) && Calls.Length == 3);
+
+            Assert.False(db.GetSettingValue<bool>(SettingDB.DXServiceRestart));
+            Assert.Equal(Restarted, Calls);
+        }
+
+        [Fact]
+        public void SqliteFailureTakesZipFromTempSettings()
+        {
+            File.WriteAllText(Path.Combine(m_dxPath, "DXServiceDB.db"), "");
+            File.WriteAllText("TempSettings.txt", SettingDB.DownloadedPath + "|" + m_zipPath);
+
+            Tick(() => Calls.Length == 3);
+
+            AssertUpdateApplied();
+        }
+
+        public void Dispose()
+        {
+            if (Calls.Last() == "OnStart")
+            {
+                m_dx.Stop();
+            }
+            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\" + DxServiceName);
+            Directory.SetCurrentDirectory(m_previousDirectory);
+            Directory.Delete(m_root, true);
+        }
+    }
+}
