@@ -7,6 +7,12 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.DX.Common;
+using DxServiceLogSetting = Elleza.IXRORIO.Service.DXDB.Entities.DxServiceLogSetting;
+using EquipmentStatusGroup = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup;
+using EquipmentStatusGroupAssignment = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroupAssignment;
+using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatusGroup_EquipmentStatus;
+using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -393,7 +399,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             string strCurrentCycleStatusCode = string.Empty;
 
-            strCurrentCycleStatusCode = EquipmentHelper.GetEquipmentIdentifierForTypeFromLists(EquipmentID, InCycle, GetAllCurrentEquipmentStatuses(), GetAllStatuses(), GetAllEquipmentStatusTypes());
+            strCurrentCycleStatusCode = EquipmentHelper.GetCurrentDowntimeStatusCodeFromLists(EquipmentID, InCycle, GetAllCurrentEquipmentStatuses(), GetAllStatuses(), GetAllEquipmentStatusTypes());
 
             if (!string.IsNullOrEmpty(strCurrentCycleStatusCode))
             {
@@ -678,9 +684,9 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                 if (lstStatusCache != null)
                 {
-                    // The new entry is added to the result of Clone and the whole list is then
+                    // The new entry is added to the cloned list and the whole list is then
                     // stored again, rather than appending to the list object held in the cache.
-                    lstUnknownDowntimeCachedData = lstStatusCache.Clone();
+                    lstUnknownDowntimeCachedData = DataCache.CloneList(lstStatusCache);
                 }
 
                 lstUnknownDowntimeCachedData.Add(unknownDowntimeCachedData);
