@@ -15,8 +15,6 @@ CREATE TABLE IF NOT EXISTS [CustomCommand] ([customCommandId] INTEGER, [commandI
 CREATE TABLE IF NOT EXISTS [CustomCommandAssignment] ([customCommandId] INTEGER, [equipmentId] INTEGER);
 CREATE TABLE IF NOT EXISTS [CustomVariable] ([customVariableId] INTEGER, [customVariableName] TEXT, [customVariableDescription] TEXT, [customVariableTypeId] INTEGER, [statusid] INTEGER);
 CREATE TABLE IF NOT EXISTS [CustomVariableCurrent] ([customVariableId] INTEGER, [equipmentId] INTEGER, [value] TEXT, [timeStamp] DATETIME, [indicator] INTEGER);
-CREATE TABLE IF NOT EXISTS [Device] ([DXServiceId] INTEGER, [MACAddress] TEXT, [userId] INTEGER, [assignmentType] TEXT, [updateTime] DATETIME);
-CREATE TABLE IF NOT EXISTS [Device_Equipment] ([MACAddress] TEXT, [equipmentId] INTEGER);
 CREATE TABLE IF NOT EXISTS [DxServiceLogSetting] ([equipmentId] INTEGER, [expression] INTEGER, [info] INTEGER, [polling] INTEGER, [messaging] INTEGER, [script] INTEGER, [error] INTEGER, [verbose] INTEGER, [requestLogs] INTEGER, [MTCHost] TEXT, [requestMTCFiles] INTEGER);
 CREATE TABLE IF NOT EXISTS [Equipment] ([equipmentID] INTEGER, [equipmentGroupId] INTEGER, [plantId] INTEGER, [equipmentName] TEXT, [licenseLevel] TEXT, [activePartNumberID] INTEGER, [startup] TEXT, [deSettingTimeFrame] INTEGER, [deSettingExcludeLessThan] REAL, [activeProgramNumber] TEXT, [dxServiceHostName] TEXT, [dxServiceHostPort] INTEGER);
 CREATE TABLE IF NOT EXISTS [Equipment_ODIEquipmentCardLayout] ([equipmentId] INTEGER, [cardId] INTEGER);
