@@ -22,7 +22,6 @@ namespace Elleza.Tests
         private readonly string m_root = Path.Combine(Path.GetTempPath(), "UpdateServiceTests-" + Guid.NewGuid().ToString("N"));
         private readonly string m_dxPath;
         private readonly string m_zipPath;
-        private readonly string m_previousDirectory = Environment.CurrentDirectory;
         private readonly ServiceController m_dx = new ServiceController(DxServiceName);
 
         static UpdateServiceTests()
@@ -34,7 +33,6 @@ namespace Elleza.Tests
         public UpdateServiceTests()
         {
             m_dxPath = Directory.CreateDirectory(Path.Combine(m_root, "DX")).FullName;
-            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(m_root, "UpdateService")).FullName);
             File.WriteAllText(Path.Combine(m_dxPath, "Settings.xml"), "old");
 
             string sProgram = Path.Combine(m_dxPath, "Dx" + Guid.NewGuid().ToString("N") + ".exe");
@@ -157,7 +155,7 @@ namespace Elleza.Tests
                 m_dx.Stop();
             }
             Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\" + DxServiceName);
-            Directory.SetCurrentDirectory(m_previousDirectory);
+            File.Delete("TempSettings.txt"); // the update service keeps it in its current directory
             Directory.Delete(m_root, true);
         }
     }
