@@ -40,7 +40,7 @@ namespace Elleza.DX.Service
         private readonly LogsBridgeService m_oLogsBridgeService;
         private readonly TimePeriodService m_oTimePeriodService;
         private DCIService m_oDCIService;
-        private readonly DiscoveryService m_oDiscoveryService;
+        private readonly DiscoveryService m_oDiscoveryService = new DiscoveryService();
         private readonly SettingDB m_oSettingDB;
 
         private readonly List<ServiceHost> m_lstServiceHosts;

@@ -11,12 +11,9 @@ using System.Security.Cryptography.X509Certificates;
 
 using Elleza.DX.Common;
 using Elleza.DX.Common.Logging;
-using Elleza.DX.LogicEngine.WCF.DataContracts;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Common.WCF.ServiceContracts;
-using Elleza.DX.LogicEngine.WCF.ServiceContracts;
 using Elleza.DX.Service.WCF.ServerConfiguration;
-using Elleza.DX.Service.WCF.ServerCommands;
 using DXData = Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXCommon;
