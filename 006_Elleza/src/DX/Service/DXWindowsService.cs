@@ -163,10 +163,10 @@ namespace Elleza.DX.Service
 
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CatchAllExceptionHandler);
 
-            startTimer();
-
             m_sRESTServiceURL = UserConfiguration.Current.WCFRestServiceURL.Trim();
             m_bHasRESTConnection = false;
+
+            startTimer();
         }
 
         /// <summary>

@@ -231,7 +231,7 @@ namespace Elleza.DX.Service.WCF
                         (m_isExpressionSubscribed && type == VPLCSubscriptionEvent.Expression) ||
                         (m_isInfoSubscribed && type == VPLCSubscriptionEvent.Info) ||
                         (m_isPollingSubscribed && type == VPLCSubscriptionEvent.Polling) ||
-                        (m_isMessagingSubscribed && type == VPLCSubscriptionEvent.Messaging))
+                        (m_isMessagingSubscribed && type == VPLCSubscriptionEvent.Message))
                 {
                     m_callback.AlertPosted(type, alert, guid);
                 }
