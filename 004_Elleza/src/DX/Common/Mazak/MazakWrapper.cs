@@ -1,4 +1,5 @@
 using Elleza.DX.Common.Mazak.Interfaces;
+using Elleza.IXRORIO.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;
