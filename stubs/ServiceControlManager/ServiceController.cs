@@ -40,29 +40,35 @@ namespace ServiceControlManager
             get { return (string)Registry.GetValue(Registry.LocalMachine.Name + "\\" + ServicesKey + "\\" + ServiceName, "ImagePath", null) ?? throw new InvalidOperationException("Service " + ServiceName + " was not found."); }
         }
 
-        // The id of the service's process: the one in its lock file, if that process runs its program.
         private int ProcessId
+        {
+            get { return int.Parse(File.ReadAllText("/tmp/" + Path.GetFileName(ImagePath) + ".lock").Trim()); }
+        }
+
+        // Stopped unless the process in the lock file runs the program; running once mono-service has called OnStart
+        // and waits for SIGTERM, which it catches from then on.
+        public ServiceControllerStatus Status
         {
             get
             {
                 try
                 {
-                    int pid = int.Parse(File.ReadAllText("/tmp/" + Path.GetFileName(ImagePath) + ".lock").Trim());
-                    return File.ReadAllText("/proc/" + pid + "/cmdline").Contains(Path.GetFileName(ImagePath)) ? pid : 0;
+                    string sProcess = "/proc/" + ProcessId + "/";
+                    if (!File.ReadAllText(sProcess + "cmdline").Contains(Path.GetFileName(ImagePath)))
+                    {
+                        return ServiceControllerStatus.Stopped;
+                    }
+                    string sCaught = File.ReadAllLines(sProcess + "status").First(line => line.StartsWith("SigCgt:")).Substring(7).Trim();
+                    return (Convert.ToUInt64(sCaught, 16) & (1UL << 14)) != 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.StartPending;
                 }
-                catch (IOException)
+                catch (Exception ex) when (ex is IOException || ex is FormatException) // no process, or its lock file half written
                 {
-                    return 0;
+                    return ServiceControllerStatus.Stopped;
                 }
             }
         }
 
-        public ServiceControllerStatus Status
-        {
-            get { return ProcessId != 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped; }
-        }
-
-        // Like the control manager, waits up to 30 seconds for the service's process to come up.
+        // Like the control manager, waits up to 30 seconds for the service to start.
         public void Start()
         {
             Run("mono-service", "-d:" + Path.GetDirectoryName(ImagePath) + " " + ImagePath);
@@ -79,12 +85,11 @@ namespace ServiceControlManager
         // mono-service calls OnStop on SIGTERM, then ends and removes its lock file.
         public void Stop()
         {
-            int pid = ProcessId;
-            if (pid == 0)
+            if (Status != ServiceControllerStatus.Running)
             {
                 throw new InvalidOperationException("Service " + ServiceName + " is not running.");
             }
-            Run("kill", pid.ToString());
+            Run("kill", ProcessId.ToString());
         }
 
         public void WaitForStatus(ServiceControllerStatus desiredStatus)

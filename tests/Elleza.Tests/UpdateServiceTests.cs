@@ -26,8 +26,8 @@ namespace Elleza.Tests
 
         static UpdateServiceTests()
         {
-            // Mono reads it once, at the first use of the registry.
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "UpdateServiceTests-registry"));
+            // Mono reads it once, at the first use of the registry; each test run has its own.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "UpdateServiceTests-registry-" + Guid.NewGuid().ToString("N")));
         }
 
         public UpdateServiceTests()
@@ -77,15 +77,16 @@ namespace Elleza.Tests
 
         private static readonly string[] Restarted = { "OnStart", "OnStop", "OnStart" };
 
-        private void Tick(Func<bool> p_done)
+        // Runs the update service until DX was restarted (or for 60 s) and the tick has seen it running.
+        private void Tick()
         {
             var service = new UpdateProcessingService();
             service.OnStart();
-            for (int i = 0; i < 240 && !p_done(); i++)
+            for (int i = 0; i < 240 && Calls.Length < 3; i++)
             {
                 Thread.Sleep(250);
             }
-            Thread.Sleep(1000); // the tick's ServiceController, polling every 250 ms, sees DX started and returns
+            Thread.Sleep(1000);
             service.OnStop();
         }
 
@@ -106,7 +107,7 @@ namespace Elleza.Tests
             db.UpdateSetting(SettingDB.DownloadedPath, m_zipPath);
             db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
 
-            Tick(() => !db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable) && Calls.Length == 3);
+            Tick();
 
             AssertUpdateApplied();
             Assert.False(db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable));
@@ -119,7 +120,7 @@ namespace Elleza.Tests
             db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
             db.UpdateSetting(SettingDB.DXServiceRestart, true);
 
-            Tick(() => !db.GetSettingValue<bool>(SettingDB.DXServiceRestart) && Calls.Length == 3);
+            Tick();
 
             Assert.False(Directory.Exists(Path.Combine(m_dxPath, "Backups")));
             Assert.Equal(Restarted, Calls);
@@ -131,7 +132,7 @@ namespace Elleza.Tests
             SettingDB db = MakeDatabase();
             db.UpdateSetting(SettingDB.DXServiceRestart, true);
 
-            Tick(() => !db.GetSettingValue<bool>(SettingDB.DXServiceRestart) && Calls.Length == 3);
+            Tick();
 
             Assert.False(db.GetSettingValue<bool>(SettingDB.DXServiceRestart));
             Assert.Equal(Restarted, Calls);
@@ -143,7 +144,7 @@ namespace Elleza.Tests
             File.WriteAllText(Path.Combine(m_dxPath, "DXServiceDB.db"), "");
             File.WriteAllText("TempSettings.txt", SettingDB.DownloadedPath + "|" + m_zipPath);
 
-            Tick(() => Calls.Length == 3);
+            Tick();
 
             AssertUpdateApplied();
         }
@@ -153,9 +154,13 @@ namespace Elleza.Tests
             if (Calls.Last() == "OnStart")
             {
                 m_dx.Stop();
+                while (Calls.Last() != "OnStop")
+                {
+                    Thread.Sleep(250);
+                }
             }
-            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\" + DxServiceName);
             File.Delete("TempSettings.txt"); // the update service keeps it in its current directory
+            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\" + DxServiceName);
             Directory.Delete(m_root, true);
         }
     }
