@@ -48,6 +48,7 @@ namespace Elleza.DX.Common
         SiemensOPCUA = 30,
         Vericut,
         Mazak,
+        Dornier,
     }
 
     /// <summary>
