@@ -280,7 +280,7 @@ namespace Elleza.DX.Common.Focas
         public string ReadProgramFirstLine()
         {
             // Only the first line is kept, and then trailing "\0" padding is removed from it.
-            return ReturnFirstLineBreak(m_wrapper.ReadLinesFromNC()).RemoveLastOccurrencesOfString("\0");
+            return StringHelper.RemoveLastOccurrencesOfString(ReturnFirstLineBreak(m_wrapper.ReadLinesFromNC()), "\0");
         }
 
         public Dictionary<short, string> ReadProgramFirstLineFromPaths(short p_minPath = 1, short p_maxPath = 1, IFocusWrapper p_wrapper = null)
