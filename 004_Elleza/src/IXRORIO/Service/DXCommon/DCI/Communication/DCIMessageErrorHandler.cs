@@ -38,7 +38,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.DCI.Communication
             {
                 errorMsg = new ErrorFactory(p_version)
                 .Create(
-                    ADCIMessage.MessageIntent.Fail,
+                    ADCIMessage.MessageIntent.Response,
                     p_request.MachineID,
                     p_request.MachineName,
                     "The machine is not accessible, please ensure the machine is accessible by Elleza DataXchange.");

@@ -95,12 +95,12 @@ namespace Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client
     }
 
     /// <summary>
-    /// Only a Request whose intent is Playback counts as a playback message.
+    /// Only a Playback message with the Request intent counts as a playback message.
     /// </summary>
     public bool IsPlaybackMessage(ADCIMessage p_msg)
     {
-      return p_msg.MsgCategory == ADCIMessage.MessageType.Request &&
-        p_msg.MsgIntent == ADCIMessage.MessageIntent.Playback;
+      return p_msg.MsgCategory == ADCIMessage.MessageType.Playback &&
+        p_msg.MsgIntent == ADCIMessage.MessageIntent.Request;
     }
 
     /// <summary>
