@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -131,15 +132,15 @@ namespace HeidenhainDNCLib
 
         public void GetOverrideInfo(ref object feed, ref object speed, ref object rapid)
         {
-            feed = double.Parse(Control.Value("override.feed", "0"));
-            speed = double.Parse(Control.Value("override.speed", "0"));
-            rapid = double.Parse(Control.Value("override.rapid", "0"));
+            feed = double.Parse(Control.Value("override.feed", "0"), CultureInfo.InvariantCulture);
+            speed = double.Parse(Control.Value("override.speed", "0"), CultureInfo.InvariantCulture);
+            rapid = double.Parse(Control.Value("override.rapid", "0"), CultureInfo.InvariantCulture);
         }
         public DNC_EXEC_MODE GetExecutionMode() { return (DNC_EXEC_MODE)Enum.Parse(typeof(DNC_EXEC_MODE), Control.Value("mode", "DNC_EXEC_MANUAL")); }
         public DNC_STS_PROGRAM GetProgramStatus() { return (DNC_STS_PROGRAM)Enum.Parse(typeof(DNC_STS_PROGRAM), Control.Value("status", "DNC_PRG_STS_IDLE")); }
         public IJHCutterLocationList GetCutterLocation(int channel)
         {
-            return new JHList<IJHCutterLocation>(Control.Below("cutter." + channel).Select(kv => (IJHCutterLocation)new JHCutterLocation(double.Parse(kv.Value[0]), false)));
+            return new JHList<IJHCutterLocation>(Control.Below("cutter." + channel).Select(kv => (IJHCutterLocation)new JHCutterLocation(double.Parse(kv.Value[0], CultureInfo.InvariantCulture), false)));
         }
         public dynamic GetExecutionPoint(ref object selectedProgram)
         {
