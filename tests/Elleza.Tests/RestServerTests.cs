@@ -26,6 +26,10 @@ namespace Elleza.Tests
 
             public object BeforeSendRequest(ref Message p_request, IClientChannel p_channel)
             {
+                if ((p_request.Properties[WebBodyFormatMessageProperty.Name] as WebBodyFormatMessageProperty)?.Format != WebContentFormat.Json)
+                {
+                    return null;
+                }
                 p_request.Properties[WebBodyFormatMessageProperty.Name] = new WebBodyFormatMessageProperty(WebContentFormat.Xml);
                 ((HttpRequestMessageProperty)p_request.Properties[HttpRequestMessageProperty.Name]).Headers["Content-Type"] = "application/xml; charset=utf-8";
                 return null;
