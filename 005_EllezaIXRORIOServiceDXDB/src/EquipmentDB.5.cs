@@ -8,8 +8,10 @@ using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.DX.Common;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Service.DXDB.Resources;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using EquipmentStatus = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentStatus;
+using InvalidDataException = Elleza.IXRORIO.Service.DXDB.Helpers.InvalidDataException;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {

@@ -3,13 +3,9 @@ using Elleza.DX.Common;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Core.DataContracts.Parts;
-using Elleza.IXRORIO.Core.DataContracts.Product;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.DBLinqDataModel;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.CurrentData;
-using Elleza.IXRORIO.Service.DXCommon.Logging.Targets;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using System;
@@ -19,6 +15,8 @@ using System.Data;
 using System.Diagnostics;
 using System.Diagnostics.Contracts;
 using System.Linq;
+using IdealTime = Elleza.IXRORIO.Service.DXDB.Entities.IdealTime;
+using TimeHelper = Elleza.IXRORIO.Service.DXDB.Helpers.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXDB
 {
@@ -156,7 +154,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             // unchanged.
             switch (p_odiCommandType)
             {
-                case ODICommandType.NoCommand:
+                case ODICommandType.None:
                     p_eqCommandData.commandMessage = null;
                     p_eqCommandData.commandFlash = null;
                     p_eqCommandData.commandAlarm = null;
@@ -221,7 +219,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             if (eqODI == null)
             {
                 eqODI = new EquipmentCurrentCommandData();
-                eqODI.CommandFlash = CommandODIFlash.ClearCommand.ToString();
+                eqODI.CommandFlash = CommandODIFlash.Off.ToString();
             }
             return eqODI;
         }
