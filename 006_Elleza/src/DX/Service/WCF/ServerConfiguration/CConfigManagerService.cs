@@ -523,7 +523,7 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
                 if (oCert != null && lstExisting.Where(x => x.Thumbprint == oCert.Thumbprint).FirstOrDefault() == null)
                 {
                     intCertificateStoreid++;
-                    lstNewCertificateStore.Add(new DXData.CertificateStore() { certificateStoreId = intCertificateStoreid, certificate = oCert.Export(X509ContentType.Cert), certificateStatusId = (int)DXData.CertificateStatus.Trusted });
+                    lstNewCertificateStore.Add(new DXData.CertificateStore() { certificateStoreId = intCertificateStoreid, certificate = oCert.Export(X509ContentType.Cert), certificateStatusId = (int)IXRORIO.Core.CertificateStatus.Trusted });
                 }
             }
 

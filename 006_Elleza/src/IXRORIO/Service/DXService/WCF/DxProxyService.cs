@@ -13,6 +13,8 @@ using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.IXRORIO.Service.DXService.Managers;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Service.OPC;
+using EquipmentStatusData = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusData;
+using NoteHistoryData = Elleza.IXRORIO.Service.DXCommon.CurrentData.NoteHistoryData;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
