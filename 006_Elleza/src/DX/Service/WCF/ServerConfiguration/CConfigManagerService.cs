@@ -114,7 +114,7 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
                 if (dsExp.Tables.Count == 1)
                 {
                     string strPath = Assembly.GetExecutingAssembly().Location;
-                    strPath = strPath.Substring(0, strPath.LastIndexOf("\\") + 1) + STR_CUSTOM_EXPRESSIONS_XML_PATH;
+                    strPath = strPath.Substring(0, strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1) + STR_CUSTOM_EXPRESSIONS_XML_PATH;
                     dsExp.WriteXml(strPath);
                 }
 
@@ -339,6 +339,7 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
             Dictionary.Add("ServiceRetriesDelayInSeconds", UserConfiguration.Current.ServiceRetriesDelayInSeconds.ToString());
             Dictionary.Add("ChangeEndian", UserConfiguration.Current.ChangeEndian.ToString());
             Dictionary.Add("DXServiceIdentifier", UserConfiguration.Current.DXServiceIdentifier);
+            Dictionary.Add("DxServiceId", UserConfiguration.Current.DxServiceId);
 
             Elleza.IXRORIO.Core.DataContracts.Generic.ProxySettings proxySettings = UserConfiguration.Current.ProxySettings;
             if (UserConfiguration.Current.ProxySettings != null)
@@ -465,7 +466,7 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
             DataSet dsExp = new DataSet(p_strDataSetName);
 
             string strXmlPath = Assembly.GetExecutingAssembly().Location;
-            strXmlPath = strXmlPath.Substring(0, strXmlPath.LastIndexOf("\\") + 1) + p_strXsdFilePath;
+            strXmlPath = strXmlPath.Substring(0, strXmlPath.LastIndexOf(Path.DirectorySeparatorChar) + 1) + p_strXsdFilePath;
             if (File.Exists(strXmlPath))
             {
                 dsExp.ReadXmlSchema(strXmlPath);
