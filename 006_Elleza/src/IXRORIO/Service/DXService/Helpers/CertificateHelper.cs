@@ -99,7 +99,7 @@ namespace Elleza.IXRORIO.Service.DXService.Helpers
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.Equipment, this.m_sParentGuid, this.m_sManagerPrefix);
+                    DXLogger.Equipment(ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.Error, this.m_sParentGuid, this.m_sManagerPrefix);
                 }
 
             });
