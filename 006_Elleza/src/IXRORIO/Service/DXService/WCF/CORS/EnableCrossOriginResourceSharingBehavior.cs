@@ -27,6 +27,11 @@ namespace Elleza.IXRORIO.Service.DXService.WCF.CORS
         {
             var input = correlationState as HttpRequestMessageProperty;
             var httpHeader = reply.Properties["httpResponse"] as HttpResponseMessageProperty;
+            if (httpHeader == null) // Mono's web replies may come without it.
+            {
+                httpHeader = new HttpResponseMessageProperty();
+                reply.Properties["httpResponse"] = httpHeader;
+            }
             foreach (var item in requiredHeaders)
             {
                 httpHeader.Headers.Add(item.Key, item.Value);
