@@ -214,7 +214,7 @@ namespace Elleza.IXRORIO.Service.DXService
 				var source = "MessageAlert";
 				Guid guid = default(Guid);
 				var msgTargetManager = new Elleza.DX.Service.Communication.Messaging.MessagingTargetManager(source, guid.ToString(), "0",
-						VPLCCommunicationProvider.Unknown);
+						VPLCCommunicationProvider.NONE);
 				msgTargetManager.InsertSendMessageRequest(message);
 			}
 		}

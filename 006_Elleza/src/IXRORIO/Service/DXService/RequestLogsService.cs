@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using PPHDowntimeSum = Elleza.IXRORIO.Service.DXDB.Entities.PPHDowntimeSum;
 
 namespace Elleza.IXRORIO.Service.DXService
 {
@@ -433,49 +434,49 @@ namespace Elleza.IXRORIO.Service.DXService
         private void writeCacheToCSV(string path)
         {
             //EquipmentData
-            FileUtil.WriteCSV<CurrentEquipmentStatus>(DataCache.GetList<CurrentEquipmentStatus>(DataCache.CachedType.CurrentEquipmentStatus, 0), Path.Combine(path, "CurrentEquipmentStatus.csv"));
-            FileUtil.WriteCSV<Equipment>(DataCache.GetList<Equipment>(DataCache.CachedType.Equipment, 0), Path.Combine(path, "Equipment.csv"));
-            FileUtil.WriteCSV<EquipmentStatusGroup_EquipmentStatus>(DataCache.GetList<EquipmentStatusGroup_EquipmentStatus>(DataCache.CachedType.EquipmentStatusGroup_EquipmentStatus, 0), Path.Combine(path, "EquipmentStatusGroup_EquipmentStatus.csv"));
-            FileUtil.WriteCSV<EquipmentStatusGroup>(DataCache.GetList<EquipmentStatusGroup>(DataCache.CachedType.EquipmentStatusGroup, 0), Path.Combine(path, "EquipmentStatusGroup.csv"));
-            FileUtil.WriteCSV<EquipmentStatus>(DataCache.GetList<EquipmentStatus>(DataCache.CachedType.EquipmentStatus, 0), Path.Combine(path, "EquipmentStatus.csv"));
-            FileUtil.WriteCSV<EquipmentStatusType>(DataCache.GetList<EquipmentStatusType>(DataCache.CachedType.EquipmentStatusType, 0), Path.Combine(path, "EquipmentStatusType.csv"));
+            FileUtil.WriteCSV<CurrentEquipmentStatus>(DataCache.GetList<CurrentEquipmentStatus>(DataCache.CachedType.CurrentEquipmentStatusList, 0), Path.Combine(path, "CurrentEquipmentStatus.csv"));
+            FileUtil.WriteCSV<Equipment>(DataCache.GetList<Equipment>(DataCache.CachedType.EquipmentList, 0), Path.Combine(path, "Equipment.csv"));
+            FileUtil.WriteCSV<EquipmentStatusGroup_EquipmentStatus>(DataCache.GetList<EquipmentStatusGroup_EquipmentStatus>(DataCache.CachedType.EquipmentStatusGroupEquipmentStatusList, 0), Path.Combine(path, "EquipmentStatusGroup_EquipmentStatus.csv"));
+            FileUtil.WriteCSV<EquipmentStatusGroup>(DataCache.GetList<EquipmentStatusGroup>(DataCache.CachedType.EquipmentStatusGroupList, 0), Path.Combine(path, "EquipmentStatusGroup.csv"));
+            FileUtil.WriteCSV<EquipmentStatus>(DataCache.GetList<EquipmentStatus>(DataCache.CachedType.EquipmentStatusList, 0), Path.Combine(path, "EquipmentStatus.csv"));
+            FileUtil.WriteCSV<EquipmentStatusType>(DataCache.GetList<EquipmentStatusType>(DataCache.CachedType.EquipmentStatusTypeList, 0), Path.Combine(path, "EquipmentStatusType.csv"));
             //Shift
-            FileUtil.WriteCSV<Equipment_ShiftGroup>(DataCache.GetList<Equipment_ShiftGroup>(DataCache.CachedType.Equipment_ShiftGroup, 0), Path.Combine(path, "Equipment_ShiftGroup.csv"));
-            FileUtil.WriteCSV<Shift>(DataCache.GetList<Shift>(DataCache.CachedType.Shift, 0), Path.Combine(path, "Shift.csv"));
-            FileUtil.WriteCSV<ShiftGroup>(DataCache.GetList<ShiftGroup>(DataCache.CachedType.ShiftGroup, 0), Path.Combine(path, "ShiftGroup.csv"));
-            FileUtil.WriteCSV<ShiftHour>(DataCache.GetList<ShiftHour>(DataCache.CachedType.ShiftHour, 0), Path.Combine(path, "ShiftHour.csv"));
-            FileUtil.WriteCSV<ShiftBreak>(DataCache.GetList<ShiftBreak>(DataCache.CachedType.ShiftBreak, 0), Path.Combine(path, "ShiftBreak.csv"));
-            FileUtil.WriteCSV<ShiftBreak_ShiftHour>(DataCache.GetList<ShiftBreak_ShiftHour>(DataCache.CachedType.ShiftBreak_ShiftHour, 0), Path.Combine(path, "ShiftBreak_ShiftHour.csv"));
+            FileUtil.WriteCSV<Equipment_ShiftGroup>(DataCache.GetList<Equipment_ShiftGroup>(DataCache.CachedType.EquipmentShiftGroupList, 0), Path.Combine(path, "Equipment_ShiftGroup.csv"));
+            FileUtil.WriteCSV<Shift>(DataCache.GetList<Shift>(DataCache.CachedType.ShiftList, 0), Path.Combine(path, "Shift.csv"));
+            FileUtil.WriteCSV<ShiftGroup>(DataCache.GetList<ShiftGroup>(DataCache.CachedType.ShiftGroupList, 0), Path.Combine(path, "ShiftGroup.csv"));
+            FileUtil.WriteCSV<ShiftHour>(DataCache.GetList<ShiftHour>(DataCache.CachedType.ShiftHourList, 0), Path.Combine(path, "ShiftHour.csv"));
+            FileUtil.WriteCSV<ShiftBreak>(DataCache.GetList<ShiftBreak>(DataCache.CachedType.ShiftBreakList, 0), Path.Combine(path, "ShiftBreak.csv"));
+            FileUtil.WriteCSV<ShiftBreak_ShiftHour>(DataCache.GetList<ShiftBreak_ShiftHour>(DataCache.CachedType.ShiftBreakShiftHourList, 0), Path.Combine(path, "ShiftBreak_ShiftHour.csv"));
             //Config 
-            FileUtil.WriteCSV<Plant>(DataCache.GetList<Plant>(DataCache.CachedType.Plant, 0), Path.Combine(path, "Plant.csv"));
-            FileUtil.WriteCSV<MessagingTemplate>(DataCache.GetList<MessagingTemplate>(DataCache.CachedType.MessagingTemplate, 0), Path.Combine(path, "MessageTemplate.csv"));
-            FileUtil.WriteCSV<CustomVariable>(DataCache.GetList<CustomVariable>(DataCache.CachedType.CustomVariable, 0), Path.Combine(path, "CustomVariable.csv"));
-            FileUtil.WriteCSV<CustomVariableCurrent>(DataCache.GetList<CustomVariableCurrent>(DataCache.CachedType.CustomVariableCurrent, 0), Path.Combine(path, "CustomVariableCurrent.csv"));
-            FileUtil.WriteCSV<CurrentEquipmentPartCount>(DataCache.GetList<CurrentEquipmentPartCount>(DataCache.CachedType.CurrentEquipmentPartCount, 0), Path.Combine(path, "CurrentEquipmentPartCount.csv"));
-            FileUtil.WriteCSV<AppSectionUserData>(DataCache.GetList<AppSectionUserData>(DataCache.CachedType.AppSectionUserData, 0), Path.Combine(path, "AppSectionUserData.csv"));
+            FileUtil.WriteCSV<Plant>(DataCache.GetList<Plant>(DataCache.CachedType.PlantList, 0), Path.Combine(path, "Plant.csv"));
+            FileUtil.WriteCSV<MessagingTemplate>(DataCache.GetList<MessagingTemplate>(DataCache.CachedType.MessagingTemplateList, 0), Path.Combine(path, "MessageTemplate.csv"));
+            FileUtil.WriteCSV<CustomVariable>(DataCache.GetList<CustomVariable>(DataCache.CachedType.CustomVariableList, 0), Path.Combine(path, "CustomVariable.csv"));
+            FileUtil.WriteCSV<CustomVariableCurrent>(DataCache.GetList<CustomVariableCurrent>(DataCache.CachedType.CurrentCustomVariableList, 0), Path.Combine(path, "CustomVariableCurrent.csv"));
+            FileUtil.WriteCSV<CurrentEquipmentPartCount>(DataCache.GetList<CurrentEquipmentPartCount>(DataCache.CachedType.CurrentPartCount, 0), Path.Combine(path, "CurrentEquipmentPartCount.csv"));
+            FileUtil.WriteCSV<AppSectionUserData>(DataCache.GetList<AppSectionUserData>(DataCache.CachedType.AppSectionUserDataList, 0), Path.Combine(path, "AppSectionUserData.csv"));
             //Users
             FileUtil.WriteCSV<User>(DataCache.GetList<User>(DataCache.CachedType.User, 0), Path.Combine(path, "User.csv"));
-            FileUtil.WriteCSV<User_Equipment>(DataCache.GetList<User_Equipment>(DataCache.CachedType.User_Equipment, 0), Path.Combine(path, "User_Equipment.csv"));
+            FileUtil.WriteCSV<User_Equipment>(DataCache.GetList<User_Equipment>(DataCache.CachedType.UserEquipment, 0), Path.Combine(path, "User_Equipment.csv"));
             //DataCollection
             FileUtil.WriteCSV<CurrentCustomCommand>(DataCache.GetList<CurrentCustomCommand>(DataCache.CachedType.CurrentCustomCommand, 0), Path.Combine(path, "CurrentCustomCommand.csv"));
             FileUtil.WriteCSV<PPHExcludedDowntimeIds>(DataCache.GetList<PPHExcludedDowntimeIds>(DataCache.CachedType.PPHExcludedDowntimeIds, 0), Path.Combine(path, "PPHExcludedDowntimeIds.csv"));
             FileUtil.WriteCSV<PPHDowntimeSum>(DataCache.GetList<PPHDowntimeSum>(DataCache.CachedType.PPHDowntimeSum, 0), Path.Combine(path, "PPHDowntimeSum.csv"));
-            FileUtil.WriteCSV<IdealTime>(DataCache.GetList<IdealTime>(DataCache.CachedType.IdealTime, 0), Path.Combine(path, "IdealTime.csv"));
-            FileUtil.WriteCSV<CurrentEquipmentPart>(DataCache.GetList<CurrentEquipmentPart>(DataCache.CachedType.CurrentEquipmentPart, 0), Path.Combine(path, "CurrentEquipmentPart.csv"));
+            FileUtil.WriteCSV<IdealTime>(DataCache.GetList<IdealTime>(DataCache.CachedType.IdealTimeList, 0), Path.Combine(path, "IdealTime.csv"));
+            FileUtil.WriteCSV<CurrentEquipmentPart>(DataCache.GetList<CurrentEquipmentPart>(DataCache.CachedType.CurrentEquipmentPartList, 0), Path.Combine(path, "CurrentEquipmentPart.csv"));
             FileUtil.WriteCSV<PartCount>(DataCache.GetList<PartCount>(DataCache.CachedType.PartCount, 0), Path.Combine(path, "PartCount.csv"));
             FileUtil.WriteCSV<IdealTime>(DataCache.GetList<IdealTime>(DataCache.CachedType.IdealTimeListReduced, 0), Path.Combine(path, "IdealTimeListReduced.csv"));
-            FileUtil.WriteCSV<WorkOrder>(DataCache.GetList<WorkOrder>(DataCache.CachedType.WorkOrder, 0), Path.Combine(path, "WorkOrder.csv"));
-            FileUtil.WriteCSV<WorkOrderOperation>(DataCache.GetList<WorkOrderOperation>(DataCache.CachedType.WorkOrderOperation, 0), Path.Combine(path, "WorkOrderOperation.csv"));
-            FileUtil.WriteCSV<DxServiceLogSetting>(DataCache.GetList<DxServiceLogSetting>(DataCache.CachedType.DxServiceLogSetting, 0), Path.Combine(path, "DxServiceLogSetting.csv"));
+            FileUtil.WriteCSV<WorkOrder>(DataCache.GetList<WorkOrder>(DataCache.CachedType.WorkOrderList, 0), Path.Combine(path, "WorkOrder.csv"));
+            FileUtil.WriteCSV<WorkOrderOperation>(DataCache.GetList<WorkOrderOperation>(DataCache.CachedType.WorkOrderOperationList, 0), Path.Combine(path, "WorkOrderOperation.csv"));
+            FileUtil.WriteCSV<DxServiceLogSetting>(DataCache.GetList<DxServiceLogSetting>(DataCache.CachedType.DxServiceLogSettingList, 0), Path.Combine(path, "DxServiceLogSetting.csv"));
             // Live values
-            FileUtil.WriteCSV<CurrentEquipmentConnectivity>(DataCache.GetList<CurrentEquipmentConnectivity>(DataCache.CachedType.CurrentEquipmentConnectivity, 0), Path.Combine(path, "CurrentEquipmentConnectivity.csv"));
+            FileUtil.WriteCSV<CurrentEquipmentConnectivity>(DataCache.GetList<CurrentEquipmentConnectivity>(DataCache.CachedType.CurrentEquipmentConnectivityList, 0), Path.Combine(path, "CurrentEquipmentConnectivity.csv"));
             FileUtil.WriteCSV<EquipmentCommand>(DataCache.GetList<EquipmentCommand>(DataCache.CachedType.EquipmentCommand, 0), Path.Combine(path, "EquipmentCommand.csv"));
-            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.WorkOrderIdentifier, 0), Path.Combine(path, "WorkOrderIdentifier.csv"));
+            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.WorkOrderIdentifierList, 0), Path.Combine(path, "WorkOrderIdentifier.csv"));
             //Misc
-            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.ScheduledDowntime, 0), Path.Combine(path, "ScheduledDowntime.csv"));
-            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.ScheduledDowntimeEquipment, 0), Path.Combine(path, "ScheduledDowntimeEquipment.csv"));
-            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.Constant, 0), Path.Combine(path, "Constant.csv"));
-            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.UnknownDowntimeCached, 0), Path.Combine(path, "UnknownDowntimeCached.csv"));
+            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.ScheduledDowntimeList, 0), Path.Combine(path, "ScheduledDowntime.csv"));
+            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.ScheduledDowntimeEquipmentList, 0), Path.Combine(path, "ScheduledDowntimeEquipment.csv"));
+            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.ConstantList, 0), Path.Combine(path, "Constant.csv"));
+            FileUtil.WriteCSV<WorkOrderIdentifier>(DataCache.GetList<WorkOrderIdentifier>(DataCache.CachedType.UnknownDowntimeCachedList, 0), Path.Combine(path, "UnknownDowntimeCached.csv"));
         }
     }
 }

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Threading;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.DCIService
 {
@@ -193,19 +194,19 @@ namespace Elleza.IXRORIO.Service.DXService.DCIService
 
                 //find the DCI event type: DCIConfigurationEvent, DCIConfigurationChangeEvent, DCIErrorEvent, DCIStreamEvent, DCIKeyEvent
                 ADxDCIEvent oDCIEvent = JsonConvert.DeserializeObject<DCIConfigurationEvent>(sMessage);
-                if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.DCIConfigurationEvent)
+                if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.Configuration)
                 {
                     oDCIEvent = JsonConvert.DeserializeObject<DCIConfigurationChangeEvent>(sMessage);
-                    if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.DCIConfigurationChangeEvent)
+                    if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.ConfigurationChange)
                     {
                         oDCIEvent = JsonConvert.DeserializeObject<DCIErrorEvent>(sMessage);
-                        if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.DCIErrorEvent)
+                        if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.Error)
                         {
                             oDCIEvent = JsonConvert.DeserializeObject<DCIStreamEvent>(sMessage);
-                            if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.DCIStreamEvent)
+                            if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.Stream)
                             {
                                 oDCIEvent = JsonConvert.DeserializeObject<DCIKeyEvent>(sMessage);
-                                if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.DCIKeyEvent)
+                                if (oDCIEvent == null || oDCIEvent.EventType != DCIEventType.KeyEvent)
                                 {
                                     continue;
                                 }
@@ -249,11 +250,11 @@ namespace Elleza.IXRORIO.Service.DXService.DCIService
                     // ignored
                 }
             }
-            // Marked InProgress before the REST call, so a crash during the upload leaves these
-            // rows InProgress rather than pending.
+            // Marked PendingResponse before the REST call, so a crash during the upload leaves these
+            // rows PendingResponse rather than pending.
             m_requestQueueManager.UpdateQueueStatus(
                 p_lstRequestData,
-                DXDB.TaskStatus.InProgress
+                DXDB.TaskStatus.PendingResponse
             );
 
             return RESTClient.RestClient.Current.BatchCreateADxDCIEvents(oLstResponse);

@@ -31,6 +31,7 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
         private IFileUploadDB m_oFileUploadDB = null;
 
         private DXDB.Helpers.IFileUploadHelper m_oRequestLogsHelper = null;
+        private IRequestLogsService m_oRequestLogsService = new RequestLogsService();
 
         #endregion
 
@@ -152,6 +153,9 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
 
             try
             {
+                // Zips and queues the logs and machine-monitoring files the server asked for.
+                this.m_oRequestLogsService.CheckForUploadServiceLogsRequest();
+                this.m_oRequestLogsService.UploadMTCFiles();
                 this.ProcessUploads(null);
             }
             catch (Exception x)

@@ -1,6 +1,5 @@
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.DataContracts.Requests;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;

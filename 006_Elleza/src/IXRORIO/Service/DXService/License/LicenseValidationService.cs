@@ -5,6 +5,8 @@ using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
+using Elleza.IXRORIO.Security;
+using AppSetting = Elleza.IXRORIO.Service.DXDB.Entities.AppSetting;
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
@@ -82,7 +84,7 @@ namespace Elleza.IXRORIO.Service.DXService.License
                         if (update >= 72)
                         {
                             DXLogger.Error("LicenseService: Current value of Setting:" + update + " is more then 72. Stopping the Service.");
-                            ServiceController sc = new ServiceController("Elleza IXRORIO DataXchange");
+                            ServiceController sc = new ServiceController("DataXchange IXRORIO");
                             sc.Stop();
                         }
                         shutdownStatus.appSettingValue = SecurityHelper.Encrypt((update + 1).ToString());

@@ -33,7 +33,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                         var customCommandsEx = new List<DXDB.Entities.CustomCommand>();
                         foreach (var customCommand in customCommands)
                         {
-                            if (customCommand.statusId == (short)StatusID.Active)
+                            if (customCommand.statusId == (short)Core.StatusList.Active)
                             {
                                 customCommandsEx.Add(new DXDB.Entities.CustomCommand()
                                 {

@@ -1,11 +1,8 @@
 using System;
 using Elleza.DX.Common.Logging;
-using Elleza.IXRORIO.Core.DataContracts.Labels;
 using Elleza.IXRORIO.Service.DXDB;
 using System.Collections.Generic;
-using Elleza.IXRORIO.Core.DataContracts.License;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.Core.DataContracts.Users;
 using System.Linq;
 using System.Net.NetworkInformation;
 

@@ -24,6 +24,55 @@ using System.Text.RegularExpressions;
 using Elleza.IXRORIO.Security;
 using User = Elleza.IXRORIO.Core.DataContracts.Tenants.User;
 using Device = Elleza.IXRORIO.Core.DataContracts.Tenants.Device;
+using ActiveAlarms = Elleza.IXRORIO.Core.DataContracts.Generic.ActiveAlarms;
+using PPHDowntimeSum = Elleza.IXRORIO.Core.DataContracts.Generic.PPHDowntimeSum;
+using WorkOrderProjectedFinishData = Elleza.IXRORIO.Core.DataContracts.Generic.WorkOrderProjectedFinishData;
+using AppSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.AppSetting;
+using CertificateStore = Elleza.IXRORIO.Core.DataContracts.Tenants.CertificateStore;
+using CurrentConnectivityEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.CurrentConnectivityEvent;
+using CurrentEquipmentPart = Elleza.IXRORIO.Core.DataContracts.Tenants.CurrentEquipmentPart;
+using CurrentEquipmentPartCountEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.CurrentEquipmentPartCountEvent;
+using CustomCommand = Elleza.IXRORIO.Core.DataContracts.Tenants.CustomCommand;
+using CustomCommandAssignment = Elleza.IXRORIO.Core.DataContracts.Tenants.CustomCommandAssignment;
+using CustomVariable = Elleza.IXRORIO.Core.DataContracts.Tenants.CustomVariable;
+using CustomVariableCurrent = Elleza.IXRORIO.Core.DataContracts.Tenants.CustomVariableCurrent;
+using DxServiceLogSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.DxServiceLogSetting;
+using Equipment = Elleza.IXRORIO.Core.DataContracts.Tenants.Equipment;
+using EquipmentCommunication = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentCommunication;
+using EquipmentCommunicationSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentCommunicationSetting;
+using EquipmentGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentGroup;
+using EquipmentProcess = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentProcess;
+using EquipmentSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentSetting;
+using EquipmentStatus = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatus;
+using EquipmentStatusGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusGroup;
+using EquipmentStatusGroupAssignment = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusGroupAssignment;
+using EquipmentStatusGroup_EquipmentStatus = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusGroup_EquipmentStatus;
+using EquipmentStatusType = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusType;
+using Equipment_ODIEquipmentCardLayout = Elleza.IXRORIO.Core.DataContracts.Tenants.Equipment_ODIEquipmentCardLayout;
+using Equipment_ShiftGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.Equipment_ShiftGroup;
+using IdealTime = Elleza.IXRORIO.Core.DataContracts.Tenants.IdealTime;
+using ItemFormat = Elleza.IXRORIO.Core.DataContracts.Tenants.ItemFormat;
+using ItemIdentifier = Elleza.IXRORIO.Core.DataContracts.Tenants.ItemIdentifier;
+using MessagingTemplate = Elleza.IXRORIO.Core.DataContracts.Tenants.MessagingTemplate;
+using ODIEquipmentCardLayoutPosition = Elleza.IXRORIO.Core.DataContracts.Tenants.ODIEquipmentCardLayoutPosition;
+using PartCount = Elleza.IXRORIO.Core.DataContracts.Tenants.PartCount;
+using PartCountGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.PartCountGroup;
+using PartCountGroupAssignment = Elleza.IXRORIO.Core.DataContracts.Tenants.PartCountGroupAssignment;
+using PartCountGroup_PartCount = Elleza.IXRORIO.Core.DataContracts.Tenants.PartCountGroup_PartCount;
+using PartCountType = Elleza.IXRORIO.Core.DataContracts.Tenants.PartCountType;
+using PartNumber = Elleza.IXRORIO.Core.DataContracts.Tenants.PartNumber;
+using Plant = Elleza.IXRORIO.Core.DataContracts.Tenants.Plant;
+using ScheduledDowntime = Elleza.IXRORIO.Core.DataContracts.Tenants.ScheduledDowntime;
+using Shift = Elleza.IXRORIO.Core.DataContracts.Tenants.Shift;
+using ShiftBreak = Elleza.IXRORIO.Core.DataContracts.Tenants.ShiftBreak;
+using ShiftGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.ShiftGroup;
+using ShiftHour = Elleza.IXRORIO.Core.DataContracts.Tenants.ShiftHour;
+using TMACCurrentStatus = Elleza.IXRORIO.Core.DataContracts.Tenants.TMACCurrentStatus;
+using TMACField = Elleza.IXRORIO.Core.DataContracts.Tenants.TMACField;
+using User_Equipment = Elleza.IXRORIO.Core.DataContracts.Tenants.User_Equipment;
+using User_UserGroup = Elleza.IXRORIO.Core.DataContracts.Tenants.User_UserGroup;
+using WorkOrder = Elleza.IXRORIO.Core.DataContracts.Tenants.WorkOrder;
+using WorkOrderOperation = Elleza.IXRORIO.Core.DataContracts.Tenants.WorkOrderOperation;
 
 namespace Elleza.IXRORIO.Service.DXService.RESTClient
 {
@@ -165,19 +214,19 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
 
 
                     DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Going to update AccountID in SettingDB...", "");
-                    DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.AccountID=" + Common.Rest.Constants.AccountID + ", response.AccountID=" + response.AccountID + ".", "");
-                    db.UpdateSetting(Common.Rest.Constants.AccountID, response.AccountID);
+                    DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.AccountID=" + SettingDB.AccountID + ", response.AccountID=" + response.AccountID + ".", "");
+                    db.UpdateSetting(SettingDB.AccountID, response.AccountID);
                     DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Updated AccountID in SettingDB.", "");
 
                     if(response.TranslationName!=null)
                     {
                         DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Going to update TranslationName in SettingDB...", "");
-                        DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.TranslationName=" + Common.Rest.Constants.TranslationName + ", response.TranslationName=" + response.TranslationName + ".", "");
-                        db.UpdateSetting(Common.Rest.Constants.TranslationName, response.TranslationName);
+                        DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.TranslationName=" + SettingDB.TranslationName + ", response.TranslationName=" + response.TranslationName + ".", "");
+                        db.UpdateSetting(SettingDB.TranslationName, response.TranslationName);
                         DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Updated TranslationVersion in SettingDB.", "");
                         DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Going to update TranslationName in SettingDB...", "");
-                        DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.TranslationVersion=" + Common.Rest.Constants.TranslationVersion + ", response.TranslationVersion=" + response.TranslationVersion + ".", "");
-                        db.UpdateSetting(Common.Rest.Constants.TranslationVersion, response.TranslationVersion);
+                        DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - SettingDB.TranslationVersion=" + SettingDB.TranslationVersion + ", response.TranslationVersion=" + response.TranslationVersion + ".", "");
+                        db.UpdateSetting(SettingDB.TranslationVersion, response.TranslationVersion);
                         DXLogger.Debug("Defect 8942 - RESTClient.GetConnectionStringFromAccountService() - Updated TranslationVersion in SettingDB.", "");
                     }
                 }
@@ -283,7 +332,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 //device does not get updated again by MasterDeviceSync
                 if (!string.IsNullOrEmpty(request.MACAddress))
                 {
-                    DataCache.UpdateItem(DataCache.CachedType.Devices, new Elleza.IXRORIO.Service.DXDB.Entities.Device { DXServiceId = int.Parse(request.DXServiceId), MACAddress = request.MACAddress, userId = loginResponse.UserID, assignmentType = DeviceAssignmentTypes.Default.ToString(), updateTime = timestamp.DateTime });
+                    DataCache.UpdateItem(DataCache.CachedType.Device, new Elleza.IXRORIO.Service.DXDB.Entities.Device { DXServiceId = int.Parse(request.DXServiceId), MACAddress = request.MACAddress, userId = loginResponse.UserID, assignmentType = DeviceAssignmentTypes.Default.ToString(), updateTime = timestamp.DateTime });
                 }
 
                 return loginResponse;
@@ -407,11 +456,11 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 var accountDb = new SettingDB();
                 var loginResponse = new LoginResponse
                 {
-                    AccountID = accountDb.GetSettingValue<int>(Common.Rest.Constants.AccountID, 1),
+                    AccountID = accountDb.GetSettingValue<int>(SettingDB.AccountID, 1),
                     ConnectionString = Current.ConnectionString,
                     License = accountDb.GetSettingValue<string>("AccountLicense", null),
-                    TranslationVersion = accountDb.GetSettingValue<int>(Common.Rest.Constants.TranslationVersion, 0),
-                    TranslationName = accountDb.GetSettingValue<string>(Common.Rest.Constants.TranslationName, "English")
+                    TranslationVersion = accountDb.GetSettingValue<int>(SettingDB.TranslationVersion, 0),
+                    TranslationName = accountDb.GetSettingValue<string>(SettingDB.TranslationName, "English")
                 };
 
                 var userDb = new UserDB();
@@ -1010,7 +1059,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                     {
                         SpecificStatusDescription = "Unknown Downtime";
                         SpecificStatusResourceKey = "EquipmentStatusTypeName.UnknownDowntime";
-                        tempequipmentStatusId= (int)BuiltIn.EquipmentStatusTypes.Downtime;
+                        tempequipmentStatusId= (int)EquipmentStatusTypes.UnknownDowntime;
 
                     }
                 }
@@ -1044,7 +1093,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             {
                 List<AppSection> finalresult = new List<AppSection>();
 
-                var appsectionlist = DataCache.GetList<AppSectionUserData>(DataCache.CachedType.DataEntryAppSectionUsers);
+                var appsectionlist = DataCache.GetList<AppSectionUserData>(DataCache.CachedType.AppSectionUserDataList);
                 if (appsectionlist != null)
                 {
                     var temp = appsectionlist.Where(x => x.UserId.ToString().ToLowerInvariant().Equals(id.ToLowerInvariant())).ToList();
@@ -2094,7 +2143,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         #endregion
 
         #region Communication
-        public List<Communication> GetAllCommunication()
+        public List<Core.DataContracts.Tenants.Communication> GetAllCommunication()
         {
             try
             {

@@ -38,6 +38,9 @@ using ShiftHour = Elleza.IXRORIO.Service.DXDB.Entities.ShiftHour;
 using User = Elleza.IXRORIO.Service.DXDB.Entities.User;
 using User_Equipment = Elleza.IXRORIO.Service.DXDB.Entities.User_Equipment;
 using User_UserGroup = Elleza.IXRORIO.Service.DXDB.Entities.User_UserGroup;
+using WorkOrderIdentifier = Elleza.IXRORIO.Service.DXDB.Entities.WorkOrderIdentifier;
+using CurrentEquipmentPartCountEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.CurrentEquipmentPartCountEvent;
+using TimeHelper = Elleza.IXRORIO.Core.TimeHelper;
 
 namespace Elleza.IXRORIO.Service.DXService.RESTClient {
     /// <summary>
@@ -292,7 +295,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
                     syncMetricDefinition();
                 }
 
-                if (!isFromHeartBeat || m_tableSyncList.Any(x => x.TableName == TablesSync.EquipmentStatusEvents.ToString())) {
+                if (!isFromHeartBeat || m_tableSyncList.Any(x => x.TableName == TablesSync.EquipmentStatusEvent.ToString())) {
                     syncEquipmentStatusEvent(equipments, p_dxServiceTimeZoneId);
                 }
 
@@ -350,8 +353,8 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
                 if (!isFromHeartBeat || m_tableSyncList.Any(x => x.TableName == TablesSync.DXFile.ToString())) {
                     syncDXFile(new string[] {
-                         ScriptLocations.DXServicePath.ToString(),
-                         ScriptLocations.SharedScript.ToString()
+                         ScriptLocations.Isolated.ToString(),
+                         ScriptLocations.Shared.ToString()
                     });
                 }
 
@@ -1146,7 +1149,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
                 return;
             }
 
-            this.addToDeleteList(TablesSync.EquipmentStatusEvents.ToString());
+            this.addToDeleteList(TablesSync.EquipmentStatusEvent.ToString());
 
             // Events for machines outside this list are dropped. That list may already be limited
             // to this service in SyncDBWithRESTService.
@@ -1325,7 +1328,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
                 workOrders = new List<Entities.WorkOrder>();
             }
             // Projected finish times are requested only while at least one local order is Running.
-            if (workOrders.Select(x => x).Where(x => x.statusId == (int)WorkOrderStatus.Running).Count() > 0) {
+            if (workOrders.Select(x => x).Where(x => x.statusId == (int)WorkOrderStatus.Active).Count() > 0) {
                 LogTimeStampCallStart("GetWorkOrdersProjectedFinishForSync");
                 var dxWorkOrders = RestClient.Current.GetWorkOrdersProjectedFinishForSync(p_serviceId.ToString());
                 LogTimeStampCallEnd("GetWorkOrdersProjectedFinishForSync");
@@ -1620,14 +1623,14 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             // failed fetch leaves it empty until the next successful sync.
             this.addToDeleteList(TablesSync.DXFile.ToString());
 
-            DataCache.ClearCache(DataCache.CachedType.DxFile);
+            DataCache.ClearCache(DataCache.CachedType.DXFile);
 
             List<Core.DataContracts.Tenants.DxFile> tenantDXFiles = new List<Core.DataContracts.Tenants.DxFile>();
             foreach(string type in p_fileTypes) {
                 // AddRange needs a non-null list; a null reply throws here.
                 tenantDXFiles.AddRange(RestClient.Current.GetFilesByType(type));
             }
-            DataCache.UpdateList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DxFile, tenantDXFiles);
+            DataCache.UpdateList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DXFile, tenantDXFiles);
         }
 
         private void syncODIEquipmentCardLayouts() {
@@ -1672,18 +1675,18 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             DXLogger.Debug("Migrating scripts...");
 
             string path = FileUtil.EntryAssemblyDirectory;
-            List<Core.DataContracts.Tenants.DxFile> sharedFiles = RestClient.Current.GetFilesByType(ScriptLocations.SharedScript.ToString());
+            List<Core.DataContracts.Tenants.DxFile> sharedFiles = RestClient.Current.GetFilesByType(ScriptLocations.Shared.ToString());
             Dictionary<string, int> sharedIDs = new Dictionary<string, int>();
             // Dictionary.Add throws when two shared files have the same name. That ends the
             // migration without marking it complete.
             sharedFiles.ForEach(x => sharedIDs.Add(x.DxFileName, x.DxFileId));
-            List<string> svcFiles = RestClient.Current.GetFilesByType(ScriptLocations.DXServicePath.ToString()).Select(x => x.DxFileName).ToList();
+            List<string> svcFiles = RestClient.Current.GetFilesByType(ScriptLocations.Isolated.ToString()).Select(x => x.DxFileName).ToList();
             // Holds every known name, shared and service, so new names can be checked for clashes
             // across both kinds.
             List<string> allFiles = sharedFiles.Select(x => x.DxFileName).Concat(svcFiles).ToList();
 
             // Only settings whose communication type is VPLC are migrated.
-            List<Core.DataContracts.Tenants.EquipmentCommunicationSetting> eqComSettings = RestClient.Current.GetEquipCommSettingsForScriptMigration(p_svcID).Where(x => x.CommunicationType == VPLCCommunicationProvider.VPLC.ToString()).ToList();
+            List<Core.DataContracts.Tenants.EquipmentCommunicationSetting> eqComSettings = RestClient.Current.GetEquipCommSettingsForScriptMigration(p_svcID).Where(x => x.CommunicationType == VPLCCommunicationProvider.Script.ToString()).ToList();
 
             foreach (Core.DataContracts.Tenants.EquipmentCommunicationSetting ecs in eqComSettings) {
                 List<CStringDictionaryWDC> settings = ecs.SettingValue.FromXml<List<CStringDictionaryWDC>>();
@@ -1696,7 +1699,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
                 if (!string.IsNullOrWhiteSpace(oldScript)) {
                     // legacy spot on startup path
                     dxfile.DxFileName = Path.GetFileNameWithoutExtension(oldScript);
-                    dxfile.DxFileType = ScriptLocations.DXServicePath.ToString();
+                    dxfile.DxFileType = ScriptLocations.Isolated.ToString();
                     // The file is read relative to the service's own folder and must exist there,
                     // or the read throws.
                     dxfile.DxFileContent = this.fileToBytes(Path.Combine(path, oldScript));
@@ -1711,7 +1714,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
                     // script is found in Shared Script folder: get the id and add it to the ECS
                     if (sharedScriptPath.StartsWith("SharedScript")) {
-                        dxfile.DxFileType = ScriptLocations.SharedScript.ToString();
+                        dxfile.DxFileType = ScriptLocations.Shared.ToString();
                         DxFile sharedFile = sharedFiles.SingleOrDefault(x => x.DxFileName == dxfile.DxFileName);
                         if (sharedFile != null) {
                             dxfile.DxFileId = sharedFile.DxFileId;
@@ -1729,7 +1732,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
                         }
                     } else {
                         // script is in service folder for sharedscript: add it as DXServicePath, renaming if there is duplicates
-                        dxfile.DxFileType = ScriptLocations.DXServicePath.ToString();
+                        dxfile.DxFileType = ScriptLocations.Isolated.ToString();
                         // Everything up to and including the first underscore is dropped. For
                         // example, "12_pump" becomes "pump". A name with no underscore is kept
                         // whole, because IndexOf returns -1.
@@ -1760,7 +1763,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             List<CStringDictionaryWDC> newSettings = new List<CStringDictionaryWDC>();
             newSettings.Add(new CStringDictionaryWDC("ScriptName", p_dxfile.DxFileName));
             newSettings.Add(new CStringDictionaryWDC("ScriptID", p_dxfile.DxFileId.ToString()));
-            newSettings.Add(new CStringDictionaryWDC(VPLCConnectionKey.TimeOut.ToString(), p_timeout));
+            newSettings.Add(new CStringDictionaryWDC(VPLCConnectionKey.timeout.ToString(), p_timeout));
 
             p_ecs.SettingValue = newSettings.ToXml();
             RestClient.Current.UpdateEquipmentCommunicationSetting(p_ecs);

@@ -12,14 +12,14 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         private readonly OperationContextScope m_contextScope;
         private bool m_bDisposed;
 
-        public ServiceContext(IContextChannel channel, string conString)
+        public ServiceContext(object channel, string conString)
         {
             if (string.IsNullOrEmpty(conString))
             {
                 throw new Exception( "Configuration for the DxService is not setup properly.");
             }
 
-            m_contextScope = new OperationContextScope(channel);
+            m_contextScope = new OperationContextScope((IContextChannel)channel);
             if (WebOperationContext.Current == null)
             {
                 return;
@@ -28,14 +28,14 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             WebOperationContext.Current.OutgoingRequest.Headers.Add("ConnectionString", conString);
         }
 
-        public ServiceContext(IContextChannel channel, string conString, int LogedInUserID)
+        public ServiceContext(object channel, string conString, int LogedInUserID)
         {
             if (string.IsNullOrEmpty(conString))
             {
                 throw new Exception("Configuration for the DxService is not setup properly.");
             }
 
-            m_contextScope = new OperationContextScope(channel);
+            m_contextScope = new OperationContextScope((IContextChannel)channel);
             if (WebOperationContext.Current == null)
             {
                 return;
@@ -143,7 +143,8 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             else if (typeof(T) == typeof(IAlarmService))
                 sService = "Alarm";
 
-            return UserConfiguration.Current.WCFRestServiceURL + sService + "/";
+            string sBaseURL = UserConfiguration.Current.WCFRestServiceURL;
+            return sBaseURL + (sBaseURL.EndsWith("/") ? "" : "/") + sService + "/";
         }
 
         public static T GetServiceChannel<T>(bool maxSizes = false) where T : class

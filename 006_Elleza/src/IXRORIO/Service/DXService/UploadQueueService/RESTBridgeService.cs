@@ -22,6 +22,8 @@ using System.Configuration;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.DX.Common.Logging;
+using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
+using MessagingTemplate = Elleza.IXRORIO.Core.DataContracts.Tenants.MessagingTemplate;
 
 namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
 {
@@ -109,6 +111,11 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
                 if (!result4)
                 {
                     DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync Items data with the Tenant Database, Using the Old Items Data for Now.", "");
+                }
+
+                if (!new IdealTimeSync().SyncDBWithRESTService(false))
+                {
+                    DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync Ideal Time data with the Tenant Database, Using the Old Ideal Time Data for Now.", "");
                 }
 
                 var dxsettingdb = new SettingDB();
@@ -550,9 +557,9 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
                 }
             }
 
-            // Rows are marked Processing before the call to the service. Rows whose message did
+            // Rows are marked PendingResponse before the call to the service. Rows whose message did
             // not yield an event are marked the same way even though they are not sent.
-            m_requestQueueManager.UpdateQueueStatus(p_lstRequestData, TaskStatus.Processing);
+            m_requestQueueManager.UpdateQueueStatus(p_lstRequestData, TaskStatus.PendingResponse);
 
             // Extra log lines for BUG 2458...
             try
