@@ -1,6 +1,8 @@
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Web;
 using Elleza.IXRORIO.Core.ServiceContracts;
 using Elleza.IXRORIO.Service.DXCommon;
@@ -147,9 +149,29 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             return sBaseURL + (sBaseURL.EndsWith("/") ? "" : "/") + sService + "/";
         }
 
+        /// <summary>
+        /// Mono's client cannot write a bare JSON request body; the request is sent as XML, which
+        /// the server reads as well.
+        /// </summary>
+        private class XmlRequestBody : IEndpointBehavior, IClientMessageInspector
+        {
+            public void AddBindingParameters(ServiceEndpoint p_endpoint, BindingParameterCollection p_parameters) { }
+            public void ApplyClientBehavior(ServiceEndpoint p_endpoint, ClientRuntime p_runtime) { p_runtime.MessageInspectors.Add(this); }
+            public void ApplyDispatchBehavior(ServiceEndpoint p_endpoint, EndpointDispatcher p_dispatcher) { }
+            public void Validate(ServiceEndpoint p_endpoint) { }
+            public void AfterReceiveReply(ref Message p_reply, object p_state) { }
+
+            public object BeforeSendRequest(ref Message p_request, IClientChannel p_channel)
+            {
+                if (p_request.Properties.ContainsKey(WebBodyFormatMessageProperty.Name))
+                    p_request.Properties[WebBodyFormatMessageProperty.Name] = new WebBodyFormatMessageProperty(WebContentFormat.Xml);
+                return null;
+            }
+        }
+
         public static T GetServiceChannel<T>(bool maxSizes = false) where T : class
         {
-            WebChannelFactory<T> factory = new WebChannelFactory<T>(new Uri(GetServiceURL<T>()));
+            WebChannelFactory<T> factory = new WebChannelFactory<T>(new WebHttpBinding(), new Uri(GetServiceURL<T>()));
 
             if (factory.Endpoint.Binding is WebHttpBinding)
             {
@@ -158,13 +180,17 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
 
                 foreach (var op in factory.Endpoint.Contract.Operations)
                 {
-                    op.Behaviors.Find<DataContractSerializerOperationBehavior>().MaxItemsInObjectGraph = int.MaxValue;
+                    // Mono's web contract description holds no serializer behaviour until the channel opens.
+                    var serializer = op.Behaviors.Find<DataContractSerializerOperationBehavior>();
+                    if (serializer != null)
+                        serializer.MaxItemsInObjectGraph = int.MaxValue;
                 }
 
                 (factory.Endpoint.Binding as WebHttpBinding).OpenTimeout = TimeSpan.FromMinutes(15);
                 (factory.Endpoint.Binding as WebHttpBinding).CloseTimeout = TimeSpan.FromMinutes(15);
                 (factory.Endpoint.Binding as WebHttpBinding).ReceiveTimeout = TimeSpan.FromMinutes(15);
                 (factory.Endpoint.Binding as WebHttpBinding).SendTimeout = TimeSpan.FromMinutes(15);
+                factory.Endpoint.Behaviors.Add(new XmlRequestBody());
 
 
             }
