@@ -68,6 +68,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
         }
 
+        public virtual bool IsCurrentMainProgram(string p_sProgram)
+        {
+            return string.Equals(CurrentMainProgram.Key, p_sProgram, System.StringComparison.CurrentCultureIgnoreCase);
+        }
+
         public virtual List<string> ScanProgram(string p_sProgramIdentifier, string p_sProgram)
         {
             return new List<string>();

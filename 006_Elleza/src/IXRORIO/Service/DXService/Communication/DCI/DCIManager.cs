@@ -13,7 +13,7 @@ using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Service.DXCommon.DCI;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Event;

@@ -2,8 +2,6 @@ using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Converters;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core;
@@ -19,6 +17,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using static Elleza.DX.Common.Logging.LogHelper;
 using DCIPrecheckEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.DCIPrecheckEvent;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
@@ -352,7 +352,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed discrete data: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed discrete data: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (discreteData != null && discreteData.Count > 0)
 				{
@@ -378,7 +378,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex2)
 				{
-					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (macroVariables2 != null && macroVariables2.Count > 0)
 				{
@@ -401,7 +401,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex3)
 				{
-					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (parameters2 != null && parameters2.Count > 0)
 				{
@@ -424,7 +424,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex4)
 				{
-					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (systemVariables2 != null && systemVariables2.Count > 0)
 				{
@@ -447,7 +447,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex5)
 				{
-					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				// When there are no variables, the loop skips to the next process. This is the
 				// last category, so nothing else is lost.
@@ -502,7 +502,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			output.ClientGUID = Guid.NewGuid();
 			output.EquipmentId = p_oRequest.MachineID;
 			output.timeStamp = DateTimeOffset.UtcNow;
-			output.PrecheckType = ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.Success) ? DCIPrecheckType.Approved : ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.Failure) ? DCIPrecheckType.Denied : DCIPrecheckType.Manual));
+			output.PrecheckType = ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.PreCheck) ? DCIPrecheckType.Precheck : ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.OfflinePreCheck) ? DCIPrecheckType.OfflinePrecheck : DCIPrecheckType.Manual));
 			output.PrecheckData = precheckData;
 			// A null ResultValue leaves PrecheckData as an empty list rather than null.
 			p_oRequest?.ResultValue?.ToList()?.ForEach(delegate (Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.MessageResultValue x)
@@ -517,7 +517,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 		}
 
 		/// <summary>
-		/// The key event is derived from a precheck event. It is always a Part fact at confidence
+		/// The key event is derived from a precheck event. It is always a precheck-status fact at confidence
 		/// 100, and it keeps the precheck's GUID, equipment and timestamp.
 		/// </summary>
 		public DCIKeyEvent DCIPrecheckToDCIKeyEvent(DCIPrecheckEvent p_oEvent, Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result p_oResult = null)
@@ -529,7 +529,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			output.Category = "Fact";
 			output.ConfidenceLevel = 100.0;
 			output.EquipmentId = p_oEvent.EquipmentId;
-			output.KeyEvent = DCIKeyEventType.Part;
+			output.KeyEvent = DCIKeyEventType.PrecheckStatusWithValues;
 			output.EventType = DCIEventType.DCIMessageToUpload;
 			output.Timestamp = p_oEvent.timeStamp;
 			// Message holds the original result serialized as JSON, or null when no result is
@@ -548,7 +548,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			// even when p_clientSettings is null.
 			if (p_msg.RequiresAuthentication)
 			{
-				return p_clientSettings != null && p_clientSettings.AuthenticationStatus == DCIClientAuthenticated.Yes;
+				return p_clientSettings != null && p_clientSettings.AuthenticationStatus == DCIClientAuthenticated.Success;
 			}
 			return true;
 		}

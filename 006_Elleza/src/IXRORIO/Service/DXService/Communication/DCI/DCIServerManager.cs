@@ -12,7 +12,7 @@ using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 using Elleza.IXRORIO.Service.DXCommon;
 
@@ -320,7 +320,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				if (msg.MachineID > 0)
 				{
-					DXLogger.Equipment(msgInTxt, msg.MachineID, LogHelper.EquipmentAppenderType.msgOut);
+					DXLogger.Equipment(msgInTxt, msg.MachineID, LogHelper.EquipmentAppenderType.Message);
 				}
 				else
 				{
@@ -353,7 +353,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					version = "1.0"; // send back the protocol version error with the lowest protocol version to be able to handle the error on the client side
 				}
 
-                msg = new ErrorFactory(version).Create(ADCIMessage.MessageIntent.status, id, name, ex.Message);
+                msg = new ErrorFactory(version).Create(ADCIMessage.MessageIntent.Response, id, name, ex.Message);
 				msg.OriginMessageId = originMsgId;
 				msg.RemoteEndpoint = e.RemoteEndpoint; // we need to overwrite it otherwise the processors will not found equipment for an identical IP but different port!
 				// The error is sent back through the asynchronous path to the sender's endpoint.
@@ -409,7 +409,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				if (msg.MachineID > 0)
 				{
-					var equipmentAppenderType = isPlaybackMessage ? LogHelper.EquipmentAppenderType.playback : LogHelper.EquipmentAppenderType.msgOut;
+					var equipmentAppenderType = isPlaybackMessage ? LogHelper.EquipmentAppenderType.DCI : LogHelper.EquipmentAppenderType.Message;
 					DXLogger.Equipment(msgInTxt, msg.MachineID, equipmentAppenderType);
 				}
 				else
@@ -469,7 +469,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 						if (p_msg.MachineID > 0)
 						{
-							DXLogger.Equipment(msgInTxt, p_msg.MachineID, LogHelper.EquipmentAppenderType.msgOut);
+							DXLogger.Equipment(msgInTxt, p_msg.MachineID, LogHelper.EquipmentAppenderType.Message);
 						}
 						else
 						{
@@ -505,7 +505,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						{
 							SCommProviderEventPublisher.Instance.PublishDCIMessage(responseMsg, p_version, true);
 						}
-						else if (responseMsg.MsgIntent != ADCIMessage.MessageIntent.monitor)
+						else if (responseMsg.MsgIntent != ADCIMessage.MessageIntent.Notification)
 						{
 							SCommandPool.ProcessDCIMessage(responseMsg, p_version);
 						}

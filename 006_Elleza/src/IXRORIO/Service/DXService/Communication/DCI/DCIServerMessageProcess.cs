@@ -1,18 +1,12 @@
 using Newtonsoft.Json;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.DX.Plugin.Interfaces.Communication;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Main;
-using Elleza.IXRORIO.Core.DataContracts.Server;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
-using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Message;
 using Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
@@ -25,6 +19,13 @@ using System.ServiceProcess;
 using DataSubscriptionsUpdate = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.DataSubscriptionsUpdate;
 using DataSubscriptionsUpdate_v1_1 = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.DataSubscriptionsUpdate;
 using DataSubscriptionsUpdate_v1_3 = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DataSubscriptionsUpdate;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using MessageResult = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.MessageResult;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
@@ -82,7 +83,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 || p_request is DataSubscriptionsUpdate
                 || p_request is KeyEventListRequest
                 || p_request is Ping
-                || p_request is Playback
+                || p_request is Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback
                 || p_request is PlaybackBuffered
                 || p_request is PlaybackStopRequest
                 || p_request is PollRateRequest
@@ -426,7 +427,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         /// <param name="p_request">Playback message received from the client.</param>
         /// <param name="p_version">DCI protocol version</param>
         /// <returns>Response message create.</returns>
-        public ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             // This registers a new playback for the endpoint when none exists, before the filter
             // is validated.
@@ -479,7 +480,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
             // An empty error code goes with Success; any set code goes with Failure.
             l_messageResult = l_messageResultFactory.Create(l_messageResultStatus, l_sErrorCode);
-            Playback l_response = new PlaybackFactory(p_version).Create(p_request.MachineID, p_request.MachineName, l_messageResult
+            Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback l_response = new PlaybackFactory(p_version).Create(p_request.MachineID, p_request.MachineName, l_messageResult
                 , p_request.AssociatedId, p_request.ClientId);
 
             l_response.OriginMessageId = p_request.MessageId;
@@ -1099,16 +1100,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         /// <returns></returns>
         private DCIClientAuthenticated toDciClientAuthenticated(StatusResponse.MessageResponseStatus p_status)
         {
-            // Any status other than Failure or Success maps to Undetermined rather than to either
+            // Any status other than Failure or Success maps to Pending rather than to either
             // side.
             switch (p_status)
             {
                 case StatusResponse.MessageResponseStatus.Failure:
-                    return DCIClientAuthenticated.Unauthenticated;
+                    return DCIClientAuthenticated.Failure;
                 case StatusResponse.MessageResponseStatus.Success:
-                    return DCIClientAuthenticated.Authenticated;
+                    return DCIClientAuthenticated.Success;
                 default:
-                    return DCIClientAuthenticated.Undetermined;
+                    return DCIClientAuthenticated.Pending;
             }
         }
         #endregion private methods

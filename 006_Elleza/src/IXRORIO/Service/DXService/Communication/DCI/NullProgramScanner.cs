@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Elleza.IXRORIO.Service.DXCommon.DCI.Scanner;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {

@@ -105,7 +105,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas
                         // A failure on one sub-program is logged and the loop continues with the
                         // remaining calls, so a single bad upload does not stop the scan.
                         DXLogger.Equipment($"{nameof(FocasProgramScanner)}.{nameof(ScanSub)}: An error occurred while trying to query sub program \"{sSubProgNo}\": {ex.Message}{Environment.NewLine}{ex.StackTrace}",
-                                                m_sEquipmentName, LogHelper.EquipmentAppenderType.FOCAS);
+                                                m_sEquipmentName, LogHelper.EquipmentAppenderType.DCI);
 
                     }
                 }

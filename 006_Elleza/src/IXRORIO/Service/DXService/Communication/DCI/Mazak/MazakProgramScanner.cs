@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Elleza.DX.Common.FWLib;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.Mazak.Interfaces;
 
@@ -50,7 +49,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak
 						// A failure on one sub program is logged against this equipment, and the
 						// loop goes on with the rest.
 						DXLogger.Equipment($"FocasProgramScanner.ScanSub: An error occurred while trying to query sub program \"{v_sSubProgram}\": {v_oException.Message}{Environment.NewLine}{v_oException.StackTrace}",
-							this.m_sEquipmentName, EquipmentAppenderType.Generic);
+							this.m_sEquipmentName, EquipmentAppenderType.DCI);
 					}
 				}
 			}

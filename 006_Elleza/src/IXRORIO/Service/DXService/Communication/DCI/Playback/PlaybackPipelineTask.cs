@@ -1,9 +1,8 @@
 using Newtonsoft.Json;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Converters;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
 using Elleza.DX.Common.Logging;
-using Elleza.IXRORIO.Core.ExtensionMethods;
+using static Elleza.IXRORIO.Core.ExtensionMethods;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Event;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
@@ -12,6 +11,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.AssociatedId;
+using PlaybackBufferedUpdate = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBufferedUpdate;
+using PlaybackItem = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackItem;
+using PlaybackUpdate = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackUpdate;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
 {
@@ -173,7 +177,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                         DXLogger.Equipment(
                             $"DCI Playback retrieved {DCIEvents.Count()} events for machine ID {p_playback.MachineID} for index \"{usedIndex}\" date range {p_playback.StartDateTime:yyyy-MM-ddTHH:mm:ssZ)} to {p_playback.StopDateTime:yyyy-MM-ddTHH:mm:ssZ)}.",
                             p_playback.MachineID,
-                            LogHelper.EquipmentAppenderType.ProcessDataOnly);
+                            LogHelper.EquipmentAppenderType.DCI);
 
                         //  Publish data from the previous loop now as it is consider complete
                         if (!(bufferedUpdate is null) && !isComplete)
@@ -295,7 +299,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                             DXLogger.Equipment(
                                 $"DCI Playback retrieved {DCIEvents.Count()} events for machine ID {p_playback.MachineID} for index \"{usedIndex}\" date range {p_playback.StartDateTime:yyyy-MM-ddTHH:mm:ssZ)} to {p_playback.StopDateTime:yyyy-MM-ddTHH:mm:ssZ)}.",
                                 p_playback.MachineID,
-                                LogHelper.EquipmentAppenderType.ProcessDataOnly);
+                                LogHelper.EquipmentAppenderType.DCI);
 
                             foreach (var dciEvent in DCIEvents)
                             {

@@ -47,7 +47,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA
                         // A failed fetch only skips that subprogram; its siblings are still
                         // loaded.
                         DXLogger.Equipment("SiemensProgramScanner.ScanSub: An error occurred while trying to query sub program \"" + curSubProgram + "\": " + exCurSub.Message + Environment.NewLine + exCurSub.StackTrace,
-                            m_sEquipmentName, LogHelper.EquipmentAppenderType.FILE);
+                            m_sEquipmentName, LogHelper.EquipmentAppenderType.DCI);
                     }
                 }
             }

@@ -1,8 +1,6 @@
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
 using Elleza.DX.Common.Focas;
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Service.DXCommon;
@@ -12,6 +10,10 @@ using Elleza.IXRORIO.Service.DXCommon.Focas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -26,7 +28,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             return p_request;
         }
 
-        public ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             return p_request;
         }
@@ -101,7 +103,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // Log error.
                 DXLogger.Equipment($"Error returning axis positions: {ex.Message}",
                                    m_sParentName,
-                                   LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                   LogHelper.EquipmentAppenderType.DCI,
                                    m_sParentGuid);
             }
 
@@ -169,7 +171,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     {
                         DXLogger.Equipment($"Attempted to get system info for path \"{pathAsShort}\". Could not set path to \"{pathAsShort}\"",
                                            m_sParentName,
-                                           LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                           LogHelper.EquipmentAppenderType.DCI,
                                            m_sParentGuid);
 
                         if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -197,7 +199,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                             DXLogger.Equipment($"Error returning system info for path \"{pathAsShort}\": {ex.Message}.",
                                                m_sParentName,
-                                               LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                               LogHelper.EquipmentAppenderType.DCI,
                                                m_sParentGuid);
 
                             if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -237,7 +239,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 DXLogger.Equipment($"Error returning system info: {ex.Message}.",
                                    m_sParentName,
-                                   LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                   LogHelper.EquipmentAppenderType.DCI,
                                    m_sParentGuid);
             }
 
@@ -289,7 +291,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     {
                         DXLogger.Equipment($"Attempted to get system variables for path \"{pathAsShort}\". Could not set path to \"{pathAsShort}\"",
                                            m_sParentName,
-                                           LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                           LogHelper.EquipmentAppenderType.DCI,
                                            m_sParentGuid);
 
                         if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -321,7 +323,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                                 DXLogger.Equipment($"Error returning system variable \"{variable}\" value for path \"{pathAsShort}\": {ex.Message}",
                                                    m_sParentName,
-                                                   LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                                   LogHelper.EquipmentAppenderType.DCI,
                                                    m_sParentGuid);
 
                                 // A connection error is rethrown so the outer handler replaces the
@@ -363,7 +365,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 DXLogger.Equipment($"Error returning system variables: {ex.Message}.",
                                    m_sParentName,
-                                   LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                   LogHelper.EquipmentAppenderType.DCI,
                                    m_sParentGuid);
             }
 
@@ -432,7 +434,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     {
                         DXLogger.Equipment($"Attempted to get work offsets for path \"{path}\". Could not set path to \"{path}\"",
                                            m_sParentName,
-                                           LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                           LogHelper.EquipmentAppenderType.DCI,
                                            m_sParentGuid);
 
                         if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -450,14 +452,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             DXLogger.Equipment($"Work Offsets, path {pathAsShort}: Getting axis names...",
                                                m_sParentName,
-                                               LogHelper.EquipmentAppenderType.EquipmentInformation,
+                                               LogHelper.EquipmentAppenderType.DCI,
                                                m_sParentGuid);
 
                             var axisNames = focasWrapper.GetAxisNames();
 
                             DXLogger.Equipment($"Work Offsets, path {pathAsShort}: Reading axis info...",
                                                m_sParentName,
-                                               LogHelper.EquipmentAppenderType.EquipmentInformation,
+                                               LogHelper.EquipmentAppenderType.DCI,
                                                m_sParentGuid);
 
                             var axisInfo = focasWrapper.ReadAxisInfo().FirstOrDefault(x => x.AbsolutePosition != null);
@@ -469,7 +471,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 var unit = axisInfo.AbsolutePosition.Unit;
                                 DXLogger.Equipment($"Work Offsets, path {pathAsShort}: Reading work offsets...",
                                                    m_sParentName,
-                                                   LogHelper.EquipmentAppenderType.EquipmentInformation,
+                                                   LogHelper.EquipmentAppenderType.DCI,
                                                    m_sParentGuid);
 
                                 foreach (var workOffset in focasWrapper.ReadWorkOffsets(request135?.WorkOffsetList,
@@ -485,7 +487,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     {
                                         DXLogger.Equipment($"Work Offsets, path {pathAsShort}: Processing for axis {axis}...",
                                                            m_sParentName,
-                                                           LogHelper.EquipmentAppenderType.EquipmentInformation,
+                                                           LogHelper.EquipmentAppenderType.DCI,
                                                            m_sParentGuid);
 
                                         var axisName = axisNames[axis].ToString();
@@ -511,7 +513,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                             found = workOffsetFactory.Create(offsetName, offsetMeasurements);
                                             DXLogger.Equipment($"Work Offsets, path {pathAsShort}, axis {axis}: Adding work offset for offset #{num} - \"{offsetName}\"...",
                                                                m_sParentName,
-                                                               LogHelper.EquipmentAppenderType.EquipmentInformation,
+                                                               LogHelper.EquipmentAppenderType.DCI,
                                                                m_sParentGuid);
                                             workOffsets.Add(found);
                                         }
@@ -540,7 +542,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                             DXLogger.Equipment($"Error returning work offsets for path \"{pathAsShort}\": {ex.Message}.",
                                                m_sParentName,
-                                               LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                               LogHelper.EquipmentAppenderType.DCI,
                                                m_sParentGuid);
 
                             if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -568,7 +570,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 DXLogger.Equipment($"Error returning work offsets: {ex.Message}",
                                    m_sParentName,
-                                   LogHelper.EquipmentAppenderType.EquipmentOperation,
+                                   LogHelper.EquipmentAppenderType.DCI,
                                    m_sParentGuid);
             }
 

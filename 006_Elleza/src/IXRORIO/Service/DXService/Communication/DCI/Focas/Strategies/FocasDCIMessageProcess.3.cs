@@ -1,8 +1,6 @@
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
 using Elleza.DX.Common.Focas;
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Core;
@@ -15,6 +13,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Versions = Elleza.DCI.Protocol.Versions;
+using VariablePath = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -88,7 +88,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch (Exception ex)
                     {
-                        DXLogger.Equipment($"Attempted to get tool offsets for path \"{path}\". Could not set path to \"{path}\"", m_sParentName, LogHelper.EquipmentAppenderType.Process, m_sParentGuid);
+                        DXLogger.Equipment($"Attempted to get tool offsets for path \"{path}\". Could not set path to \"{path}\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                         //Check to see if we need to rethrow this error which will clear the paths for
                         //this full message and effectively cause a retry/
@@ -132,7 +132,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             //Locked or call failure, does not result in CNC change
                             offsets = defaultToolOffset;
-                            DXLogger.Equipment($"Error returning tool offsets for path \"{pathNumber}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Advanced, m_sParentGuid);
+                            DXLogger.Equipment($"Error returning tool offsets for path \"{pathNumber}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                             //Check to see if we need to rethrow this error which will clear the paths for
                             //this full message and effectively cause a retry/
@@ -161,7 +161,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     message = message2;
                 }
-                DXLogger.Equipment($"Error returning tool offsets: {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Process, m_sParentGuid);
+                DXLogger.Equipment($"Error returning tool offsets: {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
             }
             return message;
@@ -208,7 +208,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         // Logs the parsed number, which is 0 when the text did not parse.
-                        DXLogger.Equipment($"Attempted to get variables for path \"{pathNumber}\". Could not set path to \"{pathNumber}\"", m_sParentName, LogHelper.EquipmentAppenderType.Process, m_sParentGuid);
+                        DXLogger.Equipment($"Attempted to get variables for path \"{pathNumber}\". Could not set path to \"{pathNumber}\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                         //Check to see if we need to rethrow this error which will clear the paths for
                         //this full message and effectively cause a retry/
@@ -234,7 +234,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             catch (Exception ex)
                             {
                                 value = Constants.UNKNOWN_VALUE;
-                                DXLogger.Equipment($"Error returning variable \"{variable}\" value for path \"{pathNumber}\": {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Process, m_sParentGuid);
+                                DXLogger.Equipment($"Error returning variable \"{variable}\" value for path \"{pathNumber}\": {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                                 //Check to see if we need to rethrow this error which will clear the paths for
                                 //this full message and effectively cause a retry/
@@ -273,7 +273,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     message = message2;
                 }
-                DXLogger.Equipment($"Error returning variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Process, m_sParentGuid);
+                DXLogger.Equipment($"Error returning variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
 
             }

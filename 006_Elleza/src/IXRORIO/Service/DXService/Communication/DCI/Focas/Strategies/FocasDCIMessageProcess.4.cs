@@ -1,21 +1,16 @@
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DX.Common.Consts;
 using Elleza.DX.Common.Focas;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
-using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client.Dataspaces;
-using Elleza.IXRORIO.Service.DXCommon.Dataspaces.Data;
-using Elleza.IXRORIO.Settings;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using static Elleza.DX.Common.Focas.CFocusWrapper;
-using static Elleza.IXRORIO.Service.DXService.Communication.DCI.Shared.ProcessHelper;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -77,7 +72,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         }
                         catch
                         {
-                            DXLogger.Equipment($"Attempted to get subscribed discrete data for path \"{path}\". Could not set path to \"{path}\"", m_sParentName, LogHelper.EquipmentAppenderType.Machine, m_sParentGuid);
+                            DXLogger.Equipment($"Attempted to get subscribed discrete data for path \"{path}\". Could not set path to \"{path}\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
 
                         // Added whether or not SetPath succeeded, so every entry of p_paths gets a
@@ -135,7 +130,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             {
                                 switch (subscription)
                                 {
-                                    case DCIStreamedDataSubscription.AlarmConditions:
+                                    case DCIStreamedDataSubscription.ActiveAlarms:
                                         var ac = GetActiveAlarmsForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         // Indexing results assumes each key returned is one of the
                                         // paths added above. An unknown key throws
@@ -143,7 +138,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         ac.ForEach(x => { results[x.Key].ActiveAlarms = x.Value; }); // default set in GetActiveAlarmsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.AxisFeedRate:
+                                    case DCIStreamedDataSubscription.AxisFeedRates:
                                         var axfr = GetAxisFeedRatesForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         axfr.ForEach(x => { results[x.Key].AxisFeedRates = x.Value; }); // default set in GetAxisFeedRatesForPaths
                                         break;
@@ -200,12 +195,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         dr.ForEach(x => { results[x.Key].DryRun = x.Value; }); // default set in GetDryRunsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.EStopState:
+                                    case DCIStreamedDataSubscription.EstopState:
                                         var eList = GetEstopStatesForPaths(new List<object> { focasWrapper, statusInfo }, requestedPaths, p_version).ToList();
                                         eList.ForEach(x => { results[x.Key].EstopState = x.Value; }); // default set in GetEstopStatesForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.FeedrateOverride:
+                                    case DCIStreamedDataSubscription.FeedRateOverrides:
                                         var ftm = GetFeedrateOverridesForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         ftm.ForEach(x => { results[x.Key].FeedRateOverride = x.Value; }); // default set in GetFeedrateOverridesForPaths
                                         break;
@@ -244,7 +239,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         optESt.ForEach(x => { (results[x.Key] as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData).OptionalStopState = x.Value; }); // default set in GetOptionalStopStatesForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.PathFeedRate:
+                                    case DCIStreamedDataSubscription.PathFeedRates:
                                         var pfs = GetPathFeedRatesForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         pfs.ForEach(x => { results[x.Key].PathFeedRate = x.Value; }); // default set in GetPathFeedRatesForPaths
                                         break;
@@ -279,23 +274,23 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         sdOvs.ForEach(x => { results[x.Key].SpindleDirections = x.Value; }); // default set in GetSpindleDirectionsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.SpindleLoad:
+                                    case DCIStreamedDataSubscription.SpindleLoads:
                                         var slds = GetSpindleLoadsForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         slds.ForEach(x => { results[x.Key].SpindleLoads = x.Value; }); // default set in GetSpindleLoadsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.SpindleLoadPercent:
+                                    case DCIStreamedDataSubscription.SpindleLoadPercents:
                                         var slps = GetSpindleLoadPercentsForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         // Needs the v1_2_0_0 record type, as BlockNumber does.
                                         slps.ForEach(x => { (results[x.Key] as Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.DiscreteData).SpindleLoadPercents = x.Value; }); // default set in GetSpindleLoadPercentsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.SpindleOverride:
+                                    case DCIStreamedDataSubscription.SpindleOverrides:
                                         var sOvs = GetSpindleOverridesForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         sOvs.ForEach(x => { results[x.Key].SpindleOverrides = x.Value; }); // default set in GetSpindleOverridesForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.SpindleSpeed:
+                                    case DCIStreamedDataSubscription.SpindleSpeeds:
                                         var sss = GetSpindleSpeedsForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         sss.ForEach(x => { results[x.Key].SpindleSpeeds = x.Value; }); // default set in GetSpindleSpeedsForPaths
                                         break;
@@ -319,7 +314,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         tofl.ForEach(x => { results[x.Key].ToolLengthOffset = x.Value; }); // default set in GetToolLengthOffsetsForPaths
                                         break;
 
-                                    case DCIStreamedDataSubscription.WorkOffset:
+                                    case DCIStreamedDataSubscription.WorkOffsets:
                                         var wofs = GetWorkOffsetsForPaths(new List<object> { focasWrapper }, requestedPaths, p_version).ToList();
                                         wofs.ForEach(x => { results[x.Key].WorkOffset = x.Value; }); // default set in GetWorkOffsetsForPaths
                                         break;
@@ -330,7 +325,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             }
                             catch (Exception ex)
                             {
-                                DXLogger.Equipment(new Exception($"ERROR: Discrete \"{subString}\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Machine, m_sParentGuid);
+                                DXLogger.Equipment(new Exception($"ERROR: Discrete \"{subString}\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 // Rethrowing ends the loop, so one failing item drops every value
                                 // already gathered. The outer catch overwrites each path's record
                                 // with an empty one.
@@ -361,7 +356,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     results[p] = getEmptyDiscrete(p_subscription, p_version);
                 }
 
-                DXLogger.Equipment($"Error occurred getting subscribed discrete data: {ex.Message}{Environment.NewLine}{ex.StackTrace}", m_sParentName, LogHelper.EquipmentAppenderType.Machine, m_sParentGuid);
+                DXLogger.Equipment($"Error occurred getting subscribed discrete data: {ex.Message}{Environment.NewLine}{ex.StackTrace}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return results;

@@ -51,7 +51,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         // This keeps the path in the result while the remaining paths continue.
                         Alarm lstEmpty = new AlarmFactory(p_version).Create(UNKNOWN_VALUE, UNKNOWN_VALUE);
                         lstRetrieved = new List<Alarm>() { lstEmpty };
-                        DXLogger.Equipment($"Error returning active alarm for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning active alarm for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     // Every requested path gets an entry whether it succeeded or failed.
                     lstReturn.Add(sPath, lstRetrieved);
@@ -67,7 +67,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     // of the per-path unknown one, so the two failure kinds can be told apart.
                     lstReturn.Add(sPath, new List<Alarm>() { alarmFactory.Create("UNAVAILABLE", UNKNOWN_VALUE) });
                 }
-                DXLogger.Equipment($"Error returning active alarms: {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning active alarms: {ex.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -95,7 +95,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstRetrieved = lstUnknownAf;
-                        DXLogger.Equipment($"Error returning axis feed rates for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning axis feed rates for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, lstRetrieved);
                 }
@@ -108,7 +108,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     // All paths share the same placeholder list instance.
                     lstReturn.Add(sPath, lstUnknownAf);
                 }
-                DXLogger.Equipment($"Error returning axis feed rates: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning axis feed rates: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -136,7 +136,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning path feed rate for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning path feed rate for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -150,7 +150,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning path feed rate: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning path feed rate: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -176,7 +176,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning axis feed type for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning axis feed type for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -188,7 +188,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning axis feed type: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning axis feed type: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -232,7 +232,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         // Every path shares the same single-entry list instance, so changing the
                         // list for one path changes it for all of them.
                         dictReturn[sPath] = lstAPs;
-                        DXLogger.Equipment($"Error returning axis positions for path: \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning axis positions for path: \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                 }
             }
@@ -245,7 +245,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictReturn.Add(sPath, lstAPs);
                 }
-                DXLogger.Equipment($"Error returning axis feed type: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning axis feed type: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return dictReturn;
         }
@@ -271,7 +271,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning block number for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning block number for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -283,7 +283,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning block number: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning block number: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -314,7 +314,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning block skip for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning block skip for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -326,7 +326,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning block skip: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning block skip: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -372,7 +372,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 {StatusInfoMembers.mode_Edit, UNKNOWN_VALUE },
                                 {StatusInfoMembers.mode_Mdi, UNKNOWN_VALUE },
                             };
-                            DXLogger.Equipment($"Error returning controller mode for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                            DXLogger.Equipment($"Error returning controller mode for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                         dicStatusInfo.Add(nPath, statusInfo);
                     }
@@ -391,7 +391,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning controller mode: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning controller mode: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -413,7 +413,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning coolant on/offs for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning coolant on/offs for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -425,7 +425,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning coolant on/off: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning coolant on/off: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -462,7 +462,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning cycle status for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning cycle status for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -474,7 +474,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning cycle status: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning cycle status: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }
@@ -503,7 +503,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sRetrieved = UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning dry run for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                        DXLogger.Equipment($"Error returning dry run for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     lstReturn.Add(sPath, sRetrieved);
                 }
@@ -515,7 +515,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     lstReturn.Add(sPath, UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning dry run: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.EquipmentErrorProcess, m_sParentGuid);
+                DXLogger.Equipment($"Error returning dry run: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return lstReturn;
         }

@@ -4,9 +4,6 @@ using System.Linq;
 using Elleza.DX.Common.Focas;
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Service.DXCommon;
-using Elleza.IXRORIO.Service.DXService.Communication.Focas.Messages;
-using Elleza.IXRORIO.Service.DXService.EquipmentTypes.Common.Focas.Models;
-using Elleza.IXRORIO.Service.DXService.Models.Historical;
 using static Elleza.DX.Common.Focas.CFocusWrapper;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
@@ -65,7 +62,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning estop state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning estop state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         dictionary2.Add(key, value);
                     }
@@ -84,7 +81,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     // block and the exception reaches the caller.
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning estop state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning estop state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -110,7 +107,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning feedrate override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning feedrate override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     // A repeated path in p_lstPaths makes this Add throw. The outer catch then
                     // discards all values already read and reports every path as unknown.
@@ -126,7 +123,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning feedrate override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning feedrate override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -169,7 +166,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning lines: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning lines: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -204,7 +201,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         catch (Exception ex)
                         {
                             value = Constants.UNKNOWN_VALUE;
-                            DXLogger.Equipment("Error returning line number for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning line number for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         dictionary2.Add(key, value);
                     }
@@ -222,7 +219,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath2, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning line number: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning line number: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -247,7 +244,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning main program for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning main program for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -259,7 +256,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning main program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning main program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -291,7 +288,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -303,7 +300,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -330,7 +327,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -342,7 +339,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning optional stop button engaged: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning optional stop button engaged: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -372,7 +369,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning rapid override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning rapid override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -384,7 +381,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -419,7 +416,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program names for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program names for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -431,7 +428,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning program name: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning program name: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -456,7 +453,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     dictionary.Add(lstPath, value);
                 }
@@ -468,7 +465,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }
@@ -519,7 +516,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning running state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning running state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         dictionary2.Add(key, value);
                     }
@@ -535,7 +532,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning running state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Focas, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning running state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return dictionary;
         }

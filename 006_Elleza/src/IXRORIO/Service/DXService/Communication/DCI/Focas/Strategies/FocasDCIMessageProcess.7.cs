@@ -3,7 +3,6 @@ using Elleza.DX.Common.Focas;
 using Elleza.DX.Common.Logging;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
-using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Wrappers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,7 +41,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sSingleBlock = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning single block for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning single block for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // A duplicate path string in the input makes Add throw, which abandons the
@@ -64,7 +63,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning single block: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning single block: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -96,7 +95,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstSpindleDirections = new List<string>() { DXCommon.Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning spindle directions for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle directions for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // The key is the parsed short, not the caller's string, so "01" is stored as
@@ -116,7 +115,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, new List<string>() { DXCommon.Constants.UNKNOWN_VALUE });
-                DXLogger.Equipment("Error returning spindle directions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle directions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -154,7 +153,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstSpindleLoads = new List<string>() { DXCommon.Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning spindle loads for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle loads for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // The key is the parsed short, so "01" becomes "1" and an unparsable path
@@ -173,7 +172,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, new List<string>() { DXCommon.Constants.UNKNOWN_VALUE });
-                DXLogger.Equipment("Error returning spindle loads: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle loads: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -210,7 +209,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstSpindleLoadPercents = new List<string>() { DXCommon.Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning spindle load meter percents for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle load meter percents for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // The key is the parsed short, so "01" becomes "1" and an unparsable path
@@ -229,7 +228,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, new List<string>() { DXCommon.Constants.UNKNOWN_VALUE });
-                DXLogger.Equipment("Error returning spindle load meter percents: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle load meter percents: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -267,7 +266,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstSpindleOverrides = new List<string>() { DXCommon.Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning spindle overrides for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle overrides for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, lstSpindleOverrides);
@@ -283,7 +282,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, new List<string>() { DXCommon.Constants.UNKNOWN_VALUE });
-                DXLogger.Equipment("Error returning spindle overrides: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle overrides: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -320,7 +319,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         lstSpindleSpeeds = new List<string>() { DXCommon.Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning spindle speeds for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle speeds for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // The key is the parsed short, so "01" becomes "1" and an unparsable path
@@ -339,7 +338,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, new List<string>() { DXCommon.Constants.UNKNOWN_VALUE });
-                DXLogger.Equipment("Error returning spindle speeds: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle speeds: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -371,7 +370,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sSubProgram = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning sub program for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning sub program for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, sSubProgram);
@@ -387,7 +386,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning sub program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning sub program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -417,7 +416,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sToolId = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning tool id for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool id for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, sToolId);
@@ -433,7 +432,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning tool id: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool id: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -474,7 +473,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sNumber = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning tool diameter offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool diameter offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, sNumber);
@@ -490,7 +489,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning tool diameter offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool diameter offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -528,7 +527,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sNumber = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning tool length offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool length offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, sNumber);
@@ -544,7 +543,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning tool length offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool length offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -574,7 +573,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         sWorkOffset = DXCommon.Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning work offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Error returning work offset for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     retValue.Add(sPath, sWorkOffset);
@@ -590,7 +589,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                 foreach (string sPath in p_lstPaths)
                     retValue.Add(sPath, DXCommon.Constants.UNKNOWN_VALUE);
-                DXLogger.Equipment("Error returning work offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning work offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 # endregion
             }
@@ -625,7 +624,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch
                     {
-                        DXLogger.Equipment("Attempted to get subscribed macro variables for path \"" + path + "\". Could not set path to \"" + path + "\"", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Attempted to get subscribed macro variables for path \"" + path + "\". Could not set path to \"" + path + "\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // only process macro variables which are found on the selected path
@@ -659,7 +658,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 catch (Exception ex)
                                 {
                                     macroValue = DXCommon.Constants.UNKNOWN_VALUE;
-                                    DXLogger.Equipment(new Exception("ERROR: Macro Variable \"" + macro + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                                    DXLogger.Equipment(new Exception("ERROR: Macro Variable \"" + macro + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }
 
                                 // A macro listed twice in the subscription makes this Add throw,
@@ -687,7 +686,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // throws on a repeated key and the exception leaves the method.
                 foreach (string path in p_paths)
                     retValue.Add(path, getEmptyVars(p_subscription?.MacroVariables));
-                DXLogger.Equipment("Error returning subscribed macro variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed macro variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return retValue;
@@ -716,7 +715,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch
                     {
-                        DXLogger.Equipment("Attempted to get subscribed parameters for path \"" + path + "\". Could not set path to \"" + path + "\"", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                        DXLogger.Equipment("Attempted to get subscribed parameters for path \"" + path + "\". Could not set path to \"" + path + "\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     // only process parameters which are found on the selected path
@@ -749,7 +748,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 catch (Exception ex)
                                 {
                                     paramValue = DXCommon.Constants.UNKNOWN_VALUE;
-                                    DXLogger.Equipment(new Exception("ERROR: Parameter \"" + parameter.Name + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                                    DXLogger.Equipment(new Exception("ERROR: Parameter \"" + parameter.Name + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }
 
                                 // A parameter name listed twice makes this Add throw and the outer
@@ -776,7 +775,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // exception escapes the method.
                 foreach (string path in p_paths)
                     retValue.Add(path, getEmptyVars(p_subscription?.Parameters?.Select(x => x.Name)));
-                DXLogger.Equipment("Error returning subscribed parameters: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.Module, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed parameters: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return retValue;

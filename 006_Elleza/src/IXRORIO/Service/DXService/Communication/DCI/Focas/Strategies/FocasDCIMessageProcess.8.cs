@@ -7,13 +7,11 @@ using System.Threading;
 using Elleza.DX;
 using Elleza.IXRORIO.Core;
 using Elleza.DX.Common;
-using FocusLib;
 using System.Collections;
 
 using Elleza.DX.Common.Focas;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.DX.Common.Logging;
-using Elleza.DX.Common.Logging.Enums;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
@@ -21,6 +19,7 @@ using Elleza.DCI.Protocol;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.IXRORIO.Service.DXCommon.Focas;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -52,7 +51,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch
                     {
-                        DXLogger.Equipment($"Attempted to get subscribed system variables for path \"{pathStr}\". Could not set path to \"{pathStr}\"", m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                        DXLogger.Equipment($"Attempted to get subscribed system variables for path \"{pathStr}\". Could not set path to \"{pathStr}\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     if (pathOk)
                     {
@@ -79,7 +78,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 catch (Exception svEx)
                                 {
                                     value = Constants.UNKNOWN_VALUE;
-                                    DXLogger.Equipment(new Exception($"ERROR: System Variable \"{sv}\": {svEx.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                                    DXLogger.Equipment(new Exception($"ERROR: System Variable \"{sv}\": {svEx.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }
                                 // Add throws if the subscription lists the same name twice. That
                                 // exception is handled by the outer catch below.
@@ -101,7 +100,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictResult.Add(pathStr, getEmptyVars(p_subscription?.SystemVariables));
                 }
-                DXLogger.Equipment($"Error returning subscribed system variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid); 
+                DXLogger.Equipment($"Error returning subscribed system variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid); 
             }
             return dictResult;
         }
@@ -129,7 +128,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch
                     {
-                        DXLogger.Equipment($"Attempted to get subscribed variables for path \"{pathStr}\". Could not set path to \"{pathStr}\"", m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                        DXLogger.Equipment($"Attempted to get subscribed variables for path \"{pathStr}\". Could not set path to \"{pathStr}\"", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     if (pathOk)
                     {
@@ -150,7 +149,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 catch (Exception vEx)
                                 {
                                     value = Constants.UNKNOWN_VALUE;
-                                    DXLogger.Equipment(new Exception($"ERROR: Variable \"{v}\": {vEx.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                                    DXLogger.Equipment(new Exception($"ERROR: Variable \"{v}\": {vEx.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }
                                 dictVars.Add(v, value);
                             }
@@ -169,7 +168,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 {
                     dictResult.Add(pathStr, getEmptyVars(p_subscription?.Variables));
                 }
-                DXLogger.Equipment($"Error returning subscribed variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                DXLogger.Equipment($"Error returning subscribed variables: {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return dictResult;
         }
@@ -215,7 +214,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch (Exception ex)
                     {
-                        DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                        DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                 }
             }
@@ -376,7 +375,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     catch
                     {
-                        DXLogger.Equipment(string.Format("Attempted to get positions for path \"{0}\". Could not set path to \"{1}\"", pathShort, pathShort), m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                        DXLogger.Equipment(string.Format("Attempted to get positions for path \"{0}\". Could not set path to \"{1}\"", pathShort, pathShort), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     // A path that cannot be selected is skipped entirely and does not appear in
                     // the response. Only a failure outside the per-path loop adds the unknown
@@ -416,7 +415,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     // A failed axis reuses the one shared unknown entry, so
                                     // several failed axes in a response point to the same object.
                                     axisData = unknownAxisData;
-                                    DXLogger.Equipment(string.Format("Error returning axis positions for axis {0} for path \"{1}\": {2}.", axisIndex, pathShort, ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                                    DXLogger.Equipment(string.Format("Error returning axis positions for axis {0} for path \"{1}\": {2}.", axisIndex, pathShort, ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }
                                 axisdata.Add(axisData);
                             }
@@ -426,7 +425,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             // If the axis names or axis info cannot be read at all, the whole path
                             // reports the single unknown axis instead of being left out.
                             axisdata = unknownPath;
-                            DXLogger.Equipment(string.Format("Error returning axis positions for path \"{0}\": {1}.", pathShort, ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid);
+                            DXLogger.Equipment(string.Format("Error returning axis positions for path \"{0}\": {1}.", pathShort, ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                         paths.Add(p.Create(axisdata, pathShort.ToString()));
                     }
@@ -437,7 +436,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // Paths that already succeeded stay in the list, and one extra unknown path is
                 // appended after them.
                 paths.Add(p.Create(unknownPath, Constants.UNKNOWN_VALUE));
-                DXLogger.Equipment("Error returning axis positions: " + e.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.RollingFileLogs, m_sParentGuid); 
+                DXLogger.Equipment("Error returning axis positions: " + e.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid); 
             }
 
             return response;
@@ -449,36 +448,36 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             // Each field is filled only when the subscription asks for that stream; all other
             // fields stay null. Lists get empty collections, and scalar fields get the unknown
             // value.
-            res.ActiveAlarms = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AlarmList) ? EmptyActiveAlarms(p_version) : null;
-            res.AxisFeedRates = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRates) ? EmptyAxisFeedrates(p_version) : null;
+            res.ActiveAlarms = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ActiveAlarms) ? EmptyActiveAlarms(p_version) : null;
+            res.AxisFeedRates = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedRates) ? EmptyAxisFeedrates(p_version) : null;
             res.AxisFeedType = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedType) ? Constants.UNKNOWN_VALUE : null;
             res.AxisPositions = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisPositions) ? EmptyAxisPositions(p_version) : null;
             res.BlockSkip = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BlockSkip) ? Constants.UNKNOWN_VALUE : null;
-            res.ControllerMode = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControlMode) ? Constants.UNKNOWN_VALUE : null;
+            res.ControllerMode = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ? Constants.UNKNOWN_VALUE : null;
             res.CoolantOnOff = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CoolantOnOff) ? Constants.UNKNOWN_VALUE : null;
             res.CycleStatus = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ? Constants.UNKNOWN_VALUE : null;
             res.DryRun = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DryRun) ? Constants.UNKNOWN_VALUE : null;
             res.EstopState = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ? Constants.UNKNOWN_VALUE : null;
-            res.FeedRateOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverride) ? Constants.UNKNOWN_VALUE : null;
+            res.FeedRateOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ? Constants.UNKNOWN_VALUE : null;
             res.Line = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ? Constants.UNKNOWN_VALUE : null;
             res.LineNumber = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ? Constants.UNKNOWN_VALUE : null;
-            res.MainProgram = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramMain) ? Constants.UNKNOWN_VALUE : null;
+            res.MainProgram = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ? Constants.UNKNOWN_VALUE : null;
             res.OptionalStop = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.OptionalStop) ? Constants.UNKNOWN_VALUE : null;
-            res.PathFeedRate = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRate) ? Constants.UNKNOWN_VALUE : null;
+            res.PathFeedRate = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ? Constants.UNKNOWN_VALUE : null;
             res.ProgramName = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ? Constants.UNKNOWN_VALUE : null;
             res.ProgramStop = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ? Constants.UNKNOWN_VALUE : null;
             res.RapidOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ? Constants.UNKNOWN_VALUE : null;
             res.RunningState = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningState) ? Constants.UNKNOWN_VALUE : null;
             res.SingleBlock = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SingleBlock) ? Constants.UNKNOWN_VALUE : null;
             res.SpindleDirections = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleDirections) ? EmptyList : null;
-            res.SpindleLoads = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoad) ? EmptyList : null;
-            res.SpindleOverrides = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverride) ? EmptyList : null;
-            res.SpindleSpeeds = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeed) ? EmptyList : null;
-            res.SubProgram = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramSub) ? Constants.UNKNOWN_VALUE : null;
-            res.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffset) ? Constants.UNKNOWN_VALUE : null;
-            res.ToolId = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolNumber) ? Constants.UNKNOWN_VALUE : null;
-            res.ToolLengthOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffset) ? Constants.UNKNOWN_VALUE : null;
-            res.WorkOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffset) ? Constants.UNKNOWN_VALUE : null;
+            res.SpindleLoads = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoads) ? EmptyList : null;
+            res.SpindleOverrides = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverrides) ? EmptyList : null;
+            res.SpindleSpeeds = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ? EmptyList : null;
+            res.SubProgram = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubProgram) ? Constants.UNKNOWN_VALUE : null;
+            res.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
+            res.ToolId = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolId) ? Constants.UNKNOWN_VALUE : null;
+            res.ToolLengthOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
+            res.WorkOffset = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffsets) ? Constants.UNKNOWN_VALUE : null;
             return res;
         }
 

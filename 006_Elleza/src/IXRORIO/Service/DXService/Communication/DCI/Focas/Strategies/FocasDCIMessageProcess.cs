@@ -7,7 +7,6 @@ using System.Threading;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
 using v1_3 = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common;
 using Elleza.DX.Common.Focas;
@@ -18,6 +17,9 @@ using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Core;
 using Elleza.DX.Common.Logging;
 using System.IO;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -294,7 +296,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch 
                     {
                         DXLogger.Equipment(string.Format("Attempted to get CNC program for path \"{0}\". Could not set path to \"{1}\"",
-                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     if (bPathSet)
@@ -361,7 +363,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
 
                 DXLogger.Equipment("Error returning CNC program: " + e.Message,
-                    m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return cncResponse;
@@ -414,7 +416,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch
                     {
                         DXLogger.Equipment(string.Format("Attempted to get CNC program number for path \"{0}\". Could not set path to \"{1}\"",
-                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     if (bPathSet)
@@ -453,7 +455,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
 
                 DXLogger.Equipment("Error returning CNC program number: " + e.Message,
-                    m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return cncResponse;
@@ -519,7 +521,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     response = connectionErrorResponse;
                 }
 
-                DXLogger.Equipment("Error returning parameter file: " + e.Message, m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                DXLogger.Equipment("Error returning parameter file: " + e.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return response;
@@ -570,7 +572,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ePathSet)
                     {
                         DXLogger.Equipment(string.Format("Attempted to get parameters for path \"{0}\". Could not set path to \"{1}\"",
-                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                            shtPath, shtPath), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Unlike the program handlers, a connection error while setting the path
                         // is rethrown. The outer handler then turns it into a connection error
                         // response instead of skipping the path.
@@ -607,7 +609,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             {
                                 strParameterValue = Constants.UNKNOWN_VALUE;
                                 DXLogger.Equipment(string.Format("Error returning parameter \"{0}\" value for path \"{1}\": {2}",
-                                    parameter.Name, shtPath, e.Message), m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                                    parameter.Name, shtPath, e.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                                 // A failed read normally yields UNKNOWN_VALUE for just that
                                 // parameter. A connection error instead aborts the whole request,
@@ -653,7 +655,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
 
                 DXLogger.Equipment("Error returning parameters: " + e.Message,
-                    m_sParentName, LogHelper.EquipmentAppenderType.Dataservice, m_sParentGuid);
+                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return response;

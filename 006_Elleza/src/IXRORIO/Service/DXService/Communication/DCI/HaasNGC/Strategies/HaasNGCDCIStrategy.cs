@@ -335,7 +335,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         }
                         catch (UnauthorizedAccessException exc)
                         {
-                            DXLogger.Equipment($"Error returning CNC program. Not authorized to access file \"{sProgram}\": {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                            DXLogger.Equipment($"Error returning CNC program. Not authorized to access file \"{sProgram}\": {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                     }
                     
@@ -364,7 +364,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment($"Error returning CNC program: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning CNC program: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             
             return message;
@@ -424,7 +424,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment("Error returning CNC program number: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning CNC program number: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             
             return message;
@@ -454,12 +454,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
         {
             // Parameter files are always answered with a not-supported error message, never with
             // data.
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Error, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
         
         public virtual ADCIMessage ProcessParameters(ParameterRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Error, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         public virtual ADCIMessage ProcessPing(Ping p_request, string p_version)
@@ -544,7 +544,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment("Error returning axis positions: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment("Error returning axis positions: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return message;
         }
@@ -626,7 +626,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     }
                     catch (Exception exc)
                     {
-                        DXLogger.Equipment($"Error returning system info for path \"{path}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning system info for path \"{path}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         // Connection errors are rethrown so the outer handler can replace the
                         // response with an error message. Other errors keep the path, with zero
                         // spindles and no axes.
@@ -654,7 +654,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment($"Error returning system info: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning system info: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return message;
         }
@@ -663,7 +663,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
         {
             // System variables are always answered with a not-supported error message, never with
             // data.
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Error, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
         
         public virtual ADCIMessage ProcessToolOffsets(ToolOffsetsRequest p_request, string p_version)
@@ -727,7 +727,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment($"Error returning tool offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning tool offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             response.Paths = lstPaths;
@@ -785,7 +785,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment($"Error returning variables: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning variables: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return message;
         }
@@ -897,7 +897,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         // placeholder. Connection errors are rethrown so the outer handler can
                         // turn them into an error message.
                         lstOffsets1 = lstOffsets;
-                        DXLogger.Equipment($"Error returning work offsets for path \"{pathName}\": {exc1.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning work offsets for path \"{pathName}\": {exc1.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         if (DCIMessageErrorHandler.IsConnectionError(exc1))
                         {
                             throw exc1;
@@ -919,7 +919,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     message = errorMsg;
                 }
 
-                DXLogger.Equipment($"Error returning work offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning work offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return message;
         }
@@ -980,7 +980,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
                             switch (subscription)
                             {
-                                case DCIStreamedDataSubscription.CncAlarms:
+                                case DCIStreamedDataSubscription.ActiveAlarms:
                                     GetActiveAlarmsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ActiveAlarms = x.Value;
@@ -992,7 +992,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                                         kvpData[x.Key].AxisFeedRates = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.AxisFeedTypes:
+                                case DCIStreamedDataSubscription.AxisFeedType:
                                     GetAxisFeedTypesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].AxisFeedType = x.Value;
@@ -1004,109 +1004,109 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                                         kvpData[x.Key].AxisPositions = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.BlockNumbers:
+                                case DCIStreamedDataSubscription.BlockNumber:
                                     GetBlockNumbersForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         (kvpData[x.Key] as Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.DiscreteData).BlockNumber = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.BlockSkips:
+                                case DCIStreamedDataSubscription.BlockSkip:
                                     GetBlockSkipsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].BlockSkip = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.ControllerModes:
+                                case DCIStreamedDataSubscription.ControllerMode:
                                     GetControllerModesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ControllerMode = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.CoolantOnOffs:
+                                case DCIStreamedDataSubscription.CoolantOnOff:
                                     GetCoolantOnOffsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].CoolantOnOff = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.CycleStatuses:
+                                case DCIStreamedDataSubscription.CycleStatus:
                                     GetCycleStatusesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].CycleStatus = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.DryRuns:
+                                case DCIStreamedDataSubscription.DryRun:
                                     GetDryRunsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].DryRun = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.EstopStates:
+                                case DCIStreamedDataSubscription.EstopState:
                                     GetEstopStatesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].EstopState = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.FeedrateOverrides:
+                                case DCIStreamedDataSubscription.FeedRateOverrides:
                                     GetFeedrateOverridesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].FeedRateOverride = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.Lines:
+                                case DCIStreamedDataSubscription.Line:
                                     GetLinesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].Line = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.LineNumbers:
+                                case DCIStreamedDataSubscription.LineNumber:
                                     GetLineNumbersForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].LineNumber = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.MainPrograms:
+                                case DCIStreamedDataSubscription.MainProgram:
                                     GetMainProgramsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].MainProgram = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.OptionalStops:
+                                case DCIStreamedDataSubscription.OptionalStop:
                                     GetOptionalStopsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].OptionalStop = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.PathFeedrates:
+                                case DCIStreamedDataSubscription.PathFeedRates:
                                     GetPathFeedRatesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].PathFeedRate = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.ProgramNames:
+                                case DCIStreamedDataSubscription.ProgramName:
                                     GetProgramNamesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ProgramName = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.ProgramStops:
+                                case DCIStreamedDataSubscription.ProgramStop:
                                     GetProgramStopsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ProgramStop = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.RapidOverrides:
+                                case DCIStreamedDataSubscription.RapidOverride:
                                     GetRapidOverridesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].RapidOverride = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.RunningStates:
+                                case DCIStreamedDataSubscription.RunningState:
                                     GetRunningStatesForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].RunningState = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.SingleBlocks:
+                                case DCIStreamedDataSubscription.SingleBlock:
                                     GetSingleBlocksForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].SingleBlock = x.Value;
@@ -1142,19 +1142,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                                         kvpData[x.Key].SpindleSpeeds = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.SubPrograms:
+                                case DCIStreamedDataSubscription.SubProgram:
                                     GetSubProgramsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].SubProgram = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.ToolIds:
+                                case DCIStreamedDataSubscription.ToolId:
                                     GetToolIdsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ToolId = x.Value;
                                     });
                                     break;
-                                case DCIStreamedDataSubscription.ToolMeasurements:
+                                case DCIStreamedDataSubscription.ToolOffsets:
                                     GetToolDiameterOffsetsForPaths(lstTools, p_paths, p_version).ToList().ForEach(x =>
                                     {
                                         kvpData[x.Key].ToolDiameterOffset = x.Value;
@@ -1176,7 +1176,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         }
                         catch (Exception exc)
                         {
-                            DXLogger.Equipment(new Exception($"ERROR: Discrete \"{sName}\": {exc.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                            DXLogger.Equipment(new Exception($"ERROR: Discrete \"{sName}\": {exc.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                             // The error is rethrown so that one failing subscription sends the
                             // whole call to the outer fallback, instead of returning a half-filled
                             // result.
@@ -1195,7 +1195,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpData.Add(path, getEmptyDiscrete(p_subscription, p_version));
                 }
-                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + exc.Message + Environment.NewLine + exc.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + exc.Message + Environment.NewLine + exc.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpData;
         }
@@ -1355,7 +1355,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     {
                         // The same placeholder list instance is shared by every failed path.
                         pathAlarms = lstAlarms;
-                        DXLogger.Equipment($"Error returning active alarms for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning active alarms for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpAlarms.Add(pathName, pathAlarms);
                 }
@@ -1367,7 +1367,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpAlarms.Add(path, lstAlarms);
                 }
-                DXLogger.Equipment($"Error returning active alarms: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning active alarms: {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpAlarms;
@@ -1419,7 +1419,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         // Uses the indexer rather than Add, so a path already partly filled is
                         // overwritten instead of throwing.
                         kvpData[pathName] = lstAxisPositions;                        
-                        DXLogger.Equipment($"Error returning axis positions for path: \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning axis positions for path: \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                 }
             }
@@ -1430,7 +1430,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpData.Add(path, lstAxisPositions);
                 }
-                DXLogger.Equipment($"Error returning axis positions: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning axis positions: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             
             return kvpData;
@@ -1469,7 +1469,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning controller modes: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning controller modes: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -1502,7 +1502,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         status = Constants.UNKNOWN_VALUE;                        
-                        DXLogger.Equipment($"Error returning cycle status for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning cycle status for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpStatus.Add(pathName, status);
                 }
@@ -1514,7 +1514,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpStatus.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning cycle statuses: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning cycle statuses: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpStatus;
@@ -1547,7 +1547,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning estop states: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning estop states: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -1596,7 +1596,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         status = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning optional stop for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning optional stop for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, status);
                 }
@@ -1608,7 +1608,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning optional stop: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning optional stop: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpValues;
@@ -1636,7 +1636,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         status = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning optional stop button engaged for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning optional stop button engaged for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, status);
                 }
@@ -1648,7 +1648,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning optional stop: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning optional stop: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpValues;
@@ -1708,7 +1708,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning running states: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning running states: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -1736,7 +1736,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning single blocks: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning single blocks: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -1781,7 +1781,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         values = failResults;
-                        DXLogger.Equipment($"Error returning spindle overrides for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning spindle overrides for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, values);
                 }
@@ -1793,7 +1793,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, failResults);
                 }
-                DXLogger.Equipment($"Error returning spindle speeds: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning spindle speeds: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpValues;
@@ -1821,7 +1821,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         values = failResults;
-                        DXLogger.Equipment($"Error returning spindle speeds for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning spindle speeds for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, values);
                 }
@@ -1833,7 +1833,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, failResults);
                 }
-                DXLogger.Equipment($"Error returning spindle speeds: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning spindle speeds: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpValues;
@@ -1894,7 +1894,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning work offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning work offsets: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return kvpValues;
@@ -2056,29 +2056,29 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
             
             // Each field is set only when its subscription is present. Both tool offsets depend on
             // the ToolMeasurements subscription alone.
-            data.ActiveAlarms = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CncAlarms) ? this.EmptyActiveAlarms(p_version) : null;
-            data.AxisFeedType = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedTypes) ? Constants.UNKNOWN_VALUE : null;
+            data.ActiveAlarms = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ActiveAlarms) ? this.EmptyActiveAlarms(p_version) : null;
+            data.AxisFeedType = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedType) ? Constants.UNKNOWN_VALUE : null;
             data.AxisPositions = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisPositions) ? this.EmptyAxisPositions(p_version) : null;
-            data.ControllerMode = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerModes) ? Constants.UNKNOWN_VALUE : null;
-            data.CycleStatus = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatuses) ? Constants.UNKNOWN_VALUE : null;
-            data.EstopState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopStates) ? Constants.UNKNOWN_VALUE : null;
-            data.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedrateOverrides) ? Constants.UNKNOWN_VALUE : null;
-            data.Line = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Lines) ? Constants.UNKNOWN_VALUE : null;
-            data.LineNumber = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumbers) ? Constants.UNKNOWN_VALUE : null;
-            data.MainProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainPrograms) ? Constants.UNKNOWN_VALUE : null;
-            data.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedrates) ? Constants.UNKNOWN_VALUE : null;
-            data.ProgramName = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramNames) ? Constants.UNKNOWN_VALUE : null;
-            data.ProgramStop = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStops) ? Constants.UNKNOWN_VALUE : null;
-            data.RapidOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverrides) ? Constants.UNKNOWN_VALUE : null;
-            data.RunningState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningStates) ? Constants.UNKNOWN_VALUE : null;
+            data.ControllerMode = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ? Constants.UNKNOWN_VALUE : null;
+            data.CycleStatus = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ? Constants.UNKNOWN_VALUE : null;
+            data.EstopState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ? Constants.UNKNOWN_VALUE : null;
+            data.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ? Constants.UNKNOWN_VALUE : null;
+            data.Line = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ? Constants.UNKNOWN_VALUE : null;
+            data.LineNumber = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ? Constants.UNKNOWN_VALUE : null;
+            data.MainProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ? Constants.UNKNOWN_VALUE : null;
+            data.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ? Constants.UNKNOWN_VALUE : null;
+            data.ProgramName = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ? Constants.UNKNOWN_VALUE : null;
+            data.ProgramStop = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ? Constants.UNKNOWN_VALUE : null;
+            data.RapidOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ? Constants.UNKNOWN_VALUE : null;
+            data.RunningState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningState) ? Constants.UNKNOWN_VALUE : null;
             data.SpindleDirections = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleDirections) ? EmptyList : null;
             data.SpindleLoads = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoads) ? EmptyList : null;
             data.SpindleOverrides = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverrides) ? EmptyList : null;
             data.SpindleSpeeds = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ? EmptyList : null;
-            data.SubProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubPrograms) ? Constants.UNKNOWN_VALUE : null;
-            data.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolMeasurements) ? Constants.UNKNOWN_VALUE : null;
-            data.ToolId = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolIds) ? Constants.UNKNOWN_VALUE : null;
-            data.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolMeasurements) ? Constants.UNKNOWN_VALUE : null;
+            data.SubProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubProgram) ? Constants.UNKNOWN_VALUE : null;
+            data.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
+            data.ToolId = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolId) ? Constants.UNKNOWN_VALUE : null;
+            data.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
             data.WorkOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffsets) ? Constants.UNKNOWN_VALUE : null;
             
             return data;
@@ -2377,7 +2377,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 catch (Exception exc)
                 {
                     lstToolOffsets = lstOffsets;
-                    DXLogger.Equipment($"Error returning tool offsets for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                    DXLogger.Equipment($"Error returning tool offsets for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     // Connection errors escape to ProcessToolOffsets so it can send an error
                     // message. Other errors keep this path, with the placeholder offset.
                     if (DCIMessageErrorHandler.IsConnectionError(exc))
@@ -2451,7 +2451,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 catch (Exception exc)
                 {
                     lstOffsets1 = lstOffsets;
-                    DXLogger.Equipment($"Error returning tool offsets for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                    DXLogger.Equipment($"Error returning tool offsets for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     // Connection errors escape to ProcessToolOffsets so it can send an error
                     // message. Other errors keep this path, with the placeholder offset.
                     if (DCIMessageErrorHandler.IsConnectionError(exc))
@@ -2487,7 +2487,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         // A per-path failure marks only that path unknown. A failure outside the
                         // loop marks every path unknown.
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, value);
                 }
@@ -2499,7 +2499,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -2523,7 +2523,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, value);
                 }
@@ -2535,7 +2535,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -2559,7 +2559,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, value);
                 }
@@ -2571,7 +2571,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -2598,7 +2598,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning {p_name} for path \"{pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     kvpValues.Add(pathName, value);
                 }
@@ -2610,7 +2610,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 {
                     kvpValues.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning {p_name}: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
             return kvpValues;
         }
@@ -2639,7 +2639,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     catch (Exception exc)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment($"Error returning rotary value for path \"{p_pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                        DXLogger.Equipment($"Error returning rotary value for path \"{p_pathName}\": {exc.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
 
                     lstValues.Add(value);
@@ -2648,7 +2648,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
             catch (Exception exc)
             {
                 lstValues = new List<string>() { Constants.UNKNOWN_VALUE };
-                DXLogger.Equipment($"Error returning rotary values: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid, "");
+                DXLogger.Equipment($"Error returning rotary values: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
 
             return lstValues;

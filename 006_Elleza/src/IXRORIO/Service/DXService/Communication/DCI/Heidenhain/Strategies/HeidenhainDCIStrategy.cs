@@ -1,9 +1,6 @@
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
@@ -22,6 +19,13 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Text;
 using DiscreteData = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.DiscreteData;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategies
 {
@@ -261,13 +265,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
             try
             {
-                DXLogger.Equipment("Defect 8842--GetPathNames()->Going to call GetChannelIds()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--GetPathNames()->Going to call GetChannelIds()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 
                 // Channel ids from the controller are zero-based. Callers that build responses add
                 // 1 before exposing them as path names.
                 List<int> p_iChannels = this.m_oHeidenhainWrapper.GetChannelIds();
                 
-                DXLogger.Equipment("Defect 8842--GetPathNames()->Finished calling GetChannelIds()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--GetPathNames()->Finished calling GetChannelIds()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 // A null or empty channel list, or any exception, gives an empty list. Every
                 // per-path loop that uses it then produces no path entries at all.
                 if (p_iChannels != null && p_iChannels.Count > 0)
@@ -277,7 +281,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment("Error returning Path Names: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning Path Names: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return lstpaths;
@@ -290,11 +294,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
         {
             if (this.m_oHeidenhainWrapper != null)
             {
-                DXLogger.Equipment("Defect 8842--Open()->Going to call Connect()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--Open()->Going to call Connect()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 // Connect's result alone decides the state. With no wrapper, the flag keeps its
                 // previous value, so the state is derived from the last known connection.
                 m_bIsConnected = this.m_oHeidenhainWrapper.Connect(m_sCNCType, m_sProtocol, m_sHost, m_ushPort);
-                DXLogger.Equipment("Defect 8842--Open()->Finished calling Connect()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--Open()->Finished calling Connect()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             if (m_bIsConnected)
@@ -318,9 +322,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 // With p_bKeepOpen set, nothing happens and the connection state is left as it is.
                 if (!p_bKeepOpen && m_oHeidenhainWrapper != null)
                 {
-                    DXLogger.Equipment("Defect 8842--Close()->Going to call Disconnect()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--Close()->Going to call Disconnect()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     this.m_oHeidenhainWrapper.Disconnect();
-                    DXLogger.Equipment("Defect 8842--Close()->Finished calling Disconnect()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--Close()->Finished calling Disconnect()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     // The state becomes Disconnected only after Disconnect returns. If Disconnect
                     // throws, the exception is only logged and the previous state remains.
                     ConnectionState = VPLCCommunicationState.Disconnected;
@@ -328,7 +332,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
         }
         #region Messages
@@ -374,11 +378,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
             try
             {
-                DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Going to call GetCNCProgramPath()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Going to call GetCNCProgramPath()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 // The program path is resolved once. Its file contents are then fetched again for
                 // each channel, so every path carries the same program.
                 string sCNCProgram = this.m_oHeidenhainWrapper.GetCNCProgramPath(p_request.ProgramIdentifier);
-                DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Finished calling GetCNCProgramPath()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Finished calling GetCNCProgramPath()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 eResponse = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID,
                                                                             p_request.MachineName,
                                                                             p_request.Paths,
@@ -390,9 +394,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 eCNCProgramPathFactory = new CNCProgramPathFactory(p_version);
                 foreach (string sPathName in this.GetPathNames(null))
                 {
-                    DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Going to call GetCNCProgramFileContents()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Going to call GetCNCProgramFileContents()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     string sCNCProgramFileContent = this.m_oHeidenhainWrapper.GetCNCProgramFileContents(sCNCProgram);
-                    DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Finished calling GetCNCProgramFileContents()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessCncProgram()->Finished calling GetCNCProgramFileContents()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     // The path name is shifted to one-based here, for example channel 0 becomes
                     // "1". A non-numeric channel name would throw and send the method to the
                     // catch.
@@ -423,7 +427,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 				  eResponse = exErrorMessage;
 			    } 
                 /*Defect-7709*/
-                DXLogger.Equipment("Error returning CNC program: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning CNC program: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eResponse;
@@ -479,7 +483,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 				  eResponse = exErrorMessage;
 			    }
                 /*Defect-7709*/
-                DXLogger.Equipment("Error returning CNC program number: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning CNC program number: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eResponse;
@@ -575,7 +579,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
         /// <param name="p_request">Incoming message.</param>
         /// <param name="p_version">DCI protocol version.</param>
         /// <returns>Response message.</returns>
-        public ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             return p_request;
         }
@@ -671,7 +675,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 			    }
                
 
-                DXLogger.Equipment("Error returning axis positions: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis positions: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eResponse;
@@ -727,9 +731,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
             try
             {
-                DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Going to call GetNcSoftwareInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Going to call GetNcSoftwareInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 List<HeidenhainNcSoftwareInfo> ePcuSoftwareInfo = this.m_oHeidenhainWrapper.GetNcSoftwareInfo();
-                DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Finished calling GetNcSoftwareInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Finished calling GetNcSoftwareInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 // If the controller's software list is empty or has no "MCU software" entry, the
                 // method returns null with no response and no error.
                 if (ePcuSoftwareInfo != null && ePcuSoftwareInfo.Count > 0)
@@ -749,9 +753,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         eSystemInfoResponse.RemoteEndpoint = p_request.RemoteEndpoint;
                         eSystemInfoResponse.PathInfo = lstPathInfos;
 
-                        DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         List<HeidenhainAxisInfo> eRealAxes = this.m_oHeidenhainWrapper.GetAxes();
-                        DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--ProcessSystemInfo()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         if (eRealAxes != null && eRealAxes.Count > 0)
                         {
                             foreach (string sPathName in GetPathNames(null))
@@ -771,7 +775,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             }
             catch (Exception exc)
             {
-                DXLogger.Equipment("Error returning system info: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning system info: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 //Connection to Heidenhain TNC is lost [ConnectionError]
             	ADCIMessage exErrorMessage = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, exc);
             	if(exErrorMessage == null)
@@ -789,7 +793,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 			     eResponse = exErrorMessage;
 			    }
 
-                DXLogger.Equipment("Error returning system info: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning system info: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eResponse;
@@ -835,9 +839,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 {
                     List<WorkOffset> lstOffsets = new List<WorkOffset>();
 
-                    DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Going to call GetPresets()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Going to call GetPresets()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     List<HeidenhainBasisTransInfo> eTransInfo = m_oHeidenhainWrapper.GetPresets();
-                    DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Finished calling GetPresets()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Finished calling GetPresets()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     // GetPresets is called once per channel, and no channel is passed to it. A
                     // null result throws here and ends in the catch.
                     if (eTransInfo.Count > 0)
@@ -873,9 +877,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                 // rebuilt from the axes below.
                                 OffsetMeasurement eOffsetMeasurement = lstOffsetMeasurements.FirstOrDefault(x => x.Name.Equals(axis)); //Look for an existing OffsetMeasurement
 
-                                DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 eAxes = this.m_oHeidenhainWrapper.GetAxes();
-                                DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--ProcessWorkOffsets()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 if (eOffsetMeasurement == null) //If measurement does not exist...
                                 {
                                     foreach (HeidenhainAxisInfo eAxis in eAxes) //for each machine axis...
@@ -929,7 +933,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
     			{
     				eResponse = exErrorMessage;
     			}
-                DXLogger.Equipment("Error returning work offsets: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning work offsets: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             
             return eResponse;
@@ -966,9 +970,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 {
                     List<ToolOffset> eToolOffsets = new List<ToolOffset>();
 
-                    DXLogger.Equipment("Defect 8842--ProcessToolOffsets()->Going to call GetTools()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessToolOffsets()->Going to call GetTools()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     var eTools = this.m_oHeidenhainWrapper.GetTools();
-                    DXLogger.Equipment("Defect 8842--ProcessToolOffsets()->Finished calling GetTools()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--ProcessToolOffsets()->Finished calling GetTools()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     if (eTools != null && eTools.Count > 0)
                     {
                         // Tools are sorted by id, and each one is reported with three offset
@@ -1018,7 +1022,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 				  eResponse = exErrorMessage;
 			    }
                 
-                DXLogger.Equipment("Error returning tool offsets: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool offsets: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eResponse;
@@ -1125,12 +1129,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         Dictionary<short, Dictionary<HeidenhainWrapper.Signals, string>> diSignals = null;
                     
 
-                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call ReadNumberOfSpindles()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call ReadNumberOfSpindles()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // This must run before the loop: GetSpindleSpeedsForPaths and
                         // GetSpindleLoadPercentsForPaths use NumberOfSpindles as their loop bound.
                         // The value is read from spindle index 0 and applied to every path.
                         m_iNumberOfSpindles = this.m_oHeidenhainWrapper.ReadNumberOfSpindles(0);
-                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling ReadNumberOfSpindles()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling ReadNumberOfSpindles()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                         
                         foreach (DCIStreamedDataSubscription eSubscription in lstValidSubscriptions)
@@ -1174,7 +1178,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                         estopStates.ForEach(x => dcoolDiscreteData[x.Key].EstopState = x.Value);
                                         break;
 
-                                    case DCIStreamedDataSubscription.FeedRateOverride:
+                                    case DCIStreamedDataSubscription.FeedRateOverrides:
                                         GetFeedrateOverridesForPaths(null, p_paths, p_version)
                                             .ToList()
                                             .ForEach(x => dcoolDiscreteData[x.Key].FeedRateOverride = x.Value);
@@ -1196,7 +1200,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                             .ForEach(x => dcoolDiscreteData[x.Key].MainProgram = x.Value);
                                         break;
 
-                                    case DCIStreamedDataSubscription.PathFeedRate:
+                                    case DCIStreamedDataSubscription.PathFeedRates:
                                         GetPathFeedRatesForPaths(null, p_paths, p_version)
                                             .ToList()
                                             .ForEach(x => dcoolDiscreteData[x.Key].PathFeedRate = x.Value);
@@ -1266,18 +1270,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                             .ForEach(x => dcoolDiscreteData[x.Key].ToolId = x.Value);
                                         break;
 
-                                    case DCIStreamedDataSubscription.ToolDiameterOffset:
-                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    case DCIStreamedDataSubscription.ToolOffsets:
+                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                         int iActiveTool = this.m_oHeidenhainWrapper.GetActiveTool();
                                         string sActiveTool = iActiveTool.ToString();
-                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
-                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call GetTableRowData()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
+                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Going to call GetTableRowData()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                         // The key has the form TOOL\T\'<n>' using the active tool
                                         // number, for example TOOL\T\'5' for tool 5. The row comes
                                         // back as a flat list of columns that the offset helpers
                                         // read by position.
                                         var oRowData = this.m_oHeidenhainWrapper.GetTableRowData("TOOL\\T\\'" + sActiveTool + "'").ToList();
-                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling GetTableRowData()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                        DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling GetTableRowData()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                         // Both offsets come from the same tool row. A
                                         // ToolDiameterOffset subscription therefore fills
                                         // ToolLengthOffset too, and there is no separate case for
@@ -1295,7 +1299,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             {
                                 DXLogger.Equipment(
                                     new Exception("ERROR: Discrete \"" + sSubscriptionName + "\": " + exc.Message), m_sParentName,
-                                    LogHelper.EquipmentAppenderType.DCIConn,
+                                    LogHelper.EquipmentAppenderType.DCI,
                                     m_sParentGuid);                               
                                 // Rethrowing here ends the whole loop. The outer catch then
                                 // replaces every path's data with placeholders, so one failing
@@ -1331,7 +1335,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 // The stack trace goes into the log because this catch can hide exceptions
                 // rethrown from any field case above.
                 DXLogger.Equipment("Error occurred getting subscribed discrete data: " + exc.Message + Environment.NewLine +
-                                   exc.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn,
+                                   exc.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI,
                                    m_sParentGuid);
             }
 
@@ -1371,11 +1375,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     List<Alarm> lstCurrentAlarms = new List<Alarm>();
                     try
                     {                 
-                        DXLogger.Equipment("Defect 8842--GetActiveAlarmsForPaths()->Going to call GetErrors()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetActiveAlarmsForPaths()->Going to call GetErrors()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // The error list is controller-wide, so each path repeats the same query
                         // and gets the same alarms.
                         var oErrors = this.m_oHeidenhainWrapper.GetErrors();
-                        DXLogger.Equipment("Defect 8842--GetActiveAlarmsForPaths()->Finished calling GetErrors()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetActiveAlarmsForPaths()->Finished calling GetErrors()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         if (oErrors != null && oErrors.Count > 0)
                         {
                             lstCurrentAlarms = (oErrors
@@ -1394,7 +1398,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         Alarm eAlarm = new AlarmFactory(p_version).Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE);
                         lstCurrentAlarms = new List<Alarm> { eAlarm };
 
-                        DXLogger.Equipment("Error returning active alarm for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning active alarm for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                     lstAlarms.Add(sPathName, lstCurrentAlarms);
@@ -1411,7 +1415,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     lstAlarms.Add(sPathName, new List<Alarm> { eAlarmFactory.Create("UNAVAILABLE", Constants.UNKNOWN_VALUE) });
                 }
 
-                DXLogger.Equipment("Error returning active alarms: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning active alarms: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return lstAlarms;
@@ -1453,17 +1457,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string sFeed;
                     try
                     {                       
-                        DXLogger.Equipment("Defect 8842--GetPathFeedRatesForPaths()->Going to call GetPathFeedRate()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetPathFeedRatesForPaths()->Going to call GetPathFeedRate()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // A path name that does not parse as a short throws here and becomes the
                         // unknown placeholder for that path only.
                         sFeed = this.m_oHeidenhainWrapper.GetPathFeedRate(short.Parse(sPathName));
-                        DXLogger.Equipment("Defect 8842--GetPathFeedRatesForPaths()->Finished calling GetPathFeedRate()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetPathFeedRatesForPaths()->Finished calling GetPathFeedRate()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     catch (Exception exc)
                     {
                         sFeed = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning path feed rate for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning path feed rate for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                     eFeeds.Add(sPathName, sFeed);
@@ -1477,7 +1481,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eFeeds.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning path feed rate: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning path feed rate: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eFeeds;
@@ -1519,11 +1523,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 {
                     foreach (string sPathName in p_lstPaths)
                     {
-                        DXLogger.Equipment("Defect 8842--GetAxisPositionsForPaths()->Going to call GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetAxisPositionsForPaths()->Going to call GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Positions are fetched per channel with the raw zero-based id. The
                         // indexer means a repeated path name simply overwrites the earlier entry.
                         eAxisPositions[sPathName] = this.m_oHeidenhainWrapper.GetCutterLocation(int.Parse(sPathName));
-                        DXLogger.Equipment("Defect 8842--GetAxisPositionsForPaths()->Finished calling GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetAxisPositionsForPaths()->Finished calling GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                 }
                 catch (Exception exc)
@@ -1535,7 +1539,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         eAxisPositions[sPathName] = lstEmptyAxisPositions;
 
-                        DXLogger.Equipment("Error returning axis positions for path: \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning axis positions for path: \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                 }
@@ -1548,7 +1552,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eAxisPositions.Add(sPathName, lstEmptyAxisPositions);
                 }
 
-                DXLogger.Equipment("Error returning axis feed type: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis feed type: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eAxisPositions;
@@ -1614,9 +1618,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             try
                             {
                                 axisID = short.Parse(sPathName);
-                                DXLogger.Equipment("Defect 8842--GetControllerModesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetControllerModesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 StatusInfoValue = this.m_oHeidenhainWrapper.GetStatusInfoValues(true, false, false);//{ "ControllerMode", "EStopState", "RunningState" }
-                                DXLogger.Equipment("Defect 8842--GetControllerModesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetControllerModesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             catch (Exception exc)
                             {
@@ -1627,7 +1631,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
                                 DXLogger.Equipment(
                                     "Error returning controller mode for path \"" + sPathName + "\": " + exc.Message + ".",
-                                    m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             // Keys are the parsed channel numbers. A path that does not parse is
                             // stored under 0, and a second such path throws on Add, which sends
@@ -1649,7 +1653,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eControllerModes.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning controller mode: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning controller mode: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eControllerModes;
@@ -1676,9 +1680,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string sCoolantStatus;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetCoolantOnOffsForPaths()->Going to call GetCoolantOnOffStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetCoolantOnOffsForPaths()->Going to call GetCoolantOnOffStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         string bCoolantStatus = this.m_oHeidenhainWrapper.GetCoolantOnOffStatus();
-                        DXLogger.Equipment("Defect 8842--GetCoolantOnOffsForPaths()->Finished calling GetCoolantOnOffStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetCoolantOnOffsForPaths()->Finished calling GetCoolantOnOffStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         bool bIsRunning = false;
                         // Boolean replies are mapped to "1" or "0". Any other reply text is
                         // forwarded as-is, and a null reply is stored as null.
@@ -1691,7 +1695,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         sCoolantStatus = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning coolant on/offs for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning coolant on/offs for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eCoolantOnOffs.Add(sPathName, sCoolantStatus);
                 }
@@ -1704,7 +1708,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eCoolantOnOffs.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning coolant on/off: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning coolant on/off: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eCoolantOnOffs;
@@ -1731,9 +1735,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string sCycleStatus;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetCycleStatusesForPaths()->Going to call GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetCycleStatusesForPaths()->Going to call GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         string eStatus = this.m_oHeidenhainWrapper.GetProgramStatus();
-                        DXLogger.Equipment("Defect 8842--GetCycleStatusesForPaths()->Finished calling GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetCycleStatusesForPaths()->Finished calling GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Cycle status is "1" only when the program status is exactly "Start".
                         // Every other status, including null, gives "0".
                         sCycleStatus = eStatus == "Start" ? "1" : "0";                        
@@ -1742,7 +1746,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         sCycleStatus = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning cycle status for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning cycle status for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eCycleStatuses.Add(sPathName, sCycleStatus);
                 }
@@ -1755,7 +1759,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eCycleStatuses.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning cycle status: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning cycle status: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eCycleStatuses;
@@ -1805,12 +1809,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             try
                             {
                                 axisID = short.Parse(sPathName);
-                                DXLogger.Equipment("Defect 8842--GetEstopStatesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetEstopStatesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 // Only the estop flag is requested. The lookup below reads the
                                 // EstopState member, which the wrapper is expected to fill when
                                 // that flag is set.
                                 StatusInfoValue = this.m_oHeidenhainWrapper.GetStatusInfoValues(false, true, false);//{ "ControllerMode", "EStopState", "RunningState" }
-                                DXLogger.Equipment("Defect 8842--GetEstopStatesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetEstopStatesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             catch (Exception exc)
                             {
@@ -1819,7 +1823,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
                                 DXLogger.Equipment(
                                     "Error returning estop state for path \"" + sPathName + "\": " + exc.Message + ".",
-                                    m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             diStatusInfo.Add(axisID, StatusInfoValue);
                         }
@@ -1836,7 +1840,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eEstopStates.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning estop state: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning estop state: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eEstopStates;
@@ -1863,9 +1867,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string sFeedOverride;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetFeedrateOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetFeedrateOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         Dictionary<string, string> eOverrides = this.m_oHeidenhainWrapper.GetOverrideInfo();
-                        DXLogger.Equipment("Defect 8842--GetFeedrateOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetFeedrateOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // The override table is keyed by name. If the "Feed" key is missing, a
                         // KeyNotFoundException turns just this path into the unknown placeholder.
                         sFeedOverride = eOverrides["Feed"];
@@ -1874,7 +1878,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         sFeedOverride = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning feedrate override for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning feedrate override for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                     eFeedOverrides.Add(sPathName, sFeedOverride);
@@ -1888,7 +1892,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eFeedOverrides.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning feedrate override: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning feedrate override: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eFeedOverrides;
@@ -1936,7 +1940,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eLines.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning lines: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning lines: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eLines;
@@ -1981,7 +1985,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eLineNumbers.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning line number: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning line number: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eLineNumbers;
@@ -2029,7 +2033,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eMainPrograms.Add(variable, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning main program: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning main program: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
             }
 
@@ -2097,9 +2101,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string iRapidOverride;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetRapidOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetRapidOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         Dictionary<string, string> eOverrides = this.m_oHeidenhainWrapper.GetOverrideInfo();
-                        DXLogger.Equipment("Defect 8842--GetRapidOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetRapidOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Reads the "Rapid" entry from the same override table. A missing key
                         // gives the unknown placeholder for this path only.
                         iRapidOverride = eOverrides["Rapid"];
@@ -2108,7 +2112,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         iRapidOverride = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning rapid override for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning rapid override for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     eRapidOverrides.Add(sPathName, iRapidOverride);
@@ -2122,7 +2126,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eRapidOverrides.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning rapid override: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning rapid override: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eRapidOverrides;
@@ -2171,7 +2175,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eProgramNames.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning program name: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning program name: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eProgramNames;
@@ -2198,9 +2202,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string eStop;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetProgramStopsForPaths()->Going to call GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetProgramStopsForPaths()->Going to call GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         string programstop = this.m_oHeidenhainWrapper.GetProgramStatus();
-                        DXLogger.Equipment("Defect 8842--GetProgramStopsForPaths()->Finished calling GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetProgramStopsForPaths()->Finished calling GetProgramStatus()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Program stop is "1" only for an exact "Stop". Paused or idle states give
                         // "0", so this is not the reverse of cycle status.
                         eStop = (programstop == "Stop") ? "1" : "0";
@@ -2209,7 +2213,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         eStop = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning program stops for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning program stops for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                     eProgramStops.Add(sPathName, eStop);
@@ -2223,7 +2227,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eProgramStops.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning program stop: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning program stop: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eProgramStops;
@@ -2257,12 +2261,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         try
                         {
                             axisID = short.Parse(sPathName);
-                            DXLogger.Equipment("Defect 8842--GetRunningStatesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                            DXLogger.Equipment("Defect 8842--GetRunningStatesForPaths()->Going to call GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             // Only the running state is requested. The fallback dictionary below
                             // has all three keys, so the lookup cannot fail for a path whose query
                             // threw.
                             StatusInfoValue = this.m_oHeidenhainWrapper.GetStatusInfoValues(false, false, true);//{ "ControllerMode", "EStopState", "RunningState" }
-                            DXLogger.Equipment("Defect 8842--GetRunningStatesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                            DXLogger.Equipment("Defect 8842--GetRunningStatesForPaths()->Finished calling GetStatusInfoValues()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                         catch (Exception exc)
                         {
@@ -2271,7 +2275,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
                             DXLogger.Equipment(
                                 "Error returning running state for path \"" + sPathName + "\": " + exc.Message + ".",
-                                m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                         diStatusInfo.Add(axisID, StatusInfoValue);
                     }
@@ -2289,7 +2293,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     empty.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning running state: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning running state: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                 return empty;
             }
@@ -2328,9 +2332,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             try
                             {
                                 axisID = short.Parse(sPathName);
-                                DXLogger.Equipment("Defect 8842--GetSingleBlocksForPaths()->Going to call GetSignals()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetSingleBlocksForPaths()->Going to call GetSignals()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 StatusInfoValue = this.m_oHeidenhainWrapper.GetSignals();
-                                DXLogger.Equipment("Defect 8842--GetSingleBlocksForPaths()->Finished calling GetSignals()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                DXLogger.Equipment("Defect 8842--GetSingleBlocksForPaths()->Finished calling GetSignals()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             catch (Exception exc)
                             {
@@ -2345,7 +2349,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
                                 DXLogger.Equipment(
                                     "Error returning single block for path \"" + sPathName + "\": " + exc.Message + ".",
-                                    m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                             diStatusInfo.Add(axisID, StatusInfoValue);
                         }
@@ -2364,7 +2368,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eSingleBlocks.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning single block: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning single block: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eSingleBlocks;
@@ -2393,17 +2397,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     try
                     {
                         axisID = short.Parse(sPathName);
-                        DXLogger.Equipment("Defect 8842--GetSpindleDirectionsForPaths()->Going to call GetSpindleDirections()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSpindleDirectionsForPaths()->Going to call GetSpindleDirections()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Directions are read per channel, and an empty list from the wrapper is
                         // passed through.
                         lstSpindleDirections = this.m_oHeidenhainWrapper.GetSpindleDirections(axisID);
-                        DXLogger.Equipment("Defect 8842--GetSpindleDirectionsForPaths()->Finished calling GetSpindleDirections()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSpindleDirectionsForPaths()->Finished calling GetSpindleDirections()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     catch (Exception exc)
                     {
                         lstSpindleDirections = new List<string> { Constants.UNKNOWN_VALUE };
 
-                        DXLogger.Equipment("Error returning spindle directions for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle directions for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     // The dictionary key comes from the parsed path. The lambda in the caller
                     // indexes by this key, so it must match a seeded path name.
@@ -2418,7 +2422,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eSpindleDirections.Add(variable, new List<string> { Constants.UNKNOWN_VALUE });
                 }
 
-                DXLogger.Equipment("Error returning spindle directions: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle directions: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eSpindleDirections;
@@ -2472,7 +2476,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         lstPercents = new List<string> { Constants.UNKNOWN_VALUE };
 
-                        DXLogger.Equipment("Error returning spindle load meter percents for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle load meter percents for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eLoadMeterPercents.Add(axisID.ToString(), lstPercents);
                 }
@@ -2485,7 +2489,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eLoadMeterPercents.Add(variable, new List<string> { Constants.UNKNOWN_VALUE });
                 }
 
-                DXLogger.Equipment("Error returning spindle load meter percents: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle load meter percents: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eLoadMeterPercents;
@@ -2512,9 +2516,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     List<string> lstSpindleSpeedOverride = new List<string>();
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Going to call GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         var eRealAxes = this.m_oHeidenhainWrapper.GetAxes();
-                        DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Finished calling GetAxes()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         if (eRealAxes != null && eRealAxes.Count > 0)
                         {
                             //If eRealAxes is null don't try to loop through it
@@ -2527,11 +2531,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                 short axisCount = short.Parse(eRealAxes.Where(x => x.ChannelId.ToString() == sName && x.AxisType == "Spindle").Count().ToString());
                                 for (short i = 0; i < axisCount; i++)
                                 {
-                                    DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Going to call GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                     // The override call takes no spindle index, so every entry in
                                     // the list is the same speed override.
                                     lstSpindleSpeedOverride.Add(this.m_oHeidenhainWrapper.GetOverrideInfo()["Speed"]);
-                                    DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                                    DXLogger.Equipment("Defect 8842--GetSpindleOverridesForPaths()->Finished calling GetOverrideInfo()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 }                                
                             }
                         }
@@ -2541,7 +2545,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         lstSpindleSpeedOverride = new List<string> { Constants.UNKNOWN_VALUE };
 
-                        DXLogger.Equipment("Error returning spindle overrides for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle overrides for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eSpindleOverrides.Add(sPathName, lstSpindleSpeedOverride);
                 }
@@ -2554,7 +2558,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eSpindleOverrides.Add(variable, new List<string> { Constants.UNKNOWN_VALUE });
                 }
 
-                DXLogger.Equipment("Error returning spindle overrides: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle overrides: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eSpindleOverrides;
@@ -2588,16 +2592,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         // is 0 and the list is empty.
                         for (short iSpindleCount = 0; iSpindleCount < NumberOfSpindles; iSpindleCount++)
                         {
-                            DXLogger.Equipment("Defect 8842--GetSpindleSpeedsForPaths()->Going to call GetSpindleSpeed()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                            DXLogger.Equipment("Defect 8842--GetSpindleSpeedsForPaths()->Going to call GetSpindleSpeed()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             lstSpindleSpeeds.Add(this.m_oHeidenhainWrapper.GetSpindleSpeed(iSpindleCount));
-                            DXLogger.Equipment("Defect 8842--GetSpindleSpeedsForPaths()->Finished calling GetSpindleSpeed()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                            DXLogger.Equipment("Defect 8842--GetSpindleSpeedsForPaths()->Finished calling GetSpindleSpeed()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                     }
                     catch (Exception exc)
                     {
                         lstSpindleSpeeds = new List<string> { Constants.UNKNOWN_VALUE };
 
-                        DXLogger.Equipment("Error returning spindle speeds for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle speeds for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eSpindleSpeeds.Add(axisID.ToString(), lstSpindleSpeeds);
                 }
@@ -2610,7 +2614,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eSpindleSpeeds.Add(variable, new List<string> { Constants.UNKNOWN_VALUE });
                 }
 
-                DXLogger.Equipment("Error returning spindle speeds: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle speeds: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eSpindleSpeeds;
@@ -2666,7 +2670,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eSubPrograms.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning sub program: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning sub program: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return eSubPrograms;
         }
@@ -2692,16 +2696,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     string sToolID;
                     try
                     {
-                        DXLogger.Equipment("Defect 8842--GetToolIdsForPaths()->Going to call GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetToolIdsForPaths()->Going to call GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         int eTool = this.m_oHeidenhainWrapper.GetActiveTool();
-                        DXLogger.Equipment("Defect 8842--GetToolIdsForPaths()->Finished calling GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Defect 8842--GetToolIdsForPaths()->Finished calling GetActiveTool()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         sToolID = eTool.ToString();
                     }
                     catch (Exception exc)
                     {
                         sToolID = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning tool id for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool id for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eToolIds.Add(sPathName, sToolID);
                 }
@@ -2714,7 +2718,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eToolIds.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning tool id: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool id: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eToolIds;
@@ -2767,7 +2771,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         sDOffset = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning tool diameter offset for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool diameter offset for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     eDiameterOffsets.Add(sPathName, sDOffset);
                 }
@@ -2780,7 +2784,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eDiameterOffsets.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning tool diameter offset: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool diameter offset: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eDiameterOffsets;
@@ -2827,7 +2831,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     {
                         sLOffset = Constants.UNKNOWN_VALUE;
 
-                        DXLogger.Equipment("Error returning tool length offset for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                        DXLogger.Equipment("Error returning tool length offset for path \"" + sPathName + "\": " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 
                     }
                     eLengthOffsets.Add(sPathName, sLOffset);
@@ -2841,7 +2845,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     eLengthOffsets.Add(sPathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment("Error returning tool length offset: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool length offset: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return eLengthOffsets;
@@ -2915,12 +2919,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
         /// <returns>A sorted list containing the exection point data for the 2 layers.</returns>
         public List<HeidenhainProgramInfo> GetExecutionPointData()
         {
-            DXLogger.Equipment("Defect 8842--GetExecutionPointData()->Going to call GetExecutionPoint()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+            DXLogger.Equipment("Defect 8842--GetExecutionPointData()->Going to call GetExecutionPoint()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             // The returned list is ordered outermost first. Callers take FirstOrDefault as the
             // main program and LastOrDefault as the active (innermost) program. The wrapper's
             // result, which may be null, is passed through unchanged.
             List<HeidenhainProgramInfo> eProgramInfo = m_oHeidenhainWrapper.GetExecutionPoint();
-            DXLogger.Equipment("Defect 8842--GetExecutionPointData()->Finished calling GetExecutionPoint()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+            DXLogger.Equipment("Defect 8842--GetExecutionPointData()->Finished calling GetExecutionPoint()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             return eProgramInfo;
         }
 
@@ -2958,9 +2962,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 // and named in one-based form.
                 foreach (string sPathName in this.GetPathNames(null))
                 {
-                    DXLogger.Equipment("Defect 8842--processPositionsForWrapper()->Going to call GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--processPositionsForWrapper()->Going to call GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     List<AxisPositions> lstPositions = this.m_oHeidenhainWrapper.GetCutterLocation(int.Parse(sPathName));
-                    DXLogger.Equipment("Defect 8842--processPositionsForWrapper()->Finished calling GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                    DXLogger.Equipment("Defect 8842--processPositionsForWrapper()->Finished calling GetCutterLocation()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     lstPaths.Add(ePositionsPathFactory.Create(lstPositions, incrementPath(sPathName)));
                 }
             }
@@ -2970,7 +2974,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                 // unknown path is appended after them.
                 lstPaths.Add(ePositionsPathFactory.Create(lstEmptyAxisData, Constants.UNKNOWN_VALUE));
 
-                DXLogger.Equipment("Error returning axis positions: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCIConn, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis positions: " + exc.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             
             return eResponse;
@@ -3036,7 +3040,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                            : null;
             eDiscreteData.FeedRateOverride = p_subscription.StreamedDataSubscriptions != null &&
                                              p_subscription.StreamedDataSubscriptions.Contains(
-                                                 DCIStreamedDataSubscription.FeedRateOverride)
+                                                 DCIStreamedDataSubscription.FeedRateOverrides)
                                                  ? Constants.UNKNOWN_VALUE
                                                  : null;
             eDiscreteData.Line = p_subscription.StreamedDataSubscriptions != null &&
@@ -3056,12 +3060,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                             : null;
             eDiscreteData.OptionalStop = p_subscription.StreamedDataSubscriptions != null &&
                                          p_subscription.StreamedDataSubscriptions.Contains(
-                                             DCIStreamedDataSubscription.OptionalStopStates)
+                                             DCIStreamedDataSubscription.OptionalStopState)
                                              ? Constants.UNKNOWN_VALUE
                                              : null;
             eDiscreteData.PathFeedRate = p_subscription.StreamedDataSubscriptions != null &&
                                          p_subscription.StreamedDataSubscriptions.Contains(
-                                             DCIStreamedDataSubscription.PathFeedRate)
+                                             DCIStreamedDataSubscription.PathFeedRates)
                                              ? Constants.UNKNOWN_VALUE
                                              : null;
             eDiscreteData.ProgramName = p_subscription.StreamedDataSubscriptions != null &&
@@ -3116,7 +3120,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                            : null;
             eDiscreteData.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions != null &&
                                                p_subscription.StreamedDataSubscriptions.Contains(
-                                                   DCIStreamedDataSubscription.ToolDiameterOffset)
+                                                   DCIStreamedDataSubscription.ToolOffsets)
                                                    ? Constants.UNKNOWN_VALUE
                                                    : null;
             eDiscreteData.ToolId = p_subscription.StreamedDataSubscriptions != null &&
@@ -3128,12 +3132,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             // loop, where both are filled together.
             eDiscreteData.ToolLengthOffset = p_subscription.StreamedDataSubscriptions != null &&
                                              p_subscription.StreamedDataSubscriptions.Contains(
-                                                 DCIStreamedDataSubscription.ToolDiameterOffset)
+                                                 DCIStreamedDataSubscription.ToolOffsets)
                                                  ? Constants.UNKNOWN_VALUE
                                                  : null;
             eDiscreteData.WorkOffset = p_subscription.StreamedDataSubscriptions != null &&
                                        p_subscription.StreamedDataSubscriptions.Contains(
-                                           DCIStreamedDataSubscription.WorkOffset)
+                                           DCIStreamedDataSubscription.WorkOffsets)
                                            ? Constants.UNKNOWN_VALUE
                                            : null;
             return eDiscreteData;

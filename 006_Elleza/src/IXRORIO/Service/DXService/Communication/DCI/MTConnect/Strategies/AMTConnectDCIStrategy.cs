@@ -1,14 +1,9 @@
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.DX.Common.Logging;
-using Elleza.DX.Common.Memory;
-using Elleza.DX.Common.Persistency;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXCommon;
@@ -23,6 +18,12 @@ using System.Xml;
 using DiscreteData = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.DiscreteData;
 using ToolOffsetsRequest = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ToolOffsetsRequest;
 using WorkOffsetsRequest = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.WorkOffsetsRequest;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategies
 {
@@ -630,7 +631,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         {
             // Not supported by this strategy. The same request id is answered with an error
             // message and no exception is raised.
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -641,7 +642,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <returns>A CNC program number message</returns>
         public virtual ADCIMessage ProcessCncProgramNumber(CNCProgramNumberRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -699,7 +700,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <returns>A parameter file message</returns>
         public virtual ADCIMessage ProcessParameterFile(ParameterFileRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -710,7 +711,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <returns>A parameters message</returns>
         public virtual ADCIMessage ProcessParameters(ParameterRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -730,7 +731,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <param name="p_request">The request</param>
         /// <param name="p_version">The pro version</param>
         /// <returns>A playback message</returns>
-        public virtual ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public virtual ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             return p_request;
         }
@@ -838,7 +839,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
 
                 // The error is logged in both branches, even when a connection-error message is
                 // returned.
-                DXLogger.Equipment(string.Concat("Error returning axis positions: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning axis positions: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return msg;
@@ -945,7 +946,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     msg = checkedMsg;
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning system info: ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning system info: ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return msg;
@@ -959,7 +960,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <returns>A system variables message</returns>
         public virtual ADCIMessage ProcessSystemVariables(SystemVariableRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -1085,7 +1086,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                         // The shared default list is reused for every failing path, so all failing
                         // paths reference the same instance.
                         tos = toolOffsets;
-                        DXLogger.Equipment(string.Concat("Error returning tool offsets for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning tool offsets for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Connection errors are rethrown to the outer catch so the whole response
                         // becomes the connection-error message. Any other error only degrades this
                         // one path.
@@ -1113,7 +1114,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     msg = checkedMsg;
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning tool offsets: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning tool offsets: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return msg;
@@ -1127,7 +1128,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         /// <returns>A variables message</returns>
         public virtual ADCIMessage ProcessVariables(Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Delivery, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -1230,7 +1231,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     catch (Exception ex)
                     {
                         offsets = defaultOffsets;
-                        DXLogger.Equipment(string.Concat("Error returning work offsets for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning work offsets for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // As with tool offsets, only connection errors escape the loop. Other
                         // errors leave a single Unknown offset for this path.
                         if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -1256,7 +1257,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     msg = checkedMsg;
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning work offsets: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning work offsets: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return msg;
@@ -1346,7 +1347,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     GetAxisFeedTypesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].AxisFeedType = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.AxisPositionsMachine:
+                                case DCIStreamedDataSubscription.AxisPositions:
                                     GetAxisPositionsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].AxisPositions = x.Value);
                                     break;
 
@@ -1383,7 +1384,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     GetEstopStatesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].EstopState = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.FeedrateOverride:
+                                case DCIStreamedDataSubscription.FeedRateOverrides:
                                     GetFeedrateOverridesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].FeedRateOverride = x.Value);
                                     break;
 
@@ -1414,7 +1415,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     GetOptionalStopStatesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => (data[x.Key] as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData).OptionalStopState = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.PathFeedRate:
+                                case DCIStreamedDataSubscription.PathFeedRates:
                                     GetPathFeedRatesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].PathFeedRate = x.Value);
                                     break;
 
@@ -1438,25 +1439,25 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     GetSingleBlocksForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].SingleBlock = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.SpindleDirection:
+                                case DCIStreamedDataSubscription.SpindleDirections:
                                     GetSpindleDirectionsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].SpindleDirections = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.SpindleLoad:
+                                case DCIStreamedDataSubscription.SpindleLoads:
                                     GetSpindleLoadsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].SpindleLoads = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.SpindleLoadPercent:
+                                case DCIStreamedDataSubscription.SpindleLoadPercents:
                                     // SpindleLoadPercents is a v1.2 member and carries the same
                                     // version dependency as BlockNumber.
                                     GetSpindleLoadPercentsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => (data[x.Key] as Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.DiscreteData).SpindleLoadPercents = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.SpindleOverride:
+                                case DCIStreamedDataSubscription.SpindleOverrides:
                                     GetSpindleOverridesForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].SpindleOverrides = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.SpindleSpeed:
+                                case DCIStreamedDataSubscription.SpindleSpeeds:
                                     GetSpindleSpeedsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].SpindleSpeeds = x.Value);
                                     break;
 
@@ -1468,7 +1469,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     GetToolIdsForPaths(toolsBase, p_paths, p_version).ToList().ForEach(x => data[x.Key].ToolId = x.Value);
                                     break;
 
-                                case DCIStreamedDataSubscription.ToolOffsetsDiameter:
+                                case DCIStreamedDataSubscription.ToolOffsets:
                                     // A single ToolOffsetsDiameter subscription fills both the
                                     // diameter and the length offset. getEmptyDiscrete mirrors
                                     // this, so both fields are always present or absent together.
@@ -1487,7 +1488,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                             // Any single subscription failing therefore replaces the data for all
                             // paths with the empty placeholders in the outer catch, and partial
                             // results are not kept.
-                            DXLogger.Equipment(new Exception(string.Concat("ERROR: Discrete \"", sDSC, "\": ", ex.Message)), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                            DXLogger.Equipment(new Exception(string.Concat("ERROR: Discrete \"", sDSC, "\": ", ex.Message)), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             throw ex;
                         }
                     }
@@ -1518,7 +1519,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     data.Add(path, getEmptyDiscrete(p_subscription, p_version));
                 }
 
-                DXLogger.Equipment(string.Concat("Error occurred getting subscribed discrete data: ", ex.Message, Environment.NewLine, ex.StackTrace), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error occurred getting subscribed discrete data: ", ex.Message, Environment.NewLine, ex.StackTrace), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -1772,29 +1773,29 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             // lists, so consumers never meet an empty collection for a subscribed value.
             data.ActiveAlarms = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ActiveAlarms) ? EmptyActiveAlarms(p_version) : null;
             data.AxisFeedType = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedType) ? Constants.UNKNOWN_VALUE : null;
-            data.AxisPositions = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisPositionsMachine) ? EmptyAxisPositions(p_version) : null;
+            data.AxisPositions = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisPositions) ? EmptyAxisPositions(p_version) : null;
             data.ControllerMode = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ? Constants.UNKNOWN_VALUE : null;
             data.CycleStatus = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ? Constants.UNKNOWN_VALUE : null;
             data.EstopState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ? Constants.UNKNOWN_VALUE : null;
-            data.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedrateOverride) ? Constants.UNKNOWN_VALUE : null;
+            data.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ? Constants.UNKNOWN_VALUE : null;
             data.Line = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ? Constants.UNKNOWN_VALUE : null;
             data.LineNumber = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ? Constants.UNKNOWN_VALUE : null;
             data.MainProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ? Constants.UNKNOWN_VALUE : null;
-            data.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRate) ? Constants.UNKNOWN_VALUE : null;
+            data.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ? Constants.UNKNOWN_VALUE : null;
             data.ProgramName = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ? Constants.UNKNOWN_VALUE : null;
             data.ProgramStop = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ? Constants.UNKNOWN_VALUE : null;
             data.RapidOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ? Constants.UNKNOWN_VALUE : null;
             data.RunningState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningState) ? Constants.UNKNOWN_VALUE : null;
-            data.SpindleDirections = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleDirection) ? EmptyList : null;
-            data.SpindleLoads = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoad) ? EmptyList : null;
-            data.SpindleOverrides = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverride) ? EmptyList : null;
-            data.SpindleSpeeds = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeed) ? EmptyList : null;
+            data.SpindleDirections = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleDirections) ? EmptyList : null;
+            data.SpindleLoads = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoads) ? EmptyList : null;
+            data.SpindleOverrides = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverrides) ? EmptyList : null;
+            data.SpindleSpeeds = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ? EmptyList : null;
             data.SubProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubProgram) ? Constants.UNKNOWN_VALUE : null;
-            data.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsetsDiameter) ? Constants.UNKNOWN_VALUE : null;
+            data.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
             data.ToolId = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolId) ? Constants.UNKNOWN_VALUE : null;
             // ToolLengthOffset is keyed on ToolOffsetsDiameter as well, matching the fill logic in
             // GetSubscribedDiscreteData, where one subscription drives both offsets.
-            data.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsetsDiameter) ? Constants.UNKNOWN_VALUE : null;
+            data.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
             data.WorkOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffsets) ? Constants.UNKNOWN_VALUE : null;
 
             return data;
@@ -1971,7 +1972,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                         // A missing node does not throw. It produces a null value, through the
                         // null-conditional chain, rather than Unknown.
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     data.Add(pathName, value);
@@ -1987,7 +1988,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     data.Add(pathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -2021,7 +2022,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     data.Add(pathName, value);
@@ -2035,7 +2036,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     data.Add(pathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -2069,7 +2070,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning " + p_name + " for path \"", pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     data.Add(pathName, value);
@@ -2083,7 +2084,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     data.Add(pathName, Constants.UNKNOWN_VALUE);
                 }
 
-                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning " + p_name + ": ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -2121,7 +2122,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment(string.Concat("Error returning rotary value for path \"", p_pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                        DXLogger.Equipment(string.Concat("Error returning rotary value for path \"", p_pathName, "\": ", ex.Message, "."), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     values.Add(value);
@@ -2130,7 +2131,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             catch (Exception ex)
             {
                 values = new List<string>() { Constants.UNKNOWN_VALUE };
-                DXLogger.Equipment(string.Concat("Error returning rotary values: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Transactional, m_sParentGuid);
+                DXLogger.Equipment(string.Concat("Error returning rotary values: ", ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return values;

@@ -1,5 +1,3 @@
-using Elleza.IXRORIO.Service.DXService.Lib.Communication.DCI;
-using Elleza.IXRORIO.Service.DXService.Lib.Communication.DCI.Strategies;
 using System.Collections.Generic;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategies

@@ -64,7 +64,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             // and an error. It carries exactly one unknown alarm instead.
             Alarm alarm = new AlarmFactory(p_version).Create(Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE);
             alarmList = new List<Alarm>() { alarm };
-            DXLogger.Equipment("Error returning active alarm for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+            DXLogger.Equipment("Error returning active alarm for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
           }
           // Dictionary.Add throws on a repeated key, so p_lstPaths must hold distinct path names.
           dictionary.Add(lstPath, alarmList);
@@ -77,7 +77,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<Alarm>> dictionary = new Dictionary<string, List<Alarm>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, new List<Alarm>() { alarmFactory.Create(Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE) });
-        DXLogger.Equipment("Error returning active alarms: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning active alarms: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -132,7 +132,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           {
             // The shared single-entry unknown list replaces whatever was gathered for this path.
             axisFeedrateList2 = axisFeedrateList1;
-            DXLogger.Equipment("Error returning axis feed rates for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+            DXLogger.Equipment("Error returning axis feed rates for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
           }
           dictionary.Add(lstPath, axisFeedrateList2);
         }
@@ -143,7 +143,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<AxisFeedrate>> dictionary = new Dictionary<string, List<AxisFeedrate>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, axisFeedrateList1);
-        DXLogger.Equipment("Error returning axis feed rates: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning axis feed rates: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -183,7 +183,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             // The indexer is used here instead of Add, so an entry that already exists for this
             // path is overwritten rather than causing a second exception.
             dictionary[lstPath] = axisPositionsList;
-            DXLogger.Equipment("Error returning axis positions for path: \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+            DXLogger.Equipment("Error returning axis positions for path: \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
           }
         }
         return dictionary;
@@ -193,7 +193,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<AxisPositions>> dictionary = new Dictionary<string, List<AxisPositions>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, axisPositionsList);
-        DXLogger.Equipment("Error returning axis positions: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning axis positions: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -241,7 +241,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE);
-        DXLogger.Equipment("Error returning controller modes: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning controller modes: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -278,7 +278,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           catch (Exception ex)
           {
             str = Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE;
-            DXLogger.Equipment("Error returning cycle status for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+            DXLogger.Equipment("Error returning cycle status for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
           }
           dictionary.Add(lstPath, str);
         }
@@ -289,7 +289,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE);
-        DXLogger.Equipment("Error returning cycle statuses: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning cycle statuses: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -364,7 +364,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE);
-        DXLogger.Equipment("Error returning estop states: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning estop states: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -464,7 +464,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, Elleza.IXRORIO.Service.DXCommon.Constants.UNKNOWN_VALUE);
-        DXLogger.Equipment("Error returning running states: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning running states: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -489,7 +489,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           catch (Exception ex)
           {
             stringList2 = stringList1;
-            DXLogger.Equipment("Error returning spindle directions for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+            DXLogger.Equipment("Error returning spindle directions for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
           }
           dictionary.Add(lstPath, stringList2);
         }
@@ -500,7 +500,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, stringList1);
-        DXLogger.Equipment("Error returning spindle directions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+        DXLogger.Equipment("Error returning spindle directions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -530,7 +530,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           catch (Exception ex)
           {
             stringList1 = stringList;
-            DXLogger.Equipment("Error returning spindle loads for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+            DXLogger.Equipment("Error returning spindle loads for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
           }
           dictionary.Add(lstPath, stringList1);
         }
@@ -541,7 +541,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, stringList);
-        DXLogger.Equipment("Error returning spindle loads: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+        DXLogger.Equipment("Error returning spindle loads: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -582,7 +582,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           catch (Exception ex)
           {
             stringList1 = stringList;
-            DXLogger.Equipment("Error returning spindle speeds for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+            DXLogger.Equipment("Error returning spindle speeds for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
           }
           dictionary.Add(lstPath, stringList1);
         }
@@ -593,7 +593,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, stringList);
-        DXLogger.Equipment("Error returning spindle speeds: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, m_sParentGuid, "");
+        DXLogger.Equipment("Error returning spindle speeds: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
         return dictionary;
       }
     }
@@ -622,7 +622,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           catch (Exception ex)
           {
             stringList1 = stringList;
-            DXLogger.Equipment("Error returning spindle overrides for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+            DXLogger.Equipment("Error returning spindle overrides for path \"" + lstPath + "\": " + ex.Message + ".", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
           }
           dictionary.Add(lstPath, stringList1);
         }
@@ -633,7 +633,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
         foreach (string lstPath in p_lstPaths)
           dictionary.Add(lstPath, stringList);
-        DXLogger.Equipment("Error returning spindle overrides: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.EQUIPMENT, this.m_sParentGuid, "");
+        DXLogger.Equipment("Error returning spindle overrides: " + ex.Message, this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid, "");
         return dictionary;
       }
     }

@@ -56,7 +56,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                         // alone, while other paths keep their real lists.
                         p0_0_0.Message.Alarm alarm = new AlarmFactory(p_version).Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE);
                         lstAlarms = new List<p0_0_0.Message.Alarm>() { alarm };
-                        DXLogger.Equipment("Error returning active alarm for path \"" + strPath + "\": " + exAlarms.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.FILE, m_sParentGuid);
+                        DXLogger.Equipment("Error returning active alarm for path \"" + strPath + "\": " + exAlarms.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     // Duplicate entries in p_lstPaths make Add throw, and the outer catch then
                     // rebuilds the result, where the duplicate throws again.
@@ -75,7 +75,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 {
                     funcDictRes.Add(strPath, new List<p0_0_0.Message.Alarm>() { oAlarmFactory.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE) });
                 }
-                DXLogger.Equipment("Error returning active alarms: " + exFunc.Message, m_sParentName, LogHelper.EquipmentAppenderType.FILE, m_sParentGuid);
+                DXLogger.Equipment("Error returning active alarms: " + exFunc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 return funcDictRes;
             }
         }
@@ -107,7 +107,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 }
                 catch (Exception exRtnPathInfo)
                 {
-                    DXLogger.Equipment("Error returning active axes for system info for path \"" + curPath.Path + "\": " + exRtnPathInfo.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.FILE, m_sParentGuid);
+                    DXLogger.Equipment("Error returning active axes for system info for path \"" + curPath.Path + "\": " + exRtnPathInfo.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                 }
             }
 

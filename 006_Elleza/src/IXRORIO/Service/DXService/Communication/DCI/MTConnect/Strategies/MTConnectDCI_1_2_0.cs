@@ -49,7 +49,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     catch (Exception exSpeeds)
                     {
                         lstSpeeds = lstUnknown;
-                        DXLogger.Equipment("Error returning spindle speeds for path \"" + strPath + "\": " + exSpeeds.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.FILE, m_sParentGuid);
+                        DXLogger.Equipment("Error returning spindle speeds for path \"" + strPath + "\": " + exSpeeds.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     funcDictRes.Add(strPath, lstSpeeds);
@@ -65,7 +65,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     // fails instead of returning a result.
                     funcDictRes.Add(strPath, lstUnknown);
                 }
-                DXLogger.Equipment("Error returning spindle speeds: " + exFunc.Message, m_sParentName, LogHelper.EquipmentAppenderType.FILE, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle speeds: " + exFunc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return funcDictRes;
         }

@@ -8,8 +8,6 @@ using System.Threading;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
 using Elleza.DX.Common;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.DX.Common.Logging;
@@ -22,6 +20,12 @@ using Elleza.IXRORIO.Service.DXCommon.DCI.Communication;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using v1_2_0_0 = Elleza.DCI.Protocol.Versions.v1_2_0_0;
 using v1_3_0_0 = Elleza.DCI.Protocol.Versions.v1_3_0_0;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariablePath = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
+using VariableResponse = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
 {
@@ -285,7 +289,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning CNC program: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -350,7 +354,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning CNC program number: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -387,7 +391,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         {
             return
                 new ErrorFactory(p_version)
-                .Create(ADCIMessage.MessageIntent.REQUEST_ERROR, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+                .Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         /// <summary>
@@ -445,7 +449,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning parameters: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -526,7 +530,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -599,7 +603,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     {
                         axisNames = new List<string>() { Constants.UNKNOWN_VALUE };
                         DXLogger.Equipment("Error returning system info for path \"" + path + "\": " + ex.Message + ".", m_sParentName,
-                            LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                            LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         // Connection errors escape the per-path handler, so the outer handler can
                         // turn them into an error message.
                         if (DCIMessageErrorHandler.IsConnectionError(ex))
@@ -624,7 +628,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning system info: " + ex.Message + ".", m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -709,7 +713,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         {
                             val = Constants.UNKNOWN_VALUE;
                             DXLogger.Equipment("Error returning system variable \"" + var + "\" value for path \"" + path + "\": " + ex.Message, m_sParentName,
-                            LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                            LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             // Connection errors escape the per-variable handler, so that the outer
                             // handler can replace the response with an error message. Other errors
                             // only mark that one variable unknown.
@@ -742,7 +746,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning system variables: " + ex.Message + ".", m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -837,7 +841,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning work offsets: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -965,7 +969,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning tool offsets: " + ex.Message, m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -1043,7 +1047,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         {
                             val = Constants.UNKNOWN_VALUE;
                             DXLogger.Equipment("Error returning variable \"" + var + "\" value for path \"" + path + "\": " + ex.Message, m_sParentName,
-                            LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                            LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             // Only connection errors propagate out of the per-variable handler.
                             if (DCIMessageErrorHandler.IsConnectionError(ex))
                                 throw ex;
@@ -1070,7 +1074,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     response = error;
                 }
                 DXLogger.Equipment("Error returning variables: " + ex.Message + ".", m_sParentName,
-                    LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             finally
             {
@@ -1137,19 +1141,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     // read once for the whole machine and then indexed by path below.
                     // SPINDLE_OVERRIDE must stay in this condition, because the SPINDLE_OVERRIDE
                     // case looks up dictRunningInfo and would fail on a missing key without it.
-                    if (subs.Contains(DCIStreamedDataSubscription.TOOL_ID) ||
-                        subs.Contains(DCIStreamedDataSubscription.FEEDRATE_OVERRIDE) ||
-                        subs.Contains(DCIStreamedDataSubscription.RAPID_OVERRIDE) ||
-                        subs.Contains(DCIStreamedDataSubscription.SPINDLE_OVERRIDE) ||
-                        subs.Contains(DCIStreamedDataSubscription.ALARMS))
+                    if (subs.Contains(DCIStreamedDataSubscription.ToolId) ||
+                        subs.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ||
+                        subs.Contains(DCIStreamedDataSubscription.RapidOverride) ||
+                        subs.Contains(DCIStreamedDataSubscription.SpindleOverrides) ||
+                        subs.Contains(DCIStreamedDataSubscription.ActiveAlarms))
                     {
                         runningInfo = wrapper.GetRunningInfo();
                     }
                     // Axis info returns the positions and, through the out parameter, the per-path
                     // info used for the path feed rate. Both come from one call.
-                    if (subs.Contains(DCIStreamedDataSubscription.AXIS_POSITION) ||
-                        subs.Contains(DCIStreamedDataSubscription.AXIS_FEED_RATE) ||
-                        subs.Contains(DCIStreamedDataSubscription.PATH_FEED_RATE))
+                    if (subs.Contains(DCIStreamedDataSubscription.AxisPositions) ||
+                        subs.Contains(DCIStreamedDataSubscription.AxisFeedRates) ||
+                        subs.Contains(DCIStreamedDataSubscription.PathFeedRates))
                     {
                         axisPositions = wrapper.GetAxisInfo(out axisPathInfo);
                     }
@@ -1169,10 +1173,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                             pathNum = (UInt16)(pathNum - 1);
                         if (p_subscription != null && subscriptions != null)
                         {
-                            if (subs.Contains(DCIStreamedDataSubscription.MAIN_PROGRAM) ||
-                                subs.Contains(DCIStreamedDataSubscription.SUB_PROGRAM) ||
-                                subs.Contains(DCIStreamedDataSubscription.BLOCK_NUMBER) ||
-                                subs.Contains(DCIStreamedDataSubscription.LINE_NUMBER))
+                            if (subs.Contains(DCIStreamedDataSubscription.MainProgram) ||
+                                subs.Contains(DCIStreamedDataSubscription.SubProgram) ||
+                                subs.Contains(DCIStreamedDataSubscription.BlockNumber) ||
+                                subs.Contains(DCIStreamedDataSubscription.LineNumber))
                             {
                                 string progName = wrapper.GetMainPro(pathNum).Key;
                                 string subProgName = wrapper.GetRunningPro2(pathNum, out int blockNum, out int lineNum);
@@ -1184,8 +1188,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                 dictProgBlockNums.Add(path, blockNum);
                                 dictLines.Add(path, lineNum);
                             }
-                            if (subs.Contains(DCIStreamedDataSubscription.DRY_RUN_SIGNAL) ||
-                                subs.Contains(DCIStreamedDataSubscription.SINGLE_BLOCK))
+                            if (subs.Contains(DCIStreamedDataSubscription.DryRun) ||
+                                subs.Contains(DCIStreamedDataSubscription.SingleBlock))
                             {
                                 Int16 singleDryRunOptionalStop = 0;
                                 // Only paths with index 0 and 1 have a signal read here, each from
@@ -1203,24 +1207,24 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                 dictSingleDryRunOptionalStopProgramStopsInfo.Add(path, singleDryRunOptionalStop);
 
                             }
-                            if (subs.Contains(DCIStreamedDataSubscription.CYCLE_STATUS) ||
-                                subs.Contains(DCIStreamedDataSubscription.PROGRAM_STOP) ||
-                                subs.Contains(DCIStreamedDataSubscription.OPTIONAL_STOP) ||
-                                subs.Contains(DCIStreamedDataSubscription.OPTIONAL_STOP_ENGAGED))
+                            if (subs.Contains(DCIStreamedDataSubscription.CycleStatus) ||
+                                subs.Contains(DCIStreamedDataSubscription.ProgramStop) ||
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStop) ||
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStopButtonEngaged))
                             {
                                 dictModes.Add(path, wrapper.GetRunningSts(pathNum));
                             }
-                            if (subs.Contains(DCIStreamedDataSubscription.PROGRAM_STOP) ||
-                                subs.Contains(DCIStreamedDataSubscription.OPTIONAL_STOP) ||
-                                subs.Contains(DCIStreamedDataSubscription.OPTIONAL_STOP_ENGAGED))
+                            if (subs.Contains(DCIStreamedDataSubscription.ProgramStop) ||
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStop) ||
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStopButtonEngaged))
                             {
                                 IModal modal = wrapper.GetModal(pathNum);
                                 dictBlockNums.Add(path, modal.ModalM);
                             }
-                            if (subs.Contains(DCIStreamedDataSubscription.SPINDLE_LOAD) ||
-                                subs.Contains(DCIStreamedDataSubscription.SPINDLE_SPEED) ||
-                                subs.Contains(DCIStreamedDataSubscription.SPINDLE_DIRECTION) ||
-                                subs.Contains(DCIStreamedDataSubscription.SPINDLE_OVERRIDE))
+                            if (subs.Contains(DCIStreamedDataSubscription.SpindleLoads) ||
+                                subs.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ||
+                                subs.Contains(DCIStreamedDataSubscription.SpindleDirections) ||
+                                subs.Contains(DCIStreamedDataSubscription.SpindleOverrides))
                                 spindles = wrapper.GetSpindleInfo();
                             // runningInfo is indexed by the zero-based path number. A path beyond
                             // the list's length throws, and the whole poll then falls back to the
@@ -1255,63 +1259,63 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                             {
                                 switch (sub)
                                 {
-                                    case DCIStreamedDataSubscription.ALARMS:
+                                    case DCIStreamedDataSubscription.ActiveAlarms:
                                         var alarmsDict = GetActiveAlarmsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         alarmsDict.ForEach(x => data[x.Key].ActiveAlarms = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.AXIS_FEED_RATE:
+                                    case DCIStreamedDataSubscription.AxisFeedRates:
                                         dictAxisFeedrates.ToList().ForEach(x => data[x.Key].AxisFeedRates = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.AXIS_FEED_TYPE:
+                                    case DCIStreamedDataSubscription.AxisFeedType:
                                         List<KeyValuePair<string, string>> feedTypesDict = GetAxisFeedTypesForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         feedTypesDict.ForEach(x => data[x.Key].AxisFeedType = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.AXIS_POSITION:
+                                    case DCIStreamedDataSubscription.AxisPositions:
                                         List<KeyValuePair<string, List<AxisPositions>>> positionsDict = GetAxisPositionsForPaths(new List<object>() { wrapper, p_subscription }, p_paths, p_version).ToList();
                                         positionsDict.ForEach(x => data[x.Key].AxisPositions = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.BLOCK_NUMBER:
+                                    case DCIStreamedDataSubscription.BlockNumber:
                                         dictProgBlockNums.ToList().ForEach(x => ((v1_2_0_0.Message.DiscreteData)data[x.Key]).BlockNumber = x.Value + "");
                                         break;
-                                    case DCIStreamedDataSubscription.BLOCK_SKIP:
+                                    case DCIStreamedDataSubscription.BlockSkip:
                                         List<KeyValuePair<string, string>> blockValsDict = GetBlockSkipsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         blockValsDict.ForEach(x => data[x.Key].BlockSkip = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.CONTROLLER_MODE:
+                                    case DCIStreamedDataSubscription.ControllerMode:
                                         dictRunningInfo.ToList().ForEach(x => data[x.Key].ControllerMode = x.Value.NcMode.ToString());
                                         break;
-                                    case DCIStreamedDataSubscription.COOLNAT_COOLANT_ON_OFF:
+                                    case DCIStreamedDataSubscription.CoolantOnOff:
                                         List<KeyValuePair<string, string>> coolantDict = GetCoolantOnOffsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         coolantDict.ForEach(x => data[x.Key].CoolantOnOff = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.CYCLE_STATUS:
+                                    case DCIStreamedDataSubscription.CycleStatus:
                                         // Only the RUNNING status maps to "1". Every other status
                                         // maps to "0".
                                         dictModes.ToList().ForEach(x => data[x.Key].CycleStatus = x.Value == MazakStatus.RUNNING ? "1" : "0");
                                         break;
-                                    case DCIStreamedDataSubscription.DRY_RUN_SIGNAL:
+                                    case DCIStreamedDataSubscription.DryRun:
                                         // The dry run flag is bit 13 of the signal word read
                                         // above. Single block uses bit 10 of the same word.
                                         dictSingleDryRunOptionalStopProgramStopsInfo.ToList().ForEach(x => data[x.Key].DryRun = x.Value.GetBit(13) ? "1" : "0");
                                         break;
-                                    case DCIStreamedDataSubscription.EMGSTOP_STATE:
+                                    case DCIStreamedDataSubscription.EstopState:
                                         List<KeyValuePair<string, string>> estopsDict = GetEstopStatesForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         estopsDict.ForEach(x => data[x.Key].EstopState = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.FEEDRATE_OVERRIDE:
+                                    case DCIStreamedDataSubscription.FeedRateOverrides:
                                         dictRunningInfo.ToList().ForEach(x => data[x.Key].FeedRateOverride = x.Value.FeedOverride + "");
                                         break;
-                                    case DCIStreamedDataSubscription.LINE:
+                                    case DCIStreamedDataSubscription.Line:
                                         List<KeyValuePair<string, string>> linesDict = GetLinesForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         linesDict.ForEach(x => data[x.Key].Line = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.LINE_NUMBER:
+                                    case DCIStreamedDataSubscription.LineNumber:
                                         dictLines.ToList().ForEach(x => data[x.Key].LineNumber = x.Value + "");
                                         break;
-                                    case DCIStreamedDataSubscription.MAIN_PROGRAM:
+                                    case DCIStreamedDataSubscription.MainProgram:
                                         dictMainProgs.ToList().ForEach(x => data[x.Key].MainProgram = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.OPTIONAL_STOP:
+                                    case DCIStreamedDataSubscription.OptionalStop:
                                         // The helper receives the mode and modal caches through
                                         // the tools list and picks them out by their exact
                                         // dictionary type. Dictionary<string,int> must therefore
@@ -1320,67 +1324,67 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                         List<KeyValuePair<string, string>> optStopsDict = GetOptionalStopsForPaths(new List<object>() { wrapper, dictModes, dictBlockNums }, p_paths, p_version).ToList();
                                         optStopsDict.ForEach(x => data[x.Key].OptionalStop = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.OPTIONAL_STOP_BTN:
+                                    case DCIStreamedDataSubscription.OptionalStopButtonEngaged:
                                         List<KeyValuePair<string, string>> optStopsBtnsDict = GetOptionalStopButtonEngagedsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         optStopsBtnsDict.ForEach(x => ((v1_3_0_0.Message.DiscreteData)data[x.Key]).OptionalStopButtonEngaged = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.OPTIONAL_STOP_ENGAGED:
+                                    case DCIStreamedDataSubscription.OptionalStopButtonEngaged:
                                         List<KeyValuePair<string, string>> optStopsEngagedsDict = GetOptionalStopStatesForPaths(new List<object>() { wrapper, dictModes, dictBlockNums }, p_paths, p_version).ToList();
                                         optStopsEngagedsDict.ForEach(x => ((v1_3_0_0.Message.DiscreteData)data[x.Key]).OptionalStopState = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.PATH_FEED_RATE:
+                                    case DCIStreamedDataSubscription.PathFeedRates:
                                         dictFeedrates.ToList().ForEach(x => data[x.Key].PathFeedRate = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.PROGRAM_NAME:
+                                    case DCIStreamedDataSubscription.ProgramName:
                                         List<KeyValuePair<string, string>> pnDict = GetProgramNamesForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         pnDict.ForEach(x => data[x.Key].ProgramName = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.PROGRAM_STOP:
+                                    case DCIStreamedDataSubscription.ProgramStop:
                                         List<KeyValuePair<string, string>> programStopsDict = GetProgramStopsForPaths(new List<object>() { wrapper, dictModes, dictBlockNums }, p_paths, p_version).ToList();
                                         programStopsDict.ForEach(x => data[x.Key].ProgramStop = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.RAPID_OVERRIDE:
+                                    case DCIStreamedDataSubscription.RapidOverride:
                                         dictRunningInfo.ToList().ForEach(x => data[x.Key].RapidOverride = x.Value.RapidFeedOverride + "");
                                         break;
-                                    case DCIStreamedDataSubscription.RUNNING_STATE:
+                                    case DCIStreamedDataSubscription.RunningState:
                                         List<KeyValuePair<string, string>> runningStatesDict = GetRunningStatesForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         runningStatesDict.ForEach(x => data[x.Key].RunningState = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.SINGLE_BLOCK:
+                                    case DCIStreamedDataSubscription.SingleBlock:
                                         dictSingleDryRunOptionalStopProgramStopsInfo.ToList().ForEach(x => data[x.Key].SingleBlock = x.Value.GetBit(10) ? "1" : "0");
                                         break;
-                                    case DCIStreamedDataSubscription.SPINDLE_DIRECTION:
+                                    case DCIStreamedDataSubscription.SpindleDirections:
                                         var spindlesDirDict = GetSpindleDirectionsForPaths(new List<object>() { wrapper, dictSpindles }, p_paths, p_version).ToList();
                                         spindlesDirDict.ForEach(x => data[x.Key].SpindleDirections = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.SPINDLE_LOAD:
+                                    case DCIStreamedDataSubscription.SpindleLoads:
                                         dictSpindles.ToList().ForEach(x => data[x.Key].SpindleLoads = x.Value.Select(y => y.Load + "").ToList());
                                         break;
-                                    case DCIStreamedDataSubscription.SPINDLE_LOAD_PERC:
+                                    case DCIStreamedDataSubscription.SpindleLoadPercents:
                                         List<KeyValuePair<string, List<string>>> spindleLoadPercentsDict = GetSpindleLoadPercentsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         spindleLoadPercentsDict.ForEach(x => ((v1_2_0_0.Message.DiscreteData)data[x.Key]).SpindleLoadPercents = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.SPINDLE_OVERRIDE:
+                                    case DCIStreamedDataSubscription.SpindleOverrides:
                                         // Each spindle's override is taken from the running info
                                         // of the spindle's own path, not of the path being filled.
                                         dictSpindles.ToList().ForEach(x => data[x.Key].SpindleOverrides = x.Value.Select(y => dictRunningInfo[y.Path].SpindleOverride + ""));
                                         break;
-                                    case DCIStreamedDataSubscription.SPINDLE_SPEED:
+                                    case DCIStreamedDataSubscription.SpindleSpeeds:
                                         dictSpindles.ToList().ForEach(x => data[x.Key].SpindleSpeeds = x.Value.Select(y => y.RotationSpeed + "").ToList());
                                         break;
-                                    case DCIStreamedDataSubscription.SUB_PROGRAM:
+                                    case DCIStreamedDataSubscription.SubProgram:
                                         dictSubProgs.ToList().ForEach(x => data[x.Key].SubProgram = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.TOOL_ID:
+                                    case DCIStreamedDataSubscription.ToolId:
                                         dictRunningInfo.ToList().ForEach(x => data[x.Key].ToolId = x.Value.ToolId + "");
                                         break;
-                                    case DCIStreamedDataSubscription.TOOL_OFFSETS:
+                                    case DCIStreamedDataSubscription.ToolOffsets:
                                         List<KeyValuePair<string, string>> toolDiaOffsDict = GetToolDiameterOffsetsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         toolDiaOffsDict.ForEach(x => data[x.Key].ToolDiameterOffset = x.Value);
                                         List<KeyValuePair<string, string>> toolLenOffsDict = GetToolLengthOffsetsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         toolLenOffsDict.ForEach(x => data[x.Key].ToolLengthOffset = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.WORK_OFFSET:
+                                    case DCIStreamedDataSubscription.WorkOffsets:
                                         List<KeyValuePair<string, string>> workOffsDict = GetWorkOffsetsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         workOffsDict.ForEach(x => data[x.Key].WorkOffset = x.Value);
                                         break;
@@ -1390,7 +1394,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                             {
                                 // The failing subscription is logged by name and then rethrown.
                                 // One failing field makes the whole poll go to the outer fallback.
-                                DXLogger.Equipment(new Exception("ERROR: Discrete \"" + subString + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                                DXLogger.Equipment(new Exception("ERROR: Discrete \"" + subString + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 throw ex;
                             }
                         }
@@ -1410,7 +1414,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, getEmptyDiscrete(p_subscription, p_version));
                 }
-                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1446,7 +1450,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     // unknown message.
                     data.Add(path, new List<Alarm>() { alF.Create("UNAVAILABLE", Constants.UNKNOWN_VALUE) });
                 }
-                DXLogger.Equipment("Error returning active alarms: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning active alarms: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1512,7 +1516,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     // Every path shares the same placeholder list instance.
                     data.Add(path, positions);
                 }
-                DXLogger.Equipment("Error returning axis feed type: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis feed type: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1591,7 +1595,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning block skip: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning block skip: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -1631,7 +1635,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     catch (Exception ex)
                     {
                         cycleStatus = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning cycle status for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                        DXLogger.Equipment("Error returning cycle status for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     data.Add(path, cycleStatus);
                 }
@@ -1643,7 +1647,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning cycle status: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning cycle status: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return data;
@@ -1678,7 +1682,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning controller mode: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning controller mode: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1731,7 +1735,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     catch (Exception ex)
                     {
                         progStopVal = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stops for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                        DXLogger.Equipment("Error returning optional stops for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     data.Add(path, progStopVal);
                 }
@@ -1743,7 +1747,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1789,7 +1793,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning block skip: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning block skip: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
 
@@ -1828,7 +1832,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     catch (Exception ex)
                     {
                         rapidOverrideVal = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning rapid override for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                        DXLogger.Equipment("Error returning rapid override for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     data.Add(path, rapidOverrideVal);
                 }
@@ -1840,7 +1844,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1873,7 +1877,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     catch (Exception ex)
                     {
                         progStopVal = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program stops for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                        DXLogger.Equipment("Error returning program stops for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     data.Add(path, progStopVal);
                 }
@@ -1885,7 +1889,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1956,7 +1960,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, new List<string>() { Constants.UNKNOWN_VALUE });
                 }
-                DXLogger.Equipment("Error returning spindle directions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning spindle directions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -2035,7 +2039,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     {
                         workVal = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning work offset for path \"" + path + "\": " + ex.Message + ".", m_sParentName,
-                            LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                            LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     data.Add(path, workVal);
                 }
@@ -2047,7 +2051,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 {
                     data.Add(path, Constants.UNKNOWN_VALUE);
                 }
-                DXLogger.Equipment("Error returning work offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning work offset: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -2143,7 +2147,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     }
                     catch (Exception ex)
                     {
-                        DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                        DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                 }
             }
@@ -2316,7 +2320,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                 // An axis that fails is logged and left out of its path's list.
                                 // The remaining axes are still reported.
                                 axisPosition = emptyPos;
-                                DXLogger.Equipment("Error returning axis positions for axis \"" + axPos.Name + "\" for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                                DXLogger.Equipment("Error returning axis positions for axis \"" + axPos.Name + "\" for path \"" + path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             }
                         }
 
@@ -2329,7 +2333,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 // Any failure outside the per-axis handler gives a single "unknown" path and
                 // discards the paths already built.
                 paths.Add(ppF.Create(positions.ToList(), Constants.UNKNOWN_VALUE));
-                DXLogger.Equipment("Error returning axis positions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.MQTT, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis positions: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return paths;
         }
@@ -2345,124 +2349,124 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
             DiscreteData dis = ddF.Create();
             dis.ActiveAlarms =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ALARMS) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ActiveAlarms) ?
                 EmptyActiveAlarms(p_version) : null;
             dis.AxisFeedRates =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AXIS_FEED_RATE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedRates) ?
                 EmptyAxisFeedrates(p_version) : null;
             dis.AxisFeedType =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AXIS_FEED_TYPE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisFeedType) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.AxisPositions =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AXIS_POSITION) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.AxisPositions) ?
                 EmptyAxisPositions(p_version) : null;
             dis.BlockSkip =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BLOCK_SKIP) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BlockSkip) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.ControllerMode =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CONTROLLER_MODE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.CoolantOnOff =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.COOLNAT_COOLANT_ON_OFF) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CoolantOnOff) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.CycleStatus =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CYCLE_STATUS) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.DryRun =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DRY_RUN_SIGNAL) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DryRun) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.EstopState =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EMGSTOP_STATE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.FeedRateOverride =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FEEDRATE_OVERRIDE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.Line =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LINE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.LineNumber =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LINE_NUMBER) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.MainProgram =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MAIN_PROGRAM) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.OptionalStop =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.OPTIONAL_STOP) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.OptionalStop) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.PathFeedRate =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PATH_FEED_RATE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.ProgramName =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PROGRAM_NAME) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.ProgramStop =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PROGRAM_STOP) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.RapidOverride =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RAPID_OVERRIDE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.RunningState =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RUNNING_STATE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningState) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.SingleBlock =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SINGLE_BLOCK) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SingleBlock) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.SpindleDirections =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SPINDLE_DIRECTION) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleDirections) ?
                 EmptyList : null;
             dis.SpindleLoads =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SPINDLE_LOAD) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleLoads) ?
                 EmptyList : null;
             dis.SpindleOverrides =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SPINDLE_OVERRIDE) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverrides) ?
                 EmptyList : null;
             dis.SpindleSpeeds =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SPINDLE_SPEED) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ?
                 EmptyList : null;
             dis.SubProgram =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SUB_PROGRAM) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubProgram) ?
                 Constants.UNKNOWN_VALUE : null;
             // One TOOL_OFFSETS subscription covers both the diameter and the length offset.
             dis.ToolDiameterOffset =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.TOOL_OFFSETS) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.ToolId =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.TOOL_ID) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolId) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.ToolLengthOffset =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.TOOL_OFFSETS) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ?
                 Constants.UNKNOWN_VALUE : null;
             dis.WorkOffset =
                 p_subscription.StreamedDataSubscriptions != null &&
-                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WORK_OFFSET) ?
+                p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffsets) ?
                 Constants.UNKNOWN_VALUE : null;
             return dis;
         }

@@ -4,15 +4,20 @@ using System.Linq;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Mocks;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using DiscreteData = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.DiscreteData;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
+using VariableResponse = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 {
@@ -237,7 +242,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 		/// Virtual so derived mocks can replay recorded data. The base version simply echoes the
 		/// request back.
 		/// </summary>
-		public virtual ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+		public virtual ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
 		{
 			return p_request;
 		}
@@ -422,10 +427,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 									GetActiveAlarmsForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].ActiveAlarms = x.Value);
 									break;
 
-								case DCIStreamedDataSubscription.AxisFeedrates:
+								case DCIStreamedDataSubscription.AxisFeedRates:
 									GetAxisFeedRatesForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].AxisFeedRates = x.Value);
 									break;
-								case DCIStreamedDataSubscription.AxisFeedrateType:
+								case DCIStreamedDataSubscription.AxisFeedType:
 									GetAxisFeedTypesForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].AxisFeedType = x.Value);
 									break;
 
@@ -456,7 +461,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 								case DCIStreamedDataSubscription.EstopState:
 									GetEstopStatesForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].EstopState = x.Value);
 									break;
-								case DCIStreamedDataSubscription.FeedrateOverride:
+								case DCIStreamedDataSubscription.FeedRateOverrides:
 									GetFeedrateOverridesForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].FeedRateOverride = x.Value);
 									break;
 								case DCIStreamedDataSubscription.Line:
@@ -482,7 +487,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 									// above.
 									GetOptionalStopStatesForPaths(null, paths, p_version).ToList().ForEach(x => (data[x.Key] as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData).OptionalStopState = x.Value);
 									break;
-								case DCIStreamedDataSubscription.PathFeedrate:
+								case DCIStreamedDataSubscription.PathFeedRates:
 									GetPathFeedRatesForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].PathFeedRate = x.Value);
 									break;
 								case DCIStreamedDataSubscription.ProgramName:
@@ -529,7 +534,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 									GetToolDiameterOffsetsForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].ToolDiameterOffset = x.Value);
 									GetToolLengthOffsetsForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].ToolLengthOffset = x.Value);
 									break;
-								case DCIStreamedDataSubscription.WorkOffset:
+								case DCIStreamedDataSubscription.WorkOffsets:
 									GetWorkOffsetsForPaths(null, paths, p_version).ToList().ForEach(x => data[x.Key].WorkOffset = x.Value);
 									break;
 							}

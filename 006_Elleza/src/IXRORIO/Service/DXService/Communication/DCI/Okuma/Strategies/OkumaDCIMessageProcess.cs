@@ -8,13 +8,10 @@ using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Service.DX;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
-using Elleza.IXRORIO.Service.DXCommon.Events;
 using Elleza.IXRORIO.Service.OPC;
-using Elleza.IXRORIO.Service.DXCommon.DCI.Discovery;
 using Newtonsoft.Json;
 using System.ServiceModel.Channels;
 using Elleza.DX.Common.ExceptionHandling;
@@ -23,6 +20,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 {
@@ -295,7 +293,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						paths.Add(f.Create(pathName, p_request.ProgramIdentifier, null));
 					}
 				}
-				DXLogger.Equipment("Error returning CNC program: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning CNC program: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return msgResponse;
 		}
@@ -351,7 +349,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						paths.Add(f.Create(pathName, "", null));
 					}
 				}
-				DXLogger.Equipment("Error returning CNC program number: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning CNC program number: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return msgResponse;
 		}
@@ -378,12 +376,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 		public ADCIMessage ProcessParameterFile(ParameterFileRequest p_request, string p_version)
 		{
-			return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Error, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+			return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
 		}
 
 		public ADCIMessage ProcessParameters(ParameterRequest p_request, string p_version)
 		{
-			return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Error, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+			return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
 		}
 
 		public ADCIMessage ProcessPing(Ping p_request, string p_version)
@@ -463,7 +461,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						item2
 					};
 				}
-				DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			messageResponse.Paths = paths;
 			return msgResponse;
@@ -558,7 +556,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					messageResponse.MachineType = Constants.UNKNOWN_VALUE;
 					messageResponse.Model = Constants.UNKNOWN_VALUE;
 				}
-				DXLogger.Equipment("Error returning system info: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning system info: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return response;
 		}
@@ -626,7 +624,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                         }
                     }));
 				}
-				DXLogger.Equipment("Error returning system variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning system variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return messageResponse;
 		}
@@ -735,7 +733,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							// through the remaining paths.
 							messageResponse = msg2;
 						}
-						DXLogger.Equipment("Error returning tool offsets for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+						DXLogger.Equipment("Error returning tool offsets for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
 					paths.Add(f7.Create(pathName, allToolOffsetValues));
 				}
@@ -751,7 +749,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					messageResponse = msg2;
 				}
-				DXLogger.Equipment("Error returning tool offsets: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning tool offsets: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return messageResponse;
 		}
@@ -814,7 +812,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                         }
                     }));
 				}
-				DXLogger.Equipment("Error returning variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning variables: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return messageResponse;
 		}
@@ -914,7 +912,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						{
 							messageResponse = msg2;
 						}
-						DXLogger.Equipment("Error returning work offsets for path \"" + text + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+						DXLogger.Equipment("Error returning work offsets for path \"" + text + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
 					paths.Add(f7.Create(text, list2));
 				}
@@ -930,7 +928,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					messageResponse = msg2;
 				}
-				DXLogger.Equipment("Error returning work offsets: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning work offsets: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return messageResponse;
 		}
@@ -1013,7 +1011,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								case DCIStreamedDataSubscription.EstopState:
 									GetEstopStatesForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].EstopState = x.Value);
 									break;
-								case DCIStreamedDataSubscription.FeedRateOverride:
+								case DCIStreamedDataSubscription.FeedRateOverrides:
 									GetFeedrateOverridesForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].FeedRateOverride = x.Value);
 									break;
 								case DCIStreamedDataSubscription.Line:
@@ -1036,7 +1034,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								case DCIStreamedDataSubscription.OptionalStopState:
 									GetOptionalStopStatesForPaths(allVals, p_paths, p_version).ToList().ForEach(x => ((Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData)data[x.Key]).OptionalStopState = x.Value);
 									break;
-								case DCIStreamedDataSubscription.PathFeedRate:
+								case DCIStreamedDataSubscription.PathFeedRates:
 									GetPathFeedRatesForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].PathFeedRate = x.Value);
 									break;
 								case DCIStreamedDataSubscription.ProgramName:
@@ -1075,20 +1073,20 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								case DCIStreamedDataSubscription.ToolId:
 									GetToolIdsForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].ToolId = x.Value);
 									break;
-								case DCIStreamedDataSubscription.ToolDiameterOffset:
+								case DCIStreamedDataSubscription.ToolOffsets:
 									// One diameter offset subscription fills both the diameter and
 									// the length offset.
 									GetToolDiameterOffsetsForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].ToolDiameterOffset = x.Value);
 									GetToolLengthOffsetsForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].ToolLengthOffset = x.Value);
 									break;
-								case DCIStreamedDataSubscription.WorkOffset:
+								case DCIStreamedDataSubscription.WorkOffsets:
 									GetWorkOffsetsForPaths(allVals, p_paths, p_version).ToList().ForEach(x => data[x.Key].WorkOffset = x.Value);
 									break;
 							}
 						}
 						catch (Exception exSub)
 						{
-							DXLogger.Equipment(new Exception("ERROR: Discrete \"" + subName + "\": " + exSub.Message), m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+							DXLogger.Equipment(new Exception("ERROR: Discrete \"" + subName + "\": " + exSub.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 							// The first failing subscription stops the loop. The outer handler
 							// then adds entries for every path with Dictionary.Add, and paths
 							// already added above would throw there.
@@ -1113,7 +1111,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                     // subscribed to; every other field is null.
                     data.Add(path, getEmptyDiscrete(p_subscription, p_version));
                 }
-				DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return data;
 		}
@@ -1174,7 +1172,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							{
 								alarm
 							};
-							DXLogger.Equipment("Error returning active alarm for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+							DXLogger.Equipment("Error returning active alarm for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 						}
 						values.Add(pathName, alarms);
 					}
@@ -1191,7 +1189,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							f15.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE)
 						});
 				}
-				DXLogger.Equipment("Error returning active alarms: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning active alarms: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}
@@ -1237,7 +1235,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						// The indexer is used here because Add may already have inserted this key,
 						// which would make a second Add throw.
 						values[path.Path] = item;
-						DXLogger.Equipment("Error returning axis positions for path: \"" + path.Path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+						DXLogger.Equipment("Error returning axis positions for path: \"" + path.Path + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
 				}
 			}
@@ -1249,7 +1247,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					values.Add(path, item);
 				}
-				DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}
@@ -1307,7 +1305,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						catch (Exception ex)
 						{
 							val = Constants.UNKNOWN_VALUE;
-							DXLogger.Equipment("Error returning cycle status for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+							DXLogger.Equipment("Error returning cycle status for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 						}
 						values.Add(pathName, val);
 					}
@@ -1321,7 +1319,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					values.Add(pathName, Constants.UNKNOWN_VALUE);
 				}
-				DXLogger.Equipment("Error returning cycle statuses: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning cycle statuses: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}
@@ -1453,7 +1451,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						catch (Exception ex)
 						{
 							val = Constants.UNKNOWN_VALUE;
-							DXLogger.Equipment("Error returning main programs for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+							DXLogger.Equipment("Error returning main programs for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 						}
 						if (!string.IsNullOrEmpty(val))
 							values.Add(pathName, val);
@@ -1468,7 +1466,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					values.Add(pathName, Constants.UNKNOWN_VALUE);
 				}
-				DXLogger.Equipment("Error returning main programs: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning main programs: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}
@@ -1518,7 +1516,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					catch (Exception ex)
 					{
 						val = new List<string> { Constants.UNKNOWN_VALUE };
-						DXLogger.Equipment("Error returning spindle override for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+						DXLogger.Equipment("Error returning spindle override for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
 					values.Add(pathName, val);
 				}
@@ -1533,7 +1531,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							Constants.UNKNOWN_VALUE
 						});
 				}
-				DXLogger.Equipment("Error returning spindle overrides: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning spindle overrides: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}
@@ -1709,11 +1707,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			discreteData.ControllerMode = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.CycleStatus = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.EstopState = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ? Constants.UNKNOWN_VALUE : null;
-			discreteData.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverride) ? Constants.UNKNOWN_VALUE : null;
+			discreteData.FeedRateOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.Line = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.LineNumber = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.MainProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ? Constants.UNKNOWN_VALUE : null;
-			discreteData.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRate) ? Constants.UNKNOWN_VALUE : null;
+			discreteData.PathFeedRate = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.ProgramName = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.ProgramStop = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.RapidOverride = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ? Constants.UNKNOWN_VALUE : null;
@@ -1723,12 +1721,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			discreteData.SpindleOverrides = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleOverrides) ? EmptyList : null;
 			discreteData.SpindleSpeeds = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SpindleSpeeds) ? EmptyList : null;
 			discreteData.SubProgram = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SubProgram) ? Constants.UNKNOWN_VALUE : null;
-			discreteData.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolDiameterOffset) ? Constants.UNKNOWN_VALUE : null;
+			discreteData.ToolDiameterOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
 			discreteData.ToolId = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolId) ? Constants.UNKNOWN_VALUE : null;
 			// Length offset follows the diameter offset subscription, matching how the live data
 			// fills both from one subscription.
-			discreteData.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolDiameterOffset) ? Constants.UNKNOWN_VALUE : null;
-			discreteData.WorkOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffset) ? Constants.UNKNOWN_VALUE : null;
+			discreteData.ToolLengthOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ToolOffsets) ? Constants.UNKNOWN_VALUE : null;
+			discreteData.WorkOffset = p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.WorkOffsets) ? Constants.UNKNOWN_VALUE : null;
 
 			return discreteData;
 		}
@@ -1773,7 +1771,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								catch (Exception ex)
 								{
 									v = "ERROR: " + p_sLabel + " \"" + val + "\": " + ex.Message;
-									DXLogger.Equipment(new Exception("ERROR: " + p_sLabel + " \"" + val + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+									DXLogger.Equipment(new Exception("ERROR: " + p_sLabel + " \"" + val + "\": " + ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 								}
 								valueList.Add(val, v);
 							}
@@ -1799,7 +1797,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                 {
                     list.Add(path, getEmptyVars(p_lst));
                 }
-                DXLogger.Equipment("Error returning subscribed " + p_sLabel + "s: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed " + p_sLabel + "s: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return list;
 		}
@@ -2045,7 +2043,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                         // Every failed path gets the same shared dictionary instance, so callers
                         // must not modify it.
                         keys = item;
-                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     // Paths that produce no entries are left out of the result.
                     if (keys.Count > 0)
@@ -2059,7 +2057,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                 {
                     values.Add(pathName, item);
                 }
-                DXLogger.Equipment("Error returning " + p_sName + ": " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+                DXLogger.Equipment("Error returning " + p_sName + ": " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return values;
         }
@@ -2111,7 +2109,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						// A failure on one path replaces only that path's values; the other paths
 						// keep their real data.
 						lst = new List<string>() { Constants.UNKNOWN_VALUE };
-						DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+						DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
 					// Paths with no non-empty value are left out, so callers must not assume every
 					// requested path has a key.
@@ -2128,7 +2126,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					values.Add(pathName, item);
 				}
-				DXLogger.Equipment("Error returning " + p_sName + ": " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.UI, m_sParentGuid);
+				DXLogger.Equipment("Error returning " + p_sName + ": " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
 			return values;
 		}

@@ -7,15 +7,12 @@ using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.OPC;
 using Elleza.IXRORIO.Service.OPC.UA.Siemens;
 using System.Net;
 using Elleza.IXRORIO.Service.OPC.UA;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
 using DCIMessageErrorHandler = Elleza.IXRORIO.Service.DXCommon.DCI.Communication.DCIMessageErrorHandler;
 using OPCUASettingsHelper = Elleza.IXRORIO.Service.DXService.Communication.OPC.OPCUASettingsHelper;
@@ -29,6 +26,14 @@ using WorkOffsetsRequest = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.WorkOff
 using WorkOffsetsRequest1_3 = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest;
 using ToolOffsetsRequest = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ToolOffsetsRequest;
 using ToolOffsetsRequest1_3 = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
+using VariableResponse = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse;
+using IDCIMessageProperties = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strategies
 {
@@ -157,11 +162,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     string localizedText = ErrorHelper.GetMessageForException(exception);
                     if (!string.IsNullOrEmpty(localizedText))
                     {
-                        DXLogger.Equipment(localizedText, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment(localizedText, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     else
                     {
-                        DXLogger.Equipment(exception, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment(exception, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                 }
             }
@@ -255,7 +260,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     response = errMsg;
                 }
-                DXLogger.Equipment("Error returning CNC program: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning CNC program: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return response;
@@ -297,7 +302,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     response = errMsg;
                 }
-                DXLogger.Equipment("Error returning CNC program number: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning CNC program number: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return response;
@@ -325,7 +330,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
 
         public ADCIMessage ProcessParameterFile(ParameterFileRequest p_request, string p_version)
         {
-            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.InitialReport, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
+            return new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Response, p_request, string.Format(DCIShared.REQUEST_NOT_SUPPORTED, p_request.Type));
         }
 
         public ADCIMessage ProcessParameters(ParameterRequest p_request, string p_version)
@@ -358,7 +363,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         catch (Exception x)
                         {
                             paramValue = Constants.UNKNOWN_VALUE;
-                            DXLogger.Equipment("Error returning parameter \"" + param.Name + "\" value for path \"" + sPath + "\": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                            DXLogger.Equipment("Error returning parameter \"" + param.Name + "\" value for path \"" + sPath + "\": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             if (DCIMessageErrorHandler.IsConnectionError(x))
                             {
                                 throw x;
@@ -385,7 +390,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning parameters: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning parameters: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return resp;
@@ -396,7 +401,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             return p_request;
         }
 
-        public ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             return p_request;
         }
@@ -454,7 +459,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning axis positions: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis positions: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             posResp.Paths = lstPaths;
 
@@ -508,7 +513,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         lstGeoAxes = new List<string>() { Constants.UNKNOWN_VALUE };
-                        DXLogger.Equipment("Error returning system info for path \"" + path + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning system info for path \"" + path + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         if (DCIMessageErrorHandler.IsConnectionError(x))
                         {
                             throw x;
@@ -530,7 +535,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning system info: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning system info: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return resp;
@@ -572,7 +577,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning variables: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning variables: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return resp;
         }
@@ -664,7 +669,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         sourceWOs = lstWOs;
-                        DXLogger.Equipment("Error returning work offsets for path \"" + sourceName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning work offsets for path \"" + sourceName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         if (DCIMessageErrorHandler.IsConnectionError(x))
                         {
                             throw x;
@@ -684,7 +689,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning work offsets: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning work offsets: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return resp;
@@ -744,7 +749,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                             catch (Exception x)
                             {
                                 sourceOffset = offset;
-                                DXLogger.Equipment("Error returning tool offsets for path \"" + sourceName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                                DXLogger.Equipment("Error returning tool offsets for path \"" + sourceName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                 if (DCIMessageErrorHandler.IsConnectionError(x))
                                 {
                                     throw x;
@@ -767,7 +772,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning tool offsets: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning tool offsets: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return resp;
@@ -809,7 +814,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     resp = errMsg;
                 }
-                DXLogger.Equipment("Error returning variables: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning variables: " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return resp;
         }
@@ -907,7 +912,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                                             GetEstopStatesForPaths(null, lstPathNames, p_version).ToList().ForEach(x => data[x.Key].EstopState = x.Value);
                                             break;
 
-                                        case DCIStreamedDataSubscription.FeedRateOverride:
+                                        case DCIStreamedDataSubscription.FeedRateOverrides:
                                             DXLogger.Equipment("Getting subscription FeedRateOverrides...", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                             GetFeedrateOverridesForPaths(null, lstPathNames, p_version).ToList().ForEach(x => data[x.Key].FeedRateOverride = x.Value);
                                             break;
@@ -942,7 +947,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                                             GetOptionalStopStatesForPaths(null, lstPathNames, p_version).ToList().ForEach(x => (data[x.Key] as DiscreteData1_3).OptionalStopState = x.Value);
                                             break;
 
-                                        case DCIStreamedDataSubscription.PathFeedRate:
+                                        case DCIStreamedDataSubscription.PathFeedRates:
                                             DXLogger.Equipment("Getting subscription PathFeedRates...", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                             GetPathFeedRatesForPaths(null, lstPathNames, p_version).ToList().ForEach(x => data[x.Key].PathFeedRate = x.Value);
                                             break;
@@ -1020,7 +1025,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                                 }
                                 catch (Exception x)
                                 {
-                                    DXLogger.Equipment(new Exception($"ERROR: Discrete \"{sDiscreteStr}\": {x.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                                    DXLogger.Equipment(new Exception($"ERROR: Discrete \"{sDiscreteStr}\": {x.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                     throw x;
                                 }
                             }// foreach (DCIStreamedDataSubscription discrete in set)
@@ -1041,7 +1046,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     data.Add(sPath, getEmptyDiscrete(p_subscription, p_version));
                 }
 
-                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return data;
         }
@@ -1060,12 +1065,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             d.CycleStatus = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.CycleStatus) ? Constants.UNKNOWN_VALUE : null;
             d.DryRun = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DryRun) ? Constants.UNKNOWN_VALUE : null;
             d.EstopState = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ? Constants.UNKNOWN_VALUE : null;
-            d.FeedRateOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverride) ? Constants.UNKNOWN_VALUE : null;
+            d.FeedRateOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ? Constants.UNKNOWN_VALUE : null;
             d.Line = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.Line) ? Constants.UNKNOWN_VALUE : null;
             d.LineNumber = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.LineNumber) ? Constants.UNKNOWN_VALUE : null;
             d.MainProgram = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MainProgram) ? Constants.UNKNOWN_VALUE : null;
             d.OptionalStop = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.OptionalStop) ? Constants.UNKNOWN_VALUE : null;
-            d.PathFeedRate = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRate) ? Constants.UNKNOWN_VALUE : null;
+            d.PathFeedRate = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.PathFeedRates) ? Constants.UNKNOWN_VALUE : null;
             d.ProgramName = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramName) ? Constants.UNKNOWN_VALUE : null;
             d.ProgramStop = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ProgramStop) ? Constants.UNKNOWN_VALUE : null;
             d.RapidOverride = p_subscription.StreamedDataSubscriptions != null && p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RapidOverride) ? Constants.UNKNOWN_VALUE : null;
@@ -1104,7 +1109,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         value = lst;
-                        DXLogger.Equipment("Error returning active alarms for path \"" + sPath + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning active alarms for path \"" + sPath + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     dict.Add(sPath, value);
                 }
@@ -1116,7 +1121,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     dict.Add(p, lst);
                 }
-                DXLogger.Equipment("Error returning active alarms: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning active alarms: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return dict;
@@ -1154,7 +1159,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         value = lst1;
-                        DXLogger.Equipment("Error returning axis feed rates for path \"" + sPath + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning axis feed rates for path \"" + sPath + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     dict.Add(sPath, value);
                 }
@@ -1166,7 +1171,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     dict.Add(p, lst1);
                 }
-                DXLogger.Equipment("Error returning axis feed rates: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning axis feed rates: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return dict;
@@ -1223,7 +1228,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 foreach (string pathName in p_lstPaths)
                 {
                     dict[pathName] = lstAxisPositions;
-                    DXLogger.Equipment($"Error returning axis positions for path: \"{pathName}\": {ex.Message}.", this.m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, this.m_sParentGuid);
+                    DXLogger.Equipment($"Error returning axis positions for path: \"{pathName}\": {ex.Message}.", this.m_sParentName, LogHelper.EquipmentAppenderType.DCI, this.m_sParentGuid);
                 }
             }
 
@@ -1268,7 +1273,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         catch (Exception x)
                         {
                             paramValue = Constants.UNKNOWN_VALUE;
-                            DXLogger.Equipment("Error returning parameter \"" + param.Name + "\" value for path \"" + sPath + "\": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                            DXLogger.Equipment("Error returning parameter \"" + param.Name + "\" value for path \"" + sPath + "\": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                             if (DCIMessageErrorHandler.IsConnectionError(x))
                             {
                                 throw x;
@@ -1288,7 +1293,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     vars.Add(sPath, this.getEmptyVars(p_subscription?.Parameters?.Select(y => y.Name)));
                 }
-                DXLogger.Equipment("Error returning subscribed parameters: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed parameters: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return vars;
@@ -1322,7 +1327,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     vars.Add(sPath, this.getEmptyVars(p_subscription?.SystemVariables?.Select(y => y)));
                 }
-                DXLogger.Equipment("Error returning subscribed system variables: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed system variables: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return vars;
@@ -1356,7 +1361,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     vars.Add(sPath, this.getEmptyVars(p_subscription?.Variables?.Select(y => y)));
                 }
-                DXLogger.Equipment("Error returning subscribed variables: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning subscribed variables: " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return vars;
@@ -1437,7 +1442,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         catch (Exception x)
                         {
                             sValue = $"ERROR: {p_sLabel} \"{sVariableName}\": {x.Message}";
-                            DXLogger.Equipment(new Exception($"ERROR: {p_sLabel} \"{sVariableName}\": {x.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                            DXLogger.Equipment(new Exception($"ERROR: {p_sLabel} \"{sVariableName}\": {x.Message}"), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
                         lstVariableValues.Add(sVariableName, sValue);
                     }
@@ -1453,7 +1458,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     vars.Add(sPath, this.getEmptyVars(p_lst));
                 }
-                DXLogger.Equipment($"Error returning subscribed {p_sLabel}s: {x.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment($"Error returning subscribed {p_sLabel}s: {x.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
             return vars;
@@ -1552,7 +1557,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         value = lst;
-                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
 
                     if (value.Count > 0) { dict.Add(pathName, value); }
@@ -1565,7 +1570,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     dict.Add(p, lst);
                 }
-                DXLogger.Equipment("Error returning " + p_sName + ": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning " + p_sName + ": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return dict;
         }
@@ -1595,7 +1600,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                     catch (Exception x)
                     {
                         value = sErrorValue;
-                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                        DXLogger.Equipment("Error returning " + p_sName + " for path \"" + pathName + "\": " + x.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     }
                     dict.Add(pathName, value);
                 }
@@ -1607,7 +1612,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     dict.Add(p, sErrorValue);
                 }
-                DXLogger.Equipment("Error returning " + p_sName + ": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.SIEMENSOPCUA, m_sParentGuid);
+                DXLogger.Equipment("Error returning " + p_sName + ": " + x.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
             return dict;
         }
