@@ -155,6 +155,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 var equipment = m_oEquipmentDB.GetAllEquipment().Find(t => t.equipmentName.ToLower() == p_sCommandName.ToLower());
                 p_sEquipmentId = equipment == null ? "0" : equipment.equipmentID.ToString();
                 m_equipmentName = equipment is null ? string.Empty : equipment.equipmentName;
+                int.TryParse(p_sEquipmentId, out m_equipmentId);
             }
 
             m_sToolingOption = RestClient.Current.GetToolOffsetOption(p_sEquipmentId);
@@ -323,11 +324,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 {
                     try
                     {
-                        response = m_dciProcessor.ProcessRequest(p_dciMessage, null, p_version);
+                        response = m_dciProcessor.ProcessRequest(p_dciMessage, DCIServerManager.Instance.GetClientSettings(p_dciMessage.RemoteEndpoint), p_version);
 
                         if (response is StatusResponsePollRate statusResp)
                         {
-                            var matchedSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == response.RemoteEndpoint);
+                            var matchedSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, response.RemoteEndpoint));
                             if (!matchedSubscription.Equals(default(KeyValuePair<EndPoint, DCIClientMachineSubscription>)))
                             {
                                 m_nTaskPaceClientSubs = matchedSubscription.Value.PollRate;
@@ -1348,6 +1349,21 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             catch (Exception ex)
             {
                 CLogger.Equipment($"{m_sManagerName}: An error occurred while processing and printing startup DCI requests: {ex.Message}{Environment.NewLine}{ex.StackTrace}", m_sParentName, EntLog.DCI);
+            }
+
+            try
+            {
+                // The caches are refreshed at the configured polling intervals (milliseconds); 0 turns one off.
+                if (m_nPollingCNCProgram > 0 && (DateTime.Now - m_oCNCProgramLastUpdate).TotalMilliseconds >= m_nPollingCNCProgram)
+                    processCacheUpdateForCNCProgram(p_subscription);
+                if (m_nPollingToolOffsets > 0 && (DateTime.Now - m_oToolOffsetsLastUpdate).TotalMilliseconds >= m_nPollingToolOffsets)
+                    processCacheUpdateForToolOffsets(p_subscription);
+                if (m_nPollingWorkOffsets > 0 && (DateTime.Now - m_oWorkOffsetsLastUpdate).TotalMilliseconds >= m_nPollingWorkOffsets)
+                    processCacheUpdateForWorkOffsets(p_subscription);
+            }
+            catch (Exception ex)
+            {
+                CLogger.Equipment($"{m_sManagerName}: An error occurred while updating the DCI caches: {ex.Message}", m_sParentName, EntLog.DCI);
             }
         }
 

@@ -17,6 +17,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using static Elleza.DX.Common.Logging.LogHelper;
 using DCIPrecheckEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.DCIPrecheckEvent;
+using DCIPrecheckValue = Elleza.IXRORIO.Core.DataContracts.Tenants.DCIPrecheckValue;
 using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
 using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
 
@@ -49,8 +50,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			}
 			// A request that names a license feature is rejected unless at least one of the
 			// machine's licensed features is a flag contained in the requested feature value. An
-			// empty feature list from the broker therefore rejects it.
-			if (p_request.LicenseFeature != 0 && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
+			// empty feature list from the broker therefore rejects it. A request for no machine (id 0)
+			// has no equipment licence to check.
+			if (p_request.LicenseFeature != 0 && equipmentFeatures != null && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
 			{
 				// Without a server error process there is nothing to build an error reply with, so
 				// the caller receives null instead.
@@ -70,18 +72,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				return errorProcess.ProcessError(p_request, "This request requires authentication!", p_version);
 			}
+			// In mock mode the mock strategy answers every request, whether or not a real
+			// strategy claims it.
+			if (blnMock && mockStrategy != null)
+			{
+				process = mockStrategy;
+			}
 			// A request that no process claims is returned unchanged, and it is not queued for
 			// upload.
 			if (process == null)
 			{
 				return p_request;
-			}
-			// In mock mode the mock strategy replaces whichever process claimed the request.
-			// HandlesRequest is still asked first, so an unclaimed request is echoed back even in
-			// mock mode.
-			if (blnMock && mockStrategy != null)
-			{
-				process = mockStrategy;
 			}
 			process.Open();
 			// The upload is queued on a worker thread and is not awaited, so the reply does not

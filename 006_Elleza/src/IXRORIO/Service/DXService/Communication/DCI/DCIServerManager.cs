@@ -39,6 +39,8 @@ using Elleza.DX.Common.Communications.TCP.Helpers;
 using Elleza.DX.Service.License;
 using Elleza.DX.Service.Communication;
 
+using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
+
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
     /// <summary>
@@ -138,6 +140,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				stopLicenseChangeCheckTimer();
 				stopServer();
 			}
+		}
+
+		/// <summary>
+		/// Settings of the connected client at p_endpoint, or null; DCIManager answers controller
+		/// requests with them.
+		/// </summary>
+		public DCIClientSettings GetClientSettings(EndPoint p_endpoint)
+		{
+			return m_lstExistingClientsSettings?.FirstOrDefault(x => Equals(x?.RemoteEndPoint, p_endpoint));
 		}
 
 		#endregion Public Methods
@@ -241,7 +252,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 
 				DXLogger.Debug(string.Format("{0} DCI Server: Starting on port {1}...", DateTime.Now, m_nDciPort));
-				m_server = m_tcpServerFactory.CreateTCPServer(m_nDciPort, SupportedProtocol.TCP);
+				m_server = m_tcpServerFactory.CreateTCPServer(m_nDciPort, SupportedProtocol.DCI);
 				m_server.MessageReady += onMessageReady;
 				m_server.ClientAdded += onClientAdded;
 				m_server.ClientRemoved += onClientRemoved;
@@ -329,15 +340,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				switch (msg.MsgResponseType)
 				{
-					case ADCIMessage.MessageResponseType.asynchronous:
+					case ADCIMessage.MessageResponseType.Asynchronous:
 						ProcessAsynchronousMessage(msg, version);
 						break;
-					case ADCIMessage.MessageResponseType.synchronous:
+					case ADCIMessage.MessageResponseType.Synchronous:
 						ProcessSynchronousMessage(msg, e, version);
 						break;
 					default:
 						throw new Exception(
-							$"Unknown Message Response Type. Expecting {ADCIMessage.MessageResponseType.synchronous} or {ADCIMessage.MessageResponseType.asynchronous}.");
+							$"Unknown Message Response Type. Expecting {ADCIMessage.MessageResponseType.Synchronous} or {ADCIMessage.MessageResponseType.Asynchronous}.");
 				}
 			}
 			catch (Exception ex)
@@ -391,9 +402,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					{
 						var remoteEndpoint = client.Client.RemoteEndPoint as IPEndPoint;
 
-						// This compares EndPoint references with ==, not by value. It only matches
-						// when both refer to the same object.
-						if (client.Client.RemoteEndPoint == msg.RemoteEndpoint)
+						if (Equals(client.Client.RemoteEndPoint, msg.RemoteEndpoint))
 						{
 							endpointToDispatch = remoteEndpoint.GetAddressAndPortBytes();
 							sendMsg = dispatchUsingServerTCP = true;
@@ -435,14 +444,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 		private void onClientRemoved(object sender, TcpClientArgs e)
 		{
 			var client = e.Client;
-			m_lstExistingClientsSettings.RemoveAll(x => x.RemoteEndPoint == client.Client.RemoteEndPoint);
+			m_lstExistingClientsSettings.RemoveAll(x => Equals(x.RemoteEndPoint, client.Client.RemoteEndPoint));
 		}
 
 		private DCIClientSettings getSettingsForClient(TcpClient p_client)
 		{
 			// Returns null when the client is disconnected or has no settings entry.
 			// ProcessRequest then receives null settings.
-			return m_lstExistingClientsSettings?.FirstOrDefault(x => p_client.Connected && x?.RemoteEndPoint == p_client?.Client?.RemoteEndPoint);
+			return m_lstExistingClientsSettings?.FirstOrDefault(x => p_client.Connected && Equals(x?.RemoteEndPoint, p_client?.Client?.RemoteEndPoint));
 		}
 
 		#endregion Private Methods
@@ -456,9 +465,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			{
 				foreach (var client in m_server.Clients)
 				{
-					// The same endpoint reference comparison is used to find the client that sent
-					// the message.
-					if (client != null && client.Connected && client.Client.RemoteEndPoint == p_msg.RemoteEndpoint)
+					if (client != null && client.Connected && Equals(client.Client.RemoteEndPoint, p_msg.RemoteEndpoint))
 					{
 						var settings = getSettingsForClient(client);
 
@@ -490,7 +497,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			{
 				foreach (var client in m_server.Clients)
 				{
-					if (client != null && client.Connected && client.Client.RemoteEndPoint == p_msg.RemoteEndpoint)
+					if (client != null && client.Connected && Equals(client.Client.RemoteEndPoint, p_msg.RemoteEndpoint))
 					{
 						var settings = getSettingsForClient(client);
 

@@ -10,6 +10,7 @@ using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
+using Elleza.IXRORIO.Security;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -1023,7 +1024,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             // The match needs both endpoint and machine id; FirstOrDefault gives a default pair
             // with a null Value when nothing matches.
             DCIClientMachinePlayback l_machinePlayback = DCIPlaybackManager.Playbacks.FirstOrDefault(
-                x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
 
             if (l_machinePlayback == null)
             {
@@ -1045,7 +1046,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             if (p_request != null)
             {
                 var l_keyValueMatch = DCIPlaybackManager.Playbacks.FirstOrDefault(
-                    x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID);
+                    x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID);
                 // A null Value means the default pair, so nothing matched.
                 if (l_keyValueMatch.Value != null)
                 {
@@ -1060,7 +1061,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         private DCIClientMachineSubscription getSubscription(ADCIMessage p_request)
         {
             DCIClientMachineSubscription l_mohSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(
-                x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
 
             if (l_mohSubscription == null)
             {
@@ -1084,7 +1085,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             if (p_request != null)
             {
                 var l_keyValueMatch = DCISubscriptionManager.Subscriptions.FirstOrDefault(
-                    x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID);
+                    x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID);
                 // A null Value means no entry matched both endpoint and machine.
                 if (l_keyValueMatch.Value != null)
                 {

@@ -171,7 +171,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                         string usedIndex = index;
                         // The out parameter overwrites index with the next page's index; usedIndex
                         // keeps the one just queried for logging.
-                        var DCIEvents = RestClient.RestClient.Current
+                        var DCIEvents = RestClient.Current
                             .GetDCIEventsByEquipmentIdInTimeRange(p_dictParameters, out index).ToList();
 
                         DXLogger.Equipment(
@@ -294,7 +294,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                             }
 
                             string usedIndex = index;
-                            var DCIEvents = RestClient.RestClient.Current.GetDCIEventsByEquipmentIdInTimeRange(p_dictParameters, out index).ToList();
+                            var DCIEvents = RestClient.Current.GetDCIEventsByEquipmentIdInTimeRange(p_dictParameters, out index).ToList();
 
                             DXLogger.Equipment(
                                 $"DCI Playback retrieved {DCIEvents.Count()} events for machine ID {p_playback.MachineID} for index \"{usedIndex}\" date range {p_playback.StartDateTime:yyyy-MM-ddTHH:mm:ssZ)} to {p_playback.StopDateTime:yyyy-MM-ddTHH:mm:ssZ)}.",

@@ -74,7 +74,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             // A client is matched on both endpoint and machine ID, but the dictionary key is the
             // endpoint alone. A second machine from the same endpoint is not found here, and the
             // Add below then throws on the duplicate key.
-            var oSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+            var oSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
             if (oSubscription == null)
             {
                 // A request with no existing subscription gets one created and stored, so later
@@ -90,7 +90,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         {
             if (p_request != null)
             {
-                var oSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                var oSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
                 if (oSubscription != null)
                 {
                     // Removal is by endpoint only. It drops whatever subscription that endpoint

@@ -200,7 +200,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public void Open() //open connection
         {
-            ConnectionState = VPLCCommunicationState.CONNECTING;
+            ConnectionState = VPLCCommunicationState.Opening;
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 CloseWrapper();
             }
 
-            ConnectionState = VPLCCommunicationState.DISCONNECTED;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         /// <summary>

@@ -211,9 +211,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.disconnected)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    ConnectionState = VPLCCommunicationState.disconnected;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception exc)
@@ -229,9 +229,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
         {
             try
             {                
-                if (ConnectionState != VPLCCommunicationState.ok)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    ConnectionState = VPLCCommunicationState.ok;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
             }
             catch (Exception exc)
@@ -239,7 +239,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 // The failure is recorded and the state reset before the exception is wrapped, so
                 // callers see a disconnected strategy.
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.disconnected;
+                ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(exc, m_sParentName, m_sParentGuid);            
                 throw new CConnectionException("Could not connect to MTConnect Service: " + exc.Message);
             }
@@ -495,7 +495,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
             var factory = new PositionsResponseFactory(p_version);
             var props = p_request as IDCIMessageProperties;
-            var message = factory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, props?.AssociatedId, props?.ClientId);
+            ADCIMessage message = factory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, props?.AssociatedId, props?.ClientId);
             var response = message as PositionsResponse;
             response.OriginMessageId = p_request.MessageId;
             response.RemoteEndpoint = p_request.RemoteEndpoint;
@@ -677,7 +677,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
             var props = p_request as IDCIMessageProperties;
             var v1_3_0_0_request = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest;
-            var message = new ToolOffsetsResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, 
+            ADCIMessage message = new ToolOffsetsResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, 
                     p_request.Paths, props?.AssociatedId, props?.ClientId);
             var response = message as ToolOffsetsResponse;
             response.OriginMessageId = p_request.MessageId;
@@ -800,7 +800,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
             var props = p_request as IDCIMessageProperties;
             var v1_3_0_0_request = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest;
-            var message = new WorkOffsetsResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName,
+            ADCIMessage message = new WorkOffsetsResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName,
                     p_request.Paths, props?.AssociatedId, props?.ClientId);
             var response = message as WorkOffsetsResponse;
             response.Paths = lstPaths;
@@ -2099,7 +2099,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
         private DCIClientMachineSubscription getSubscription(ADCIMessage p_request)
         {
-            DCIClientMachineSubscription subscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint
+            DCIClientMachineSubscription subscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint)
                         && x.Value.MachineID == p_request.MachineID).Value;
             if (subscription == null)
             {
@@ -2117,7 +2117,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
             {
                 // Removes by endpoint only after confirming that the entry for that endpoint
                 // belongs to the same machine.
-                DCIClientMachineSubscription subscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint
+                DCIClientMachineSubscription subscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint)
                         && x.Value.MachineID == p_request.MachineID).Value;
                 if (subscription != null)
                 {

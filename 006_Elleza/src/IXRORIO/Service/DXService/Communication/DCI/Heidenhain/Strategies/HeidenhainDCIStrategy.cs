@@ -303,11 +303,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 
             if (m_bIsConnected)
             {
-                ConnectionState = VPLCCommunicationState.Connected;
+                ConnectionState = VPLCCommunicationState.Opened;
             }
             else
             {
-                ConnectionState = VPLCCommunicationState.Disconnected;
+                ConnectionState = VPLCCommunicationState.Closed;
             }
         }
 
@@ -327,7 +327,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     DXLogger.Equipment("Defect 8842--Close()->Finished calling Disconnect()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                     // The state becomes Disconnected only after Disconnect returns. If Disconnect
                     // throws, the exception is only logged and the previous state remains.
-                    ConnectionState = VPLCCommunicationState.Disconnected;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception ex)

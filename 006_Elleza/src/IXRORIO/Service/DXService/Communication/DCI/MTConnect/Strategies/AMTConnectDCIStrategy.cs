@@ -1873,7 +1873,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         {
             // A subscription is matched on both the remote endpoint and the machine id. A new one
             // with a value of 1000 is registered when none exists.
-            var existingSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+            var existingSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
             if (existingSubscription == null)
             {
                 existingSubscription = new DCIClientMachineSubscription(p_request, null, 1000);
@@ -1893,7 +1893,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         {
             if (p_request != null)
             {
-                var existingSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                var existingSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
                 if (existingSubscription != null)
                 {
                     // Removal is by endpoint key, so it removes whatever entry that endpoint
@@ -2190,9 +2190,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             {
                 // Open and Close change only the recorded state and perform no network I/O. Each
                 // data request fetches from the agent on its own.
-                if (ConnectionState != VPLCCommunicationState.Disconnected)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    ConnectionState = VPLCCommunicationState.Disconnected;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception ex)
@@ -2210,9 +2210,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.Connected)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    ConnectionState = VPLCCommunicationState.Connected;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
             }
             catch (Exception ex)
@@ -2220,7 +2220,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 // On failure the strategy is marked failed and disconnected before the exception
                 // is wrapped in a CConnectionException.
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.Disconnected;
+                ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException("Could not connect to MTConnect Service: " + ex.Message);
             }

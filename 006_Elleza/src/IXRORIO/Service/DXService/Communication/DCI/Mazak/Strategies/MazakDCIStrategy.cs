@@ -189,7 +189,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         /// </summary>
         public void Open()
         {
-            ConnectionState = VPLCCommunicationState.CONNECTED;
+            ConnectionState = VPLCCommunicationState.Opened;
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         {
             if (!p_bKeepOpen)
                 CloseWrapper();
-            ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         #region Message Processors

@@ -113,7 +113,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 		/// </summary>
 		public void Open()
 		{
-			ConnectionState = VPLCCommunicationState.Connected;
+			ConnectionState = VPLCCommunicationState.Opened;
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 		/// </summary>
 		public void Close(bool p_bKeepOpen = false)
 		{
-			ConnectionState = VPLCCommunicationState.Disconnected;
+			ConnectionState = VPLCCommunicationState.Closed;
 		}
 
 		#endregion connection
@@ -143,7 +143,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 			var props = p_request as IDCIMessageProperties;
 			// Create result from factory based on what was sent in the request
 			var cncProgramResponse = new CNCProgramResponseFactory(p_version)
-				.Create(p_request?.MachineID, p_request?.MachineName, p_request?.Paths, props?.AssociatedId, props?.ClientId);
+				.Create(p_request.MachineID, p_request?.MachineName, p_request?.Paths, props?.AssociatedId, props?.ClientId);
 			// The "as" cast assumes the factory returns a CNCProgramResponse for every p_version;
 			// otherwise response is null and the next line throws.
 			var response = cncProgramResponse as CNCProgramResponse;
@@ -168,7 +168,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mock.Strategies
 			var props = p_request as IDCIMessageProperties;
 			// Create result from factory based on what was sent in the request
 			var cncProgramResponse = new CNCProgramNumberResponseFactory(p_version)
-				.Create(p_request?.MachineID, p_request?.MachineName, p_request?.Paths, props?.AssociatedId, props?.ClientId);
+				.Create(p_request.MachineID, p_request?.MachineName, p_request?.Paths, props?.AssociatedId, props?.ClientId);
 			// Same as the program response, but the program name comes from the mock source and
 			// not from the request's ProgramIdentifier, with an empty second text.
 			var response = cncProgramResponse as CNCProgramNumberResponse;

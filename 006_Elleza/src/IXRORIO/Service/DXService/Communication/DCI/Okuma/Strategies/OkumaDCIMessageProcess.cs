@@ -179,9 +179,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			{
 				// Connection state is only a flag; opening or closing performs no network
 				// activity.
-				if (this.ConnectionState != VPLCCommunicationState.Released)
+				if (this.ConnectionState != VPLCCommunicationState.Closed)
 				{
-					this.ConnectionState = VPLCCommunicationState.Released;
+					this.ConnectionState = VPLCCommunicationState.Closed;
 				}
 			}
 			catch (Exception ex)
@@ -197,15 +197,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		{
 			try
 			{
-				if (this.ConnectionState != VPLCCommunicationState.Connected)
+				if (this.ConnectionState != VPLCCommunicationState.Opened)
 				{
-					this.ConnectionState = VPLCCommunicationState.Connected;
+					this.ConnectionState = VPLCCommunicationState.Opened;
 				}
 			}
 			catch (Exception ex)
 			{
 				ConnectionFail = true;
-				ConnectionState = VPLCCommunicationState.Released;
+				ConnectionState = VPLCCommunicationState.Closed;
 				CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
 				// A failure is recorded as a released, failed connection before the exception is
 				// raised to the caller.
@@ -1960,7 +1960,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 		private DCIClientMachineSubscription getSubscription(ADCIMessage p_request)
 		{
-			DCIClientMachineSubscription value = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+			DCIClientMachineSubscription value = DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
 			if (value == null)
 			{
 				// A missing subscription is created with a 1000 interval and registered under the
@@ -2141,7 +2141,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		private void removeSubscription(ADCIMessage p_request)
 		{
 			// Only the endpoint is used as the removal key, after the machine was matched above.
-			if (p_request != null && DCISubscriptionManager.Subscriptions.FirstOrDefault(x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value != null)
+			if (p_request != null && DCISubscriptionManager.Subscriptions.FirstOrDefault(x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value != null)
 			{
 				DCISubscriptionManager.Subscriptions.Remove(p_request.RemoteEndpoint);
 			}

@@ -136,7 +136,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             {
                 try
                 {
-                    if (this.ConnectionState != VPLCCommunicationState.CONNECTED)
+                    if (this.ConnectionState != VPLCCommunicationState.Opened)
                     {
                         Opc.Ua.Utils.SetTraceLog(".\\logs\\OPCTraceLogging.log", false);
                         if (!m_broker.IsConnected)
@@ -151,13 +151,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                             }
                             m_broker.Open(dict, success);
                         }
-                        this.ConnectionState = VPLCCommunicationState.CONNECTED;
+                        this.ConnectionState = VPLCCommunicationState.Opened;
                     }
                 }
                 catch (Exception exception)
                 {
                     m_bConnectionFail = true;
-                    this.ConnectionState = VPLCCommunicationState.DISCONNECTED;
+                    this.ConnectionState = VPLCCommunicationState.Closed;
                     exception.GetType().ToString();
                     string localizedText = ErrorHelper.GetMessageForException(exception);
                     if (!string.IsNullOrEmpty(localizedText))
@@ -178,7 +178,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             {
                 try
                 {
-                    if (this.ConnectionState != VPLCCommunicationState.DISCONNECTED && !p_bKeepOpen)
+                    if (this.ConnectionState != VPLCCommunicationState.Closed && !p_bKeepOpen)
                     {
                         if (m_broker != null)
                         {
@@ -198,7 +198,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 {
                     if (!p_bKeepOpen)
                     {
-                        this.ConnectionState = VPLCCommunicationState.DISCONNECTED;
+                        this.ConnectionState = VPLCCommunicationState.Closed;
                     }
                 }
             }
