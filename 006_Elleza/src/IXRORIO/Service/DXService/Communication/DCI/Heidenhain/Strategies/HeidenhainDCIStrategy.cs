@@ -1280,7 +1280,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                         // number, for example TOOL\T\'5' for tool 5. The row comes
                                         // back as a flat list of columns that the offset helpers
                                         // read by position.
-                                        var oRowData = this.m_oHeidenhainWrapper.GetTableRowData("TOOL\\T\\'" + sActiveTool + "'").ToList();
+                                        var oRowData = this.m_oHeidenhainWrapper.GetTableRowData("TOOL\\T\\'" + sActiveTool + "'").ToList<object>();
                                         DXLogger.Equipment("Defect 8842--GetSubscribedDiscreteData()->Finished calling GetTableRowData()", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                                         // Both offsets come from the same tool row. A
                                         // ToolDiameterOffset subscription therefore fills
@@ -1627,7 +1627,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                                 // The fallback fills all three members so that the ToDictionary
                                 // lookup below never hits a missing key for a path that failed.
                                 StatusInfoValue = new Dictionary<HeidenhainWrapper.StatusInfoMembers, string>
-                                                {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunningState, Constants.UNKNOWN_VALUE}};
+                                                {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunState, Constants.UNKNOWN_VALUE}};
 
                                 DXLogger.Equipment(
                                     "Error returning controller mode for path \"" + sPathName + "\": " + exc.Message + ".",
@@ -1819,7 +1819,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             catch (Exception exc)
                             {
                                 StatusInfoValue = new Dictionary<HeidenhainWrapper.StatusInfoMembers, string>
-                                                {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunningState, Constants.UNKNOWN_VALUE}};
+                                                {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunState, Constants.UNKNOWN_VALUE}};
 
                                 DXLogger.Equipment(
                                     "Error returning estop state for path \"" + sPathName + "\": " + exc.Message + ".",
@@ -2271,7 +2271,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         catch (Exception exc)
                         {
                             StatusInfoValue = new Dictionary<HeidenhainWrapper.StatusInfoMembers, string>
-                                            {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunningState, Constants.UNKNOWN_VALUE}};
+                                            {{HeidenhainWrapper.StatusInfoMembers.ControllerMode, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.EstopState, Constants.UNKNOWN_VALUE}, {HeidenhainWrapper.StatusInfoMembers.RunState, Constants.UNKNOWN_VALUE}};
 
                             DXLogger.Equipment(
                                 "Error returning running state for path \"" + sPathName + "\": " + exc.Message + ".",
@@ -2281,7 +2281,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     }
                 }
 
-                eRunningStates = diStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[HeidenhainWrapper.StatusInfoMembers.RunningState]);
+                eRunningStates = diStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[HeidenhainWrapper.StatusInfoMembers.RunState]);
 
                 return eRunningStates;
             }
@@ -2338,13 +2338,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                             }
                             catch (Exception exc)
                             {
-                                // All three signal keys are seeded so the modeT lookup cannot
+                                // All three signal keys are seeded so the SingleBlock lookup cannot
                                 // throw for a path whose read failed.
                                 StatusInfoValue = new Dictionary<HeidenhainWrapper.Signals, string>
                                                 {
-                                                    {HeidenhainWrapper.Signals.programrunmode, Constants.UNKNOWN_VALUE},
-                                                    {HeidenhainWrapper.Signals.modeO, Constants.UNKNOWN_VALUE},
-                                                    {HeidenhainWrapper.Signals.modeT, Constants.UNKNOWN_VALUE}
+                                                    {HeidenhainWrapper.Signals.Mode, Constants.UNKNOWN_VALUE},
+                                                    {HeidenhainWrapper.Signals.OptionalBlockSkip, Constants.UNKNOWN_VALUE},
+                                                    {HeidenhainWrapper.Signals.SingleBlock, Constants.UNKNOWN_VALUE}
                                                 };
 
                                 DXLogger.Equipment(
@@ -2355,9 +2355,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                         }
                     }
 
-                    // Single block is read from the modeT signal value and passed through
+                    // Single block is read from the SingleBlock signal value and passed through
                     // unconverted.
-                    eSingleBlocks = diStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[HeidenhainWrapper.Signals.modeT]);
+                    eSingleBlocks = diStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[HeidenhainWrapper.Signals.SingleBlock]);
                 }
             }
             catch (Exception exc)
