@@ -1,6 +1,6 @@
 // Stand-in for the central REST server that the DX service calls through the service contracts of
-// Elleza.IXRORIO.Core (names as in 006's ServiceContext.GetServiceURL). Each contract is hosted at
-// http://127.0.0.1:<port>/<ServiceName>/ by a class emitted at start whose methods all hand on to
+// Elleza.IXRORIO.Core (names as in 006's ServiceContext.GetServiceURL). Each contract is served at
+// http://127.0.0.1:<port>/<ServiceName>/ by one class emitted at start whose methods all hand on to
 // Handler.Invoke; GET DX/Ping/ answers the plain text true.
 // Start: mono RestServer.exe [port] [data.json]   (defaults from RestServer.exe.config)
 using System;
@@ -13,7 +13,6 @@ using System.Reflection.Emit;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.ServiceModel.Web;
-using System.Text;
 using System.Threading;
 
 namespace RestServer
