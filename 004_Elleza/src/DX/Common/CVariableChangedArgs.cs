@@ -1,6 +1,6 @@
 using System;
 
-namespace Elleza.DX.Common.WCF.DataContracts
+namespace Elleza.DX.Common
 {
     /// <summary>
     /// Names the variable whose value changed and its path.
