@@ -125,6 +125,19 @@ namespace Elleza.DX.Common.Logging
             }
         }
 
+        /// <summary>
+        /// Logs to the Error log of the equipment whose id the text holds; text that is no id goes
+        /// to the common log.
+        /// </summary>
+        public static void Equipment(Exception pException, string pEquipmentId)
+        {
+            int nEquipmentId;
+            if (int.TryParse(pEquipmentId, out nEquipmentId))
+                Equipment(pException, nEquipmentId, LogHelper.EquipmentAppenderType.Error);
+            else
+                Exception(pException);
+        }
+
         public static void Equipment(Exception pException, int pEquipmentId, LogHelper.EquipmentAppenderType pType, string pGuid = "", string pPrefix = "")
         {
             try
