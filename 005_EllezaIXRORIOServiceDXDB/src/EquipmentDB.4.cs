@@ -546,9 +546,9 @@ namespace Elleza.IXRORIO.Service.DXDB
             var dataEntryRequest = GetEquipmentStatusNoteFromAditionalData(additionalData);
             var byPassEquipmentStatus = ByPassEquipmentStatus(EquipmentID, equipmentStatusId, GetAllCurrentEquipmentStatuses(), dataEntryRequest, GetCurrentEquipmentStatusNotes(EquipmentID));
 
-            // Only this outcome writes a status. DontAddNoteAndDontUpdateEquipmentStatus skips
+            // Only this outcome writes a status. None skips
             // both branches and does nothing.
-            if (byPassEquipmentStatus == ByPassEquipmentStatusNotes.CreateNoteAndThenUpdateEquipmentStatus)
+            if (byPassEquipmentStatus == ByPassEquipmentStatusNotes.Both)
             {
                 var timeStamp = DateTime.Now;
 
@@ -649,7 +649,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 // not the rebuilt timestamp.
                 InsertNotesRequestFromDataEntry(additionalData, StatusNotesUpdateType.AddNote);
             }
-            else if (byPassEquipmentStatus == ByPassEquipmentStatusNotes.DontAddNoteAndUpdateEquipmentStatus)
+            else if (byPassEquipmentStatus == ByPassEquipmentStatusNotes.EquipmentStatusEventOnly)
             {
                 // The status already active matches and notes are involved, so only the note is
                 // recorded, as a duplicate comment. The status itself is not restarted.
@@ -704,7 +704,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         public ByPassEquipmentStatusNotes ByPassEquipmentStatus(int p_equipmentId, int p_equipmentStatusId, List<CurrentEquipmentStatus> p_currentEquipmentStatuses, DataEntryRequest p_dataEntryRequest, string p_currentEquipmentStatusNotes)
         {
-            var byPass = ByPassEquipmentStatusNotes.CreateNoteAndThenUpdateEquipmentStatus;
+            var byPass = ByPassEquipmentStatusNotes.Both;
             // Bypassing is considered only for DX AddStatus and EndStatus requests. Everything
             // else always creates the note and updates the status.
             if (p_dataEntryRequest != null && p_dataEntryRequest.SourceTypeId == (int)DataSource.DX)
@@ -725,7 +725,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     {
                         // if the equipmentstatus is null, we need to add it!!!
                         // if the equipmentstatus name is different, we need to add it!!!
-                            byPass = ByPassEquipmentStatusNotes.CreateNoteAndThenUpdateEquipmentStatus;
+                            byPass = ByPassEquipmentStatusNotes.Both;
                     }
                     else if (equipmentStatus != null && equipmentStatus.equipmentStatusID == p_equipmentStatusId)
                     {
@@ -735,13 +735,13 @@ namespace Elleza.IXRORIO.Service.DXDB
                              string.IsNullOrEmpty(p_dataEntryRequest.Notes)))
                         {
                             // we will need to update the existent equipment status notes!!!
-                            byPass = ByPassEquipmentStatusNotes.DontAddNoteAndUpdateEquipmentStatus;
+                            byPass = ByPassEquipmentStatusNotes.EquipmentStatusEventOnly;
                         }
                         else if (string.IsNullOrEmpty(p_currentEquipmentStatusNotes) &&
                                  string.IsNullOrEmpty(p_dataEntryRequest.Notes))
                         {
                             // we will need to bypass all
-                            byPass = ByPassEquipmentStatusNotes.DontAddNoteAndDontUpdateEquipmentStatus;
+                            byPass = ByPassEquipmentStatusNotes.None;
                         }
                     }
                 }

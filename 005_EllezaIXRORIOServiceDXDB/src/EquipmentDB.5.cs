@@ -32,7 +32,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         {
             int equipStatusId;
             DataEntryRequest notes;
-            var equipmentStatusNotes = ByPassEquipmentStatusNotes.NotByPassed;
+            var equipmentStatusNotes = ByPassEquipmentStatusNotes.Both;
             using (var cn = GetOpenConnection())
             {
                 equipStatusId = EquipmentHelper.GetEquipmentStatusIdForIdentifierAndOperationFromLists(identifier, OperationType, GetAllStatuses(), GetAllEquipmentStatusTypes());
@@ -93,7 +93,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             }
 
             // Notes are written unless the bypass check reported some other outcome.
-            if (equipmentStatusNotes == ByPassEquipmentStatusNotes.NotByPassed ||
+            if (equipmentStatusNotes == ByPassEquipmentStatusNotes.Both ||
                 equipmentStatusNotes == ByPassEquipmentStatusNotes.ActiveRecord)
                 InsertNotesRequestFromDataEntry(additionalData, StatusNotesUpdateType.EndNotes);
         }
@@ -107,7 +107,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             string OperationType,
             string additionalData = "")
         {
-            var equipmentStatusNotes = ByPassEquipmentStatusNotes.NotByPassed;
+            var equipmentStatusNotes = ByPassEquipmentStatusNotes.Both;
             // START CONNECTION //
             using (var cn = GetOpenConnection())
             {
@@ -156,7 +156,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 }
             }
 
-            if (equipmentStatusNotes == ByPassEquipmentStatusNotes.NotByPassed ||
+            if (equipmentStatusNotes == ByPassEquipmentStatusNotes.Both ||
                 equipmentStatusNotes == ByPassEquipmentStatusNotes.ActiveRecord)
                 InsertNotesRequestFromDataEntry(additionalData, StatusNotesUpdateType.EndNotes);
         }
