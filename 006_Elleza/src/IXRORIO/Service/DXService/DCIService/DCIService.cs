@@ -87,6 +87,7 @@ namespace Elleza.IXRORIO.Service.DXService.DCIService
                 m_evtStopWinServiceProcess.Set();
                 DCIUploadQueueHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(triggerWinService);
                 m_timerThread.Dispose();
+                m_timerThread = null;
             }
             catch (Exception ex)
             {

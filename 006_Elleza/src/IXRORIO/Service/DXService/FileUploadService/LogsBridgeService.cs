@@ -90,6 +90,7 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
                 DXDB.Helpers.RequestLogsHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(TriggerWinService);
 
                 this.m_timerThread.Dispose();
+                this.m_timerThread = null;
             }
             catch (Exception x)
             {

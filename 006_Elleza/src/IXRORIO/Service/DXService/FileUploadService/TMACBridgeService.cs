@@ -95,6 +95,7 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
                 // method, not the delegate instance.
                 TMACFileUploadHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(TriggerWinService);
                 m_timerThread.Dispose();
+                m_timerThread = null;
             }
             catch (Exception ex)
             {

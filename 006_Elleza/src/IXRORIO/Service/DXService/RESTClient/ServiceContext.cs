@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -150,22 +152,59 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         }
 
         /// <summary>
-        /// Mono's client cannot write a bare JSON request body; the request is sent as XML, which
-        /// the server reads as well.
+        /// What Mono's web client lacks: it cannot write a bare JSON request body, so requests are
+        /// sent as XML, which the server reads as well; and it cannot read a Stream reply, which is
+        /// read here from the raw body.
         /// </summary>
-        private class XmlRequestBody : IEndpointBehavior, IClientMessageInspector
+        private class MonoWebClient : IEndpointBehavior, IClientMessageInspector
         {
             public void AddBindingParameters(ServiceEndpoint p_endpoint, BindingParameterCollection p_parameters) { }
-            public void ApplyClientBehavior(ServiceEndpoint p_endpoint, ClientRuntime p_runtime) { p_runtime.MessageInspectors.Add(this); }
             public void ApplyDispatchBehavior(ServiceEndpoint p_endpoint, EndpointDispatcher p_dispatcher) { }
             public void Validate(ServiceEndpoint p_endpoint) { }
             public void AfterReceiveReply(ref Message p_reply, object p_state) { }
+
+            public void ApplyClientBehavior(ServiceEndpoint p_endpoint, ClientRuntime p_runtime)
+            {
+                p_runtime.MessageInspectors.Add(this);
+                foreach (var operation in p_endpoint.Contract.Operations.Where(x => x.SyncMethod?.ReturnType == typeof(Stream)))
+                {
+                    var clientOperation = p_runtime.Operations[operation.Name];
+                    clientOperation.Formatter = new StreamReply(clientOperation.Formatter);
+                }
+            }
 
             public object BeforeSendRequest(ref Message p_request, IClientChannel p_channel)
             {
                 if (p_request.Properties.ContainsKey(WebBodyFormatMessageProperty.Name))
                     p_request.Properties[WebBodyFormatMessageProperty.Name] = new WebBodyFormatMessageProperty(WebContentFormat.Xml);
                 return null;
+            }
+
+            private class StreamReply : IClientMessageFormatter
+            {
+                private readonly IClientMessageFormatter m_oFormatter;
+
+                public StreamReply(IClientMessageFormatter p_oFormatter)
+                {
+                    m_oFormatter = p_oFormatter;
+                }
+
+                public Message SerializeRequest(MessageVersion p_version, object[] p_parameters)
+                {
+                    return m_oFormatter.SerializeRequest(p_version, p_parameters);
+                }
+
+                public object DeserializeReply(Message p_reply, object[] p_parameters)
+                {
+                    // Mono keeps a raw reply's body as the Stream of its own message class.
+                    var oRawStream = p_reply.GetType().GetProperty("Stream")?.GetValue(p_reply) as Stream;
+                    if (oRawStream == null)
+                        return new MemoryStream(p_reply.GetReaderAtBodyContents().ReadElementContentAsBase64());
+                    var oStream = new MemoryStream();
+                    oRawStream.CopyTo(oStream);
+                    oStream.Position = 0;
+                    return oStream;
+                }
             }
         }
 
@@ -190,7 +229,8 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 (factory.Endpoint.Binding as WebHttpBinding).CloseTimeout = TimeSpan.FromMinutes(15);
                 (factory.Endpoint.Binding as WebHttpBinding).ReceiveTimeout = TimeSpan.FromMinutes(15);
                 (factory.Endpoint.Binding as WebHttpBinding).SendTimeout = TimeSpan.FromMinutes(15);
-                factory.Endpoint.Behaviors.Add(new XmlRequestBody());
+                factory.Endpoint.Behaviors.Add(new WebHttpBehavior());
+                factory.Endpoint.Behaviors.Add(new MonoWebClient());
 
 
             }

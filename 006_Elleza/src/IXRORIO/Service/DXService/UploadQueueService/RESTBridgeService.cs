@@ -412,6 +412,7 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
                 UploadQueueHelper.TriggerWinServiceEvent -= TriggerWinService;
                 UploadQueueHelper.RemoveUploadSingleRequestCallback(g_oProcessSingleRequest);
                 m_timerThread.Dispose();
+                m_timerThread = null;
             }
             catch (Exception se)
             {
