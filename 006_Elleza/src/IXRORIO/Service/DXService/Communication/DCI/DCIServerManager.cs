@@ -12,7 +12,7 @@ using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 using Elleza.IXRORIO.Service.DXCommon;
 
@@ -38,6 +38,8 @@ using Elleza.DX.Common.Communications.TCP.Helpers;
 
 using Elleza.DX.Service.License;
 using Elleza.DX.Service.Communication;
+
+using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
@@ -138,6 +140,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				stopLicenseChangeCheckTimer();
 				stopServer();
 			}
+		}
+
+		/// <summary>
+		/// Settings of the connected client at p_endpoint, or null; DCIManager answers controller
+		/// requests with them.
+		/// </summary>
+		public DCIClientSettings GetClientSettings(EndPoint p_endpoint)
+		{
+			return m_lstExistingClientsSettings?.FirstOrDefault(x => Equals(x?.RemoteEndPoint, p_endpoint));
 		}
 
 		#endregion Public Methods
@@ -241,7 +252,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 
 				DXLogger.Debug(string.Format("{0} DCI Server: Starting on port {1}...", DateTime.Now, m_nDciPort));
-				m_server = m_tcpServerFactory.CreateTCPServer(m_nDciPort, SupportedProtocol.TCP);
+				m_server = m_tcpServerFactory.CreateTCPServer(m_nDciPort, SupportedProtocol.DCI);
 				m_server.MessageReady += onMessageReady;
 				m_server.ClientAdded += onClientAdded;
 				m_server.ClientRemoved += onClientRemoved;
@@ -320,7 +331,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				if (msg.MachineID > 0)
 				{
-					DXLogger.Equipment(msgInTxt, msg.MachineID, LogHelper.EquipmentAppenderType.msgOut);
+					DXLogger.Equipment(msgInTxt, msg.MachineID, LogHelper.EquipmentAppenderType.Message);
 				}
 				else
 				{
@@ -329,15 +340,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				switch (msg.MsgResponseType)
 				{
-					case ADCIMessage.MessageResponseType.asynchronous:
+					case ADCIMessage.MessageResponseType.Asynchronous:
 						ProcessAsynchronousMessage(msg, version);
 						break;
-					case ADCIMessage.MessageResponseType.synchronous:
+					case ADCIMessage.MessageResponseType.Synchronous:
 						ProcessSynchronousMessage(msg, e, version);
 						break;
 					default:
 						throw new Exception(
-							$"Unknown Message Response Type. Expecting {ADCIMessage.MessageResponseType.synchronous} or {ADCIMessage.MessageResponseType.asynchronous}.");
+							$"Unknown Message Response Type. Expecting {ADCIMessage.MessageResponseType.Synchronous} or {ADCIMessage.MessageResponseType.Asynchronous}.");
 				}
 			}
 			catch (Exception ex)
@@ -353,7 +364,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					version = "1.0"; // send back the protocol version error with the lowest protocol version to be able to handle the error on the client side
 				}
 
-                msg = new ErrorFactory(version).Create(ADCIMessage.MessageIntent.status, id, name, ex.Message);
+                msg = new ErrorFactory(version).Create(ADCIMessage.MessageIntent.Response, id, name, ex.Message);
 				msg.OriginMessageId = originMsgId;
 				msg.RemoteEndpoint = e.RemoteEndpoint; // we need to overwrite it otherwise the processors will not found equipment for an identical IP but different port!
 				// The error is sent back through the asynchronous path to the sender's endpoint.
@@ -391,9 +402,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					{
 						var remoteEndpoint = client.Client.RemoteEndPoint as IPEndPoint;
 
-						// This compares EndPoint references with ==, not by value. It only matches
-						// when both refer to the same object.
-						if (client.Client.RemoteEndPoint == msg.RemoteEndpoint)
+						if (Equals(client.Client.RemoteEndPoint, msg.RemoteEndpoint))
 						{
 							endpointToDispatch = remoteEndpoint.GetAddressAndPortBytes();
 							sendMsg = dispatchUsingServerTCP = true;
@@ -409,7 +418,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 				if (msg.MachineID > 0)
 				{
-					var equipmentAppenderType = isPlaybackMessage ? LogHelper.EquipmentAppenderType.playback : LogHelper.EquipmentAppenderType.msgOut;
+					var equipmentAppenderType = isPlaybackMessage ? LogHelper.EquipmentAppenderType.DCI : LogHelper.EquipmentAppenderType.Message;
 					DXLogger.Equipment(msgInTxt, msg.MachineID, equipmentAppenderType);
 				}
 				else
@@ -435,14 +444,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 		private void onClientRemoved(object sender, TcpClientArgs e)
 		{
 			var client = e.Client;
-			m_lstExistingClientsSettings.RemoveAll(x => x.RemoteEndPoint == client.Client.RemoteEndPoint);
+			m_lstExistingClientsSettings.RemoveAll(x => Equals(x.RemoteEndPoint, client.Client.RemoteEndPoint));
 		}
 
 		private DCIClientSettings getSettingsForClient(TcpClient p_client)
 		{
 			// Returns null when the client is disconnected or has no settings entry.
 			// ProcessRequest then receives null settings.
-			return m_lstExistingClientsSettings?.FirstOrDefault(x => p_client.Connected && x?.RemoteEndPoint == p_client?.Client?.RemoteEndPoint);
+			return m_lstExistingClientsSettings?.FirstOrDefault(x => p_client.Connected && Equals(x?.RemoteEndPoint, p_client?.Client?.RemoteEndPoint));
 		}
 
 		#endregion Private Methods
@@ -456,9 +465,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			{
 				foreach (var client in m_server.Clients)
 				{
-					// The same endpoint reference comparison is used to find the client that sent
-					// the message.
-					if (client != null && client.Connected && client.Client.RemoteEndPoint == p_msg.RemoteEndpoint)
+					if (client != null && client.Connected && Equals(client.Client.RemoteEndPoint, p_msg.RemoteEndpoint))
 					{
 						var settings = getSettingsForClient(client);
 
@@ -469,7 +476,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
 						if (p_msg.MachineID > 0)
 						{
-							DXLogger.Equipment(msgInTxt, p_msg.MachineID, LogHelper.EquipmentAppenderType.msgOut);
+							DXLogger.Equipment(msgInTxt, p_msg.MachineID, LogHelper.EquipmentAppenderType.Message);
 						}
 						else
 						{
@@ -490,7 +497,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			{
 				foreach (var client in m_server.Clients)
 				{
-					if (client != null && client.Connected && client.Client.RemoteEndPoint == p_msg.RemoteEndpoint)
+					if (client != null && client.Connected && Equals(client.Client.RemoteEndPoint, p_msg.RemoteEndpoint))
 					{
 						var settings = getSettingsForClient(client);
 
@@ -505,7 +512,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						{
 							SCommProviderEventPublisher.Instance.PublishDCIMessage(responseMsg, p_version, true);
 						}
-						else if (responseMsg.MsgIntent != ADCIMessage.MessageIntent.monitor)
+						else if (responseMsg.MsgIntent != ADCIMessage.MessageIntent.Notification)
 						{
 							SCommandPool.ProcessDCIMessage(responseMsg, p_version);
 						}
