@@ -359,7 +359,7 @@ namespace Elleza.DX.Service.Communication
             // variable is appended to the list so it always finds a match for itself.
             List<string> lstVariablesToCollect = variableNamesForExpressions();
 
-            if (this.EnumType == typeof(ScriptVariable) && provider == VPLCCommunicationProvider.Generic)
+            if (this.EnumType == typeof(ScriptVariable) && provider == VPLCCommunicationProvider.Script)
             {
                 lstVariablesToCollect.Add(variableName);
             }
@@ -528,10 +528,8 @@ namespace Elleza.DX.Service.Communication
             {
                 if (cLockedVar.VariableName.Equals(sSearchVariableName) && cLockedVar.Path.Equals(sPath))
                 {
-                    // A DCI record also accepts values requested as DCIEvents. Otherwise the
-                    // record's provider name must start with the requested provider's name, so a
-                    // DCIEvents record matches a DCI request.
-                    bool bAssign = (cLockedVar.Provider == VPLCCommunicationProvider.DCI && p_enumProvider == VPLCCommunicationProvider.DCIEvents) || cLockedVar.Provider.ToString().StartsWith(p_enumProvider.ToString());
+                    // The record's provider name must start with the requested provider's name.
+                    bool bAssign = cLockedVar.Provider.ToString().StartsWith(p_enumProvider.ToString());
                     if (bAssign)
                     {
                         if (p_lstParameters.Count > 0 || cLockedVar.Parameters.Count > 0)
@@ -789,7 +787,7 @@ namespace Elleza.DX.Service.Communication
 
             if (m_tPacedTask != null)
             {
-                if (m_tPacedTask.ThreadState != ThreadState.Stopped || m_tPacedTask.ThreadState != ThreadState.StopRequested)
+                if (m_tPacedTask.ThreadState != ThreadState.Stopped && m_tPacedTask.ThreadState != ThreadState.StopRequested)
                 {
                     // Waits at most JOIN_TIMEOUT (100 ms) for the loop to notice the stop signal
                     // before aborting the thread.
@@ -866,7 +864,14 @@ namespace Elleza.DX.Service.Communication
 
                     m_bPollSuccessful = false;
 
-                    foreach (CLockedVariableData cVar in m_lstLockedData)
+                    CLockedVariableData[] arrLockedData;
+
+                    lock (m_lstLockedData)
+                    {
+                        arrLockedData = m_lstLockedData.ToArray();
+                    }
+
+                    foreach (CLockedVariableData cVar in arrLockedData)
                     {
 
                         lock (m_lstLockedData)
@@ -879,7 +884,7 @@ namespace Elleza.DX.Service.Communication
                             }
                             catch (VariableAssignmentException varEx)
                             {
-                                DXLogger.Equipment(varEx, m_sParentName, LogHelper.EquipmentAppenderType.Event, m_sParentGuid);
+                                DXLogger.Equipment(varEx, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
                             }
                             catch (Exception)
                             {
@@ -922,7 +927,7 @@ namespace Elleza.DX.Service.Communication
 
                     if (m_bPollSuccessful)
                     {
-                        DXLogger.Equipment($"Poll Successful for {this.CommunicationProvider.ToString()}", m_sParentName, LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                        DXLogger.Equipment($"Poll Successful for {this.CommunicationProvider.ToString()}", m_sParentName, LogHelper.EquipmentAppenderType.Polling, m_sParentGuid);
                     }
 
                     KeepOpen = bKeepOpenExistingVal;
@@ -940,15 +945,15 @@ namespace Elleza.DX.Service.Communication
             }
             catch (Exception ex)
             {
-                // Any exception ends polling and reports Aborted to observers.
+                // Any exception ends polling and reports Faulted to observers.
                 // ThreadAbortException comes from Start or Stop aborting the thread, so it is not
                 // logged.
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Aborted));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
 
                 // Thread is being deliberately stopped.
                 if (!(ex is ThreadAbortException))
                 {
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Event, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
                 }
             }
             finally

@@ -1,9 +1,7 @@
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Versions;
 using Elleza.DX.Common;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.DX.Common.WCF.DataContracts.Shared;
 using Elleza.DX.PortableLogicEngine.DataTypes;
 using Elleza.DX.Service.Communication.DataEntry;
 using Elleza.DX.Service.Communication.DataListener;
@@ -12,11 +10,11 @@ using Elleza.DX.Service.Communication.Messaging;
 using Elleza.DX.Service.Communication.MTConnect;
 using Elleza.DX.Service.Communication.PCSDB;
 using Elleza.DX.Service.Communication.SRC;
+using Elleza.DX.Service.Communication.SystemManager;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Event;
-using Elleza.IXRORIO.Service.DXCommon.Protocol;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXService.Communication.DCI;
 using Elleza.IXRORIO.Service.DXService.Communication.Dornier;
@@ -38,6 +36,8 @@ namespace Elleza.DX.Service.Communication
     /// <summary>
     /// Runs one command's sources, targets and expression manager through the states INITIALIZING,
     /// RUNNING, STOPPING, STOPPED and FAULTED, and observes their thread states to catch faults.
+    /// These are VPLCCommunicationState Created (INITIALIZED), Opening (INITIALIZING), Opened
+    /// (RUNNING), Closing (STOPPING), Closed (STOPPED), Faulted (FAULTED) and NONE (UNDEFINED).
     /// </summary>
     public class CCommandManager : ICommunicationThreadObserver, IDisposable
     {
@@ -130,9 +130,9 @@ namespace Elleza.DX.Service.Communication
         /// </summary>
         public void StateChanged(ICommunicationThreadSubject sender, CThreadStateChangeArgs e)
         {
-            if (e.CurrentState == VPLCCommunicationState.FAULTED)
+            if (e.CurrentState == VPLCCommunicationState.Faulted)
             {
-                m_enumState = VPLCCommunicationState.FAULTED;
+                m_enumState = VPLCCommunicationState.Faulted;
                 // The state is set before Stop is called. Stop keeps FAULTED, posts no STOPPED
                 // change, and works even while Start is still INITIALIZING. The Set wakes the wait
                 // loop in Start.
@@ -159,8 +159,8 @@ namespace Elleza.DX.Service.Communication
 
             // Sources and targets are built before the expressions. Each call handles only objects
             // of its own role.
-            createCommMgrs(VPLCCommunicationProviderRole.SOURCE, SourceMgrs, p_oCommandWDC);
-            createCommMgrs(VPLCCommunicationProviderRole.TARGET, TargetMgrs, p_oCommandWDC);
+            createCommMgrs(VPLCCommunicationProviderRole.Source, SourceMgrs, p_oCommandWDC);
+            createCommMgrs(VPLCCommunicationProviderRole.Target, TargetMgrs, p_oCommandWDC);
             createExpressions(p_oCommandWDC);
 
             if (m_hSpawnedThreadFaulted == null)
@@ -170,7 +170,7 @@ namespace Elleza.DX.Service.Communication
                 m_hSpawnedThreadFaulted = new EventWaitHandle(false, EventResetMode.AutoReset);
             }
 
-            m_enumState = VPLCCommunicationState.INITIALIZED;
+            m_enumState = VPLCCommunicationState.Created;
 
         }
 
@@ -192,11 +192,11 @@ namespace Elleza.DX.Service.Communication
             // Only states not listed here skip the refresh, such as INITIALIZING and STOPPING. A
             // RUNNING command is also rebuilt: initializeMe stops its managers, creates new ones
             // and leaves the state INITIALIZED without starting them.
-            if (CommunicationState != VPLCCommunicationState.RUNNING
-                && CommunicationState != VPLCCommunicationState.STOPPED
-                && CommunicationState != VPLCCommunicationState.UNDEFINED
-                && CommunicationState != VPLCCommunicationState.FAULTED
-                && CommunicationState != VPLCCommunicationState.INITIALIZED)
+            if (CommunicationState != VPLCCommunicationState.Opened
+                && CommunicationState != VPLCCommunicationState.Closed
+                && CommunicationState != VPLCCommunicationState.NONE
+                && CommunicationState != VPLCCommunicationState.Faulted
+                && CommunicationState != VPLCCommunicationState.Created)
             {
                 return;
             }
@@ -241,13 +241,13 @@ namespace Elleza.DX.Service.Communication
                         // is skipped without a log entry.
                         switch (oCommObject.Provider)
                         {
-                            case VPLCCommunicationProvider.IXRORIO_DCI:
+                            case VPLCCommunicationProvider.DCI:
                                 oCommObjectMgr = new DCIManager(m_sCommandName, m_sCommandGuid, m_equipmentID);
                                 break;
-                            case VPLCCommunicationProvider.FOCAS:
+                            case VPLCCommunicationProvider.Focas:
                                 oCommObjectMgr = new CFocasManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.DORNIER:
+                            case VPLCCommunicationProvider.Dornier:
                                 // The endian setting is read when the manager is created and is
                                 // read again only when managers are rebuilt.
                                 oCommObjectMgr = new DornierManager(m_sCommandName, m_sCommandGuid, m_equipmentID, Elleza.IXRORIO.Service.DXCommon.UserConfiguration.Current.ChangeEndian);
@@ -258,55 +258,57 @@ namespace Elleza.DX.Service.Communication
                             case VPLCCommunicationProvider.SRCE:
                                 oCommObjectMgr = new SRCEManager(m_sCommandName, m_sCommandGuid, m_equipmentID);
                                 break;
-                            case VPLCCommunicationProvider.DATA_LISTENER_TCP:
+                            case VPLCCommunicationProvider.ListenerTCP:
                                 oCommObjectMgr = new DataListenerTCPManager(m_sCommandName, m_sCommandGuid);
                                 break;
-                            case VPLCCommunicationProvider.DATA_LISTENER_SERIAL:
+                            case VPLCCommunicationProvider.ListenerSerial:
                                 oCommObjectMgr = new DataListenerSerialManager(m_sCommandName, m_sCommandGuid);
                                 break;
-                            case VPLCCommunicationProvider.IXRORIO_DB:
+                            case VPLCCommunicationProvider.PCSDB:
                                 oCommObjectMgr = new PCSDBManager(m_sCommandName, m_sCommandGuid, m_equipmentID);
                                 break;
-                            case VPLCCommunicationProvider.DATA_ENTRY:
+                            case VPLCCommunicationProvider.DataEntry:
                                 oCommObjectMgr = new DataEntryManager(m_sCommandName, m_sCommandGuid, m_equipmentID);
                                 break;
-                            case VPLCCommunicationProvider.MESSAGING:
-                                oCommObjectMgr = new MessagingTargetManager(m_sCommandName, m_sCommandGuid, m_equipmentID, VPLCCommunicationProvider.MESSAGING);
+                            case VPLCCommunicationProvider.EmailTarget:
+                                oCommObjectMgr = new MessagingTargetManager(m_sCommandName, m_sCommandGuid, m_equipmentID, VPLCCommunicationProvider.EmailTarget);
                                 break;
-                            case VPLCCommunicationProvider.MESSAGING_ALERT:
-                                oCommObjectMgr = new MessagingTargetManager(m_sCommandName, m_sCommandGuid, m_equipmentID, VPLCCommunicationProvider.MESSAGING_ALERT);
+                            case VPLCCommunicationProvider.TeamsChannelTarget:
+                                oCommObjectMgr = new MessagingTargetManager(m_sCommandName, m_sCommandGuid, m_equipmentID, VPLCCommunicationProvider.TeamsChannelTarget);
                                 break;
-                            case VPLCCommunicationProvider.MTCONNECT:
+                            case VPLCCommunicationProvider.MTC:
                                 oCommObjectMgr = new CMTConnectManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.MT_MACHINE_AGENT:
+                            case VPLCCommunicationProvider.TMAC:
                                 oCommObjectMgr = new CTMACManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.SCRIPT:
+                            case VPLCCommunicationProvider.Script:
                                 oCommObjectMgr = new Elleza.IXRORIO.Service.DXService.Communication.Script.ScriptManager(m_sCommandName, m_sCommandGuid, this);
                                 break;
-                            case VPLCCommunicationProvider.OPC_UA:
+                            case VPLCCommunicationProvider.OPCUA:
                                 oCommObjectMgr = new COPCUAManager(m_sCommandName, m_sCommandGuid);
                                 break;
-                            case VPLCCommunicationProvider.HAAS_NGC:
+                            case VPLCCommunicationProvider.HaasNGC:
                                 oCommObjectMgr = new CHaasNGCManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.MODBUS_TCP:
+                            case VPLCCommunicationProvider.ModbusTCP:
                                 oCommObjectMgr = new ModbusTCPManager(m_sCommandName, m_sCommandGuid, m_equipmentID);
                                 break;
-                            case VPLCCommunicationProvider.OKUMA_THINC_API:
+                            case VPLCCommunicationProvider.OkumaTHINC:
                                 oCommObjectMgr = new OkumaTHINCManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.HEIDENHAIN:
+                            case VPLCCommunicationProvider.Heidenhain:
                                 oCommObjectMgr = new HeidenhainManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.SIEMENS_OPC_UA:
+                            case VPLCCommunicationProvider.SiemensOPCUA:
                                 oCommObjectMgr = new SiemensOPCUAManager(m_sCommandName, m_sCommandGuid);
                                 break;
-                            case VPLCCommunicationProvider.MAZAK:
+                            case VPLCCommunicationProvider.Mazak:
                                 oCommObjectMgr = new MazakManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                        }
+                            case VPLCCommunicationProvider.System:
+                                oCommObjectMgr = new CSystemManager(m_sCommandName, m_sCommandGuid);
+                                break;                        }
 
                         if (oCommObjectMgr != null)
                         {
@@ -316,10 +318,10 @@ namespace Elleza.DX.Service.Communication
 
                             switch (p_enumRole)
                             {
-                                case VPLCCommunicationProviderRole.TARGET:
+                                case VPLCCommunicationProviderRole.Target:
                                     oCommObjectMgr.CreateTarget(oCommObject);
                                     break;
-                                case VPLCCommunicationProviderRole.SOURCE:
+                                case VPLCCommunicationProviderRole.Source:
                                     oCommObjectMgr.CreateSource(oCommObject, p_oCommandWDC.ExpressionList, scriptsVars);
                                     break;
                             }
@@ -333,19 +335,19 @@ namespace Elleza.DX.Service.Communication
             {
                 // Errors, including a NONE role, are logged rather than thrown. The list may then
                 // be empty or partial, and the count checks in Start reject an empty one.
-                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
             }
         }
 
         private Dictionary<string, string> GetVariablesFromScript(CVPLCCommandWDC cvplcCommandWdc)
         {
             var dic = new Dictionary<string, string>();
-            foreach (var ovp in cvplcCommandWdc.CommObjectList.Where(x => x.Provider == VPLCCommunicationProvider.SCRIPT).Select(x => x.ConnectionDictList.SingleOrDefault(d => d.Key == "ScriptID")))
+            foreach (var ovp in cvplcCommandWdc.CommObjectList.Where(x => x.Provider == VPLCCommunicationProvider.Script).Select(x => x.ConnectionDictList.SingleOrDefault(d => d.Key == "ScriptID")))
             {
                 // int.Parse runs inside the predicate for each cached script. An exception from it
                 // or from either SingleOrDefault escapes to createCommMgrs, which at that point
                 // has already cleared its list, so that role ends with no managers.
-                byte[] fileContents = DataCache.GetList<DxFile>(DataCache.CachedType.CachedTypeScripts).SingleOrDefault(x => x.DxFileId == int.Parse(ovp.Value))?.DxFileContent;
+                byte[] fileContents = DataCache.GetList<DxFile>(DataCache.CachedType.DXFile).SingleOrDefault(x => x.DxFileId == int.Parse(ovp.Value))?.DxFileContent;
                 if (fileContents != null && fileContents.Length != 0)
                 {
                     // Script files are decoded as UTF-8. Null or empty content adds no variables.
@@ -385,7 +387,7 @@ namespace Elleza.DX.Service.Communication
             }
             catch (Exception e)
             {
-                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
             }
         }
 
@@ -404,7 +406,7 @@ namespace Elleza.DX.Service.Communication
                     }
                     catch (ThreadAbortException tae)
                     {
-                        DXLogger.Equipment("CCommandManager.RefreshExpressions: Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                        DXLogger.Equipment("CCommandManager.RefreshExpressions: Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                     }
                     catch (Exception)
                     {
@@ -415,7 +417,7 @@ namespace Elleza.DX.Service.Communication
                 }
                 catch (Exception e)
                 {
-                    DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                    DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                 }
 
             }
@@ -429,9 +431,9 @@ namespace Elleza.DX.Service.Communication
         /// </summary>
         private bool canStart()
         {
-            return (m_enumState != VPLCCommunicationState.INITIALIZING
-                    && m_enumState != VPLCCommunicationState.RUNNING
-                    && m_enumState != VPLCCommunicationState.STOPPING);
+            return (m_enumState != VPLCCommunicationState.Opening
+                    && m_enumState != VPLCCommunicationState.Opened
+                    && m_enumState != VPLCCommunicationState.Closing);
         }
 
         public void Start()
@@ -444,7 +446,7 @@ namespace Elleza.DX.Service.Communication
                 // INITIALIZED, which is then replaced at once by INITIALIZING.
                 initializeMe(m_CommandWDC);
 
-                m_enumState = VPLCCommunicationState.INITIALIZING;
+                m_enumState = VPLCCommunicationState.Opening;
 
                 // initializeMe has just replaced the ID with the one in the command data. When
                 // that ID is empty, the equipment is matched by name, ignoring case.
@@ -461,10 +463,10 @@ namespace Elleza.DX.Service.Communication
 
                 // Both alerts are posted before the throw. The catch below then posts FAULTED and
                 // "Can't Start" and stops the managers.
-                if (equipmentLicense == LicenseType.NONE)
+                if (equipmentLicense == LicenseType.NoLicense)
                 {
-                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.EQUIPMENT_ALERTS, $"Equipment: [{m_sCommandName}] is licensed for {equipmentLicense} and Equipment ID {m_equipmentID}", m_sCommandGuid);
-                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.EQUIPMENT_ALERTS, "Invalid License for Equipment [" + m_sCommandName + "]", m_sCommandGuid);
+                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.Error, $"Equipment: [{m_sCommandName}] is licensed for {equipmentLicense} and Equipment ID {m_equipmentID}", m_sCommandGuid);
+                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.Error, "Invalid License for Equipment [" + m_sCommandName + "]", m_sCommandGuid);
                     throw new Exception($"Invalid License for Equipment [{m_sCommandName}]");
                 }
 
@@ -571,7 +573,7 @@ namespace Elleza.DX.Service.Communication
 
                 // A fault during the wait has already been handled by StateChanged, which stopped
                 // every manager and posted FAULTED. The expressions are therefore not started.
-                if (m_enumState == VPLCCommunicationState.FAULTED) { return; }
+                if (m_enumState == VPLCCommunicationState.Faulted) { return; }
 
                 // Expressions start only after the sources have signalled or the wait loop has
                 // ended.
@@ -581,23 +583,23 @@ namespace Elleza.DX.Service.Communication
                     ((CExpressionManager)expMgr).Attach(this);
                 }
 
-                m_enumState = VPLCCommunicationState.RUNNING;
+                m_enumState = VPLCCommunicationState.Opened;
                 AlertsPublisher.Instance.PostCommandStateChange(m_sCommandGuid, m_enumState);
 
             }
             catch (Exception e)
             {
-                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
 
                 // Stop returns at once while the state is INITIALIZING, so the state has to become
                 // FAULTED before the Stop call below can release the managers. If StateChanged
                 // already set FAULTED, it has also posted the state, so nothing is posted twice.
-                if (m_enumState != VPLCCommunicationState.FAULTED)
+                if (m_enumState != VPLCCommunicationState.Faulted)
                 {
                     //faulted will be set anyway, but events can reach munin too soon compared to the exception
-                    m_enumState = VPLCCommunicationState.FAULTED;
+                    m_enumState = VPLCCommunicationState.Faulted;
                     AlertsPublisher.Instance.PostCommandStateChange(m_sCommandGuid, m_enumState);
-                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.EQUIPMENT_ALERTS, "Command [" + m_sCommandName + "] Can't Start", m_sCommandGuid);
+                    AlertsPublisher.Instance.PostAlert(VPLCSubscriptionEvent.Error, "Command [" + m_sCommandName + "] Can't Start", m_sCommandGuid);
                 }
 
                 Stop();
@@ -612,7 +614,7 @@ namespace Elleza.DX.Service.Communication
             }
 
             //only one DATA_LISTENER >>>>> 
-            List<CCommObjectWDC> lstTCPListener = p_commandWDC.CommObjectList.Where(x => x.Provider == VPLCCommunicationProvider.DATA_LISTENER_TCP).ToList();
+            List<CCommObjectWDC> lstTCPListener = p_commandWDC.CommObjectList.Where(x => x.Provider == VPLCCommunicationProvider.ListenerTCP).ToList();
 
             if (lstTCPListener == null || lstTCPListener.Count == 0)
             {
@@ -624,7 +626,7 @@ namespace Elleza.DX.Service.Communication
 
             foreach (CCommObjectWDC cmdObj in lstTCPListener)
             {
-                if (cmdObj.Provider == VPLCCommunicationProvider.DATA_LISTENER_TCP)
+                if (cmdObj.Provider == VPLCCommunicationProvider.ListenerTCP)
                 {
                     lstSourcePorts.Add(cmdObj.GetSourcePort());
                     lstSourceNames.Add(cmdObj.GetSourceName());
@@ -667,9 +669,9 @@ namespace Elleza.DX.Service.Communication
         /// </summary>
         private bool canStop()
         {
-            return (m_enumState != VPLCCommunicationState.STOPPED
-                    && m_enumState != VPLCCommunicationState.STOPPING
-                    && m_enumState != VPLCCommunicationState.INITIALIZING);
+            return (m_enumState != VPLCCommunicationState.Closed
+                    && m_enumState != VPLCCommunicationState.Closing
+                    && m_enumState != VPLCCommunicationState.Opening);
         }
 
         public void Stop()
@@ -679,9 +681,9 @@ namespace Elleza.DX.Service.Communication
             try
             {
 
-                if (m_enumState != VPLCCommunicationState.FAULTED)
+                if (m_enumState != VPLCCommunicationState.Faulted)
                 {
-                    m_enumState = VPLCCommunicationState.STOPPING;
+                    m_enumState = VPLCCommunicationState.Closing;
                 }
 
                 // Expressions are stopped first, then targets, then sources. Detach failures are
@@ -696,7 +698,7 @@ namespace Elleza.DX.Service.Communication
                         }
                         catch (ThreadAbortException tae)
                         {
-                            DXLogger.Equipment("CCommandManager.Stop (expression): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                            DXLogger.Equipment("CCommandManager.Stop (expression): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                         }
                         catch (Exception)
                         {
@@ -706,7 +708,7 @@ namespace Elleza.DX.Service.Communication
                     }
                     catch (Exception e)
                     {
-                        DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                        DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                     }
                 }
 
@@ -720,7 +722,7 @@ namespace Elleza.DX.Service.Communication
                         }
                         catch (ThreadAbortException tae)
                         {
-                            DXLogger.Equipment("CCommandManager.Stop (target): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                            DXLogger.Equipment("CCommandManager.Stop (target): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                         }
                         catch (Exception)
                         {
@@ -730,7 +732,7 @@ namespace Elleza.DX.Service.Communication
                     }
                     catch (Exception e)
                     {
-                        DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                        DXLogger.Equipment(e, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                     }
                 }
 
@@ -744,7 +746,7 @@ namespace Elleza.DX.Service.Communication
                         }
                         catch (ThreadAbortException tae)
                         {
-                            DXLogger.Equipment("CCommandManager.Stop (source): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                            DXLogger.Equipment("CCommandManager.Stop (source): Thread was aborted! Let's see what happened: " + tae.Message + "\n" + tae.StackTrace, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                         }
                         catch (Exception)
                         {
@@ -759,17 +761,17 @@ namespace Elleza.DX.Service.Communication
                         // one logged. It is not logged a second time here.
                         if (!(ex is ThreadAbortException))
                         {
-                            DXLogger.Equipment(ex, m_sCommandName, LogHelper.EquipmentAppenderType.QRF, m_sCommandGuid, "");
+                            DXLogger.Equipment(ex, m_sCommandName, LogHelper.EquipmentAppenderType.Error, m_sCommandGuid, "");
                         }
                     }
                 }
 
                 // A FAULTED state is kept and not reported as STOPPED. STOPPING is left only
                 // through this assignment; while it holds, both Start and Stop return at once.
-                if (m_enumState != VPLCCommunicationState.FAULTED)
+                if (m_enumState != VPLCCommunicationState.Faulted)
                 {
-                    AlertsPublisher.Instance.PostCommandStateChange(m_sCommandGuid, VPLCCommunicationState.STOPPED);
-                    m_enumState = VPLCCommunicationState.STOPPED;
+                    AlertsPublisher.Instance.PostCommandStateChange(m_sCommandGuid, VPLCCommunicationState.Closed);
+                    m_enumState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception)
@@ -831,7 +833,7 @@ namespace Elleza.DX.Service.Communication
                 SCommProviderEventPublisher.Instance.PublishDCIMessage(dciError, p_version, true);
 
                 // log the error
-                DXLogger.Equipment(m_sCommandName + ": ERROR: " + message, p_dciMessage.MachineName, LogHelper.EquipmentAppenderType.QRF, "", "");
+                DXLogger.Equipment(m_sCommandName + ": ERROR: " + message, p_dciMessage.MachineName, LogHelper.EquipmentAppenderType.Error, "", "");
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
 
 
 namespace Elleza.DX.Service.Communication

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common;
-using Elleza.IXRORIO.Service.DXService.Communication.Event;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Service.DXService.Communication;
 using Elleza.IXRORIO.Service.DXDB;
@@ -124,10 +123,10 @@ namespace Elleza.DX.Service.Communication
                         {
                             var previousState = m_previousCommandStates.Where(x => x.GUID == currentState?.GUID).FirstOrDefault();
                             // A command seen for the first time records an event only if it is
-                            // already connected; any other first state is just remembered.
+                            // already running (Opened); any other first state is just remembered.
                             if (previousState == null)
                             {
-                                if (currentState.State == VPLCCommunicationState.Connected)
+                                if (currentState.State == VPLCCommunicationState.Opened)
                                 {
                                     QueueConnectivityEvent(currentState);
                                 }
@@ -136,17 +135,17 @@ namespace Elleza.DX.Service.Communication
                             }
                             else if (currentState.State != previousState.State)
                             {
-                                // Only changes into or out of Connected are queued; for example, a
-                                // change from Connecting to NotConnected is only stored.
-                                if (currentState.State == VPLCCommunicationState.Connected
-                                    || previousState.State == VPLCCommunicationState.Connected)
+                                // Only changes into or out of Opened are queued; for example, a
+                                // change from Opening to Closed is only stored.
+                                if (currentState.State == VPLCCommunicationState.Opened
+                                    || previousState.State == VPLCCommunicationState.Opened)
                                 {
                                     QueueConnectivityEvent(currentState);
                                 }
 
                                 previousState.State = currentState.State;
                             }
-                            else if (currentState.State == VPLCCommunicationState.ReadyToRestart
+                            else if (currentState.State == VPLCCommunicationState.NONE
                                 && m_connectivityEventMonitor.IsEquipmentConnectivityCurrentlyActive(currentState.EquipmentID))
                             {
                                 QueueConnectivityEvent(currentState);
@@ -170,9 +169,9 @@ namespace Elleza.DX.Service.Communication
 
 		public void StartStoppedAutomaticEquipment()
 		{
-			// Any Automatic command that is neither Started nor Connected is started on every
-			// poll, including ones still Connecting.
-			var lstStoppedEquipment = m_currentCommandStates.Where(x => x.Startup == VPLCStartupType.Automatic && x.State != VPLCCommunicationState.Started && x.State != VPLCCommunicationState.Connected);
+			// Any Automatic command that is neither starting (Opening) nor running (Opened) is
+			// started on every poll.
+			var lstStoppedEquipment = m_currentCommandStates.Where(x => x.Startup == VPLCStartupType.Automatic && x.State != VPLCCommunicationState.Opening && x.State != VPLCCommunicationState.Opened);
 
 			Defect8710Debug(lstStoppedEquipment);
 			// ToList fixes the set before starting, because StartCommand can change the states
@@ -210,8 +209,8 @@ namespace Elleza.DX.Service.Communication
 			if (!bIsParsed) { return; }
 			if (nEquipmentId < 1) { throw new ArgumentException("p_nEquipmentId"); }
 
-			// Every state except Connected is recorded as 0.
-			if (p_oCommandState.State == VPLCCommunicationState.Connected)
+			// Every state except Opened is recorded as 0.
+			if (p_oCommandState.State == VPLCCommunicationState.Opened)
 			{
 				m_connectivityEventMonitor.InsertCurrentConnectivityEventCache(nEquipmentId, ConnectivityType.Automation, 1);
 			}

@@ -110,12 +110,12 @@ namespace Elleza.DX.Service.Communication
 
 			foreach (CCommandManager commandMgr in m_lstCommands)
 			{
-				// Only commands in these four states take the new settings; Started,
-				// ReadyToRestart or StopReady commands keep their old ones.
-				if (commandMgr.CommunicationState == VPLCCommunicationState.Connected 
-					|| commandMgr.CommunicationState == VPLCCommunicationState.NotConnected
-               || commandMgr.CommunicationState == VPLCCommunicationState.Connecting
-               || commandMgr.CommunicationState == VPLCCommunicationState.Disconnecting)
+				// Only commands in these four states (running, stopped, starting, stopping) take the
+				// new settings; unknown (NONE) or Faulted commands keep their old ones.
+				if (commandMgr.CommunicationState == VPLCCommunicationState.Opened 
+					|| commandMgr.CommunicationState == VPLCCommunicationState.Closed
+               || commandMgr.CommunicationState == VPLCCommunicationState.Opening
+               || commandMgr.CommunicationState == VPLCCommunicationState.Closing)
 				{
 					foreach (CVPLCCommandWDC wdCommand in lstCmdWDC)
 					{
@@ -230,8 +230,8 @@ namespace Elleza.DX.Service.Communication
 					return commandMgr.CommunicationState;
 				}
 			}
-			// An unknown GUID reports ReadyToRestart.
-			return VPLCCommunicationState.ReadyToRestart;
+			// An unknown GUID reports NONE.
+			return VPLCCommunicationState.NONE;
 		}
 
 		private List<CCommandManager> getEquipmentList()
@@ -260,10 +260,10 @@ namespace Elleza.DX.Service.Communication
 				}
 				if (!exist)
 				{
-					// Commands that are already NotConnected or StopReady are removed without
-					// being stopped.
-					if (commandMgr.CommunicationState != VPLCCommunicationState.NotConnected  && 
-						commandMgr.CommunicationState != VPLCCommunicationState.StopReady)
+					// Commands that are already Closed or Faulted are removed without being
+					// stopped.
+					if (commandMgr.CommunicationState != VPLCCommunicationState.Closed  && 
+						commandMgr.CommunicationState != VPLCCommunicationState.Faulted)
 					{
 						commandMgr.Stop();
 					}
@@ -299,7 +299,7 @@ namespace Elleza.DX.Service.Communication
                 // Error built to reply to its message ID and endpoint.
                 if (errorMessage == null)
                 {
-                    errorMessage = new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Post, p_dciMessage.MachineID, p_dciMessage.MachineName, $"Equipment {p_dciMessage.MachineName} is not connected to the DX Service and cannot process this request.");
+                    errorMessage = new ErrorFactory(p_version).Create(ADCIMessage.MessageIntent.Request, p_dciMessage.MachineID, p_dciMessage.MachineName, $"Equipment {p_dciMessage.MachineName} is not connected to the DX Service and cannot process this request.");
                     errorMessage.OriginMessageId = p_dciMessage.MessageId;
                     errorMessage.RemoteEndpoint = p_dciMessage.RemoteEndpoint;
                 }

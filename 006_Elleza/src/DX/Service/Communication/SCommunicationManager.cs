@@ -8,7 +8,6 @@ using Elleza.DX.Service.WCF.ServerConfiguration;
 using Elleza.DX.Common.WCF.DataContracts;
 
 using System.Reflection;
-using Elleza.DX.Common.Interfaces;
 
 namespace Elleza.DX.Service.Communication
 {

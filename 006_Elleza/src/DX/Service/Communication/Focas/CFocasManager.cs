@@ -70,7 +70,7 @@ namespace Elleza.DX.Service.Communication.Focas
 
         public override VPLCCommunicationProvider CommunicationProvider
         {
-            get { return VPLCCommunicationProvider.LogicEngineProvider2; }
+            get { return VPLCCommunicationProvider.Focas; }
         }
 
         #region Constructors

@@ -33,7 +33,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
         public override VPLCCommunicationProvider CommunicationProvider
         {
-            get { return VPLCCommunicationProvider.LogicEngineProvider3; }
+            get { return VPLCCommunicationProvider.MTC; }
         }
 
         public string MTConnectHost

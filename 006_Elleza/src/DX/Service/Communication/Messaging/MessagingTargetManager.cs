@@ -11,7 +11,7 @@ using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using Elleza.DX.Service.License;
-using Elleza.IXRORIO.Core.LicenseEnums;
+using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DX.Service.Communication.Messaging
 {
@@ -59,12 +59,12 @@ namespace Elleza.DX.Service.Communication.Messaging
         /// </summary>
         /// <param name="p_sCommandName">Associated command's name</param>
         /// <param name="p_sCommandGuid">Associated command's GUID</param>
-        public MessagingTargetManager(string p_sCommandName, string p_sCommandGuid, string equipmentID, VPLCCommunicationProvider p_oCommunicationProvider = VPLCCommunicationProvider.Messaging)
+        public MessagingTargetManager(string p_sCommandName, string p_sCommandGuid, string equipmentID, VPLCCommunicationProvider p_oCommunicationProvider = VPLCCommunicationProvider.EmailTarget)
             : base(p_sCommandName, p_sCommandGuid)
         {
             KeepOpen = true;
             m_equipmentID = equipmentID;
-            Role = VPLCCommunicationProviderRole.Client;
+            Role = VPLCCommunicationProviderRole.Target;
             m_oCommunicationProvider = p_oCommunicationProvider;
         }
 
@@ -101,7 +101,7 @@ namespace Elleza.DX.Service.Communication.Messaging
         /// </summary>
         public override void Open()
         {
-            ConnectionState = VPLCCommunicationState.Open;
+            ConnectionState = VPLCCommunicationState.Opened;
         }
 
         
@@ -182,7 +182,7 @@ namespace Elleza.DX.Service.Communication.Messaging
             {
                 DXLogger.Equipment(
                  $"Message [{templateName}] cannot be processed because it is licensed for [Silver] while the equipment is licensed for [{equipmentLicense}], To process the messages please upgrade the equipment license to [Silver].",
-                 m_sParentName, LogHelper.EquipmentAppenderType.DataListener, m_sParentGuid);
+                 m_sParentName, LogHelper.EquipmentAppenderType.Message, m_sParentGuid);
             }
 
             return allowAccess;
@@ -223,17 +223,17 @@ namespace Elleza.DX.Service.Communication.Messaging
         /// <returns></returns>
         private MessagingTemplateTarget communicationProviderToMessagingTemplateTarget(VPLCCommunicationProvider p_commProvider)
         {
-            // Messaging maps to Email and MessagingTemplates maps to Sms. Any other provider gives
-            // None.
+            // EmailTarget maps to Email and TeamsChannelTarget to MicrosoftTeams. Any other
+            // provider gives None.
             MessagingTemplateTarget result = MessagingTemplateTarget.None;
 
             switch (p_commProvider)
             {
-                case VPLCCommunicationProvider.Messaging:
+                case VPLCCommunicationProvider.EmailTarget:
                     result = MessagingTemplateTarget.Email;
                     break;
-                case VPLCCommunicationProvider.MessagingTemplates:
-                    result = MessagingTemplateTarget.Sms;
+                case VPLCCommunicationProvider.TeamsChannelTarget:
+                    result = MessagingTemplateTarget.MicrosoftTeams;
                     break;
             }
 

@@ -6,6 +6,7 @@ using System.Threading;
 using Elleza.DX.Common;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.DX.Common.Logging;
+using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXService.Communication.SRC;
@@ -44,7 +45,7 @@ namespace Elleza.DX.Service.Communication.SRC
         /// <param name="equipmentID"></param>
         public SRCTCPManager(string p_sCommandName, string p_sCommandGuid, string equipmentID) : base(p_sCommandName, p_sCommandGuid, 0)
         {
-            Role = VPLCCommunicationProviderRole.ClientAndServer;
+            Role = VPLCCommunicationProviderRole.Source;
             if (string.IsNullOrEmpty(equipmentID))
             {
                 // When no id is given, the equipment is looked up by a case-insensitive match on
@@ -58,7 +59,7 @@ namespace Elleza.DX.Service.Communication.SRC
             int.TryParse(equipmentID, out m_equipmentID);
         }
 
-        public override void LoadConnectionSettings(List<WCF.DataContracts.CStringDictionaryWDC> p_lstSettingsDict)
+        public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
         {
             foreach (var item in p_lstSettingsDict)
             {
@@ -146,7 +147,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
         public override void Run()
         {
-            if (Role != VPLCCommunicationProviderRole.Client) return;
+            if (Role != VPLCCommunicationProviderRole.Source) return;
             try
             {
                 // With no variables to poll, the thread only signals that it started and then
@@ -372,7 +373,7 @@ namespace Elleza.DX.Service.Communication.SRC
             return false;
         }
 
-        public override string RequestValue(WCF.DataContracts.CVPLCVariable p_oVariable, int p_nTimeout)
+        public override string RequestValue(CVPLCVariable p_oVariable, int p_nTimeout)
         {
             // -1 marks "no enum member matched". The name is compared case-insensitively after
             // trimming.

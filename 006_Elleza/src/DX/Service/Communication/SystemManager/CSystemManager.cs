@@ -16,7 +16,7 @@ namespace Elleza.DX.Service.Communication.SystemManager
     {
         public override Type EnumType { get { return typeof(SystemVariable); } }
 
-        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.CodeSys2; } }
+        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.System; } }
 
         ushort m_ushPort;
         string m_sHost = string.Empty;
@@ -94,7 +94,7 @@ namespace Elleza.DX.Service.Communication.SystemManager
             }
             catch (CConnectionException ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, EquipmentAppenderType.LogFile, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, EquipmentAppenderType.Error, m_sParentGuid);
                 Close();
             }
             catch (Exception ex)

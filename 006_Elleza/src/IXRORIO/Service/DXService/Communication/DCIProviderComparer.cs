@@ -3,8 +3,8 @@ using Elleza.DX.Common;
 namespace Elleza.IXRORIO.Service.DXService.Communication
 {
     /// <summary>
-    /// Treats DCI and DCIQ as the same provider, in either order; all other kinds still need an
-    /// exact match.
+    /// Treats DCI and Vericut (the items a DCI source reads) as the same provider, in either
+    /// order; all other kinds still need an exact match.
     /// </summary>
     class DCIProviderComparer : DefaultProviderComparer
     {
@@ -15,10 +15,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
 
 
 
-            // A non-provider argument becomes null, which never equals DCI or DCIQ.
+            // A non-provider argument becomes null, which never equals DCI or Vericut.
             return base.Equals(prov1, prov2) || 
-                   ((prov1 == VPLCCommunicationProvider.DCI || prov1 == VPLCCommunicationProvider.DCIQ) && 
-                    (prov2 == VPLCCommunicationProvider.DCI || prov2 == VPLCCommunicationProvider.DCIQ));
+                   ((prov1 == VPLCCommunicationProvider.DCI || prov1 == VPLCCommunicationProvider.Vericut) && 
+                    (prov2 == VPLCCommunicationProvider.DCI || prov2 == VPLCCommunicationProvider.Vericut));
         }
     }
 }

@@ -6,7 +6,6 @@ using Elleza.DX.Common.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXCommon.Heidenhain;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Common.Logging;
-using Elleza.IXRORIO.Service.DXCommon.Machine.DCI;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 {
@@ -75,6 +74,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
                 }
 
             }
+        }
+
+        public override void Send(string p_sStringToSend)
+        {
+            // Read-only: like the Mazak manager, a send attempt leaves the connection closed.
+            Close();
+            throw new NotSupportedException("Sending is not supported by the Heidenhain manager.");
         }
 
         public override void Close()

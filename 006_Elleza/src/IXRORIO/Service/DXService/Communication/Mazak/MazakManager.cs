@@ -8,10 +8,8 @@ using Elleza.DX.Common;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.Mazak;
-using Elleza.DX.Common.Mazak.Broker;
 using Elleza.DX.Common.Mazak.Interfaces;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.DX.Service.DataObject;
 namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
 {
     /// <summary>

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elleza.DX.Common;
-using Elleza.IXRORIO.Integration.Common.InterfacesAndClasses;
-using Elleza.IXRORIO.Service.DXCommon.DataObjects;
 using Elleza.DX.Service.Communication;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.IXRORIO.Service.DXService.Helper;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXCommon.Helper;
@@ -18,6 +15,8 @@ using Elleza.IXRORIO.Service.DXService.Communication.Helper;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXCommon.Modbus;
+using CustomVariable = Elleza.IXRORIO.Service.DXDB.Entities.CustomVariable;
+using EquipmentCommunicationSetting = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentCommunicationSetting;
 using Elleza.IXRORIO.Service.DXCommon.Modbus.Data;
 namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
 {
@@ -101,7 +100,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             Role  = VPLCCommunicationProviderRole.Client;
             // Settings are stored under the Server role even though this manager runs as a Client.
             List<EquipmentCommunicationSetting> settings = 
-                            m_communicationDB.GetEquipmentCommunicationSettings(VPLCCommunicationProviderRole.Server.ToString(), 
+                            m_communicationDB.GetEquipmentCommunicationSettings(VPLCCommunicationProviderRole.Source.ToString(), 
                                                                                 CommunicationProvider.ToString(), 
                                                                                 m_equipmentId);
             if (settings != null && settings.Count > 0)

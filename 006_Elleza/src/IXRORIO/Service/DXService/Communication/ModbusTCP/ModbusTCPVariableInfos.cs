@@ -1,5 +1,4 @@
 using Elleza.DX.Common;
-using Elleza.IXRORIO.Service.DXCommon.DataObjects;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
 {

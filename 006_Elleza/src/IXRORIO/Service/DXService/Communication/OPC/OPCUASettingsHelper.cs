@@ -6,6 +6,7 @@ using Elleza.IXRORIO.Service.OPC;
 using Elleza.IXRORIO.Service.OPC.UA;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Service.DXDB.Entities;
+using CertificateStore = Elleza.IXRORIO.Service.DXDB.Entities.CertificateStore;
 
 using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;

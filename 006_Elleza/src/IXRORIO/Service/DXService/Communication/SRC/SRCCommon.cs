@@ -1,23 +1,7 @@
 using Elleza.DX.Common;
-using Elleza.DX.Common.Database;
-using Elleza.DX.Common.InstrumentSettings;
 using Elleza.DX.Common.Logging;
-using Elleza.DX.Common.WCF.Client;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.DX.Server.BusinessLogic.InstrumentSettings;
 using Elleza.DX.Service.Communication;
-using Elleza.DX.Service.Communication.Base.Entities;
-using Elleza.DX.Service.DB.BL;
-using Elleza.DX.Service.DB.Entities;
-using Elleza.IXRORIO.Database.General;
-using Elleza.IXRORIO.Database.General.Entities;
-using Elleza.IXRORIO.Database.MonitoringSystem;
-using Elleza.IXRORIO.Database.MonitoringSystem.AlarmLookup;
-using Elleza.IXRORIO.Database.MonitoringSystem.MultiStateVariableIndications;
-using Elleza.IXRORIO.Database.MonitoringSystem.MultiVarThresholds;
-using Elleza.IXRORIO.Database.MonitoringSystem.SingleVarThresholds;
-using Elleza.IXRORIO.Database.MonitoringSystem.VariableGroups;
-using Elleza.IXRORIO.Databasev2.General;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using System;
 using System.Collections.Generic;
@@ -42,19 +26,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
             }
 
             // The counters that count as part counts: part_count and counter_X001 to counter_X008,
-            // all from the DX provider.
+            // all from the SRC provider.
             List<CVPLCVariable> lstPartCountVars = new List<CVPLCVariable>()
                                                        {
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName = SRCVariable.part_count.ToString()
                                                                },
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X001.ToString()
@@ -62,7 +46,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X002.ToString()
@@ -70,7 +54,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X003.ToString()
@@ -78,7 +62,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X004.ToString()
@@ -86,7 +70,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X005.ToString()
@@ -94,7 +78,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X006.ToString()
@@ -102,7 +86,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X007.ToString()
@@ -110,7 +94,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
                                                            new CVPLCVariable()
                                                                {
                                                                    Provider =
-                                                                       VPLCCommunicationProvider.DX,
+                                                                       VPLCCommunicationProvider.SRC,
                                                                    VariableName =
                                                                        SRCVariable
                                                                            .counter_X008.ToString()
@@ -186,7 +170,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRC
             }
             catch (Exception ex)
             {
-                DXLogger.Error(string.Format("SRCCommon.ParseResponseData: responseData: {0} , Exception: {1}", responseData, ex.Message), p_strEndPoint: "");
+                DXLogger.Error(string.Format("SRCCommon.ParseResponseData: responseData: {0} , Exception: {1}", responseData, ex.Message));
             }
 
             // The same dictionary instance passed in is updated in place and returned. An empty

@@ -39,7 +39,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         #region constructors
         public ScriptManager(string p_sCommandName, string p_sCommandGuid, CCommandManager cCommandManager) : base(p_sCommandName, p_sCommandGuid)
         {
-            this.Role = VPLCCommunicationProviderRole.PlcWrite;
+            this.Role = VPLCCommunicationProviderRole.Source;
             commandManager = cCommandManager;
             m_equipmentDB = new DXDB.EquipmentDB();
         }
@@ -55,7 +55,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                     // Int32.Parse throws on a non-numeric ScriptID. SingleOrDefault throws if two
                     // cached files share the ID. A missing or empty file leaves any earlier script
                     // unchanged.
-                    var fileDB = DataCache.GetList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DxFile).SingleOrDefault(x => x.DxFileId == Int32.Parse(oDict.Value));
+                    var fileDB = DataCache.GetList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DXFile).SingleOrDefault(x => x.DxFileId == Int32.Parse(oDict.Value));
                     byte[] scriptfile = fileDB?.DxFileContent;
                     if (scriptfile != null && scriptfile.Length > 0)
                     {
@@ -107,8 +107,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         }
         public override void Run()
         {
-            // The loop only runs for the PlcRead role.
-            if (this.Role != VPLCCommunicationProviderRole.PlcRead)
+            // The loop only runs for the Source role.
+            if (this.Role != VPLCCommunicationProviderRole.Source)
             {
                 return;
             }
@@ -238,6 +238,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             return _valuesCollection[key];
         }
+        public override void Send(string p_sSendString)
+        {
+            throw new NotSupportedException("Sending is not supported by the script manager.");
+        }
+
         public override void Close()
         {
             if (_scriptCompiler != null)

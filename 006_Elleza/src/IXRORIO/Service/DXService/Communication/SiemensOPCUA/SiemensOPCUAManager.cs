@@ -6,7 +6,6 @@ using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Security.Cryptography.X509Certificates;
 using Elleza.IXRORIO.Service.DXCommon.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXService.Communication.OPC;
 using Elleza.IXRORIO.Service.DXService.Helpers;
