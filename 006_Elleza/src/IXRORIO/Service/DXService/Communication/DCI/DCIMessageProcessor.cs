@@ -2,8 +2,6 @@ using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Converters;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core;
@@ -19,6 +17,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using static Elleza.DX.Common.Logging.LogHelper;
 using DCIPrecheckEvent = Elleza.IXRORIO.Core.DataContracts.Tenants.DCIPrecheckEvent;
+using DCIPrecheckValue = Elleza.IXRORIO.Core.DataContracts.Tenants.DCIPrecheckValue;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
@@ -49,8 +50,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			}
 			// A request that names a license feature is rejected unless at least one of the
 			// machine's licensed features is a flag contained in the requested feature value. An
-			// empty feature list from the broker therefore rejects it.
-			if (p_request.LicenseFeature != 0 && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
+			// empty feature list from the broker therefore rejects it. A request for no machine (id 0)
+			// has no equipment licence to check.
+			if (p_request.LicenseFeature != 0 && equipmentFeatures != null && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
 			{
 				// Without a server error process there is nothing to build an error reply with, so
 				// the caller receives null instead.
@@ -70,18 +72,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				return errorProcess.ProcessError(p_request, "This request requires authentication!", p_version);
 			}
+			// In mock mode the mock strategy answers every request, whether or not a real
+			// strategy claims it.
+			if (blnMock && mockStrategy != null)
+			{
+				process = mockStrategy;
+			}
 			// A request that no process claims is returned unchanged, and it is not queued for
 			// upload.
 			if (process == null)
 			{
 				return p_request;
-			}
-			// In mock mode the mock strategy replaces whichever process claimed the request.
-			// HandlesRequest is still asked first, so an unclaimed request is echoed back even in
-			// mock mode.
-			if (blnMock && mockStrategy != null)
-			{
-				process = mockStrategy;
 			}
 			process.Open();
 			// The upload is queued on a worker thread and is not awaited, so the reply does not
@@ -352,7 +353,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed discrete data: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed discrete data: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (discreteData != null && discreteData.Count > 0)
 				{
@@ -378,7 +379,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex2)
 				{
-					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (macroVariables2 != null && macroVariables2.Count > 0)
 				{
@@ -401,7 +402,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex3)
 				{
-					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (parameters2 != null && parameters2.Count > 0)
 				{
@@ -424,7 +425,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex4)
 				{
-					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (systemVariables2 != null && systemVariables2.Count > 0)
 				{
@@ -447,7 +448,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				catch (Exception ex5)
 				{
-					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCIOutbound);
+					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				// When there are no variables, the loop skips to the next process. This is the
 				// last category, so nothing else is lost.
@@ -502,7 +503,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			output.ClientGUID = Guid.NewGuid();
 			output.EquipmentId = p_oRequest.MachineID;
 			output.timeStamp = DateTimeOffset.UtcNow;
-			output.PrecheckType = ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.Success) ? DCIPrecheckType.Approved : ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.Failure) ? DCIPrecheckType.Denied : DCIPrecheckType.Manual));
+			output.PrecheckType = ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.PreCheck) ? DCIPrecheckType.Precheck : ((p_oRequest.ResultType == Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.ADCIMessage.MessageResultType.OfflinePreCheck) ? DCIPrecheckType.OfflinePrecheck : DCIPrecheckType.Manual));
 			output.PrecheckData = precheckData;
 			// A null ResultValue leaves PrecheckData as an empty list rather than null.
 			p_oRequest?.ResultValue?.ToList()?.ForEach(delegate (Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.MessageResultValue x)
@@ -517,7 +518,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 		}
 
 		/// <summary>
-		/// The key event is derived from a precheck event. It is always a Part fact at confidence
+		/// The key event is derived from a precheck event. It is always a precheck-status fact at confidence
 		/// 100, and it keeps the precheck's GUID, equipment and timestamp.
 		/// </summary>
 		public DCIKeyEvent DCIPrecheckToDCIKeyEvent(DCIPrecheckEvent p_oEvent, Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result p_oResult = null)
@@ -529,7 +530,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			output.Category = "Fact";
 			output.ConfidenceLevel = 100.0;
 			output.EquipmentId = p_oEvent.EquipmentId;
-			output.KeyEvent = DCIKeyEventType.Part;
+			output.KeyEvent = DCIKeyEventType.PrecheckStatusWithValues;
 			output.EventType = DCIEventType.DCIMessageToUpload;
 			output.Timestamp = p_oEvent.timeStamp;
 			// Message holds the original result serialized as JSON, or null when no result is
@@ -548,7 +549,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			// even when p_clientSettings is null.
 			if (p_msg.RequiresAuthentication)
 			{
-				return p_clientSettings != null && p_clientSettings.AuthenticationStatus == DCIClientAuthenticated.Yes;
+				return p_clientSettings != null && p_clientSettings.AuthenticationStatus == DCIClientAuthenticated.Success;
 			}
 			return true;
 		}

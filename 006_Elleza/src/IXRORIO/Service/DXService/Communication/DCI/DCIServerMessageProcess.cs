@@ -1,21 +1,16 @@
 using Newtonsoft.Json;
 using Elleza.DCI.Protocol;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_1_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_2_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_3_0_0.Message;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.DX.Plugin.Interfaces.Communication;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Main;
-using Elleza.IXRORIO.Core.DataContracts.Server;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
-using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Message;
 using Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
+using Elleza.IXRORIO.Security;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +20,13 @@ using System.ServiceProcess;
 using DataSubscriptionsUpdate = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.DataSubscriptionsUpdate;
 using DataSubscriptionsUpdate_v1_1 = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.DataSubscriptionsUpdate;
 using DataSubscriptionsUpdate_v1_3 = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DataSubscriptionsUpdate;
+using AssociatedId = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.AssociatedId;
+using KeyEventListRequest = Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.KeyEventListRequest;
+using MessageResult = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.MessageResult;
+using PlaybackBuffered = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackBuffered;
+using PlaybackStopRequest = Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.PlaybackStopRequest;
+using Result = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Result;
+using VariableRequest = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 {
@@ -82,7 +84,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 || p_request is DataSubscriptionsUpdate
                 || p_request is KeyEventListRequest
                 || p_request is Ping
-                || p_request is Playback
+                || p_request is Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback
                 || p_request is PlaybackBuffered
                 || p_request is PlaybackStopRequest
                 || p_request is PollRateRequest
@@ -426,7 +428,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         /// <param name="p_request">Playback message received from the client.</param>
         /// <param name="p_version">DCI protocol version</param>
         /// <returns>Response message create.</returns>
-        public ADCIMessage ProcessPlayback(Playback p_request, string p_version)
+        public ADCIMessage ProcessPlayback(Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback p_request, string p_version)
         {
             // This registers a new playback for the endpoint when none exists, before the filter
             // is validated.
@@ -479,7 +481,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
             // An empty error code goes with Success; any set code goes with Failure.
             l_messageResult = l_messageResultFactory.Create(l_messageResultStatus, l_sErrorCode);
-            Playback l_response = new PlaybackFactory(p_version).Create(p_request.MachineID, p_request.MachineName, l_messageResult
+            Elleza.DCI.Protocol.Versions.v1_2_0_0.Message.Playback l_response = new PlaybackFactory(p_version).Create(p_request.MachineID, p_request.MachineName, l_messageResult
                 , p_request.AssociatedId, p_request.ClientId);
 
             l_response.OriginMessageId = p_request.MessageId;
@@ -1022,7 +1024,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             // The match needs both endpoint and machine id; FirstOrDefault gives a default pair
             // with a null Value when nothing matches.
             DCIClientMachinePlayback l_machinePlayback = DCIPlaybackManager.Playbacks.FirstOrDefault(
-                x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
 
             if (l_machinePlayback == null)
             {
@@ -1044,7 +1046,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             if (p_request != null)
             {
                 var l_keyValueMatch = DCIPlaybackManager.Playbacks.FirstOrDefault(
-                    x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID);
+                    x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID);
                 // A null Value means the default pair, so nothing matched.
                 if (l_keyValueMatch.Value != null)
                 {
@@ -1059,7 +1061,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         private DCIClientMachineSubscription getSubscription(ADCIMessage p_request)
         {
             DCIClientMachineSubscription l_mohSubscription = DCISubscriptionManager.Subscriptions.FirstOrDefault(
-                x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID).Value;
+                x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID).Value;
 
             if (l_mohSubscription == null)
             {
@@ -1083,7 +1085,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             if (p_request != null)
             {
                 var l_keyValueMatch = DCISubscriptionManager.Subscriptions.FirstOrDefault(
-                    x => x.Key == p_request.RemoteEndpoint && x.Value.MachineID == p_request.MachineID);
+                    x => Equals(x.Key, p_request.RemoteEndpoint) && x.Value.MachineID == p_request.MachineID);
                 // A null Value means no entry matched both endpoint and machine.
                 if (l_keyValueMatch.Value != null)
                 {
@@ -1099,16 +1101,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         /// <returns></returns>
         private DCIClientAuthenticated toDciClientAuthenticated(StatusResponse.MessageResponseStatus p_status)
         {
-            // Any status other than Failure or Success maps to Undetermined rather than to either
+            // Any status other than Failure or Success maps to Pending rather than to either
             // side.
             switch (p_status)
             {
                 case StatusResponse.MessageResponseStatus.Failure:
-                    return DCIClientAuthenticated.Unauthenticated;
+                    return DCIClientAuthenticated.Failure;
                 case StatusResponse.MessageResponseStatus.Success:
-                    return DCIClientAuthenticated.Authenticated;
+                    return DCIClientAuthenticated.Success;
                 default:
-                    return DCIClientAuthenticated.Undetermined;
+                    return DCIClientAuthenticated.Pending;
             }
         }
         #endregion private methods
