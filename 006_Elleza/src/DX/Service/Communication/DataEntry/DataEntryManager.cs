@@ -30,7 +30,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 										 string p_sCommandGuid)
 			: base(p_sCommandName, p_sCommandGuid)
 		{
-			Role = VPLCCommunicationProviderRole.CommunicationStarter;
+			Role = VPLCCommunicationProviderRole.Source;
 			KeepOpen = true;
 		}
 
@@ -38,7 +38,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 										 string p_sCommandGuid, string equipmentID)
 			: base(p_sCommandName, p_sCommandGuid)
 		{
-			Role = VPLCCommunicationProviderRole.CommunicationStarter;
+			Role = VPLCCommunicationProviderRole.Source;
 			KeepOpen = true;
 			m_equipmentID = equipmentID;
 			// Removing first keeps the handler from being attached twice to the shared client.
@@ -56,7 +56,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 
 		public override void Open()
 		{
-			ConnectionState = VPLCCommunicationState.Connected;
+			ConnectionState = VPLCCommunicationState.Opened;
 		}
 
 		public override void Close()
@@ -67,7 +67,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 
 		public override void Run()
 		{
-			if (Role != VPLCCommunicationProviderRole.CommunicationStarter)
+			if (Role != VPLCCommunicationProviderRole.Source)
 				return;
 
 			try
@@ -87,10 +87,10 @@ namespace Elleza.DX.Service.Communication.DataEntry
 			}
 			catch (Exception e)
 			{
-				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Interrupted));
+				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
 				if (!(e is ThreadAbortException))
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 			}
 			finally
@@ -198,7 +198,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 				catch (Exception e)
 				{
 					Close();
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 			}
 

@@ -67,7 +67,7 @@ namespace Elleza.DX.Service.Communication.DataListener
         public DataListenerSerialManager(string p_sCommandName, string p_sCommandGuid)
             : base(p_sCommandName, p_sCommandGuid)
         {
-            Role = VPLCCommunicationProviderRole.Listener;
+            Role = VPLCCommunicationProviderRole.Source;
             KeepOpen = true;
         }
 
@@ -195,7 +195,7 @@ namespace Elleza.DX.Service.Communication.DataListener
         {
             // An Open call made when the port is already open returns at once, so the loop in Run
             // can call it on every pass.
-            if (ConnectionState == VPLCCommunicationState.Open && m_comPort.IsOpen) return;
+            if (ConnectionState == VPLCCommunicationState.Opened && m_comPort.IsOpen) return;
 
             // If the port is open but the state is not Open, the port is only closed here. A later
             // Open call does the actual reopen.
@@ -224,7 +224,7 @@ namespace Elleza.DX.Service.Communication.DataListener
                 // again, so reopening does not subscribe it twice.
                 m_comPort.DataReceived += ReceiveData;
                 m_comPort.ReadTimeout = m_timeout;
-                ConnectionState = VPLCCommunicationState.Open;
+                ConnectionState = VPLCCommunicationState.Opened;
 
                 g_counter = 0;
             }
@@ -288,7 +288,7 @@ namespace Elleza.DX.Service.Communication.DataListener
                     if (!string.IsNullOrEmpty(m_terminationString))
                         bufferedData = bufferedData.Replace(m_terminationString, "");
                     m_queuedData += bufferedData.Trim();
-                    DXLogger.Equipment("Data Buffered: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Bypass, m_sParentGuid);
+                    DXLogger.Equipment("Data Buffered: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
             }
 
@@ -307,11 +307,11 @@ namespace Elleza.DX.Service.Communication.DataListener
                 }
                 else if (!string.IsNullOrEmpty(m_appendString) && !receivedData.EndsWith(m_appendString))
                 {
-                    DXLogger.Equipment("Data Discarded: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Bypass, m_sParentGuid);
+                    DXLogger.Equipment("Data Discarded: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
                 else if (string.IsNullOrEmpty(m_appendString))
                 {
-                    DXLogger.Equipment("Data Discarded: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Bypass, m_sParentGuid);
+                    DXLogger.Equipment("Data Discarded: " + receivedData + "  NAME: " + m_name + " PORT:" + m_portName, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
             }
             else if (!string.IsNullOrEmpty(m_queuedData)) //if not contain termination string buffer data until a new arrived
@@ -398,7 +398,7 @@ namespace Elleza.DX.Service.Communication.DataListener
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Exception, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
             }
 
             ConnectionState = VPLCCommunicationState.Closed;
@@ -410,7 +410,7 @@ namespace Elleza.DX.Service.Communication.DataListener
         public override void Run()
         {
             // This returns at once unless Role is Server.
-            if (Role != VPLCCommunicationProviderRole.Server)
+            if (Role != VPLCCommunicationProviderRole.Source)
                 return;
 
             try
@@ -438,9 +438,9 @@ namespace Elleza.DX.Service.Communication.DataListener
             }
             catch (Exception ex)
             {
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Failure));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 if (!(ex is ThreadAbortException))
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Exception, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 
             }
             finally
@@ -503,7 +503,7 @@ namespace Elleza.DX.Service.Communication.DataListener
                 }
                 catch(Exception ex)
                 {
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Exception, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
                 }
 
                 try
@@ -513,7 +513,7 @@ namespace Elleza.DX.Service.Communication.DataListener
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Exception, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
                 }
                 finally
                 {

@@ -42,13 +42,13 @@ namespace Elleza.DX.Service.Communication.DataListener
 										 string p_sCommandGuid)
 			: base(p_sCommandName, p_sCommandGuid)
 		{
-			Role = VPLCCommunicationProviderRole.CommunicationStarter;
+			Role = VPLCCommunicationProviderRole.Source;
 			KeepOpen = true;
 		}
 
 		public override Type EnumType => typeof(ListenerTCPVariable);
 
-		public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.DataListenerTCP;
+		public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.ListenerTCP;
 
 		public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
 		{
@@ -95,7 +95,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 
 		public override void Open()
 		{
-			if (ConnectionState == VPLCCommunicationState.Connected)
+			if (ConnectionState == VPLCCommunicationState.Opened)
 				return;
 
 			try
@@ -108,7 +108,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 					m_server = new TcpListener(IPAddress.Parse(m_host), m_port);
 				m_server.Start();
 				m_isServerRunning = true;
-				ConnectionState = VPLCCommunicationState.Connected;
+				ConnectionState = VPLCCommunicationState.Opened;
 			}
 			catch (SocketException connEx)
 			{
@@ -180,7 +180,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 							if (!string.IsNullOrEmpty(m_appendString) && data.EndsWith(m_appendString))
 							{
 								m_queuedData += data.Replace(m_appendString, "").Replace(m_terminationString, "").Trim();
-								DXLogger.Equipment("Data Buffered: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid);
+								DXLogger.Equipment("Data Buffered: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 							}
 
 							if (!string.IsNullOrEmpty(m_terminationString))
@@ -200,11 +200,11 @@ namespace Elleza.DX.Service.Communication.DataListener
 								}
 								else if (!string.IsNullOrEmpty(m_appendString) && !data.EndsWith(m_appendString))
 								{
-									DXLogger.Equipment("Data Discarded: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid);
+									DXLogger.Equipment("Data Discarded: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 								}
 								else if (string.IsNullOrEmpty(m_appendString))
 								{
-									DXLogger.Equipment("Data Discarded: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid);
+									DXLogger.Equipment("Data Discarded: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 								}
 							}
 							else if (!string.IsNullOrEmpty(m_queuedData))
@@ -312,7 +312,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 				}
 				catch (Exception e)
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 
 				ConnectionState = VPLCCommunicationState.Closed;
@@ -321,7 +321,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 
 		public override void Run()
 		{
-			if (Role != VPLCCommunicationProviderRole.CommunicationStarter)
+			if (Role != VPLCCommunicationProviderRole.Source)
 				return;
 
 			try
@@ -349,10 +349,10 @@ namespace Elleza.DX.Service.Communication.DataListener
 			}
 			catch (Exception e)
 			{
-				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Interrupted));
+				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
 				if (!(e is ThreadAbortException))
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 			}
 			finally
@@ -395,7 +395,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 				}
 				catch (Exception e)
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 
 				try
@@ -405,7 +405,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 				}
 				catch (Exception e)
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 				finally
 				{

@@ -81,7 +81,7 @@ namespace Elleza.DX.Service.Communication.Focas
         public CFocasManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.ValidationAndControl;
+            this.Role = VPLCCommunicationProviderRole.Source;
             m_broker = new FocasBroker(this.m_sParentName, this.m_sParentGuid);
         }
         #endregion
@@ -187,7 +187,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (CConnectionException ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return;
             }
             catch (Exception ex)
@@ -246,7 +246,7 @@ namespace Elleza.DX.Service.Communication.Focas
 
                     if (oSysInfo.CNCType.Equals("UNKNOWN"))
                     {
-                        DXLogger.Equipment("Equipment Series is unknown. Default value is being used.", this.m_sParentName, LogHelper.EquipmentAppenderType.Default, this.m_sParentGuid);
+                        DXLogger.Equipment("Equipment Series is unknown. Default value is being used.", this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                     }
                     break;
                 }
@@ -261,7 +261,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
             }
         }
 
@@ -273,7 +273,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
             }
         }
 
@@ -298,7 +298,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.NOT_CONNECTED)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
                     if (m_oWrapper != null)
                     {
@@ -308,7 +308,7 @@ namespace Elleza.DX.Service.Communication.Focas
                         }
                         catch (Exception ex)
                         {
-                            DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                            DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                         }
                     }
                 }
@@ -324,7 +324,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             finally
             {
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
             }
         }
 
@@ -399,7 +399,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // The machine name is added so the log shows which controller failed. The
                 // connection is closed so the next read reconnects.
                 ex = new CConnectionException(string.Format("'{0}' - {1}", m_sParentName, ex.Message));
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 this.Close();
                 return strValue;
             }
@@ -408,7 +408,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 bool bRethrow = CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
                 if (bRethrow)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
                 else
                 {
@@ -438,7 +438,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Opened)
                 {
                     if (m_oWrapper == null)
                     {
@@ -448,7 +448,7 @@ namespace Elleza.DX.Service.Communication.Focas
                     // ConnectionFail is set, and later wrapper calls run without a connection.
                     if (m_oWrapper.ConnectEthernet(this.m_sHost, this.m_ushPort, m_nTaskPace, this.ConnectionTimeout))
                     {
-                        this.ConnectionState = VPLCCommunicationState.CONNECTED;
+                        this.ConnectionState = VPLCCommunicationState.Opened;
                         if (m_firstOpen)
                         {
                             this.logInfo();
@@ -465,7 +465,7 @@ namespace Elleza.DX.Service.Communication.Focas
             catch (Exception ex)
             {
                 this.ConnectionFail = true;
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
                 throw new CConnectionException(string.Format("Could not connect to Focas socket: {0}", ex.Message));
             }
@@ -500,13 +500,13 @@ namespace Elleza.DX.Service.Communication.Focas
                     }
                     catch (Exception ex)
                     {
-                        DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                        DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                     }
                     Marshal.FreeCoTaskMem((IntPtr)m_oWrapper.LibraryHandle);
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
                 m_oWrapper = null;
             }
@@ -543,11 +543,11 @@ namespace Elleza.DX.Service.Communication.Focas
             catch (Exception ex)
             {
                 DXLogger.Equipment("Error attempting to get log info " + ex.Message + ". Retrieved " + sb.ToString(),
-                    m_sParentName, LogHelper.EquipmentAppenderType.Both, "", "");
+                    m_sParentName, LogHelper.EquipmentAppenderType.Info, "", "");
                 return;
             }
             DXLogger.Equipment(sb.ToString(),
-                    m_sParentName, LogHelper.EquipmentAppenderType.Default, "", "");
+                    m_sParentName, LogHelper.EquipmentAppenderType.Info, "", "");
         }
 	}
 }

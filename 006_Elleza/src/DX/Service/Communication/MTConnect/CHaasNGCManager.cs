@@ -18,7 +18,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
     public class CHaasNGCManager : ACommObjectManager
     {
         public override Type EnumType => typeof(HaasNGCVariable);
-        public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.HAAS_NGC;
+        public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.HaasNGC;
 
         private const string STATUS_CYCLING = "ACTIVE";
         private ushort m_ushPort;
@@ -35,7 +35,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                                         p_sCommandGuid,
                                                         p_nConnectionTimeout)
         {
-            Role = VPLCCommunicationProviderRole.CLIENT;
+            Role = VPLCCommunicationProviderRole.Source;
         }
         #endregion
 
@@ -43,16 +43,16 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.OPEN)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    ConnectionState = VPLCCommunicationState.OPEN;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
 
             }
             catch (Exception ex)
             {
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.CLOSED;
+                ConnectionState = VPLCCommunicationState.Closed;
 
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException(string.Format("Could not connect to Haas NGC Service: {0}", ex.Message));
@@ -63,9 +63,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.CLOSED)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    ConnectionState = VPLCCommunicationState.CLOSED;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
 
             }
@@ -276,11 +276,11 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             catch (ErrorException errEx)
             {
-                DXLogger.Equipment(errEx._message, m_sParentName, LogHelper.EquipmentAppenderType.HaasNGC, m_sParentGuid);
+                DXLogger.Equipment(errEx._message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.HaasNGC, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             finally
             {

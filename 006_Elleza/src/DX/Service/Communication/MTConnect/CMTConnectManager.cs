@@ -59,7 +59,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         public CMTConnectManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.Validation;
+            this.Role = VPLCCommunicationProviderRole.Source;
         }
 
         /// <summary>
@@ -70,16 +70,16 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    this.ConnectionState = VPLCCommunicationState.CONNECTED;
+                    this.ConnectionState = VPLCCommunicationState.Opened;
                 }
                 return;
             }
             catch (Exception ex)
             {
                 this.ConnectionFail = true;
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
 
                 CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
 
@@ -91,9 +91,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.NOT_CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                    this.ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception ex)
@@ -290,7 +290,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 // A protocol-level failure yields "NONE", so the caller gets a
                                 // value and the outer empty-value exception is not raised.
                                 strValue = "NONE";
-                                DXLogger.Equipment(string.Format("{0}: {1}", this.Provider, mex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Both, m_sParentGuid);
+                                DXLogger.Equipment(string.Format("{0}: {1}", this.Provider, mex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                                 break;
                             }
                             catch (System.Net.WebException ex)
@@ -302,12 +302,12 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 // connection, sets ConnectionFail.
                                 if (ex.Status == System.Net.WebExceptionStatus.ProtocolError)
                                 {
-                                    DXLogger.Equipment("Could not query value for " + variable.GetFormattedVariable() + ". The mapping path may be invalid (" + this.stripMappingUrlPrefix(mapping.Value) + "). Error: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                    DXLogger.Equipment("Could not query value for " + variable.GetFormattedVariable() + ". The mapping path may be invalid (" + this.stripMappingUrlPrefix(mapping.Value) + "). Error: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                                 }
                                 else
                                 {
                                     this.ConnectionFail = true;
-                                    DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                    DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
       
                                 }
                                 break;
@@ -317,7 +317,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 strValue = "NONE";
                         
                                 this.ConnectionFail = true;
-                                DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                                 break;
                             }
                         }
@@ -334,12 +334,12 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             catch (ErrorException eex)
             {
-                DXLogger.Equipment(eex._message, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(eex._message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return strValue;
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return strValue;
             }
             finally

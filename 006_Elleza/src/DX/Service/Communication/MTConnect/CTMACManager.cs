@@ -32,7 +32,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                                                p_sCommandGuid,
                                                                p_nConnectionTimeout)
         {
-            Role = VPLCCommunicationProviderRole.CLIENT;
+            Role = VPLCCommunicationProviderRole.Source;
         }
 
         /// <summary>
@@ -60,16 +60,16 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.OPEN)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    ConnectionState = VPLCCommunicationState.OPEN;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
 
             }
             catch (Exception ex)
             {
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.CLOSED;
+                ConnectionState = VPLCCommunicationState.Closed;
 
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException(string.Format("Could not connect to TMAC Service: {0}", ex.Message));
@@ -80,9 +80,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.CLOSED)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    ConnectionState = VPLCCommunicationState.CLOSED;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception ex)
@@ -292,7 +292,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.HaasNGC, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             finally
             {

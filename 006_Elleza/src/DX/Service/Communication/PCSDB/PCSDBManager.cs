@@ -318,7 +318,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 }
             }
 
-            Role = VPLCCommunicationProviderRole.IXRORIO;
+            Role = VPLCCommunicationProviderRole.Source;
         }
         #endregion
         public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
@@ -343,8 +343,8 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
         public override void Open()
         {
-            if (ConnectionState != VPLCCommunicationState.Open)
-                ConnectionState = VPLCCommunicationState.Open;
+            if (ConnectionState != VPLCCommunicationState.Opened)
+                ConnectionState = VPLCCommunicationState.Opened;
         }
 
         #region Value Operations
@@ -1153,11 +1153,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     sMessage = "Database connection error: The network path was not found. ";
                 }
 
-                DXLogger.Equipment(string.IsNullOrEmpty(sMessage) ? ex.Message : sMessage , m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid);
+                DXLogger.Equipment(string.IsNullOrEmpty(sMessage) ? ex.Message : sMessage , m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             finally
             {
@@ -1901,7 +1901,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         else
                         {
                             string sCurrentStatus = send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? "Active" : "Inactive";
-                            DXLogger.Equipment("Bypass - Connectivity Status is Currently " + sCurrentStatus, m_equipmentID, LogHelper.EquipmentAppenderType.File, "", "");
+                            DXLogger.Equipment("Bypass - Connectivity Status is Currently " + sCurrentStatus, m_equipmentID, LogHelper.EquipmentAppenderType.Info, "", "");
                         }
 
                         string VariableName = "connectivity";
@@ -2058,16 +2058,16 @@ namespace Elleza.DX.Service.Communication.PCSDB
             }
             catch (CConnectionException ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Operation, m_sParentGuid, "");
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
             }
             catch (CParameterException ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Operation, m_sParentGuid, "");
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
             }
             catch (InvalidDataException ex)
             {
                 //Validation Exception will help to track Data Issue
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Operation, m_sParentGuid, "");
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
             }
             catch (Exception ex)
             {
@@ -2159,7 +2159,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
             }
             else
             {
-                DXLogger.Equipment("Bypass - Part Number Start since is Currently Active", m_equipmentID, LogHelper.EquipmentAppenderType.File, "", "");
+                DXLogger.Equipment("Bypass - Part Number Start since is Currently Active", m_equipmentID, LogHelper.EquipmentAppenderType.Info, "", "");
             }
         }
 
@@ -2202,7 +2202,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
             }
             else
             {
-                DXLogger.Equipment("Bypass - Part Number End since is Currently Inactive", m_equipmentID, LogHelper.EquipmentAppenderType.File, "", "");
+                DXLogger.Equipment("Bypass - Part Number End since is Currently Inactive", m_equipmentID, LogHelper.EquipmentAppenderType.Info, "", "");
 
             }
         }

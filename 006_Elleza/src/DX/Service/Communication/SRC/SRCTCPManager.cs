@@ -83,7 +83,7 @@ namespace Elleza.DX.Service.Communication.SRC
         {
             // Open does nothing while connected. Otherwise it discards any old stream and client
             // before reconnecting.
-            if (ConnectionState == VPLCCommunicationState.Connected)
+            if (ConnectionState == VPLCCommunicationState.Opened)
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
                 m_tcpClient = new TcpClient(m_host, m_port);
                 m_stream = m_tcpClient.GetStream();
-                ConnectionState = VPLCCommunicationState.Connected;
+                ConnectionState = VPLCCommunicationState.Opened;
             }
             catch (SocketException ex)
             {
@@ -120,7 +120,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
         public override void Close()
         {
-            if (ConnectionState == VPLCCommunicationState.Disconnected)
+            if (ConnectionState == VPLCCommunicationState.Closed)
                 return;
             try
             {
@@ -142,7 +142,7 @@ namespace Elleza.DX.Service.Communication.SRC
             }
 
             // The state becomes Disconnected even if closing threw.
-            ConnectionState = VPLCCommunicationState.Disconnected;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         public override void Run()
@@ -210,7 +210,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
                     if (m_bPollSuccessful)
                     {
-                        DXLogger.Equipment("Poll Successful for SRC TCP", m_sParentName, LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                        DXLogger.Equipment("Poll Successful for SRC TCP", m_sParentName, LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                     }
                     else
                     {
@@ -243,7 +243,7 @@ namespace Elleza.DX.Service.Communication.SRC
             }
             catch (Exception ex)
             {
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Failure));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 // Thread aborts still raise the Failure state but are not logged.
                 if (!(ex is ThreadAbortException))
                 {
@@ -263,7 +263,7 @@ namespace Elleza.DX.Service.Communication.SRC
             try
             {
                 Open();
-                if (ConnectionState != VPLCCommunicationState.Connected)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     return false;
                 }
@@ -346,7 +346,7 @@ namespace Elleza.DX.Service.Communication.SRC
                 }
 
                 DXLogger.Equipment($"Invalid Data [{messageToBeParsed.Trim()}] Received from TCP Port", m_sParentName,
-                    LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                 ConnectionFail = true;
             }
             catch (CConnectionException ex)
@@ -550,7 +550,7 @@ namespace Elleza.DX.Service.Communication.SRC
             try
             {
                 Open();
-                if (ConnectionState == VPLCCommunicationState.Connected)
+                if (ConnectionState == VPLCCommunicationState.Opened)
                 {
                     // The writer is created with leaveOpen true, so disposing it flushes the
                     // command without closing the shared network stream. WriteLine appends a line

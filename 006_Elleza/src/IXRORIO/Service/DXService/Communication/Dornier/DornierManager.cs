@@ -77,7 +77,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
         public DornierManager(string p_sCommandName, string p_sCommandGuid, string p_equipmentId , bool p_changeEndian )
             : base(p_sCommandName, p_sCommandGuid, 0)
         {
-            Role = VPLCCommunicationProviderRole.Stub;
+            Role = VPLCCommunicationProviderRole.Source;
             if (string.IsNullOrEmpty(p_equipmentId))
             {
                 Equipment equipmentMachine = new EquipmentDB().GetAllEquipment().Find(t => t.equipmentName.ToLower() == p_sCommandName.ToLower());
@@ -99,7 +99,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
             base.Start();
 
             DornierServerManager.Instance.MessageReceived += onMessageReceived;
-            DXLogger.Equipment("DornierManager: Subscribed to MessageReceived event", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid);    
+            DXLogger.Equipment("DornierManager: Subscribed to MessageReceived event", m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);    
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
         public override void Stop()
         {
             DornierServerManager.Instance.MessageReceived -= onMessageReceived;
-            DXLogger.Equipment("DornierManager: Unsubscribed to MessageReceived event", m_sParentName, LogHelper.EquipmentAppenderType.Database, m_sParentGuid); 
+            DXLogger.Equipment("DornierManager: Unsubscribed to MessageReceived event", m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid); 
 
             base.Stop();
         }
@@ -163,7 +163,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
 
         public override void Run()
         {
-            if (Role != VPLCCommunicationProviderRole.Stub)
+            if (Role != VPLCCommunicationProviderRole.Source)
             {
                 return;
             }
@@ -229,7 +229,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
             {
                 // Any failure, including a thread abort, reports Fail. Only errors other than a
                 // thread abort are logged.
-                this.OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Fail));
+                this.OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 if (ex is ThreadAbortException == false)
                 {
                     DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);

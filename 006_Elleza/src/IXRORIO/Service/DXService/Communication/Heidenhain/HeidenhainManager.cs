@@ -43,7 +43,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         public HeidenhainManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.READER;
+            this.Role = VPLCCommunicationProviderRole.Source;
             // The broker is built only in this constructor. The wrapper is created lazily by Open.
             m_oBroker = new HeidenhainBroker(m_sParentName, m_sParentGuid);
         }
@@ -225,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         {
             try
             {
-                if (ConnectionState == VPLCCommunicationState.Open)
+                if (ConnectionState == VPLCCommunicationState.Opened)
                     return;
 
                 // One wrapper is kept across reconnects and replaced only after it is nulled.
@@ -236,7 +236,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 
                 if (m_oWrapper.Connect(m_sCNCType, m_sProtocol, m_sHost, m_ushPort))
                 {
-                    ConnectionState = VPLCCommunicationState.Open;
+                    ConnectionState = VPLCCommunicationState.Opened;
                     ConnectionFail = false;
                 }
                 else

@@ -53,7 +53,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
         public MazakManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.Client;
+            this.Role = VPLCCommunicationProviderRole.Source;
             m_oBroker = new MazakBroker(m_sParentName, m_sParentGuid);
         }
 
@@ -63,7 +63,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
             {
                 // Disconnect is tried only when not already disconnected, but finally always marks
                 // the state Disconnected, even if the handler rethrows.
-                if (ConnectionState != VPLCCommunicationState.Disconnected)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
                     if (m_oWrapper != null)
                     {
@@ -73,7 +73,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                         }
                         catch (Exception exClose)
                         {
-                            DXLogger.Equipment(exClose, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                            DXLogger.Equipment(exClose, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                         }
                     }
                 }
@@ -88,7 +88,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
             }
             finally
             {
-                ConnectionState = VPLCCommunicationState.Disconnected;
+                ConnectionState = VPLCCommunicationState.Closed;
             }
 
         }
@@ -118,7 +118,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.Connected)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     if (m_oWrapper == null)
                     {
@@ -127,7 +127,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                     // The timeout is cast to ushort, so values above 65535 wrap around.
                     if (m_oWrapper.ConnectEthernet(m_sHost, m_ushPort, (ushort)ConnectionTimeout, Elleza.DX.Common.Mazak.MazakWrapper.MAZAK_VENDOR_CODE, Elleza.DX.Common.Mazak.MazakWrapper.MAZAK_APP_DATAXCHANGE_NAME, Elleza.DX.Common.Mazak.MazakWrapper.MAZAK_APP_DATAXCHANGE_PWD))
                     {
-                        ConnectionState = VPLCCommunicationState.Connected;
+                        ConnectionState = VPLCCommunicationState.Opened;
                         // Paths are fetched right after each successful connect, before any value
                         // is read.
                         m_oWrapper.GetPaths();
@@ -149,7 +149,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                 // The state is reset so the next Open retries; callers receive a
                 // CConnectionException carrying the original message.
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.Disconnected;
+                ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException(String.Format("Could not connect to Mazak socket: {0}", ex.Message));
             }
@@ -219,7 +219,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                     }
                     catch (Exception exDisconnect)
                     {
-                        DXLogger.Equipment(exDisconnect, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                        DXLogger.Equipment(exDisconnect, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                     }
                     // The library handle is freed with FreeCoTaskMem after disconnecting, and the
                     // wrapper is then dropped so this runs only once.
@@ -227,7 +227,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                 }
                 catch (Exception exDispose)
                 {
-                    DXLogger.Equipment(exDispose, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                    DXLogger.Equipment(exDispose, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                 }
                 m_oWrapper = null;
             }
@@ -259,7 +259,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                 // The message is prefixed with the equipment name so log entries can be traced to
                 // the machine.
                 cex = new CConnectionException("'" + m_sParentName + "' - " + cex.Message);
-                DXLogger.Equipment(cex, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                DXLogger.Equipment(cex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                 Close();
             }
             catch (Exception Exp)
@@ -267,7 +267,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                 bool bThrow = CExceptionHandler.HandleException(Exp, m_sParentName, m_sParentGuid);
                 if (bThrow)
                 {
-                    DXLogger.Equipment(Exp, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                    DXLogger.Equipment(Exp, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                 }
                 else
                 {

@@ -97,7 +97,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             // A non-numeric id leaves m_equipmentId at 0, and settings are then queried for
             // equipment 0.
             int.TryParse(p_equipmentId, out m_equipmentId);
-            Role  = VPLCCommunicationProviderRole.Client;
+            Role  = VPLCCommunicationProviderRole.Source;
             // Settings are stored under the Server role even though this manager runs as a Client.
             List<EquipmentCommunicationSetting> settings = 
                             m_communicationDB.GetEquipmentCommunicationSettings(VPLCCommunicationProviderRole.Source.ToString(), 
@@ -130,7 +130,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             }
             // The manager starts disconnected and does not keep the link open, so each read or
             // send opens it again.
-            this.ConnectionState = VPLCCommunicationState.Disconnected;
+            this.ConnectionState = VPLCCommunicationState.Closed;
             KeepOpen             = false;
         }
 
@@ -191,7 +191,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 m_modbusTCPBroker = null;
 
             }
-            ConnectionState = VPLCCommunicationState.Disconnected;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
@@ -215,7 +215,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
         {
             // Only a disconnected manager reconnects; a failed open sets ConnectionFail and leaves
             // the state Disconnected.
-            if (this.ConnectionState == VPLCCommunicationState.Disconnected)
+            if (this.ConnectionState == VPLCCommunicationState.Closed)
             {
                 if (m_modbusTCPBroker == null)
                 {
@@ -225,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 m_modbusTCPBroker.Open();
                 if (m_modbusTCPBroker.IsOpen)
                 {
-                    this.ConnectionState = VPLCCommunicationState.Connected;
+                    this.ConnectionState = VPLCCommunicationState.Opened;
                 }
                 else
                 {
@@ -262,7 +262,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                     returnVal = m_variableInfos.Where(x => p_oVariable.VariableName.Equals(x.InputName)).FirstOrDefault();
                     if (returnVal == null)
                     {
-                        DXLogger.Equipment("Modbus TCP Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.EquipmentType, "", "");
+                        DXLogger.Equipment("Modbus TCP Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.Info, "", "");
                         return string.Empty;
                     }
                 }
@@ -285,7 +285,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 // are logged here and skipped.
                 if (returnVal.ReadFunctionType == ReadFunctionTypes.NONE)
                 {
-                    DXLogger.Equipment("Read Function Type cannot be NONE for: " + returnVal.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.EquipmentType, "", "");
+                    DXLogger.Equipment("Read Function Type cannot be NONE for: " + returnVal.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.Info, "", "");
                     return string.Empty;
                 }
 
@@ -372,7 +372,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                
                     // Exceptions are logged, not rethrown, so callers cannot tell whether the
                     // write succeeded.
-                    DXLogger.Equipment(exSend, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                    DXLogger.Equipment(exSend, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
             }
             finally
             {

@@ -133,7 +133,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 		{
 			try
 			{
-				if (this.ConnectionState == VPLCCommunicationState.Open)
+				if (this.ConnectionState == VPLCCommunicationState.Opened)
 				{
 					return;
 				}
@@ -158,7 +158,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
 				}
 				m_oOPCBroker.Connect(receivedEndpointValue, false, false);				
-				ConnectionState = VPLCCommunicationState.Open;
+				ConnectionState = VPLCCommunicationState.Opened;
 			}
 			catch (Exception ex)
 			{
@@ -169,12 +169,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 				string strLog = ErrorHelper.GetMessageForException(ex);
 				if (!string.IsNullOrEmpty(strLog))
 				{
-					DXLogger.Equipment(strLog, m_sParentName, LogHelper.EquipmentAppenderType.Logic, m_sParentGuid);
+					DXLogger.Equipment(strLog, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 
 				}
 				else
 				{
-				DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Logic, m_sParentGuid);
+				DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 			}
 			}
 		}
@@ -209,7 +209,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 					strReturn = this.GetFormattedAlarms(variable, m_lstMappings);
 					if(string.IsNullOrEmpty(strReturn))
 					{
-						DXLogger.Equipment("OPCUA : The Variables have not been mapped for Alarms - " + variable.GetFormattedVariable(), this.m_sParentName, LogHelper.EquipmentAppenderType.Logic, this.m_sParentGuid);
+						DXLogger.Equipment("OPCUA : The Variables have not been mapped for Alarms - " + variable.GetFormattedVariable(), this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
 					}
 
 					return strReturn;
@@ -229,7 +229,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 				if (string.IsNullOrEmpty(map))
 				{
 					// var string might not be opc mapping
-					DXLogger.Equipment("OPCUA Function not supported: " + variable.GetFormattedVariable(), this.m_sParentName, LogHelper.EquipmentAppenderType.Logic, this.m_sParentGuid);
+					DXLogger.Equipment("OPCUA Function not supported: " + variable.GetFormattedVariable(), this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
 					return strReturn;
 				}
 
@@ -721,8 +721,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 			// for now only xmloveropc, consider for future to allow 
 			// custom communication object classes to be instantiated from
 			// broker
-			Role = VPLCCommunicationProviderRole.Client;
-			m_oOPCBroker = OPCBrokerFactory.CreateOPCBroker(OPCType.XMLOverOPC, getEquipmentLogger(m_sParentName, LogHelper.EquipmentAppenderType.Logic));
+			Role = VPLCCommunicationProviderRole.Source;
+			m_oOPCBroker = OPCBrokerFactory.CreateOPCBroker(OPCType.XMLOverOPC, getEquipmentLogger(m_sParentName, LogHelper.EquipmentAppenderType.Info));
 
 			//Implement the delegate method...
 			m_oOPCBroker.InvalidCertificate += new EventHandler<InvalidCertificateArgs>(onInvalidCertificate);
@@ -803,7 +803,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 				}
 				catch (Exception ex)
 				{
-					DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.General, m_sParentGuid);
+					DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 				}
 			}
 

@@ -573,7 +573,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             var equipComms = RestClient.Current.GetAllEquipmentCommunication();
             var equipCommSettings = RestClient.Current.GetAllEquipmentCommunicationSettings();
 
-            Elleza.IXRORIO.Core.DataContracts.Tenants.Communication oComm = comms.FirstOrDefault(x => x.CommunicationRole == VPLCCommunicationProviderRole.PLC.ToString() && x.CommunicationType == p_eProvider.ToString());           
+            Elleza.IXRORIO.Core.DataContracts.Tenants.Communication oComm = comms.FirstOrDefault(x => x.CommunicationRole == VPLCCommunicationProviderRole.Source.ToString() && x.CommunicationType == p_eProvider.ToString());           
             // Throws when no PLC communication of the provider type exists, because oComm is null.
             // The same happens on the next line when the equipment has no such communication.
             EquipmentCommunication oEquipComm = equipComms.FirstOrDefault(x => x.EquipmentId == p_sEquipmentId && x.CommunicationId == oComm.CommunicationId);

@@ -33,7 +33,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         {
             // Run polls only when Role is Poll. This constructor sets that role, and the
             // parameterless one leaves Role untouched.
-            Role = VPLCCommunicationProviderRole.Poll;
+            Role = VPLCCommunicationProviderRole.Source;
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         #region Overridden Methods
 
         public override Type EnumType { get { return typeof(OkumaVariable); } }
-        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.Okuma_THINC; } }
+        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.OkumaTHINC; } }
 
         public override void LoadConnectionSettings(List<Elleza.DX.Common.WCF.DataContracts.CStringDictionaryWDC> p_lstSettingsDict)
         {
@@ -66,9 +66,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
         public override void Close()
         {
-            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Disabled)
+            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Closed)
             {
-                ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Disabled;
+                ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Closed;
                 // Closing only changes the state and clears the failure flag. Calling it again
                 // when already Disabled does nothing.
                 ConnectionFail = false;
@@ -77,7 +77,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
         public override void Open()
         {
-            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Connected)
+            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Opened)
             {
                 if (m_oWrapper == null)
                 {
@@ -90,7 +90,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 {
                     //attempt connection
                     m_oWrapper.GetPing();
-                    ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Connected;
+                    ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Opened;
                     ConnectionFail = false;
                 }
                 catch (CConnectionException)
@@ -163,7 +163,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         //run for poll provider
         public override void Run()
         {
-            if (Role != VPLCCommunicationProviderRole.Poll)
+            if (Role != VPLCCommunicationProviderRole.Source)
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                                     // A variable couldnt be get - log for troubleshooting
                                     DXLogger.Equipment(
                                         ex,
-                                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                                         m_sParentGuid);
                                 }
                             }
@@ -282,7 +282,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                         DXLogger.Equipment(
                             $"Poll Successful for {CommunicationProvider.ToString()}",
                             m_sParentName,
-                            LogHelper.EquipmentAppenderType.File,
+                            LogHelper.EquipmentAppenderType.Info,
                             m_sParentGuid);
 
                     //close
@@ -308,7 +308,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 {
                     DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
                 }
             }
@@ -378,7 +378,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 // Connection failures during a send are logged and never rethrown.
                 DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
 
             }
@@ -434,7 +434,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 ex = new CConnectionException(string.Format("'{0}' - {1}", m_sParentName, ex.Message));
                 DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
 
                 // Close sets the state to Disabled, which makes the next Open ping the controller

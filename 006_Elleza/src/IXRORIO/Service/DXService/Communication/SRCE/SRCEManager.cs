@@ -73,10 +73,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             // An id that does not parse leaves m_equipmentId at 0.
             int.TryParse(p_equipmentId, out m_equipmentId);
 
-            Role = VPLCCommunicationProviderRole.external;
+            Role = VPLCCommunicationProviderRole.Source;
             // Settings are fetched under the provider role, even though Role is set to external
             // just above.
-            var list = m_communicationDB.GetEquipmentCommunicationSettings((VPLCCommunicationProviderRole.provider).ToString(), CommunicationProvider.ToString(), m_equipmentId);
+            var list = m_communicationDB.GetEquipmentCommunicationSettings((VPLCCommunicationProviderRole.Source).ToString(), CommunicationProvider.ToString(), m_equipmentId);
             if (list != null && list.Count > 0)
             {
                 // The SRCE setting entry is matched by name without regard to case. Without one,
@@ -1102,7 +1102,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 // Nothing is logged when the first read returned null, because result is still
                 // empty at this point.
-                DXLogger.Equipment(result, m_equipmentId, LogHelper.EquipmentAppenderType.File);
+                DXLogger.Equipment(result, m_equipmentId, LogHelper.EquipmentAppenderType.Info);
             }
         }
 
@@ -1148,7 +1148,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
         {
             // Role is set to external in initialize, so this startup write and read-back only runs
             // if something changes Role to provider before Start is called.
-            if (Role == VPLCCommunicationProviderRole.provider)
+            if (Role == VPLCCommunicationProviderRole.Source)
             {
                 Open();
                 // The startup input modes are written before they are read back, so the log shows
@@ -1178,7 +1178,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
 
                 if (m_modbusTCPBroker.IsOpen)
                 {
-                    ConnectionState = VPLCCommunicationState.Connected;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
                 else
                 {
@@ -1264,7 +1264,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             }
             catch (Exception error)
             {
-                DXLogger.Equipment(error, m_sParentName, LogHelper.EquipmentAppenderType.Both, m_sParentGuid);
+                DXLogger.Equipment(error, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
 			finally
             {
@@ -1292,12 +1292,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 }
                 else
                 {
-                    DXLogger.Equipment("The Mode Switch is currently set to the STOP position. Please set the Mode Switch to the RUN position.", m_sParentName, LogHelper.EquipmentAppenderType.Both, m_sParentGuid);
+                    DXLogger.Equipment("The Mode Switch is currently set to the STOP position. Please set the Mode Switch to the RUN position.", m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
             }
             else
             {
-                DXLogger.Equipment("Could not connect to SRC Ethernet: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond " + m_sHost + ":" + m_sPort, m_sParentName, LogHelper.EquipmentAppenderType.Both, m_sParentGuid);
+                DXLogger.Equipment("Could not connect to SRC Ethernet: A connection attempt failed because the connected party did not properly respond after a period of time, or established connection failed because connected host has failed to respond " + m_sHost + ":" + m_sPort, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
         }
         public override void AfterPoll()
@@ -1333,7 +1333,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 variableInfos = m_variableInfos.Where(x => x.IsCustomVariable && p_oVariable.VariableName.Equals(x.InputName)).FirstOrDefault();
                 if (variableInfos == null)
                 {
-                    DXLogger.Equipment("SRCE Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.Both, "");
+                    DXLogger.Equipment("SRCE Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.Info, "");
                     return string.Empty;
                 }
             }
@@ -1380,7 +1380,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             // to ReadFunctionTypes.None.
             if (variableInfos.ReadFunctionType == ReadFunctionTypes.None)
             {
-                DXLogger.Equipment("Read Function Type cannot be NONE for: " + variableInfos.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.Both, "");
+                DXLogger.Equipment("Read Function Type cannot be NONE for: " + variableInfos.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.Info, "");
                 return string.Empty;
             }
 
@@ -1494,7 +1494,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             }
             //In case of error, we log it and return the raw value
 
-            DXLogger.Equipment("No scaling configuration available for " + p_variable.InputName + ".", m_equipmentId, LogHelper.EquipmentAppenderType.File, "");
+            DXLogger.Equipment("No scaling configuration available for " + p_variable.InputName + ".", m_equipmentId, LogHelper.EquipmentAppenderType.Info, "");
             // Falling back to the raw value keeps the poll producing data when no scaling is
             // configured, at the cost of a log line on every read.
             return p_value.ToString();

@@ -80,14 +80,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         }
         public override void Open()
         {
-            if (this.ConnectionState == VPLCCommunicationState.Open)
+            if (this.ConnectionState == VPLCCommunicationState.Opened)
             {
                 return;
             }
 
             // State is set to Open before the compiler is built. A compile failure therefore has
             // to reset it to Closed before throwing CConnectionException.
-            this.ConnectionState = VPLCCommunicationState.Open;
+            this.ConnectionState = VPLCCommunicationState.Opened;
             try
             {
                 // The compiler is built once and reused by every later Open while it is non-null.
@@ -99,7 +99,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             catch (Exception ExceptionalErr)
             {
                 string sMessage = string.Format("Error in C# script: {0}.", ExceptionalErr);
-                DXLogger.Equipment(sMessage, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                DXLogger.Equipment(sMessage, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 this.ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ExceptionalErr, this.m_sParentName, this.m_sParentGuid);
                 throw new CConnectionException(sMessage);
@@ -199,7 +199,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
 
                     if (m_bPollSuccessful)
                     {
-                        DXLogger.Equipment(string.Format("Poll Successful for {0}", this.CommunicationProvider.ToString()), m_sParentName, LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                        DXLogger.Equipment(string.Format("Poll Successful for {0}", this.CommunicationProvider.ToString()), m_sParentName, LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                     }
                     this.KeepOpen = bKeepOpen;
                     if (!this.KeepOpen)
@@ -214,11 +214,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             catch (Exception ex)
             {
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Error));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 // A thread abort still reports the Error state but is not logged.
                 if (!(ex is ThreadAbortException))
                 {
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Information, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
             }
             finally
@@ -290,7 +290,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
 
                 try
@@ -304,7 +304,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 catch (Exception ex)
                 {
                     this.Close();
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
             }
 
@@ -345,7 +345,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Debug, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Verbose, this.m_sParentGuid);
             }
             finally
             {

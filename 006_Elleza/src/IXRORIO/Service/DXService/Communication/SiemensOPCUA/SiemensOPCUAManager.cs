@@ -89,7 +89,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 }
                 catch (Exception e)
                 {
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 }
             }
             m_bDisposed = true;
@@ -136,7 +136,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             /// otherwise we could mix two ReConnect calls.
             try
             {
-                if (ConnectionState != VPLCCommunicationState.Open)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     Opc.Ua.Utils.SetTraceLog(@".\logs\OPCTraceLogging.log", false);
 
@@ -159,12 +159,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                     }
 
                     if (waitUntilSubscriptionReady())
-                        ConnectionState = VPLCCommunicationState.Open;
+                        ConnectionState = VPLCCommunicationState.Opened;
                 }
             }
             catch (ThreadAbortException ea)
             {
-                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 // needed for proper shut down
             }
             catch (Exception e)
@@ -175,14 +175,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 var message = ErrorHelper.GetMessageForException(e);
                 if (!string.IsNullOrEmpty(message))
                 {
-                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
 
                     // cancel the reconnect procedure of the timer elapse event if the problem isn't the opcua server connection
                     if (m_oBroker.IsOpcUaServerConnectionError(e))
                         throw e;
                 }
                 else
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         public void Initialize()
         {
             KeepOpen = true;
-            Role = VPLCCommunicationProviderRole.Client;
+            Role = VPLCCommunicationProviderRole.Source;
             m_oBroker = new OPCUASiemensBroker(m_sParentName, m_sParentGuid);
             m_oBroker.InvalidCertificate += onInvalidCertificate;
             m_oCertificateHelper = new CertificateHelper(m_sParentName, m_sParentGuid, MANAGER_PREFIX);
@@ -374,7 +374,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             {
                 // silent close
                 ConnectionFail = true;
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (CConnectionException e)
@@ -382,7 +382,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 // silent close
                 ConnectionFail = true;
                 e = new CConnectionException($"'{m_sParentName}' - " + e.Message);
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (Exception e)
