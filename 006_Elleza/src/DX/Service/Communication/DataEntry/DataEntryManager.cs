@@ -172,9 +172,9 @@ namespace Elleza.DX.Service.Communication.DataEntry
 		public override bool IsVariableSupported(CVPLCVariable p_var, VPLCCommunicationProvider p_communicationProvider, string p_dataListenerName, IEqualityComparer p_comparer = null)
 		{
 			string[] stringsArray = new string[] { "Data Entry" };
-			// Only IXRORIO variables on the DataEntry provider with listener name "Data Entry" are
+			// Only Listener variables on the DataEntry provider with listener name "Data Entry" are
 			// accepted.
-			return (p_var.Provider == VPLCCommunicationProvider.IXRORIO && p_communicationProvider == VPLCCommunicationProvider.DataEntry && stringsArray.Contains(p_dataListenerName));
+			return (p_var.Provider == VPLCCommunicationProvider.Listener && p_communicationProvider == VPLCCommunicationProvider.DataEntry && stringsArray.Contains(p_dataListenerName));
 		}
 
 		protected override void Dispose(bool p_bDisposing)

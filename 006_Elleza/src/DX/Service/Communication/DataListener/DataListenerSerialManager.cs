@@ -472,10 +472,10 @@ namespace Elleza.DX.Service.Communication.DataListener
 
         public override bool IsVariableSupported(CVPLCVariable p_var, VPLCCommunicationProvider p_communicationProvider, string p_dataListenerName, IEqualityComparer p_comparer = null)
         {
-            // A variable is supported only when it is a DataListener variable on the
+            // A variable is supported only when it is a Listener variable on the
             // ListenerSerial provider and its listener name is neither empty nor "Data Entry".
             var dataEntryDevices = new string[] { "Data Entry" };
-            return p_var.Provider == VPLCCommunicationProvider.DataListener
+            return p_var.Provider == VPLCCommunicationProvider.Listener
                 && p_communicationProvider == VPLCCommunicationProvider.ListenerSerial && (!dataEntryDevices.Contains(p_dataListenerName) && !string.IsNullOrEmpty(p_dataListenerName));
         }
         #endregion Provider interface implementation

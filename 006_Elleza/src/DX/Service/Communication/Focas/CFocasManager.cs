@@ -502,7 +502,6 @@ namespace Elleza.DX.Service.Communication.Focas
                     {
                         DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                     }
-                    Marshal.FreeCoTaskMem((IntPtr)m_oWrapper.LibraryHandle);
                 }
                 catch (Exception ex)
                 {

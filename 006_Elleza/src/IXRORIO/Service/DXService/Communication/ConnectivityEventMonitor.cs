@@ -64,7 +64,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
                 // The next check compares against this fresh read, so a change is reported once
                 // and not again on later polls.
                 PreviousConnectivityEvent = GetAllCurrentConnectivityEvent();
-                DataCache.UpdateList((DataCache.CachedType)DataKeys.CachedType.PreviousConnectivityEvent, PreviousConnectivityEvent, false, 0);
+                DataCache.UpdateList(DataCache.CachedType.PrevCurrentConnectivityEventList, PreviousConnectivityEvent, false, 0);
                 foreach (CurrentConnectivityEvent item in lstConnectivityToUpdate)
                 {
                     // Rows are stored only after both cache updates, one for each changed or newly
@@ -88,11 +88,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
 
                 }
             }
-            DataCache.UpdateList((DataCache.CachedType)DataKeys.CachedType.CurrentConnectivityEvent, updateCurrentConnectivity, false, 0);
+            DataCache.UpdateList(DataCache.CachedType.CurrentConnectivityEventList, updateCurrentConnectivity, false, 0);
         }
 
         /// <summary>
-        /// Returns clones stamped with p_dtNow for Port entries whose active flag differs from the
+        /// Returns clones stamped with p_dtNow for Automation entries whose active flag differs from the
         /// previous list, plus new entries for ids missing from the previous list. An empty current
         /// list gives an empty result.
         /// </summary>
@@ -106,20 +106,20 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
             }
             if (p_prevConnectivityEvent == null || p_prevConnectivityEvent.Count == 0)
             {
-                p_prevConnectivityEvent = DataCache.GetList((DataCache.CachedType)DataKeys.CachedType.PreviousConnectivityEvent, 0);
+                p_prevConnectivityEvent = DataCache.GetList<CurrentConnectivityEvent>(DataCache.CachedType.PrevCurrentConnectivityEventList, 0);
             }
 
             // Comparisons run on a clone, so the caller's previous list is not changed here.
-            List<CurrentConnectivityEvent> m_PrevConnectivityEvent = p_prevConnectivityEvent.Clone();
+            List<CurrentConnectivityEvent> m_PrevConnectivityEvent = DataCache.CloneList(p_prevConnectivityEvent);
             if (CurrentConnectivityEvent == null)
             {
-                CurrentConnectivityEvent = p_currentConnectivityEvent.Clone();
+                CurrentConnectivityEvent = DataCache.CloneList(p_currentConnectivityEvent);
             }
 
-            // Only Port connectivity entries count as a changed state; other types are reported
+            // Only Automation connectivity entries (the ones this monitor inserts) count as a changed state; other types are reported
             // only when their id is absent from the previous list.
-            var currentConnectivity = p_currentConnectivityEvent.Where(x => x.connectivityType == (int)EquipmentDataSettings._ConnectivityType.Port).Select(x => new { x.equipmentId, x.currentlyActive }).ToList();
-            var prevConnectivity = m_PrevConnectivityEvent.Where(x => x.connectivityType == (int)EquipmentDataSettings._ConnectivityType.Port).Select(x => new { x.equipmentId, x.currentlyActive }).ToList();
+            var currentConnectivity = p_currentConnectivityEvent.Where(x => x.connectivityType == (int)ConnectivityType.Automation).Select(x => new { x.equipmentId, x.currentlyActive }).ToList();
+            var prevConnectivity = m_PrevConnectivityEvent.Where(x => x.connectivityType == (int)ConnectivityType.Automation).Select(x => new { x.equipmentId, x.currentlyActive }).ToList();
             // Example: current {id 5, active 1} and previous {id 5, active 0} puts 5 in this list.
             // Every current entry with id 5 is then reported, whatever its type.
             List<int> repeatedConnectivity = currentConnectivity.Where(x => prevConnectivity.Any(y => x.equipmentId == y.equipmentId && x.currentlyActive != y.currentlyActive)).Select(x => x.equipmentId).ToList();
@@ -165,7 +165,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
             {
                 m_connEvent.timeStamp = timeStamp;
                 m_connEvent.currentlyActive = p_currentlyActive;
-                DataCache.UpdateItem((DataCache.CachedType)EquipmentDataSettings._CachedType.CurrentConnectivityEvent, m_connEvent);
+                DataCache.UpdateItem(DataCache.CachedType.CurrentConnectivityEventList, m_connEvent);
                 return;
             }
             CurrentConnectivityEvent currConnectivity = new CurrentConnectivityEvent()
@@ -176,7 +176,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
                 currentlyActive = p_currentlyActive
             };
 
-            DataCache.AddItem((DataCache.CachedType)EquipmentDataSettings._CachedType.CurrentConnectivityEvent, currConnectivity);
+            DataCache.AddItem(DataCache.CachedType.CurrentConnectivityEventList, currConnectivity);
         }
         public bool IsEquipmentConnectivityCurrentlyActive(string equipmentID)
         {

@@ -115,15 +115,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
 
             foreach (CLockedVariableData lockedData in m_lstLockedData)
             {
-                if (lockedData.VariableName.Equals(DornierVariable.CurrentLoomSpeed.ToString()))
+                if (lockedData.VariableName.Equals(DornierVariable.loom_speed.ToString()))
                 {
                     wasCyclingRequested = true;
                 }
-                else if ( (wasMachineInfoRequested == false) && lockedData.VariableName.Equals(DornierVariable.ExitCode.ToString()))
+                else if ( (wasMachineInfoRequested == false) && lockedData.VariableName.Equals(DornierVariable.pick_counter.ToString()))
                 {
                     wasMachineInfoRequested = true;
                 }
-                else if (lockedData.VariableName.Equals(DornierVariable.ProductionCounter1.ToString()))
+                else if (lockedData.VariableName.Equals(DornierVariable.piece_length.ToString()))
                 {
                     wasProdCounter = true;
                 }
@@ -208,7 +208,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
                 {
 
                     // The connected-time value is refreshed before each round of requests.
-                    var connectionDuration = m_lstLockedData.Where(x => x.VariableName.Equals(DornierVariable.TimeStamp.ToString())).FirstOrDefault();
+                    var connectionDuration = m_lstLockedData.Where(x => x.VariableName.Equals(DornierVariable.connected_time.ToString())).FirstOrDefault();
                     if (connectionDuration != null)
                     {
                         lock (m_lstLockedData)

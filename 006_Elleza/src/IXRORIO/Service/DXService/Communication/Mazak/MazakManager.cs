@@ -221,9 +221,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
                     {
                         DXLogger.Equipment(exDisconnect, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
                     }
-                    // The library handle is freed with FreeCoTaskMem after disconnecting, and the
-                    // wrapper is then dropped so this runs only once.
-                    Marshal.FreeCoTaskMem((IntPtr)m_oWrapper.LibraryHandle);
+                    // Disconnect releases the library handle (a ushort handle, not task memory);
+                    // the wrapper is then dropped so this runs only once.
                 }
                 catch (Exception exDispose)
                 {

@@ -66,7 +66,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 {
                     // The key is matched case-insensitively. A value that cannot be parsed or is
                     // outside 0..65535 keeps the previous timeout, which starts at 0.
-                    if (oDict.Key.ToLower().Equals(VPLCConnectionKey.Timeout.ToString().ToLower()))
+                    if (oDict.Key.ToLower().Equals(VPLCConnectionKey.timeout.ToString().ToLower()))
                     {
                         ushort temp;
 
