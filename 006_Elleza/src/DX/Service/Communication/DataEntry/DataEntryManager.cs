@@ -30,7 +30,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 										 string p_sCommandGuid)
 			: base(p_sCommandName, p_sCommandGuid)
 		{
-			Role = VPLCCommunicationProviderRole.CommunicationStarter;
+			Role = VPLCCommunicationProviderRole.Source;
 			KeepOpen = true;
 		}
 
@@ -38,7 +38,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 										 string p_sCommandGuid, string equipmentID)
 			: base(p_sCommandName, p_sCommandGuid)
 		{
-			Role = VPLCCommunicationProviderRole.CommunicationStarter;
+			Role = VPLCCommunicationProviderRole.Source;
 			KeepOpen = true;
 			m_equipmentID = equipmentID;
 			// Removing first keeps the handler from being attached twice to the shared client.
@@ -56,7 +56,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 
 		public override void Open()
 		{
-			ConnectionState = VPLCCommunicationState.Connected;
+			ConnectionState = VPLCCommunicationState.Opened;
 		}
 
 		public override void Close()
@@ -67,7 +67,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 
 		public override void Run()
 		{
-			if (Role != VPLCCommunicationProviderRole.CommunicationStarter)
+			if (Role != VPLCCommunicationProviderRole.Source)
 				return;
 
 			try
@@ -87,10 +87,10 @@ namespace Elleza.DX.Service.Communication.DataEntry
 			}
 			catch (Exception e)
 			{
-				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Interrupted));
+				OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
 				if (!(e is ThreadAbortException))
 				{
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 			}
 			finally
@@ -172,9 +172,9 @@ namespace Elleza.DX.Service.Communication.DataEntry
 		public override bool IsVariableSupported(CVPLCVariable p_var, VPLCCommunicationProvider p_communicationProvider, string p_dataListenerName, IEqualityComparer p_comparer = null)
 		{
 			string[] stringsArray = new string[] { "Data Entry" };
-			// Only IXRORIO variables on the DataEntry provider with listener name "Data Entry" are
+			// Only Listener variables on the DataEntry provider with listener name "Data Entry" are
 			// accepted.
-			return (p_var.Provider == VPLCCommunicationProvider.IXRORIO && p_communicationProvider == VPLCCommunicationProvider.DataEntry && stringsArray.Contains(p_dataListenerName));
+			return (p_var.Provider == VPLCCommunicationProvider.Listener && p_communicationProvider == VPLCCommunicationProvider.DataEntry && stringsArray.Contains(p_dataListenerName));
 		}
 
 		protected override void Dispose(bool p_bDisposing)
@@ -198,7 +198,7 @@ namespace Elleza.DX.Service.Communication.DataEntry
 				catch (Exception e)
 				{
 					Close();
-					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Fatal, m_sParentGuid);
+					DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid);
 				}
 			}
 

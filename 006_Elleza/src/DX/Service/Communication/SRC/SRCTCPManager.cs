@@ -6,6 +6,7 @@ using System.Threading;
 using Elleza.DX.Common;
 using Elleza.DX.Common.ExceptionHandling;
 using Elleza.DX.Common.Logging;
+using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXService.Communication.SRC;
@@ -44,7 +45,7 @@ namespace Elleza.DX.Service.Communication.SRC
         /// <param name="equipmentID"></param>
         public SRCTCPManager(string p_sCommandName, string p_sCommandGuid, string equipmentID) : base(p_sCommandName, p_sCommandGuid, 0)
         {
-            Role = VPLCCommunicationProviderRole.ClientAndServer;
+            Role = VPLCCommunicationProviderRole.Source;
             if (string.IsNullOrEmpty(equipmentID))
             {
                 // When no id is given, the equipment is looked up by a case-insensitive match on
@@ -58,7 +59,7 @@ namespace Elleza.DX.Service.Communication.SRC
             int.TryParse(equipmentID, out m_equipmentID);
         }
 
-        public override void LoadConnectionSettings(List<WCF.DataContracts.CStringDictionaryWDC> p_lstSettingsDict)
+        public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
         {
             foreach (var item in p_lstSettingsDict)
             {
@@ -82,7 +83,7 @@ namespace Elleza.DX.Service.Communication.SRC
         {
             // Open does nothing while connected. Otherwise it discards any old stream and client
             // before reconnecting.
-            if (ConnectionState == VPLCCommunicationState.Connected)
+            if (ConnectionState == VPLCCommunicationState.Opened)
             {
                 return;
             }
@@ -103,7 +104,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
                 m_tcpClient = new TcpClient(m_host, m_port);
                 m_stream = m_tcpClient.GetStream();
-                ConnectionState = VPLCCommunicationState.Connected;
+                ConnectionState = VPLCCommunicationState.Opened;
             }
             catch (SocketException ex)
             {
@@ -119,7 +120,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
         public override void Close()
         {
-            if (ConnectionState == VPLCCommunicationState.Disconnected)
+            if (ConnectionState == VPLCCommunicationState.Closed)
                 return;
             try
             {
@@ -141,12 +142,12 @@ namespace Elleza.DX.Service.Communication.SRC
             }
 
             // The state becomes Disconnected even if closing threw.
-            ConnectionState = VPLCCommunicationState.Disconnected;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         public override void Run()
         {
-            if (Role != VPLCCommunicationProviderRole.Client) return;
+            if (Role != VPLCCommunicationProviderRole.Source) return;
             try
             {
                 // With no variables to poll, the thread only signals that it started and then
@@ -209,7 +210,7 @@ namespace Elleza.DX.Service.Communication.SRC
 
                     if (m_bPollSuccessful)
                     {
-                        DXLogger.Equipment("Poll Successful for SRC TCP", m_sParentName, LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                        DXLogger.Equipment("Poll Successful for SRC TCP", m_sParentName, LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                     }
                     else
                     {
@@ -242,7 +243,7 @@ namespace Elleza.DX.Service.Communication.SRC
             }
             catch (Exception ex)
             {
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Failure));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 // Thread aborts still raise the Failure state but are not logged.
                 if (!(ex is ThreadAbortException))
                 {
@@ -262,7 +263,7 @@ namespace Elleza.DX.Service.Communication.SRC
             try
             {
                 Open();
-                if (ConnectionState != VPLCCommunicationState.Connected)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     return false;
                 }
@@ -345,7 +346,7 @@ namespace Elleza.DX.Service.Communication.SRC
                 }
 
                 DXLogger.Equipment($"Invalid Data [{messageToBeParsed.Trim()}] Received from TCP Port", m_sParentName,
-                    LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                    LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                 ConnectionFail = true;
             }
             catch (CConnectionException ex)
@@ -372,7 +373,7 @@ namespace Elleza.DX.Service.Communication.SRC
             return false;
         }
 
-        public override string RequestValue(WCF.DataContracts.CVPLCVariable p_oVariable, int p_nTimeout)
+        public override string RequestValue(CVPLCVariable p_oVariable, int p_nTimeout)
         {
             // -1 marks "no enum member matched". The name is compared case-insensitively after
             // trimming.
@@ -549,7 +550,7 @@ namespace Elleza.DX.Service.Communication.SRC
             try
             {
                 Open();
-                if (ConnectionState == VPLCCommunicationState.Connected)
+                if (ConnectionState == VPLCCommunicationState.Opened)
                 {
                     // The writer is created with leaveOpen true, so disposing it flushes the
                     // command without closing the shared network stream. WriteLine appends a line

@@ -6,7 +6,6 @@ using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Security.Cryptography.X509Certificates;
 using Elleza.IXRORIO.Service.DXCommon.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXService.Communication.OPC;
 using Elleza.IXRORIO.Service.DXService.Helpers;
@@ -90,7 +89,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 }
                 catch (Exception e)
                 {
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 }
             }
             m_bDisposed = true;
@@ -137,7 +136,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             /// otherwise we could mix two ReConnect calls.
             try
             {
-                if (ConnectionState != VPLCCommunicationState.Open)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     Opc.Ua.Utils.SetTraceLog(@".\logs\OPCTraceLogging.log", false);
 
@@ -160,12 +159,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                     }
 
                     if (waitUntilSubscriptionReady())
-                        ConnectionState = VPLCCommunicationState.Open;
+                        ConnectionState = VPLCCommunicationState.Opened;
                 }
             }
             catch (ThreadAbortException ea)
             {
-                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 // needed for proper shut down
             }
             catch (Exception e)
@@ -176,14 +175,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 var message = ErrorHelper.GetMessageForException(e);
                 if (!string.IsNullOrEmpty(message))
                 {
-                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
 
                     // cancel the reconnect procedure of the timer elapse event if the problem isn't the opcua server connection
                     if (m_oBroker.IsOpcUaServerConnectionError(e))
                         throw e;
                 }
                 else
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
             }
         }
 
@@ -238,7 +237,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         public void Initialize()
         {
             KeepOpen = true;
-            Role = VPLCCommunicationProviderRole.Client;
+            Role = VPLCCommunicationProviderRole.Source;
             m_oBroker = new OPCUASiemensBroker(m_sParentName, m_sParentGuid);
             m_oBroker.InvalidCertificate += onInvalidCertificate;
             m_oCertificateHelper = new CertificateHelper(m_sParentName, m_sParentGuid, MANAGER_PREFIX);
@@ -375,7 +374,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             {
                 // silent close
                 ConnectionFail = true;
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (CConnectionException e)
@@ -383,7 +382,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 // silent close
                 ConnectionFail = true;
                 e = new CConnectionException($"'{m_sParentName}' - " + e.Message);
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (Exception e)
