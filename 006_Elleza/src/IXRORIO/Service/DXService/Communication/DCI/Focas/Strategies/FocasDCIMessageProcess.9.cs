@@ -6,21 +6,7 @@ using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.Focas;
-using Elleza.IXRORIO.Service.DXCommon.Machine;
 using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
-using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.GetData;
-using MachinePosition = Elleza.IXRORIO.Service.DXCommon.Machine.MachinePosition;
-using MachineState = Elleza.IXRORIO.Service.DXCommon.Machine.MachineState;
-using ADCICommand = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Command;
-using CNCProgramType = Elleza.IXRORIO.Service.DXCommon.Focas.CNCProgramType;
-using ToolDataEntry = Elleza.IXRORIO.Service.DXCommon.Focas.ToolDataEntry;
-using DCICommandType = Elleza.IXRORIO.Service.DXCommon.DCI.Communication.DCICommand.DCICommandType;
-using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Commands;
-using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Communication.DataSenders;
-using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.DataCollectors;
-using static Elleza.IXRORIO.Service.DXCommon.DCI.Communication.DCICommand;
-using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Communication.Wrappers;
-using Response = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Response;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 {
@@ -39,11 +25,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         private Dictionary<short, Dictionary<CFocusWrapper.StatusInfoMembers, string>> getStatusInfoValues(DCIClientMachineSubscription p_subscription, List<string> p_paths, IFocusWrapper p_oWrapper)
         {
             // Status info is read from the controller only when the client subscribes to
-            // controller state, tool state or tool group ID. Otherwise an empty map is returned
+            // controller mode, estop state or running state. Otherwise an empty map is returned
             // and no controller call is made.
-            if (p_subscription?.StreamedDataSubscriptions != null && (p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineControllerState) ||
-                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineToolState) ||
-                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineToolGroupID)))
+            if (p_subscription?.StreamedDataSubscriptions != null && (p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.ControllerMode) ||
+                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.EstopState) ||
+                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.RunningState)))
             {
                 // Only the lowest and highest requested path are passed, so every path in between
                 // is read too. For paths "1" and "3", path 2 is read as well. Min and Max compare
@@ -56,12 +42,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
         private Dictionary<short, Dictionary<CFocusWrapper.Signals, string>> getSignalValues(DCIClientMachineSubscription p_subscription, List<string> p_paths, IFocusWrapper p_oWrapper)
         {
-            // Signals are read only for execution, mode, alarm or tapping subscriptions. Without
-            // one, an empty map is returned and the controller is not queried.
-            if (p_subscription?.StreamedDataSubscriptions != null && (p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineExecutionState) ||
-                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineMode) ||
-                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineAlarmState) ||
-                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.MachineTappingState)))
+            // Signals are read only for block number, single block, block skip or dry run
+            // subscriptions. Without one, an empty map is returned and the controller is not queried.
+            if (p_subscription?.StreamedDataSubscriptions != null && (p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BlockNumber) ||
+                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.SingleBlock) ||
+                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BlockSkip) ||
+                                                                      p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DryRun)))
             {
                 return p_oWrapper.GetSignalsForPaths(Int16.Parse(p_paths.Min()), Int16.Parse(p_paths.Max()));
             }

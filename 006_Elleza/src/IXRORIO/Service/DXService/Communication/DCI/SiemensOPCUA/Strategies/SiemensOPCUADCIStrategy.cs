@@ -1235,6 +1235,156 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             return dict;
         }
 
+        public Dictionary<string, string> GetBlockNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetBlockNumber, "block numbers");
+        }
+
+        public Dictionary<string, string> GetBlockSkipsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetBlockSkip, "block skips");
+        }
+
+        public Dictionary<string, string> GetControllerModesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetControllerMode, "controller modes");
+        }
+
+        public Dictionary<string, string> GetCoolantOnOffsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetCoolantOnOff, "coolant on/offs");
+        }
+
+        public Dictionary<string, string> GetCycleStatusesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetCycleStatus, "cycle statuses");
+        }
+
+        public Dictionary<string, string> GetDryRunsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetDryRun, "dry runs");
+        }
+
+        public Dictionary<string, string> GetEstopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetEmergencyStop, "estop states");
+        }
+
+        public Dictionary<string, string> GetFeedrateOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetFeedrateOverride, "feed rate overrides");
+        }
+
+        public Dictionary<string, string> GetLinesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetLine, "lines");
+        }
+
+        public Dictionary<string, string> GetLineNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetLineNumber, "line numbers");
+        }
+
+        public Dictionary<string, string> GetMainProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetMainProgram, "main programs");
+        }
+
+        public Dictionary<string, string> GetOptionalStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStop, "optional stops");
+        }
+
+        public Dictionary<string, string> GetOptionalStopButtonEngagedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStopButtonEngaged, "optional stop buttons engaged");
+        }
+
+        public Dictionary<string, string> GetOptionalStopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStopState, "optional stop states");
+        }
+
+        public Dictionary<string, string> GetPathFeedRatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetPathFeedrate, "path feed rates");
+        }
+
+        public Dictionary<string, string> GetProgramNamesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetMainProgramPath, "program names");
+        }
+
+        public Dictionary<string, string> GetProgramStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetProgramStop, "program stops");
+        }
+
+        public Dictionary<string, string> GetRapidOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetRapidOverride, "rapid overrides");
+        }
+
+        public Dictionary<string, string> GetRunningStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetRunningState, "running states");
+        }
+
+        public Dictionary<string, string> GetSingleBlocksForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSingleBlock, "single blocks");
+        }
+
+        public Dictionary<string, string> GetSubProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSubProgram, "sub programs");
+        }
+
+        public Dictionary<string, string> GetToolIdsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolNumber, "tool ids");
+        }
+
+        public Dictionary<string, string> GetToolDiameterOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolDiameter, "tool diameter offsets");
+        }
+
+        public Dictionary<string, string> GetToolLengthOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolLength, "tool length offsets");
+        }
+
+        public Dictionary<string, string> GetWorkOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveWorkOffset, "work offsets");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleDirectionsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleDirection, "spindle directions");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleLoadsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleLoad, "spindle loads");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleLoadPercentsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleLoad, "spindle load percents");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleOverride, "spindle overrides");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleSpeedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleSpeed, "spindle speeds");
+        }
+
         public Dictionary<string, Dictionary<string, string>> GetSubscribedMacroVariables(DCIClientMachineSubscription p_subscription,
                                                                                           List<string> p_paths,
                                                                                           string p_version)
