@@ -582,9 +582,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 List<IAxisPathInfo> axisPathInfo;
                 List<IAxisPositions> axisPositions = wrapper.GetAxisInfo(out axisPathInfo);
                 List<ISpindleInfo> spindles = wrapper.GetSpindleInfo();
-                // The version is sent as the NC number and the ROM number joined by "-". Both keys
+                // The version is sent as the NC serial and the main version A joined by "-". Both keys
                 // must be present in the returned dictionary.
-                response = sifF.Create(p_request.MachineID, p_request.MachineName, machineType.Value, versions[MazakVersionInfoType.NC_NUM] + "-" + versions[MazakVersionInfoType.ROM_NUM], "Mazak") as ADCIMessage;
+                response = sifF.Create(p_request.MachineID, p_request.MachineName, machineType.Value, versions[MazakVersionInfoType.NcSerial] + "-" + versions[MazakVersionInfoType.MainA], "Mazak") as ADCIMessage;
                 (response as SystemInfoResponse).OriginMessageId = p_request.MessageId;
                 (response as SystemInfoResponse).RemoteEndpoint = p_request.RemoteEndpoint;
                 (response as SystemInfoResponse).PathInfo = paths;
@@ -666,7 +666,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     if (UInt16.TryParse(path, out pathNum))
                         pathNum = (UInt16)(pathNum - 1);
                     // The variable layout type sets the upper bound of two ranges that start at
-                    // 100 and 500. For M200 these are 100–199 and 500–599, and for T200 they are
+                    // 100 and 500. For TypeB these are 100–199 and 500–599, and for TypeD they are
                     // 100–199 and 500–999. A type not listed leaves both upper bounds at 0.
                     MazakCommonVariablesType cmnVarType = wrapper.GetCmnVarInfo();
                     short first1 = 100;
@@ -675,19 +675,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     short second2 = 0;
                     switch (cmnVarType)
                     {
-                        case MazakCommonVariablesType.M_165:
+                        case MazakCommonVariablesType.TypeA:
                             first2 = 149;
                             second2 = 549;
                             break;
-                        case MazakCommonVariablesType.M200:
+                        case MazakCommonVariablesType.TypeB:
                             first2 = 199;
                             second2 = 599;
                             break;
-                        case MazakCommonVariablesType.M300:
+                        case MazakCommonVariablesType.TypeC:
                             first2 = 199;
                             second2 = 699;
                             break;
-                        case MazakCommonVariablesType.T200:
+                        case MazakCommonVariablesType.TypeD:
                             first2 = 199;
                             second2 = 999;
                             break;
@@ -791,7 +791,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 // request to the fallback.
                 int addSys = wrapper.GetAddWorkCoordSysNum();
                 // One unit, taken from the machine, is applied to every work offset measurement.
-                string unit = wrapper.MachineUnit == MachineUnit.NONE ? string.Empty : wrapper.MachineUnit.ToString();
+                string unit = wrapper.MachineUnit == MazakPositionUnit.NONE ? string.Empty : wrapper.MachineUnit.ToString();
                 List<string> paths1 = GetPathNames(new List<object>() { null, wrapper, p_request });
                 List<IWorkOffset> workOffsets = new List<IWorkOffset>();
                 foreach (var sys in Enum.GetValues(typeof(MazakWorkOffsetType)))
@@ -940,7 +940,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                         List<OffsetMeasurement> oms2 = new List<OffsetMeasurement>();
                                         // A NONE unit becomes an empty string rather than the word
                                         // NONE.
-                                        var unit = toData.Position.Unit == MachineUnit.NONE ? string.Empty : toData.Position.Unit.ToString();
+                                        var unit = toData.Position.Unit == MazakPositionUnit.NONE ? string.Empty : toData.Position.Unit.ToString();
                                         oms2.Add(
                                             omF.Create(toData.Measurement.GetDescription(), unit, (decimal)toData.Position.Data)
                                             );
@@ -1014,19 +1014,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     short second2 = 0;
                     switch (cmnVarType)
                     {
-                        case MazakCommonVariablesType.M_165:
+                        case MazakCommonVariablesType.TypeA:
                             first2 = 149;
                             second2 = 549;
                             break;
-                        case MazakCommonVariablesType.M200:
+                        case MazakCommonVariablesType.TypeB:
                             first2 = 199;
                             second2 = 599;
                             break;
-                        case MazakCommonVariablesType.M300:
+                        case MazakCommonVariablesType.TypeC:
                             first2 = 199;
                             second2 = 699;
                             break;
-                        case MazakCommonVariablesType.T200:
+                        case MazakCommonVariablesType.TypeD:
                             first2 = 199;
                             second2 = 999;
                             break;
@@ -1210,13 +1210,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                             if (subs.Contains(DCIStreamedDataSubscription.CycleStatus) ||
                                 subs.Contains(DCIStreamedDataSubscription.ProgramStop) ||
                                 subs.Contains(DCIStreamedDataSubscription.OptionalStop) ||
-                                subs.Contains(DCIStreamedDataSubscription.OptionalStopButtonEngaged))
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStopState))
                             {
                                 dictModes.Add(path, wrapper.GetRunningSts(pathNum));
                             }
                             if (subs.Contains(DCIStreamedDataSubscription.ProgramStop) ||
                                 subs.Contains(DCIStreamedDataSubscription.OptionalStop) ||
-                                subs.Contains(DCIStreamedDataSubscription.OptionalStopButtonEngaged))
+                                subs.Contains(DCIStreamedDataSubscription.OptionalStopState))
                             {
                                 IModal modal = wrapper.GetModal(pathNum);
                                 dictBlockNums.Add(path, modal.ModalM);
@@ -1291,7 +1291,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                     case DCIStreamedDataSubscription.CycleStatus:
                                         // Only the RUNNING status maps to "1". Every other status
                                         // maps to "0".
-                                        dictModes.ToList().ForEach(x => data[x.Key].CycleStatus = x.Value == MazakStatus.RUNNING ? "1" : "0");
+                                        dictModes.ToList().ForEach(x => data[x.Key].CycleStatus = x.Value == MazakStatus.RunningInAutomaticOperation ? "1" : "0");
                                         break;
                                     case DCIStreamedDataSubscription.DryRun:
                                         // The dry run flag is bit 13 of the signal word read
@@ -1328,7 +1328,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                                         List<KeyValuePair<string, string>> optStopsBtnsDict = GetOptionalStopButtonEngagedsForPaths(new List<object>() { wrapper }, p_paths, p_version).ToList();
                                         optStopsBtnsDict.ForEach(x => ((v1_3_0_0.Message.DiscreteData)data[x.Key]).OptionalStopButtonEngaged = x.Value);
                                         break;
-                                    case DCIStreamedDataSubscription.OptionalStopButtonEngaged:
+                                    case DCIStreamedDataSubscription.OptionalStopState:
                                         List<KeyValuePair<string, string>> optStopsEngagedsDict = GetOptionalStopStatesForPaths(new List<object>() { wrapper, dictModes, dictBlockNums }, p_paths, p_version).ToList();
                                         optStopsEngagedsDict.ForEach(x => ((v1_3_0_0.Message.DiscreteData)data[x.Key]).OptionalStopState = x.Value);
                                         break;
@@ -1630,7 +1630,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         if (!UInt16.TryParse(path, out pathNum))
                             continue;
                         pathNum = (UInt16)(pathNum - 1);
-                        cycleStatus = wrapper.GetRunningSts(pathNum) == MazakStatus.RUNNING ? "1" : "0";
+                        cycleStatus = wrapper.GetRunningSts(pathNum) == MazakStatus.RunningInAutomaticOperation ? "1" : "0";
                     }
                     catch (Exception ex)
                     {
@@ -1727,7 +1727,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     string progStopVal;
                     try
                     {
-                        if (dictModes[path] == MazakStatus.BREAK && dictBlockNums[path] == 1)
+                        if (dictModes[path] == MazakStatus.StoppingInAutomaticOperation && dictBlockNums[path] == 1)
                             progStopVal = "1";
                         else
                             progStopVal = "0";
@@ -1869,7 +1869,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     string progStopVal;
                     try
                     {
-                        if (dictModes[path] == MazakStatus.BREAK && dictBlockNums[path] == 0)
+                        if (dictModes[path] == MazakStatus.StoppingInAutomaticOperation && dictBlockNums[path] == 0)
                             progStopVal = "1";
                         else
                             progStopVal = "0";
@@ -2306,8 +2306,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                             {
                                 axisPosition = apF.Create();
                                 axisPosition.Axis = axPos.Name;
-                                var absUnit = axPos.AbsolutePosition.Unit == MachineUnit.NONE ? string.Empty : axPos.AbsolutePosition.Unit.ToString();
-                                var machUnit = axPos.MachinePosition.Unit == MachineUnit.NONE ? string.Empty : axPos.MachinePosition.Unit.ToString();
+                                var absUnit = axPos.AbsolutePosition.Unit == MazakPositionUnit.NONE ? string.Empty : axPos.AbsolutePosition.Unit.ToString();
+                                var machUnit = axPos.MachinePosition.Unit == MazakPositionUnit.NONE ? string.Empty : axPos.MachinePosition.Unit.ToString();
                                 axisPosition.PositionsData = new List<PositionData>()
                                 {
                                     posdF.Create("Absolute", axPos.AbsolutePosition.Data + "", absUnit ),
