@@ -87,11 +87,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                                                p_request.Paths,
                                                                (p_request as IDCIMessageProperties)?.AssociatedId,
                                                                (p_request as IDCIMessageProperties)?.ClientId);
-                    ((response as PositionsResponse).Paths =
+                    (response as PositionsResponse).Paths =
                         new List<PositionsPath>()
                         {
                             positionsPathFactory.Create(axisPositionsListUnknown, Constants.UNKNOWN_VALUE),
-                        });
+                        };
                     ((PositionsResponse)response).OriginMessageId = ((PositionsRequest)p_request).MessageId;
                     ((PositionsResponse)response).RemoteEndpoint = ((PositionsRequest)p_request).RemoteEndpoint;
                 }
@@ -254,7 +254,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             var id = (p_request as IDCIMessageProperties);
             // The response is created up front so that, on a non-connection error, it carries the
             // paths already read plus one unknown path.
-            var response = systemVariablesResponseFactory.Create(p_request.MachineID,
+            ADCIMessage response = systemVariablesResponseFactory.Create(p_request.MachineID,
                                                                  p_request.MachineName,
                                                                  p_request.Paths,
                                                                  id?.AssociatedId,
@@ -385,7 +385,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             var request135 = (p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest);
             // The response is created before any controller access so that a non-connection
             // failure still returns it with the paths gathered so far plus an unknown path.
-            var response = workOffsetsResponseFactory.Create(p_request.MachineID,
+            ADCIMessage response = workOffsetsResponseFactory.Create(p_request.MachineID,
                                                              p_request.MachineName,
                                                              p_request.Paths,
                                                              requestId?.AssociatedId,

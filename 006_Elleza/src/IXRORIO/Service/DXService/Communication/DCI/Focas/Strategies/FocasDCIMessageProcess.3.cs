@@ -42,7 +42,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             var cncRequest = p_request as Versions.v1_3_0_0.Message.ToolOffsetsRequest;
 
             //create default message for error reporting
-            var message = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, cncMessage?.AssociatedId, cncMessage?.ClientId);
+            ADCIMessage message = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, cncMessage?.AssociatedId, cncMessage?.ClientId);
 
             (message as Versions.v1_0_0_0.Message.ToolOffsetsResponse).Paths = paths;
 
@@ -181,7 +181,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
             Versions.v1_1_0_0.Message.IDCIMessageProperties cncMessage = p_request;
             //create default message for error reporting
-            var message = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, cncMessage?.AssociatedId, cncMessage?.ClientId);
+            ADCIMessage message = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, cncMessage?.AssociatedId, cncMessage?.ClientId);
 
             (message as Versions.v1_1_0_0.Message.VariableResponse).Paths = paths;
             message.OriginMessageId = p_request.MessageId;

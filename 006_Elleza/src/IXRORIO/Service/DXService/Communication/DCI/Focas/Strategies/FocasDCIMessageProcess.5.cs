@@ -363,14 +363,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         }
                         catch (Exception ex)
                         {
-                            // The fallback holds mode_Auto, because the projection below reads
+                            // The fallback holds ControllerMode, because the projection below reads
                             // that key. Without it the lookup would throw and the outer catch
                             // would mark every path unknown.
                             statusInfo = new Dictionary<StatusInfoMembers, string>()
                             {
-                                {StatusInfoMembers.mode_Auto, UNKNOWN_VALUE },
-                                {StatusInfoMembers.mode_Edit, UNKNOWN_VALUE },
-                                {StatusInfoMembers.mode_Mdi, UNKNOWN_VALUE },
+                                {StatusInfoMembers.ControllerMode, UNKNOWN_VALUE },
+                                {StatusInfoMembers.EstopState, UNKNOWN_VALUE },
+                                {StatusInfoMembers.RunState, UNKNOWN_VALUE },
                             };
                             DXLogger.Equipment($"Error returning controller mode for path \"{sPath}\": {ex.Message}.", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
@@ -379,9 +379,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
                 // Keys are rebuilt from the short path number, so a requested path "01" comes back
                 // as key "1". When the caller supplies the status dictionary, its keys are used
-                // and p_lstPaths is ignored. Only the mode_Auto entry is reported as the
+                // and p_lstPaths is ignored. Only the ControllerMode entry is reported as the
                 // controller mode.
-                lstReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.mode_Auto]);
+                lstReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.ControllerMode]);
                 
             }
             catch (Exception ex)

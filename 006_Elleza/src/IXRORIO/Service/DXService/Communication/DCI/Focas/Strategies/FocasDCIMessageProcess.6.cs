@@ -50,11 +50,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             value = new Dictionary<StatusInfoMembers, string>
                             {
                                 {
-                                    StatusInfoMembers.Number,
+                                    StatusInfoMembers.ControllerMode,
                                     Constants.UNKNOWN_VALUE
                                 },
                                 {
-                                    StatusInfoMembers.EmergencyStopState,
+                                    StatusInfoMembers.EstopState,
                                     Constants.UNKNOWN_VALUE
                                 },
                                 {
@@ -68,9 +68,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                 }
                 // Keys come from short.ToString, so a path given as "01" comes back as "1" and may
-                // not match the caller's key. If any entry has no EmergencyStopState, the indexer
+                // not match the caller's key. If any entry has no EstopState, the indexer
                 // throws and the whole result becomes unknown.
-                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EmergencyStopState]);
+                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
             }
             catch (Exception ex)
             {
@@ -237,9 +237,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     try
                     {
                         obj.SetPath(short.Parse(lstPath));
-                        // mainProgram is false even though this returns the main programs for the
+                        // p_bActive is false even though this returns the main programs for the
                         // paths; only the returned string is kept.
-                        value = obj.GetProgramNumber(mainProgram: false, out var _, recycle: true);
+                        value = obj.GetProgramNumber(false, out var _, true);
                     }
                     catch (Exception ex)
                     {
@@ -322,7 +322,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     try
                     {
                         focusWrapper.SetPath(short.Parse(lstPath));
-                        value = focusWrapper.GetOptionalStopButtonEngaged(mainProgram: false, lstPath);
+                        value = focusWrapper.GetOptionalStopButtonEngaged(false, lstPath);
                     }
                     catch (Exception ex)
                     {
@@ -403,14 +403,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     try
                     {
                         obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetProgramFileName(recycle: true);
+                        value = obj.GetProgramFileName(true);
                         // If there is no file name, the program number is used instead, and that
-                        // is read again with recycle set.
+                        // is read again with the leading O stripped.
                         if (string.IsNullOrEmpty(value))
                         {
-                            // mainProgram is false here, the same as in GetMainProgramsForPaths,
+                            // p_bActive is false here, the same as in GetMainProgramsForPaths,
                             // and the out value is discarded.
-                            value = obj.GetProgramNumber(mainProgram: false, out var _, recycle: true);
+                            value = obj.GetProgramNumber(false, out var _, true);
                         }
                     }
                     catch (Exception ex)
@@ -448,7 +448,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         obj.SetPath(short.Parse(lstPath));
                         // The path is passed both through SetPath and as an argument; the last
                         // argument is fixed to true.
-                        value = obj.GetStopped(mainProgram: false, lstPath, true);
+                        value = obj.GetStopped(false, lstPath, true);
                     }
                     catch (Exception ex)
                     {
@@ -504,11 +504,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             value = new Dictionary<StatusInfoMembers, string>
                             {
                                 {
-                                    StatusInfoMembers.Number,
+                                    StatusInfoMembers.ControllerMode,
                                     Constants.UNKNOWN_VALUE
                                 },
                                 {
-                                    StatusInfoMembers.EmergencyStopState,
+                                    StatusInfoMembers.EstopState,
                                     Constants.UNKNOWN_VALUE
                                 },
                                 {

@@ -272,7 +272,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     // other failure keeps the cached wrapper.
                     try
                     {
-                        res.GetCycling(true);
+                        res.GetCycling(true, null);
                     }
                     catch (Exception ex2)
                     {
@@ -320,8 +320,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     oWrapper.SetupDCI();
 
                     // to sort out a problem where the first read returns wrong values.
-                    CVPLCVariable tmp = new CVPLCVariable() { VariableName = FocasVariable.Systemvar_100.ToString() };
-                    m_broker.GetValue(FocasVariable.Systemvar_100, tmp, tmp.Parameters, oWrapper);
+                    CVPLCVariable tmp = new CVPLCVariable() { VariableName = FocasVariable.sys_info.ToString() };
+                    m_broker.GetValue(FocasVariable.sys_info, tmp, tmp.Parameters, oWrapper);
                 }
                 return oWrapper;
             }

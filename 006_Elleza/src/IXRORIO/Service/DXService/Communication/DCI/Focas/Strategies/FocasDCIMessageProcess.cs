@@ -248,7 +248,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
             // The Paths property holds this same list, so paths added below appear in the response
             // without being assigned again.
-            var cncResponse = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
+            ADCIMessage cncResponse = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
                 reqExt?.AssociatedId, reqExt?.ClientId);
             (cncResponse as CNCProgramResponse).Paths = lstCNCProgramPaths;
             (cncResponse as CNCProgramResponse).OriginMessageId = p_request.MessageId;
@@ -375,7 +375,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
             var lstCNCProgramPaths = new List<CNCProgramPath>();
 
-            var cncResponse = new CNCProgramNumberResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
+            ADCIMessage cncResponse = new CNCProgramNumberResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
                 reqExt?.AssociatedId, reqExt?.ClientId);
             (cncResponse as CNCProgramNumberResponse).Paths = lstCNCProgramPaths;
             (cncResponse as CNCProgramNumberResponse).OriginMessageId = p_request.MessageId;
@@ -492,7 +492,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             var parameterFileResponseFactory = new ParameterFileResponseFactory(p_version);
             var reqExt = p_request as IDCIMessageProperties;
 
-            var response = parameterFileResponseFactory.Create(string.Empty, p_request.MachineID, p_request.MachineName, reqExt?.AssociatedId, reqExt?.ClientId);
+            ADCIMessage response = parameterFileResponseFactory.Create(string.Empty, p_request.MachineID, p_request.MachineName, reqExt?.AssociatedId, reqExt?.ClientId);
             var parameterFileResponse = response as ParameterFileResponse;
             (parameterFileResponse).OriginMessageId = p_request.MessageId;
             (parameterFileResponse).RemoteEndpoint = p_request.RemoteEndpoint;
@@ -534,7 +534,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             var parameterResponsePathFactory = new ParameterResponsePathFactory(p_version);
             var reqExt = p_request as IDCIMessageProperties;
 
-            var response = parameterResponseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, reqExt?.AssociatedId, reqExt?.ClientId);
+            ADCIMessage response = parameterResponseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, reqExt?.AssociatedId, reqExt?.ClientId);
             (response as ParameterResponse).Paths = lstParameterResponsePaths;
             (response as ParameterResponse).OriginMessageId = p_request.MessageId;
             (response as ParameterResponse).RemoteEndpoint = p_request.RemoteEndpoint;
