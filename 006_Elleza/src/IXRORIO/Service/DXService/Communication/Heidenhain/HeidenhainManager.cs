@@ -6,7 +6,6 @@ using Elleza.DX.Common.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXCommon.Heidenhain;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Common.Logging;
-using Elleza.IXRORIO.Service.DXCommon.Machine.DCI;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 {
@@ -44,7 +43,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         public HeidenhainManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.READER;
+            this.Role = VPLCCommunicationProviderRole.Source;
             // The broker is built only in this constructor. The wrapper is created lazily by Open.
             m_oBroker = new HeidenhainBroker(m_sParentName, m_sParentGuid);
         }
@@ -75,6 +74,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
                 }
 
             }
+        }
+
+        public override void Send(string p_sStringToSend)
+        {
+            // Read-only: like the Mazak manager, a send attempt leaves the connection closed.
+            Close();
+            throw new NotSupportedException("Sending is not supported by the Heidenhain manager.");
         }
 
         public override void Close()
@@ -219,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         {
             try
             {
-                if (ConnectionState == VPLCCommunicationState.Open)
+                if (ConnectionState == VPLCCommunicationState.Opened)
                     return;
 
                 // One wrapper is kept across reconnects and replaced only after it is nulled.
@@ -230,7 +236,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 
                 if (m_oWrapper.Connect(m_sCNCType, m_sProtocol, m_sHost, m_ushPort))
                 {
-                    ConnectionState = VPLCCommunicationState.Open;
+                    ConnectionState = VPLCCommunicationState.Opened;
                     ConnectionFail = false;
                 }
                 else

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elleza.DX.Common;
-using Elleza.IXRORIO.Integration.Common.InterfacesAndClasses;
-using Elleza.IXRORIO.Service.DXCommon.DataObjects;
 using Elleza.DX.Service.Communication;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
-using Elleza.IXRORIO.Service.DXService.Helper;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXCommon.Helper;
@@ -18,6 +15,8 @@ using Elleza.IXRORIO.Service.DXService.Communication.Helper;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXCommon.Modbus;
+using CustomVariable = Elleza.IXRORIO.Service.DXDB.Entities.CustomVariable;
+using EquipmentCommunicationSetting = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentCommunicationSetting;
 using Elleza.IXRORIO.Service.DXCommon.Modbus.Data;
 namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
 {
@@ -98,10 +97,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             // A non-numeric id leaves m_equipmentId at 0, and settings are then queried for
             // equipment 0.
             int.TryParse(p_equipmentId, out m_equipmentId);
-            Role  = VPLCCommunicationProviderRole.Client;
+            Role  = VPLCCommunicationProviderRole.Source;
             // Settings are stored under the Server role even though this manager runs as a Client.
             List<EquipmentCommunicationSetting> settings = 
-                            m_communicationDB.GetEquipmentCommunicationSettings(VPLCCommunicationProviderRole.Server.ToString(), 
+                            m_communicationDB.GetEquipmentCommunicationSettings(VPLCCommunicationProviderRole.Source.ToString(), 
                                                                                 CommunicationProvider.ToString(), 
                                                                                 m_equipmentId);
             if (settings != null && settings.Count > 0)
@@ -131,7 +130,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             }
             // The manager starts disconnected and does not keep the link open, so each read or
             // send opens it again.
-            this.ConnectionState = VPLCCommunicationState.Disconnected;
+            this.ConnectionState = VPLCCommunicationState.Closed;
             KeepOpen             = false;
         }
 
@@ -192,7 +191,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 m_modbusTCPBroker = null;
 
             }
-            ConnectionState = VPLCCommunicationState.Disconnected;
+            ConnectionState = VPLCCommunicationState.Closed;
         }
 
         public override void LoadConnectionSettings(List<CStringDictionaryWDC> p_lstSettingsDict)
@@ -216,7 +215,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
         {
             // Only a disconnected manager reconnects; a failed open sets ConnectionFail and leaves
             // the state Disconnected.
-            if (this.ConnectionState == VPLCCommunicationState.Disconnected)
+            if (this.ConnectionState == VPLCCommunicationState.Closed)
             {
                 if (m_modbusTCPBroker == null)
                 {
@@ -226,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 m_modbusTCPBroker.Open();
                 if (m_modbusTCPBroker.IsOpen)
                 {
-                    this.ConnectionState = VPLCCommunicationState.Connected;
+                    this.ConnectionState = VPLCCommunicationState.Opened;
                 }
                 else
                 {
@@ -263,7 +262,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                     returnVal = m_variableInfos.Where(x => p_oVariable.VariableName.Equals(x.InputName)).FirstOrDefault();
                     if (returnVal == null)
                     {
-                        DXLogger.Equipment("Modbus TCP Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.EquipmentType, "", "");
+                        DXLogger.Equipment("Modbus TCP Function not supported: " + p_oVariable.GetFormattedVariable(), m_equipmentId, LogHelper.EquipmentAppenderType.Info, "", "");
                         return string.Empty;
                     }
                 }
@@ -286,7 +285,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 // are logged here and skipped.
                 if (returnVal.ReadFunctionType == ReadFunctionTypes.NONE)
                 {
-                    DXLogger.Equipment("Read Function Type cannot be NONE for: " + returnVal.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.EquipmentType, "", "");
+                    DXLogger.Equipment("Read Function Type cannot be NONE for: " + returnVal.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.Info, "", "");
                     return string.Empty;
                 }
 
@@ -373,7 +372,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                
                     // Exceptions are logged, not rethrown, so callers cannot tell whether the
                     // write succeeded.
-                    DXLogger.Equipment(exSend, m_sParentName, LogHelper.EquipmentAppenderType.EquipmentType, m_sParentGuid, "");
+                    DXLogger.Equipment(exSend, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, "");
             }
             finally
             {
