@@ -26,6 +26,7 @@ namespace Devices.Dornier
     {
         private readonly string m_sStateFile;
         private NetworkStream m_oSendStream;
+        private readonly ManualResetEvent m_hConnected = new ManualResetEvent(false);
 
         public LoomState State { get; }
 
@@ -43,6 +44,7 @@ namespace Devices.Dornier
             {
                 TcpClient send = connect(address, p_nReceivePort), requests = connect(address, p_nReceivePort + 1);
                 m_oSendStream = send.GetStream();
+                m_hConnected.Set();
                 lock (State)
                     State.Unsolicited.ForEach(Send);
                 try
@@ -72,15 +74,20 @@ namespace Devices.Dornier
                 catch (SocketException) { Thread.Sleep(500); }
         }
 
-        // Sends one telegram with the given data (hex, e.g. "2A 00 01 02 58"), in one write.
+        // Sends one telegram with the given data (hex, e.g. "2A 00 01 02 58") once connected, in one write and
+        // 100 ms apart, since the server takes one telegram per read.
         public void Send(string p_sData)
         {
+            m_hConnected.WaitOne();
             var data = p_sData.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(b => Convert.ToByte(b, 16)).ToArray();
             var header = new[] { 1, 28 + data.Length, 16, State.MachineNumber, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0,
                 (int)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds }.SelectMany(fromInt);
             var telegram = header.Concat(data).ToArray();
             lock (this)
+            {
                 m_oSendStream.Write(telegram, 0, telegram.Length);
+                Thread.Sleep(100);
+            }
         }
 
         private byte[] fromInt(int p_n)
