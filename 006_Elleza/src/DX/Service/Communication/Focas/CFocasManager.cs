@@ -236,7 +236,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             CFocasCNCSystemInfo oSysInfo = m_oWrapper.GetCNCType();
 
-            CFanucSeriesAddressing[] arrSeries = CFanucAddressingUtil.GetAllSeries();
+            List<CFanucSeriesAddressing> arrSeries = CFanucAddressingUtil.GetAllSeries();
 
             foreach (CFanucSeriesAddressing series in arrSeries)
             {

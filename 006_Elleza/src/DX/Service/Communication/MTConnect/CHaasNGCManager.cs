@@ -80,7 +80,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
         public override string RequestValue(CVPLCVariable variable, int p_nTimeout)
         {
-            string[] parameters = variable.Parameters;
+            List<string> parameters = variable.Parameters;
 
             // The cast yields a sentinel outside the enum's declared members, so -1 marks "not a
             // built-in variable" until a match is found below.
@@ -260,7 +260,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                             catch (Exception ex)
                             {
                                 ConnectionFail = true;
-                                throw new ErrorException("Unable to connect to Haas NGC source: " + ex.Message);
+                                throw new MTConnectException("Unable to connect to Haas NGC source: " + ex.Message);
                             }
                         }
                     }
@@ -274,9 +274,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
                     throw new Exception("Could not find value for: " + variable.GetFormattedVariable());
                 }
             }
-            catch (ErrorException errEx)
+            catch (MTConnectException errEx)
             {
-                DXLogger.Equipment(errEx._message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
+                DXLogger.Equipment(errEx.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             catch (Exception ex)
             {

@@ -183,7 +183,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         if (bAvailable)
                         {
                        
-                            this.Tracer.Information("Valid Connection to MTConnect");
+                            Tracer.Information("Valid Connection to MTConnect");
                             strValue = DateTime.Now.ToString(TIME_STAMP_FORMAT);
                         }
                         else
@@ -215,7 +215,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         bool bAvailable = this.isMTConnectAvailable(out sResponse, out ex);
                         if (bAvailable)
                         {
-                            this.Tracer.Information("Valid Connection to MTConnect");
+                            Tracer.Information("Valid Connection to MTConnect");
                             strValue = base.GetConnectedTimeDuration();
                         }
                         else
@@ -332,9 +332,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
                 }
                 return strValue;
             }
-            catch (ErrorException eex)
+            catch (MTConnectException eex)
             {
-                DXLogger.Equipment(eex._message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
+                DXLogger.Equipment(eex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return strValue;
             }
             catch (Exception ex)

@@ -468,7 +468,7 @@ namespace Elleza.DX.Service.Communication.SRC
                 return;
             var sVariable = string.Empty;
             var arrayparameters = new List<string>();
-            WCF.DataContracts.CVPLCVariable.GetVariableAndParameters(p_sSendString, ref sVariable, arrayparameters);
+            CVPLCVariable.GetVariableAndParameters(p_sSendString, ref sVariable, arrayparameters);
             // The provider prefix, e.g. "SRC.", is stripped so the remaining name can be matched
             // against the SRCVariable enum.
             sVariable = sVariable.Replace(CommunicationProvider + ".", string.Empty);

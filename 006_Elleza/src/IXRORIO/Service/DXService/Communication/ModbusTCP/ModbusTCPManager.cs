@@ -16,6 +16,8 @@ using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXCommon.Modbus;
 using CustomVariable = Elleza.IXRORIO.Service.DXDB.Entities.CustomVariable;
+using Equipment = Elleza.IXRORIO.Core.DataContracts.Tenants.Equipment;
+using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
 using EquipmentCommunicationSetting = Elleza.IXRORIO.Service.DXDB.Entities.EquipmentCommunicationSetting;
 using Elleza.IXRORIO.Service.DXCommon.Modbus.Data;
 namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
@@ -309,7 +311,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                     }
                     else
                     {
-                        return func.GetValueForDataType(returnVal.DataType);
+                        return DXCommon.Helper.SRCHelper.GetValueForDataType(func, returnVal.DataType);
                     }
                 }
             return string.Empty;
@@ -401,7 +403,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
         /// </summary>
         public string GetScaledValue(string p_variableName, double p_value)
         {
-            string returnValue = p_variableName.GetScaledValueCustomVariable(p_value, CustVars, Settings.ModbusTCPAnalogCustomVariableSettings);
+            string returnValue = Helper.SRCHelper.GetScaledValueCustomVariable(p_variableName, p_value, CustVars, Settings.ModbusTCPAnalogCustomVariableSettings);
             if(!string.IsNullOrEmpty(returnValue))
             {
                 return returnValue;
