@@ -122,7 +122,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             #region customresults
             // set the cycling
-            if (haasNGCVar == HaasNGCVariable.Machine_cycling)
+            if (haasNGCVar == HaasNGCVariable.CYCLING)
             {
                 returnResult = STATUS_CYCLING;
             }
@@ -151,9 +151,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
             {
                 Open();
 
-                // ConnectionStatus reports the current local time as its value when the agent
+                // connect_time reports the current local time as its value when the agent
                 // answers, and never a status word.
-                if (haasNGCVar == HaasNGCVariable.ConnectionStatus)
+                if (haasNGCVar == HaasNGCVariable.connect_time)
                 {
                     try
                     {
@@ -179,7 +179,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw con;
                     }
                 }
-                else if (haasNGCVar == HaasNGCVariable.ConnectedTimeDuration)
+                else if (haasNGCVar == HaasNGCVariable.connected_time)
                 {
                     try
                     {
@@ -206,7 +206,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                     }
                 }
                 #region Haas NG Alarms
-                else if (haasNGCVar == HaasNGCVariable.AlarmData || haasNGCVar == HaasNGCVariable.MostRecentAlarmUid || haasNGCVar == HaasNGCVariable.MostRecentAlarmMessage)
+                else if (haasNGCVar == HaasNGCVariable.alarms || haasNGCVar == HaasNGCVariable.alarm_code || haasNGCVar == HaasNGCVariable.alarm_detail)
                 {
                     try
                     {
@@ -305,7 +305,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             string responseResult = haasNGCRequest.RESTRequest(queryString, ConnectionTimeout);
 
-            if (p_variable == HaasNGCVariable.AlarmData)
+            if (p_variable == HaasNGCVariable.alarms)
             {
                 return ParseAlarms(responseResult);
             }
@@ -394,7 +394,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
                     foreach (var item in itemXML1.Elements())
                     {
-                        if (p_variable == HaasNGCVariable.MostRecentAlarmUid)
+                        if (p_variable == HaasNGCVariable.alarm_code)
                         {
                             XAttribute uidAttr = item.Attribute("alarmNumber");
 
@@ -406,7 +406,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         else
                         {
 
-                            // For MostRecentAlarmMessage, any element with text counts, whether it
+                            // For alarm_detail (the most recent alarm message), any element with text counts, whether it
                             // has an alarmNumber or not.
                             if (!string.IsNullOrEmpty(item.Value))
                             {

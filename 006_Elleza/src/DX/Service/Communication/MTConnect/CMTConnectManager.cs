@@ -113,7 +113,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             List<string> parameterLst = variable.Parameters;
             // check everything is OK
-            MTConnectVariable enumMTC = MTConnectVariable.NULL;
+            MTConnectVariable enumMTC = MTConnectVariable.NONE;
             // The name is matched to the enum case-insensitively after trimming. A name not in the
             // enum can still be served if a mapping key has the same name.
             foreach (MTConnectVariable e in Enum.GetValues(typeof(MTConnectVariable)))
@@ -126,7 +126,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             // Names that are neither an enum member nor a mapping key are rejected before any
             // network call. Mapping keys are compared without trimming, unlike the enum match.
-            if (enumMTC == MTConnectVariable.NULL)
+            if (enumMTC == MTConnectVariable.NONE)
             {
                 bool found = false;
                 foreach (CStringDictionaryWDC mapping in this.m_lstMappings)
@@ -146,7 +146,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             string strValue = string.Empty;
             // The cycling status is a constant answer, so it is returned before the mappings check
             // and needs neither mappings nor a reachable host.
-            if (enumMTC == MTConnectVariable.OPSTATUS_CYCLING)
+            if (enumMTC == MTConnectVariable.CYCLING)
             {
                 strValue = STATUS_CYCLING;
             }
@@ -173,7 +173,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
 
                 // check if MTConnect source is available
-                if (enumMTC == MTConnectVariable.OPSTATUS_AVAILABLE)
+                if (enumMTC == MTConnectVariable.connect_time)
                 {
                     try
                     {
@@ -206,7 +206,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw ex;
                     }
                 }
-                else if (enumMTC == MTConnectVariable.CYCLE_COUNT)
+                else if (enumMTC == MTConnectVariable.connected_time)
                 {
                     try
                     {
@@ -238,7 +238,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw ex;
                     }
                 }
-                else if (enumMTC == MTConnectVariable.ALARM_ARRAY)
+                else if (enumMTC == MTConnectVariable.alarms)
                 {
                     try
                     {
@@ -270,7 +270,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                     // Part numbers are filtered through the first parameter when
                                     // one is given, and an empty result becomes "NONE" rather than
                                     // raising "Could not find value".
-                                    if (enumMTC == MTConnectVariable.PART_NUM)
+                                    if (enumMTC == MTConnectVariable.part_number)
                                     {
                                         if (parameterLst.Count > 0)
                                         {

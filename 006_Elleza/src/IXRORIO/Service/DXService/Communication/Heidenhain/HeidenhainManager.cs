@@ -149,21 +149,21 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
             // 1, and modes come from the ExecutionModes table.
             switch (enumHeidenhain)
             {
-                case HeidenhainVariable.IDLE_CNC:
+                case HeidenhainVariable.IDLE:
                     return IDLE.ToString();
                 case HeidenhainVariable.CYCLING:
                     return CYCLING.ToString();
                 case HeidenhainVariable.AUTOMATIC:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_AUTOMATIC"].ToString();
-                case HeidenhainVariable.HANDWHEEL:
+                case HeidenhainVariable.JOG:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_HANDWHEEL"].ToString();
                 case HeidenhainVariable.MANUAL:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_MANUAL"].ToString();
                 case HeidenhainVariable.MDI:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_MDI"].ToString();
-                case HeidenhainVariable.RPF:
+                case HeidenhainVariable.REF_POINT:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_RPF"].ToString();
-                case HeidenhainVariable.SINGLESTEP:
+                case HeidenhainVariable.SINGLE_BLOCK:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_SINGLESTEP"].ToString();
                 default:
                     return getValue(enumHeidenhain, variable);
@@ -179,9 +179,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
             {
                 this.Open();
                 
-                // PROGRAM does not go through the broker, but the connection is still opened
+                // connected_time does not go through the broker, but the connection is still opened
                 // first.
-                if (p_oEnumHeidenhain == HeidenhainVariable.PROGRAM)
+                if (p_oEnumHeidenhain == HeidenhainVariable.connected_time)
                 {
                     retVal = GetConnectedTimeDuration();
                 }

@@ -177,8 +177,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
             {
                 // These status values are returned as fixed constants without contacting the
                 // machine.
-                case MazakVariable.STATUS_CYCLING: return CYCLING.ToString();
-                case MazakVariable.STATUS_IDLE: return IDLE.ToString();
+                case MazakVariable.CYCLING: return CYCLING.ToString();
+                case MazakVariable.IDLE: return IDLE.ToString();
                 case MazakVariable.STATUS_SETUP: return "1";
                 case MazakVariable.STATUS_STOPPED: return "2";
                 default:
@@ -244,7 +244,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Mazak
             try
             {
                 Open();
-                if (p_enumMazak == MazakVariable.STATUS_CONNECTED_DURATION)
+                if (p_enumMazak == MazakVariable.connected_time)
                 {
                     sReturn = GetConnectedTimeDuration();
                 }
