@@ -131,7 +131,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // enum member name.
                 sVarPart = sVarPart.Replace(CommunicationProvider.ToString() + ".", String.Empty);
 
-                FocasVariable enumFocas = FocasVariable.Unknown;
+                FocasVariable enumFocas = FocasVariable.NONE;
                 foreach (FocasVariable e in Enum.GetValues(typeof(FocasVariable)))
                 {
                     if (sVarPart.ToLower().Trim().Equals(e.ToString().ToLower()))
@@ -141,7 +141,7 @@ namespace Elleza.DX.Service.Communication.Focas
                     }
                 }
 
-                if (enumFocas == FocasVariable.Unknown)
+                if (enumFocas == FocasVariable.NONE)
                 {
 
                     throw new CParameterException(string.Format("The send string '{0}' is not supported. Ensure you are using a supported variable. ", p_sSendString));
@@ -150,7 +150,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // Bit writes need the PMC address type code resolved from the controller series
                 // and a start address in the second parameter. If any of these is missing or
                 // invalid, the send is dropped without a log entry.
-                if (enumFocas != FocasVariable.WriteMacroVariable)
+                if (enumFocas != FocasVariable.send_macro_variable)
                 {
                     shAddressIDCode = getAddressIdCode(lstParameters);
 
@@ -167,14 +167,14 @@ namespace Elleza.DX.Service.Communication.Focas
 
                 switch (enumFocas)
                 {
-                    case FocasVariable.Sbit1:
+                    case FocasVariable.send_on_bit:
                         sendToPMC(lstPMCAddresses, 1, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
                         break;
 
-                    case FocasVariable.Sbit0:
+                    case FocasVariable.send_off_bit:
                         sendToPMC(lstPMCAddresses, 0, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
                         break;
-                    case FocasVariable.WriteMacroVariable:
+                    case FocasVariable.send_macro_variable:
                         writeMacroVariable(lstParameters);
                         break;
                     default:
@@ -285,7 +285,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             List<int> lst = new List<int>();
 
-            SFocasHelper.ValidateParametersAreNumbers(p_lstParameters, lst, 3, FocasVariable.WriteMacroVariable.ToString());
+            SFocasHelper.ValidateParametersAreNumbers(p_lstParameters, lst, 3, FocasVariable.send_macro_variable.ToString());
 
             return m_oWrapper.WriteMacroVariable((short)lst[0], lst[1], (short)lst[2]);
         }
@@ -337,7 +337,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             List<string> parameterLst = new List<string>();
             // check everything is OK
-            FocasVariable enumFocas = FocasVariable.Unknown;
+            FocasVariable enumFocas = FocasVariable.NONE;
             foreach (FocasVariable e in Enum.GetValues(typeof(FocasVariable)))
             {
                 if (variable.VariableName.ToLower().Trim().Equals(e.ToString().ToLower()))
@@ -347,16 +347,16 @@ namespace Elleza.DX.Service.Communication.Focas
                 }
             }
 
-            if (enumFocas == FocasVariable.Unknown)
+            if (enumFocas == FocasVariable.NONE)
             {
                 throw new Exception("Focus Function not supported: " + variable.GetFormattedVariable());
             }
 
             switch (enumFocas)
             {
-                case FocasVariable.OpStatusIdle:
+                case FocasVariable.IDLE:
                     return IDLE.ToString();
-                case FocasVariable.OpStatusCycling:
+                case FocasVariable.CYCLING:
                     return CYCLING.ToString();
                 case FocasVariable.CoolantBitOff:
                     return "0";
@@ -366,9 +366,9 @@ namespace Elleza.DX.Service.Communication.Focas
                     return "3";
                 case FocasVariable.CornerTurnBitOn:
                     return "5";
-                case FocasVariable.Sbit0:
-                case FocasVariable.Sbit1:
-                case FocasVariable.WriteMacroVariable:
+                case FocasVariable.send_off_bit:
+                case FocasVariable.send_on_bit:
+                case FocasVariable.send_macro_variable:
                     return variable.GetSendFormat();
                 default:
                     return this.getValue(enumFocas, variable);
@@ -382,9 +382,9 @@ namespace Elleza.DX.Service.Communication.Focas
             {
                 this.Open();
 
-                // Cycle time is the connected-time duration kept by the base class, not a value
+                // connected_time is the connected-time duration kept by the base class, not a value
                 // read from the controller.
-                if (p_enumFocas == FocasVariable.CycleTime)
+                if (p_enumFocas == FocasVariable.connected_time)
                 {
                     strValue = base.GetConnectedTimeDuration();
                 }
@@ -527,16 +527,16 @@ namespace Elleza.DX.Service.Communication.Focas
                 
                 string value = string.Empty;
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.MachineInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.MachineInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.title_info.ToString() };
+                value = m_broker.GetValue(FocasVariable.title_info, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   Machine info: " + value);
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.SystemInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.SystemInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.sys_info.ToString() };
+                value = m_broker.GetValue(FocasVariable.sys_info, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   System info: " + value);
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.PathInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.PathInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.max_paths.ToString() };
+                value = m_broker.GetValue(FocasVariable.max_paths, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   Path info: " + value);
             }
             catch (Exception ex)

@@ -546,7 +546,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             foreach (CMapWDC map in p_hsMaps)
             {
-                if (map.Key.Equals(Mappings.Variables.ToString()))
+                if (map.Key.Equals(Mappings.MTConnect.ToString()))
                 {
                     base.m_lstMappings = map.MappingsList;
                     return;

@@ -534,7 +534,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             foreach (CMapWDC map in p_hsMaps)
             {
-                if (map.Key.Equals(Mappings.Tmac.ToString()))
+                if (map.Key.Equals(Mappings.Caron_TMAC.ToString()))
                 {
                     m_lstMappings = map.MappingsList;
                     break;

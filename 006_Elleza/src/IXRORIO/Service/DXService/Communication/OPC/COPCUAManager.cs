@@ -763,7 +763,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             { return; }
             foreach (CMapWDC cMap in p_hsMaps)
             {
-                if (cMap.Key.Equals(Mappings.Write.ToString()))
+                if (cMap.Key.Equals(Mappings.OPCUA.ToString()))
                 {
                     m_lstMappings = cMap.MappingsList;
                     break;

@@ -112,7 +112,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
             // None is the no-match marker. Names are compared case-insensitively and with the
             // request trimmed, so "  ConnectedTime " selects ConnectedTime.
-            OkumaVariable okumaVariable = OkumaVariable.None;
+            OkumaVariable okumaVariable = OkumaVariable.NONE;
             var variableList = Enum.GetValues(typeof(OkumaVariable));
             foreach (OkumaVariable oVariable in variableList)
             {
@@ -123,7 +123,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 }
             }
 
-            if (okumaVariable == OkumaVariable.None)
+            if (okumaVariable == OkumaVariable.NONE)
             {
                 throw new Exception("Okuma THINC Function not supported: " + variable.GetFormattedVariable());
             }
@@ -135,10 +135,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 case OkumaVariable.ReadMacroVariableSingleStatusCyclingStopped:
                     return IDLE.ToString();
 
-                case OkumaVariable.ReadMacroVariableSingleStatusCycling:
+                case OkumaVariable.CYCLING:
                     return CYCLING.ToString();
 
-                case OkumaVariable.ReadMacroVariableSingleStatusIdle:
+                case OkumaVariable.IDLE:
                     return "0";
 
                 case OkumaVariable.ReadMacroVariableSingleStatusCurrentRuntime:
@@ -149,7 +149,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
                     //Set Single Macro Variable same as read but value may vary
                     //Not used in poll, but getting here for completeness
-                case OkumaVariable.WriteSingleMacroVariable:
+                case OkumaVariable.send_macro_variable:
                     // A write variable read during a poll returns its own send format, so nothing
                     // is written.
                     return variable.GetSendFormat();
@@ -348,7 +348,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 //remove provider - we dont need as variable has been assigned from enumerated list
                 strVariableName = strVariableName.Replace(CommunicationProvider.ToString() + ".", string.Empty);
 
-                OkumaVariable okumaVariable = OkumaVariable.None;
+                OkumaVariable okumaVariable = OkumaVariable.NONE;
                 var variableList = Enum.GetValues(typeof(OkumaVariable));
                 foreach (OkumaVariable okuVariable in variableList)
                 {
@@ -359,7 +359,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                     }
                 }
 
-                if (okumaVariable == OkumaVariable.None)
+                if (okumaVariable == OkumaVariable.NONE)
                 {
                     // An unmatched name is raised here and then passed to the general handler
                     // below, which decides whether it is rethrown.
@@ -367,7 +367,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 }
 
                 //check if Write Macro Variable - correlates to Send in other drivers
-                if (okumaVariable == OkumaVariable.WriteSingleMacroVariable)
+                if (okumaVariable == OkumaVariable.send_macro_variable)
                 {
                     writeMacroVariable(plstParameters);
                 }
@@ -416,7 +416,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 Open();
 
                 //Connected Time
-                if (p_enumOkuma == OkumaVariable.ConnectedTime)
+                if (p_enumOkuma == OkumaVariable.connected_time)
                 {
                     strReturn = GetConnectedTimeDuration();
                 }
@@ -468,7 +468,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
             List<int> plstNumbers = new List<int>();
             // Three numeric parameters are expected, in order: the first and third are cast to
             // short, and the second is passed as int.
-            SOkumaTHINCHelper.ValidateParametersAreNumbers(p_lstParameters, plstNumbers, 3, OkumaVariable.WriteSingleMacroVariable.ToString());
+            SOkumaTHINCHelper.ValidateParametersAreNumbers(p_lstParameters, plstNumbers, 3, OkumaVariable.send_macro_variable.ToString());
 
             // m_oWrapper is created by Open, which Send calls first. Casting to short keeps only
             // the low 16 bits, so 40000 becomes -25536.

@@ -119,7 +119,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             if (p_hsMaps == null || p_hsMaps.Count == 0) return;
             foreach (var map in p_hsMaps)
             {
-                if (!map.Key.Equals(Mappings.Siemens.ToString()))
+                if (!map.Key.Equals(Mappings.SiemensOPCUA.ToString()))
                     continue;
                 m_lstMappings = map.MappingsList;
                 return;
@@ -210,10 +210,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             {
                 case SiemensVariable.HCModelCRC:
                     return "0";
-                case SiemensVariable.HCIdle:
+                case SiemensVariable.IDLE:
                     nValue = IDLE;
                     return $"{nValue}";
-                case SiemensVariable.HCCycling:
+                case SiemensVariable.CYCLING:
                     nValue = CYCLING;
                     return $"{nValue}";
                 case SiemensVariable.HCModelRev:
@@ -270,18 +270,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 }
                 switch (p_enumSiemens)
                 {
-                    case SiemensVariable.ActiveToolNumber:
+                    case SiemensVariable.active_tool:
                         retVal = m_oBroker.GetActiveToolNumber(p_oVariable.Path); break;
-                    case SiemensVariable.AlarmCode:
+                    case SiemensVariable.alarm_code:
                         retVal = m_oBroker.GetAlarmCode(1); break;
-                    case SiemensVariable.AlarmOn:
+                    case SiemensVariable.alarm_status:
                         {
                             var data = m_oBroker.GetAlarmStatus(1);
                             int nValue = 0;
                             retVal = !string.IsNullOrEmpty(data) && int.TryParse(data, out nValue) && nValue > 0 ? "1" : "0";
                         }
                         break;
-                    case SiemensVariable.Alarms:
+                    case SiemensVariable.alarms:
                         {
                             var list = m_oBroker.GetAlarms();
 
@@ -297,75 +297,75 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                             retVal = $"|{strData}|";
                         }
                         break;
-                    case SiemensVariable.AxisFeedrate:
+                    case SiemensVariable.axis_feed_rate:
                         int index;
                         index = (p_oVariable.Parameters.Count > 0) && int.TryParse(p_oVariable.Parameters[0], out index) ? index : 1;
                         retVal = m_oBroker.GetAxisFeedrate(p_oVariable.Path, index);
                         break;
-                    case SiemensVariable.CurrentDateTime:
+                    case SiemensVariable.connect_time:
                         retVal = DateTime.Now.ToString(TIME_STAMP_FORMAT);
                         break;
-                    case SiemensVariable.ConnectedTimeDuration:
+                    case SiemensVariable.connected_time:
                         retVal = GetConnectedTimeDuration();
                         break;
-                    case SiemensVariable.CoolantOnOff:
+                    case SiemensVariable.coolant:
                         retVal = m_oBroker.GetCoolantOnOff(p_oVariable.Path);
                         break;
-                    case SiemensVariable.Line:
+                    case SiemensVariable.current_block:
                         retVal = m_oBroker.GetLine(p_oVariable.Path);
                         break;
-                    case SiemensVariable.CycleStatus:
+                    case SiemensVariable.cycle_status:
                         retVal = m_oBroker.GetMappedCycleStatusOnOff(m_oBroker.GetCycleStatus(p_oVariable.Path));
                         break;
-                    case SiemensVariable.DryRun:
+                    case SiemensVariable.dry_run:
                         retVal = m_oBroker.GetDryRun(p_oVariable.Path);
                         break;
-                    case SiemensVariable.EmergencyStop:
+                    case SiemensVariable.emergency_status:
                         retVal = m_oBroker.GetEmergencyStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.FeedHold:
+                    case SiemensVariable.feed_hold_status:
                         retVal = m_oBroker.GetFeedHold(p_oVariable.Path);
                         break;
-                    case SiemensVariable.FeedrateOverride:
+                    case SiemensVariable.feedrate_override:
                         retVal = m_oBroker.GetFeedrateOverride(p_oVariable.Path);
                         break;
-                    case SiemensVariable.HaasMtbMode:
+                    case SiemensVariable.mode_selection:
                         retVal = m_oBroker.GetControllerMode(p_oVariable.Path);
                         break;
-                    case SiemensVariable.OptionalStop:
+                    case SiemensVariable.optional_stop:
                         retVal = m_oBroker.GetOptionalStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.PartCounter:
+                    case SiemensVariable.part_count:
                         retVal = m_oBroker.GetPartCount(p_oVariable.Path);
                         break;
-                    case SiemensVariable.PathFeedrate:
+                    case SiemensVariable.path_feedrate:
                         retVal = m_oBroker.GetPathFeedrate(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramMain:
+                    case SiemensVariable.program_filename:
                         retVal = m_oBroker.GetMainProgram(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramSub:
+                    case SiemensVariable.program_filename_executing:
                         retVal = m_oBroker.GetSubProgram(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramStop:
+                    case SiemensVariable.program_stop:
                         retVal = m_oBroker.GetProgramStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.RapidOverride:
+                    case SiemensVariable.rapid_override:
                         retVal = m_oBroker.GetRapidOverride(p_oVariable.Path);
                         break;
-                    case SiemensVariable.SingleBlock:
+                    case SiemensVariable.single_block_status:
                         retVal = m_oBroker.GetSingleBlock(p_oVariable.Path);
                         break;
-                    case SiemensVariable.SpindleLoad:
+                    case SiemensVariable.spindle_load_meter_percent:
                         retVal = m_oBroker.GetSpindleLoad(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.SpindleOverride:
+                    case SiemensVariable.spindle_override:
                         retVal = m_oBroker.GetSpindleOverride(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.SpindleSpeed:
+                    case SiemensVariable.spindle_speed:
                         retVal = m_oBroker.GetSpindleSpeed(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.Variable:
+                    case SiemensVariable.variable:
                         retVal = m_oBroker.GetVariable(p_oVariable.Path, p_oVariable.Parameters[0], p_oVariable.Parameters[1], p_oVariable.Parameters.Count > 2 ? p_oVariable.Parameters[2] : null, p_oVariable.Parameters.Count > 3 ? p_oVariable.Parameters[3] : null);
                         break;
                 }
