@@ -597,7 +597,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					if (oCurrDCIMsg.MsgCategory == ADCIMessage.MessageType.LogicalAlarm)
 					{
-						this.m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = equipmentId, EventType = DCIEventType.KeyEvents, KeyEvent = DCIKeyEventType.LogicalAlarm, Message = p_oCurrEvent.Message, Timestamp = DateTime.UtcNow, ProtocolVersion = p_oCurrEvent.ProtocolVersion });
+						this.m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = equipmentId, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.Alarm, Message = p_oCurrEvent.Message, Timestamp = DateTime.UtcNow, ProtocolVersion = p_oCurrEvent.ProtocolVersion });
 					}
 				}
 				/*process data*/
@@ -645,17 +645,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 										// ProcessChanged is evaluated before "|| changed".
 										// Swapping the operands would skip queuing key events once
 										// an earlier change was found.
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasAlarmChanged), DCIKeyEventType.ActiveAlarmChanged, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasAlarmChanged), DCIKeyEventType.Alarm, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
 										changed = this.ProcessChanged(new HasChangedDelegate(this.HasControllerModeChanged), DCIKeyEventType.ControllerMode, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasEstopChanged), DCIKeyEventType.Estop, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasEstopChanged), DCIKeyEventType.EmergencyStop, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
 										changed = this.ProcessChanged(new HasChangedDelegate(this.HasFeedrateOverrideChanged), DCIKeyEventType.FeedrateOverride, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasProgramStopOrOptionalStopChanged), DCIKeyEventType.OptionalStopOnOff, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasMainProgramChanged), DCIKeyEventType.MainProgram, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasProgramStopOrOptionalStopChanged), DCIKeyEventType.M0_M1, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasMainProgramChanged), DCIKeyEventType.MainProgramChange, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
 										changed = this.ProcessChanged(new HasChangedDelegate(this.HasPartEndChanged), DCIKeyEventType.PartEnd, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
 										changed = this.ProcessChanged(new HasChangedDelegate(this.HasPartStartChanged), DCIKeyEventType.PartStart, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasSingleBlockChanged), DCIKeyEventType.SingleBlockOnOff, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasSpindleOverridesChanged), DCIKeyEventType.SpindleOverride, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
-										changed = this.ProcessChanged(new HasChangedDelegate(this.HasToolChanged), DCIKeyEventType.ProgramStartedCuttingWithTool, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasSingleBlockChanged), DCIKeyEventType.SingleBlock, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasSpindleOverridesChanged), DCIKeyEventType.SpindleOverrides, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
+										changed = this.ProcessChanged(new HasChangedDelegate(this.HasToolChanged), DCIKeyEventType.ToolChange, oCurrDiscrete, oPrevDiscrete, equipmentId, p_oCurrEvent.Message, p_oCurrEvent.ProtocolVersion) || changed;
 										// A spindle speed change by itself marks the snapshot as
 										// changed only if at least one current speed parses as a
 										// decimal above zero. For example, speeds "0" and "abc" do
@@ -769,7 +769,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				Category = p_sCategory,
 				ConfidenceLevel = p_dConfidence,
 				EquipmentId = p_iEquipmentId,
-				EventType = DCIEventType.KeyEvents,
+				EventType = DCIEventType.KeyEvent,
 				KeyEvent = p_eType,
 				Message = p_sMsg,
 				Timestamp = DateTime.UtcNow,

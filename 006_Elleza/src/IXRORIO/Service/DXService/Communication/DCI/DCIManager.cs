@@ -1909,7 +1909,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             if (paramChanges.Any() || paramChangesPrevious.Any())
             {
-                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalCNCProgramCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.ProgramChange, Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
+                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalCNCProgramCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.MainProgramChange, Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
             }
         }
 
@@ -1963,7 +1963,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             if (paramChanges.Any() || paramChangesPrevious.Any())
             {
-                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalToolOffsetsCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.ToolOffsetValueChange, Message = JsonConvert.SerializeObject(m_dciProcessor.RemoveEmptyToolOffsets(m_oLocalToolOffsetsCurrentCache, p_version, true)), Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
+                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalToolOffsetsCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.ToolOffsetChange, Message = JsonConvert.SerializeObject(m_dciProcessor.RemoveEmptyToolOffsets(m_oLocalToolOffsetsCurrentCache, p_version, true)), Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
             }
         }
 
@@ -2008,7 +2008,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             if (paramChanges.Any() || paramChangesPrevious.Any())
             {
-                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalWorkOffsetsCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.WorkOffsetValueChange, Message = JsonConvert.SerializeObject(m_dciProcessor.RemoveEmptyWorkOffsets(m_oLocalWorkOffsetsCurrentCache, p_version, true)), Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
+                m_oDCIUploadQueueDB.InsertRequest(new DCIKeyEvent() { Category = "Fact", ConfidenceLevel = 100, EquipmentId = m_oLocalWorkOffsetsCurrentCache.MachineID, EventType = DCIEventType.KeyEvent, KeyEvent = DCIKeyEventType.WorkOffsetChange, Message = JsonConvert.SerializeObject(m_dciProcessor.RemoveEmptyWorkOffsets(m_oLocalWorkOffsetsCurrentCache, p_version, true)), Timestamp = DateTime.UtcNow, Value = paramChanges, PreviousValue = paramChangesPrevious, ProtocolVersion = p_version });
             }
         }
 

@@ -30,19 +30,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI {
 
             ADxDCIEvent dciEvent = null;
             switch (p_dciMessage.EventType) {
-                case DCIEventType.DCIConfiguration:
+                case DCIEventType.Configuration:
                     dciEvent = getDCIConfigurationEvent(p_dciMessage, p_sVersion);
                     break;
-                case DCIEventType.DCIConfigurationChange:
+                case DCIEventType.ConfigurationChange:
                     dciEvent = getDCIConfigurationChangeEvent(p_dciMessage, p_sVersion);
                     break;
-                case DCIEventType.DCIError:
+                case DCIEventType.Error:
                     dciEvent = getDCIErrorEvent(p_dciMessage, p_sVersion);
                     break;
-                case DCIEventType.DCIStream:
+                case DCIEventType.Stream:
                     dciEvent = getDCIStreamEvent(p_dciMessage, p_sVersion);
                     break;
-                case DCIEventType.DCIKey:
+                case DCIEventType.KeyEvent:
                     dciEvent = getDCIKeyEvent(p_dciMessage, p_sVersion);
                     break;
             }
@@ -57,7 +57,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI {
             // without error.
             if (dciEvent != null && enableDCIDataStorage) {
                 // if the event is stream event, then update monitors
-                if (p_dciMessage.EventType == DCIEventType.DCIStream) {
+                if (p_dciMessage.EventType == DCIEventType.Stream) {
                     // The lock makes the check-then-create and the UpdateEvents call atomic per
                     // process, so two stream messages for the same equipment cannot each create a
                     // monitor or update one concurrently.

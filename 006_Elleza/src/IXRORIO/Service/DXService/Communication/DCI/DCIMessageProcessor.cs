@@ -531,7 +531,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			output.ConfidenceLevel = 100.0;
 			output.EquipmentId = p_oEvent.EquipmentId;
 			output.KeyEvent = DCIKeyEventType.PrecheckStatusWithValues;
-			output.EventType = DCIEventType.DCIMessageToUpload;
+			output.EventType = DCIEventType.KeyEvent;
 			output.Timestamp = p_oEvent.timeStamp;
 			// Message holds the original result serialized as JSON, or null when no result is
 			// given.
