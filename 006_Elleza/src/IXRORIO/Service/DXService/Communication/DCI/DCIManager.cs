@@ -1686,10 +1686,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.FOCAS.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.FocasDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.FOCAS.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.FocasDCI.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     var focasBroker = new FocasBroker(m_sParentName, m_sParentGuid);
@@ -1707,10 +1707,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HAAS.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HaasNGC.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HAAS.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HaasNGC.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     lstStrategies.Add(new HaasNGCDCIStrategy(l_dciSrcMap, host, port, m_sParentName, m_sParentGuid));
@@ -1727,10 +1727,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HEIDENHAIN.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HeidenhainDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HEIDENHAIN.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HeidenhainDCI.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
 
@@ -1751,10 +1751,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MAZAK.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MazakDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MAZAK.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MazakDCI.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     var mazakBroker = new MazakBroker(m_sParentName, m_sParentGuid);
@@ -1773,10 +1773,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MTCONNECT.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MTCDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MTCONNECT.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MTCDCI.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     var machineName = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.MTC_MachineName.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
@@ -1794,10 +1794,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.OKUMA.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.OkumaDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.OKUMA.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.OkumaDCI.ToString()));
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     lstStrategies.Add(new OkumaDCIMessageProcess(l_dciSrcMap, host, port, m_sParentName, m_sParentGuid));
@@ -1814,10 +1814,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
             if (l_moMap != null)
             {
-                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.OPCUA_SIEMENS.ToString()));
+                var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.SiemensOPCUADCI.ToString()));
                 if (l_lstMaps.Any())
                 {
-                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.OPCUA_SIEMENS.ToString()));
+                    var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.SiemensOPCUADCI.ToString()));
                     var opcUaBroker = new OPCUASiemensBroker(m_sParentName, m_sParentGuid);
                     lstStrategies.Add(new SiemensOPCUADCIStrategy(l_dciSrcMap, l_lstMaps, m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, opcUaBroker));
                 }

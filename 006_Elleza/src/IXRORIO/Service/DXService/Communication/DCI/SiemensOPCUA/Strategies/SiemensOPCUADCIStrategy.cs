@@ -147,7 +147,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                             if (success)
                             {
                                 OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.DCI, EquipmentCommunicationSettingNames.CommProtocol, null, m_sParentName);
-                                OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.SIEMENSOPCUA, EquipmentCommunicationSettingNames.OPCUASecurityType, DCISources.SiemensOPCUA.ToString(), m_sParentName);
+                                OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.SiemensOPCUA, EquipmentCommunicationSettingNames.OPCUASecurityType, DCISources.SiemensOPCUADCI.ToString(), m_sParentName);
                             }
                             m_broker.Open(dict, success);
                         }
@@ -218,7 +218,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
         {
             var associatedId = p_request as IDCIMessageProperties;
 
-            List<CNCProgramPath> paths = new List<CNCProgramPath>();
+            List<Path.CNCProgramPath> paths = new List<Path.CNCProgramPath>();
             ADCIMessage response = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, associatedId?.AssociatedId, associatedId?.ClientId);
             (response as CNCProgramResponse).Paths = paths;
             response.OriginMessageId = p_request.MessageId;
@@ -270,7 +270,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
         {
             var associatedId = p_request as IDCIMessageProperties;
 
-            List<CNCProgramPath> paths = new List<CNCProgramPath>();
+            List<Path.CNCProgramPath> paths = new List<Path.CNCProgramPath>();
             ADCIMessage response = new CNCProgramNumberResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, associatedId?.AssociatedId, associatedId?.ClientId);
             (response as CNCProgramNumberResponse).Paths = paths;
             response.OriginMessageId = p_request.MessageId;
@@ -1209,14 +1209,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         axisPosition.PositionsData = lstPosDatas;
 
                         //ABSOLUTE
-                        string sUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl: iAxisHandle);
-                        string sValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl: iAxisHandle);
+                        string sUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandle);
+                        string sValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandle);
                         PositionData posData = posDataFact.Create("Absolute", sValue, sUnit);
                         lstPosDatas.Add(posData);
 
                         //MACHINE
-                        sUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl: iAxisHandle);
-                        sValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl: iAxisHandle);
+                        sUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandle);
+                        sValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandle);
                         posData = posDataFact.Create("Machine", sValue, sUnit);
                         lstPosDatas.Add(posData);
                     }
@@ -1639,15 +1639,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         string strUnit = string.Empty;
                         List<PositionData> posData = new List<PositionData>();
 
-                        strValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl: iAxisHandl);
-                        strUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl: iAxisHandl);
+                        strValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl);
+                        strUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl);
                         if (!string.IsNullOrEmpty(strValue))
                         {
                             posData.Add(posDataFact.Create("Absolute", strValue, strUnit));
                         }
 
-                        strValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl: iAxisHandl);
-                        strUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl: iAxisHandl);
+                        strValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl);
+                        strUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl);
                         if (!string.IsNullOrEmpty(strValue))
                         {
                             posData.Add(posDataFact.Create("Machine", strValue, strUnit));
