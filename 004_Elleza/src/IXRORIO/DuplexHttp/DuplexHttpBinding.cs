@@ -36,8 +36,9 @@ namespace Elleza.IXRORIO.DuplexHttp
         public override string Scheme { get { return "http"; } }
 
         /// <summary>
-        /// Every session type is carried by the reliable session element: it gives the session
-        /// channels the polling layer needs over the HTTP request/reply channels.
+        /// The session layer gives the session channels the polling layer needs over the HTTP
+        /// request/reply channels: WCF's reliable session for ReliableSession (Mono lacks it), else
+        /// this folder's HttpSessionBindingElement, which carries the session id in a SOAP header.
         /// </summary>
         public override BindingElementCollection CreateBindingElements()
         {
@@ -47,7 +48,9 @@ namespace Elleza.IXRORIO.DuplexHttp
                 MaxUndeliveredMessages = MaxUndeliveredMessages,
                 MaxPollingReplyInterval = MaxPollingReplyInterval
             };
-            var oSession = new ReliableSessionBindingElement(true) { InactivityTimeout = SessionTimeout };
+            BindingElement oSession = Session == SessionType.ReliableSession
+                ? (BindingElement)new ReliableSessionBindingElement(true) { InactivityTimeout = SessionTimeout }
+                : new HttpSessionBindingElement { InactivityTimeout = SessionTimeout };
             return new BindingElementCollection { oPolling, oSession, new TextMessageEncodingBindingElement(), new HttpTransportBindingElement() };
         }
     }

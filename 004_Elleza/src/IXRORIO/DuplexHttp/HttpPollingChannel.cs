@@ -41,18 +41,19 @@ namespace Elleza.IXRORIO.DuplexHttp
         public abstract void Send(Message message, TimeSpan timeout);
 
         /// <summary>
-        /// Waits for the next received message. True with a null message means the channel closed.
+        /// Waits for the next received message. A closed channel returns false at once: Mono's
+        /// receive loops take true with a null message for a message.
         /// </summary>
         public virtual bool TryReceive(TimeSpan timeout, out Message message)
         {
             message = null;
             try
             {
-                return m_colReceived.TryTake(out message, toMilliseconds(timeout)) || State != CommunicationState.Opened;
+                return m_colReceived.TryTake(out message, toMilliseconds(timeout));
             }
             catch (ObjectDisposedException)
             {
-                return true;
+                return false;
             }
         }
 
@@ -150,7 +151,7 @@ namespace Elleza.IXRORIO.DuplexHttp
             return (p_oTimeout < TimeSpan.Zero || p_oTimeout.TotalMilliseconds >= int.MaxValue) ? System.Threading.Timeout.Infinite : (int)p_oTimeout.TotalMilliseconds;
         }
 
-        private static bool SpinWaitFor(Func<bool> p_fnCondition, TimeSpan p_oTimeout)
+        internal static bool SpinWaitFor(Func<bool> p_fnCondition, TimeSpan p_oTimeout)
         {
             DateTime dtEnd = p_oTimeout.TotalMilliseconds >= int.MaxValue ? DateTime.MaxValue : DateTime.UtcNow + p_oTimeout;
             while (!p_fnCondition() && DateTime.UtcNow < dtEnd)
@@ -161,12 +162,13 @@ namespace Elleza.IXRORIO.DuplexHttp
         internal static IAsyncResult begin<T>(Func<T> p_fnWork, AsyncCallback p_fnCallback, object p_oState)
         {
             var oSource = new TaskCompletionSource<T>(p_oState);
-            Task.Run(() =>
+            // Own threads: the work blocks, and a starved thread pool would hold back held polls.
+            Task.Factory.StartNew(() =>
             {
                 try { oSource.SetResult(p_fnWork()); }
                 catch (Exception ex) { oSource.SetException(ex); }
                 p_fnCallback?.Invoke(oSource.Task);
-            });
+            }, TaskCreationOptions.LongRunning);
             return oSource.Task;
         }
 

@@ -74,11 +74,16 @@ namespace Elleza.IXRORIO.DuplexHttp
 
         protected override void OnAbort()
         {
+            base.OnAbort();
             this.innerChannelFactory.Abort();
         }
 
+        /// <summary>
+        /// The base closes the channels made here first (Mono's client closes only the factory).
+        /// </summary>
         protected override void OnClose(TimeSpan timeout)
         {
+            base.OnClose(timeout);
             this.innerChannelFactory.Close(timeout);
         }
 

@@ -65,6 +65,22 @@ namespace Elleza.IXRORIO.DuplexHttp
             }
         }
 
+        /// <summary>
+        /// Without polling marks, as from Mono's client, which passes operation behaviors no binding
+        /// parameters, the channel polls for as long as it is open.
+        /// </summary>
+        protected override void OnOpened()
+        {
+            base.OnOpened();
+            if (m_colOperations.Count > 0)
+                return;
+            lock (m_oSync)
+            {
+                m_setStartedActions.Add(PollAction);
+                startPolling(m_tsPollingInterval);
+            }
+        }
+
         private void startPolling(TimeSpan p_tsInterval)
         {
             if (m_tPolling != null && m_tPolling.IsAlive)
