@@ -4,14 +4,21 @@
 // the environment variable HEIDENHAIN_INPUT (default: Heidenhain.txt in the working directory), read on each
 // ConnectRequest4. Keys: state, mode, status, override.feed|speed|rapid, axis.<channel>.<axis>=<name>,<type>,
 // cutter.<channel>.<n>=<position>, error.<n>=<group>,<number>,<class>,<text>,<channel>, file.<path>=<text>,
+// program=<selected program>, position.<n>=<program>,<block number>,<block text>,
 // software.<type>=<ident>,<description>, and data entries as data.<path>=<value> (a path's children are
-// the keys below it, parts parted by backslashes).
+// the keys below it, parts parted by backslashes, in the file's order).
+// The interfaces 004 declares itself (IJHProgramPosition(List), IJHSoftwareVersion(List), IJHVersion) are
+// handed out as JHInterface proxies, which this assembly can build without referring to them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 
 namespace HeidenhainDNCLib
 {
@@ -126,7 +133,7 @@ namespace HeidenhainDNCLib
             if (interfaceObject == DNC_INTERFACE_OBJECT.DNC_INTERFACE_JHDATAACCESS)
                 return new JHDataAccess();
             if (interfaceObject == DNC_INTERFACE_OBJECT.DNC_INTERFACE_JHVERSION)
-                return new JHVersion();
+                return JHInterface.For(new JHVersion());
             return this;
         }
 
@@ -145,7 +152,7 @@ namespace HeidenhainDNCLib
         public dynamic GetExecutionPoint(ref object selectedProgram)
         {
             selectedProgram = Control.Value("program");
-            return new JHList<JHProgramPosition>(Control.Below("position").Select(kv => new JHProgramPosition(kv.Value)));
+            return JHInterface.For(Control.Below("position").Select(kv => JHInterface.For(new JHProgramPosition(kv.Value))).ToList());
         }
 
         public IJHChannelInfoList GetChannelInfo()
@@ -166,6 +173,30 @@ namespace HeidenhainDNCLib
         }
 
         public void ReceiveFile(string source, string destination) { File.WriteAllText(destination, Control.Value("file." + source)); }
+    }
+
+    /// <summary>
+    /// A stand-in object seen as any interface whose members it has by name: calls are answered by its member of
+    /// the same name, and a result that is not of the called member's type is handed out the same way.
+    /// </summary>
+    public class JHInterface : RealProxy, IRemotingTypeInfo
+    {
+        private readonly object m_oTarget;
+        private JHInterface(object p_oTarget) : base(typeof(MarshalByRefObject)) { m_oTarget = p_oTarget; }
+
+        public static object For(object p_oTarget) { return new JHInterface(p_oTarget).GetTransparentProxy(); }
+
+        public string TypeName { get; set; }
+        public bool CanCastTo(Type fromType, object o) { return fromType.IsInterface && fromType.GetMethods().All(m => m_oTarget.GetType().GetMethod(m.Name) != null); }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            IMethodCallMessage call = (IMethodCallMessage)msg;
+            object oResult = m_oTarget.GetType().GetMethod(call.MethodName).Invoke(m_oTarget, call.Args);
+            if (oResult != null && !((MethodInfo)call.MethodBase).ReturnType.IsInstanceOfType(oResult))
+                oResult = For(oResult);
+            return new ReturnMessage(oResult, null, 0, call.LogicalCallContext, call);
+        }
     }
 
     public class JHList<T> : List<T>, IJHChannelInfoList, IJHAxisInfoList, IJHCutterLocationList
@@ -209,7 +240,7 @@ namespace HeidenhainDNCLib
     {
         public IEnumerable GetVersionNcSoftware()
         {
-            return Control.Below("software").Select(kv => new { softwareType = (DNC_SW_TYPE)Enum.Parse(typeof(DNC_SW_TYPE), kv.Key), bstrSoftwareType = kv.Key, bstrIdentNr = kv.Value[0], bstrDescription = kv.Value.Length > 1 ? kv.Value[1] : "" }).ToList();
+            return Control.Below("software").Select(kv => JHInterface.For(new { softwareType = (DNC_SW_TYPE)Enum.Parse(typeof(DNC_SW_TYPE), kv.Key), bstrSoftwareType = kv.Key, bstrIdentNr = kv.Value[0], bstrDescription = kv.Value.Length > 1 ? kv.Value[1] : "" })).ToList();
         }
     }
 

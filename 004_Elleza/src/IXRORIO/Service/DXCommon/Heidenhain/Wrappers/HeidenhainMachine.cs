@@ -261,8 +261,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         #endregion
 
         /// <summary>
-        /// The return value is the connection state from before this call, not the result of the
-        /// connect request. Check MachineIsConnected afterwards for the outcome. Both type strings
+        /// The return value is the connection state after the connect request. Both type strings
         /// are parsed by enum member name with Enum.Parse, which is case-sensitive here. An unknown
         /// name throws ArgumentException and a null one throws ArgumentNullException, before
         /// anything is configured.
@@ -271,9 +270,6 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         [SecurityCritical]
         public bool Connect(string p_sCNCType, string p_sProtocol, string p_sHost, ushort p_ushPort)
         {
-            // Read before any object is created or configured, so a first call on a fresh instance
-            // returns false.
-            bool bIsPreviouslyConnected = MachineIsConnected;
             // Disconnect ends with Dispose(false), which releases and clears _object. A later
             // Connect on the same instance therefore builds a new in-process machine object here.
             if (_object == null)
@@ -309,7 +305,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
             _objectConfiguration = new HeidenhainConfiguration(this);
             _objectAutomatic = new HeidenhainAutomatic(this);
 
-            return bIsPreviouslyConnected;
+            return MachineIsConnected;
         }
 
         /// <summary>
@@ -917,6 +913,16 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         }
 
         #region classes
+        /// <summary>
+        /// Releases only what is a COM object; the library's stand-in (Mono has no COM) hands out plain objects,
+        /// which hold nothing to release and which the runtime's release refuses.
+        /// </summary>
+        private static class Marshal
+        {
+            public static int ReleaseComObject(object o) { return System.Runtime.InteropServices.Marshal.IsComObject(o) ? System.Runtime.InteropServices.Marshal.ReleaseComObject(o) : 0; }
+            public static int FinalReleaseComObject(object o) { return System.Runtime.InteropServices.Marshal.IsComObject(o) ? System.Runtime.InteropServices.Marshal.FinalReleaseComObject(o) : 0; }
+        }
+
         /// <summary>
         /// Wraps IJHAutomatic2 from the root. It stays null when the machine or its root object is
         /// null, and then every reader returns an empty result.
