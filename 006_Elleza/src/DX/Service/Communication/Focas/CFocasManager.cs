@@ -70,7 +70,7 @@ namespace Elleza.DX.Service.Communication.Focas
 
         public override VPLCCommunicationProvider CommunicationProvider
         {
-            get { return VPLCCommunicationProvider.LogicEngineProvider2; }
+            get { return VPLCCommunicationProvider.Focas; }
         }
 
         #region Constructors
@@ -81,7 +81,7 @@ namespace Elleza.DX.Service.Communication.Focas
         public CFocasManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.ValidationAndControl;
+            this.Role = VPLCCommunicationProviderRole.Source;
             m_broker = new FocasBroker(this.m_sParentName, this.m_sParentGuid);
         }
         #endregion
@@ -131,7 +131,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // enum member name.
                 sVarPart = sVarPart.Replace(CommunicationProvider.ToString() + ".", String.Empty);
 
-                FocasVariable enumFocas = FocasVariable.Unknown;
+                FocasVariable enumFocas = FocasVariable.NONE;
                 foreach (FocasVariable e in Enum.GetValues(typeof(FocasVariable)))
                 {
                     if (sVarPart.ToLower().Trim().Equals(e.ToString().ToLower()))
@@ -141,7 +141,7 @@ namespace Elleza.DX.Service.Communication.Focas
                     }
                 }
 
-                if (enumFocas == FocasVariable.Unknown)
+                if (enumFocas == FocasVariable.NONE)
                 {
 
                     throw new CParameterException(string.Format("The send string '{0}' is not supported. Ensure you are using a supported variable. ", p_sSendString));
@@ -150,7 +150,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // Bit writes need the PMC address type code resolved from the controller series
                 // and a start address in the second parameter. If any of these is missing or
                 // invalid, the send is dropped without a log entry.
-                if (enumFocas != FocasVariable.WriteMacroVariable)
+                if (enumFocas != FocasVariable.send_macro_variable)
                 {
                     shAddressIDCode = getAddressIdCode(lstParameters);
 
@@ -167,14 +167,14 @@ namespace Elleza.DX.Service.Communication.Focas
 
                 switch (enumFocas)
                 {
-                    case FocasVariable.Sbit1:
+                    case FocasVariable.send_on_bit:
                         sendToPMC(lstPMCAddresses, 1, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
                         break;
 
-                    case FocasVariable.Sbit0:
+                    case FocasVariable.send_off_bit:
                         sendToPMC(lstPMCAddresses, 0, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
                         break;
-                    case FocasVariable.WriteMacroVariable:
+                    case FocasVariable.send_macro_variable:
                         writeMacroVariable(lstParameters);
                         break;
                     default:
@@ -187,7 +187,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (CConnectionException ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return;
             }
             catch (Exception ex)
@@ -236,7 +236,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             CFocasCNCSystemInfo oSysInfo = m_oWrapper.GetCNCType();
 
-            CFanucSeriesAddressing[] arrSeries = CFanucAddressingUtil.GetAllSeries();
+            List<CFanucSeriesAddressing> arrSeries = CFanucAddressingUtil.GetAllSeries();
 
             foreach (CFanucSeriesAddressing series in arrSeries)
             {
@@ -246,7 +246,7 @@ namespace Elleza.DX.Service.Communication.Focas
 
                     if (oSysInfo.CNCType.Equals("UNKNOWN"))
                     {
-                        DXLogger.Equipment("Equipment Series is unknown. Default value is being used.", this.m_sParentName, LogHelper.EquipmentAppenderType.Default, this.m_sParentGuid);
+                        DXLogger.Equipment("Equipment Series is unknown. Default value is being used.", this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                     }
                     break;
                 }
@@ -261,7 +261,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
             }
         }
 
@@ -273,7 +273,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
             }
         }
 
@@ -285,7 +285,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             List<int> lst = new List<int>();
 
-            SFocasHelper.ValidateParametersAreNumbers(p_lstParameters, lst, 3, FocasVariable.WriteMacroVariable.ToString());
+            SFocasHelper.ValidateParametersAreNumbers(p_lstParameters, lst, 3, FocasVariable.send_macro_variable.ToString());
 
             return m_oWrapper.WriteMacroVariable((short)lst[0], lst[1], (short)lst[2]);
         }
@@ -298,7 +298,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.NOT_CONNECTED)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
                     if (m_oWrapper != null)
                     {
@@ -308,7 +308,7 @@ namespace Elleza.DX.Service.Communication.Focas
                         }
                         catch (Exception ex)
                         {
-                            DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                            DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                         }
                     }
                 }
@@ -324,7 +324,7 @@ namespace Elleza.DX.Service.Communication.Focas
             }
             finally
             {
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
             }
         }
 
@@ -337,7 +337,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             List<string> parameterLst = new List<string>();
             // check everything is OK
-            FocasVariable enumFocas = FocasVariable.Unknown;
+            FocasVariable enumFocas = FocasVariable.NONE;
             foreach (FocasVariable e in Enum.GetValues(typeof(FocasVariable)))
             {
                 if (variable.VariableName.ToLower().Trim().Equals(e.ToString().ToLower()))
@@ -347,16 +347,16 @@ namespace Elleza.DX.Service.Communication.Focas
                 }
             }
 
-            if (enumFocas == FocasVariable.Unknown)
+            if (enumFocas == FocasVariable.NONE)
             {
                 throw new Exception("Focus Function not supported: " + variable.GetFormattedVariable());
             }
 
             switch (enumFocas)
             {
-                case FocasVariable.OpStatusIdle:
+                case FocasVariable.IDLE:
                     return IDLE.ToString();
-                case FocasVariable.OpStatusCycling:
+                case FocasVariable.CYCLING:
                     return CYCLING.ToString();
                 case FocasVariable.CoolantBitOff:
                     return "0";
@@ -366,9 +366,9 @@ namespace Elleza.DX.Service.Communication.Focas
                     return "3";
                 case FocasVariable.CornerTurnBitOn:
                     return "5";
-                case FocasVariable.Sbit0:
-                case FocasVariable.Sbit1:
-                case FocasVariable.WriteMacroVariable:
+                case FocasVariable.send_off_bit:
+                case FocasVariable.send_on_bit:
+                case FocasVariable.send_macro_variable:
                     return variable.GetSendFormat();
                 default:
                     return this.getValue(enumFocas, variable);
@@ -382,9 +382,9 @@ namespace Elleza.DX.Service.Communication.Focas
             {
                 this.Open();
 
-                // Cycle time is the connected-time duration kept by the base class, not a value
+                // connected_time is the connected-time duration kept by the base class, not a value
                 // read from the controller.
-                if (p_enumFocas == FocasVariable.CycleTime)
+                if (p_enumFocas == FocasVariable.connected_time)
                 {
                     strValue = base.GetConnectedTimeDuration();
                 }
@@ -399,7 +399,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 // The machine name is added so the log shows which controller failed. The
                 // connection is closed so the next read reconnects.
                 ex = new CConnectionException(string.Format("'{0}' - {1}", m_sParentName, ex.Message));
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 this.Close();
                 return strValue;
             }
@@ -408,7 +408,7 @@ namespace Elleza.DX.Service.Communication.Focas
                 bool bRethrow = CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
                 if (bRethrow)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
                 else
                 {
@@ -438,7 +438,7 @@ namespace Elleza.DX.Service.Communication.Focas
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Opened)
                 {
                     if (m_oWrapper == null)
                     {
@@ -448,7 +448,7 @@ namespace Elleza.DX.Service.Communication.Focas
                     // ConnectionFail is set, and later wrapper calls run without a connection.
                     if (m_oWrapper.ConnectEthernet(this.m_sHost, this.m_ushPort, m_nTaskPace, this.ConnectionTimeout))
                     {
-                        this.ConnectionState = VPLCCommunicationState.CONNECTED;
+                        this.ConnectionState = VPLCCommunicationState.Opened;
                         if (m_firstOpen)
                         {
                             this.logInfo();
@@ -465,7 +465,7 @@ namespace Elleza.DX.Service.Communication.Focas
             catch (Exception ex)
             {
                 this.ConnectionFail = true;
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
                 throw new CConnectionException(string.Format("Could not connect to Focas socket: {0}", ex.Message));
             }
@@ -500,13 +500,12 @@ namespace Elleza.DX.Service.Communication.Focas
                     }
                     catch (Exception ex)
                     {
-                        DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                        DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                     }
-                    Marshal.FreeCoTaskMem((IntPtr)m_oWrapper.LibraryHandle);
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
                 m_oWrapper = null;
             }
@@ -528,26 +527,26 @@ namespace Elleza.DX.Service.Communication.Focas
                 
                 string value = string.Empty;
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.MachineInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.MachineInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.title_info.ToString() };
+                value = m_broker.GetValue(FocasVariable.title_info, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   Machine info: " + value);
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.SystemInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.SystemInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.sys_info.ToString() };
+                value = m_broker.GetValue(FocasVariable.sys_info, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   System info: " + value);
 
-                variable = new CVPLCVariable() { VariableName = FocasVariable.PathInfo.ToString() };
-                value = m_broker.GetValue(FocasVariable.PathInfo, variable, variable.Parameters, m_oWrapper);
+                variable = new CVPLCVariable() { VariableName = FocasVariable.max_paths.ToString() };
+                value = m_broker.GetValue(FocasVariable.max_paths, variable, variable.Parameters, m_oWrapper);
                 sb.AppendLine("   Path info: " + value);
             }
             catch (Exception ex)
             {
                 DXLogger.Equipment("Error attempting to get log info " + ex.Message + ". Retrieved " + sb.ToString(),
-                    m_sParentName, LogHelper.EquipmentAppenderType.Both, "", "");
+                    m_sParentName, LogHelper.EquipmentAppenderType.Info, "", "");
                 return;
             }
             DXLogger.Equipment(sb.ToString(),
-                    m_sParentName, LogHelper.EquipmentAppenderType.Default, "", "");
+                    m_sParentName, LogHelper.EquipmentAppenderType.Info, "", "");
         }
 	}
 }

@@ -33,7 +33,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         {
             // Run polls only when Role is Poll. This constructor sets that role, and the
             // parameterless one leaves Role untouched.
-            Role = VPLCCommunicationProviderRole.Poll;
+            Role = VPLCCommunicationProviderRole.Source;
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         #region Overridden Methods
 
         public override Type EnumType { get { return typeof(OkumaVariable); } }
-        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.Okuma_THINC; } }
+        public override VPLCCommunicationProvider CommunicationProvider { get { return VPLCCommunicationProvider.OkumaTHINC; } }
 
         public override void LoadConnectionSettings(List<Elleza.DX.Common.WCF.DataContracts.CStringDictionaryWDC> p_lstSettingsDict)
         {
@@ -66,9 +66,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
         public override void Close()
         {
-            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Disabled)
+            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Closed)
             {
-                ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Disabled;
+                ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Closed;
                 // Closing only changes the state and clears the failure flag. Calling it again
                 // when already Disabled does nothing.
                 ConnectionFail = false;
@@ -77,7 +77,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
         public override void Open()
         {
-            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Connected)
+            if (ConnectionState != Elleza.DX.Common.VPLCCommunicationState.Opened)
             {
                 if (m_oWrapper == null)
                 {
@@ -90,7 +90,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 {
                     //attempt connection
                     m_oWrapper.GetPing();
-                    ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Connected;
+                    ConnectionState = Elleza.DX.Common.VPLCCommunicationState.Opened;
                     ConnectionFail = false;
                 }
                 catch (CConnectionException)
@@ -112,7 +112,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
             // None is the no-match marker. Names are compared case-insensitively and with the
             // request trimmed, so "  ConnectedTime " selects ConnectedTime.
-            OkumaVariable okumaVariable = OkumaVariable.None;
+            OkumaVariable okumaVariable = OkumaVariable.NONE;
             var variableList = Enum.GetValues(typeof(OkumaVariable));
             foreach (OkumaVariable oVariable in variableList)
             {
@@ -123,7 +123,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 }
             }
 
-            if (okumaVariable == OkumaVariable.None)
+            if (okumaVariable == OkumaVariable.NONE)
             {
                 throw new Exception("Okuma THINC Function not supported: " + variable.GetFormattedVariable());
             }
@@ -135,10 +135,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 case OkumaVariable.ReadMacroVariableSingleStatusCyclingStopped:
                     return IDLE.ToString();
 
-                case OkumaVariable.ReadMacroVariableSingleStatusCycling:
+                case OkumaVariable.CYCLING:
                     return CYCLING.ToString();
 
-                case OkumaVariable.ReadMacroVariableSingleStatusIdle:
+                case OkumaVariable.IDLE:
                     return "0";
 
                 case OkumaVariable.ReadMacroVariableSingleStatusCurrentRuntime:
@@ -149,7 +149,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
                     //Set Single Macro Variable same as read but value may vary
                     //Not used in poll, but getting here for completeness
-                case OkumaVariable.WriteSingleMacroVariable:
+                case OkumaVariable.send_macro_variable:
                     // A write variable read during a poll returns its own send format, so nothing
                     // is written.
                     return variable.GetSendFormat();
@@ -163,7 +163,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         //run for poll provider
         public override void Run()
         {
-            if (Role != VPLCCommunicationProviderRole.Poll)
+            if (Role != VPLCCommunicationProviderRole.Source)
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                                     // A variable couldnt be get - log for troubleshooting
                                     DXLogger.Equipment(
                                         ex,
-                                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                                         m_sParentGuid);
                                 }
                             }
@@ -282,7 +282,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                         DXLogger.Equipment(
                             $"Poll Successful for {CommunicationProvider.ToString()}",
                             m_sParentName,
-                            LogHelper.EquipmentAppenderType.File,
+                            LogHelper.EquipmentAppenderType.Info,
                             m_sParentGuid);
 
                     //close
@@ -308,7 +308,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 {
                     DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
                 }
             }
@@ -348,7 +348,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 //remove provider - we dont need as variable has been assigned from enumerated list
                 strVariableName = strVariableName.Replace(CommunicationProvider.ToString() + ".", string.Empty);
 
-                OkumaVariable okumaVariable = OkumaVariable.None;
+                OkumaVariable okumaVariable = OkumaVariable.NONE;
                 var variableList = Enum.GetValues(typeof(OkumaVariable));
                 foreach (OkumaVariable okuVariable in variableList)
                 {
@@ -359,7 +359,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                     }
                 }
 
-                if (okumaVariable == OkumaVariable.None)
+                if (okumaVariable == OkumaVariable.NONE)
                 {
                     // An unmatched name is raised here and then passed to the general handler
                     // below, which decides whether it is rethrown.
@@ -367,7 +367,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 }
 
                 //check if Write Macro Variable - correlates to Send in other drivers
-                if (okumaVariable == OkumaVariable.WriteSingleMacroVariable)
+                if (okumaVariable == OkumaVariable.send_macro_variable)
                 {
                     writeMacroVariable(plstParameters);
                 }
@@ -378,7 +378,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 // Connection failures during a send are logged and never rethrown.
                 DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
 
             }
@@ -416,7 +416,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 Open();
 
                 //Connected Time
-                if (p_enumOkuma == OkumaVariable.ConnectedTime)
+                if (p_enumOkuma == OkumaVariable.connected_time)
                 {
                     strReturn = GetConnectedTimeDuration();
                 }
@@ -434,7 +434,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 ex = new CConnectionException(string.Format("'{0}' - {1}", m_sParentName, ex.Message));
                 DXLogger.Equipment(
                         ex,
-                        m_sParentName, LogHelper.EquipmentAppenderType.Both,
+                        m_sParentName, LogHelper.EquipmentAppenderType.Info,
                         m_sParentGuid);
 
                 // Close sets the state to Disabled, which makes the next Open ping the controller
@@ -468,7 +468,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
             List<int> plstNumbers = new List<int>();
             // Three numeric parameters are expected, in order: the first and third are cast to
             // short, and the second is passed as int.
-            SOkumaTHINCHelper.ValidateParametersAreNumbers(p_lstParameters, plstNumbers, 3, OkumaVariable.WriteSingleMacroVariable.ToString());
+            SOkumaTHINCHelper.ValidateParametersAreNumbers(p_lstParameters, plstNumbers, 3, OkumaVariable.send_macro_variable.ToString());
 
             // m_oWrapper is created by Open, which Send calls first. Casting to short keeps only
             // the low 16 bits, so 40000 becomes -25536.

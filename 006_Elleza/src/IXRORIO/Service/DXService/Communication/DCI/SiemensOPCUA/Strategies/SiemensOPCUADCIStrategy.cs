@@ -147,7 +147,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                             if (success)
                             {
                                 OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.DCI, EquipmentCommunicationSettingNames.CommProtocol, null, m_sParentName);
-                                OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.SIEMENSOPCUA, EquipmentCommunicationSettingNames.OPCUASecurityType, DCISources.SiemensOPCUA.ToString(), m_sParentName);
+                                OPCUASettingsHelper.SaveOPCUASettings(dict, certificate, VPLCCommunicationProvider.SiemensOPCUA, EquipmentCommunicationSettingNames.OPCUASecurityType, DCISources.SiemensOPCUADCI.ToString(), m_sParentName);
                             }
                             m_broker.Open(dict, success);
                         }
@@ -218,7 +218,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
         {
             var associatedId = p_request as IDCIMessageProperties;
 
-            List<CNCProgramPath> paths = new List<CNCProgramPath>();
+            List<Path.CNCProgramPath> paths = new List<Path.CNCProgramPath>();
             ADCIMessage response = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, associatedId?.AssociatedId, associatedId?.ClientId);
             (response as CNCProgramResponse).Paths = paths;
             response.OriginMessageId = p_request.MessageId;
@@ -270,7 +270,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
         {
             var associatedId = p_request as IDCIMessageProperties;
 
-            List<CNCProgramPath> paths = new List<CNCProgramPath>();
+            List<Path.CNCProgramPath> paths = new List<Path.CNCProgramPath>();
             ADCIMessage response = new CNCProgramNumberResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, associatedId?.AssociatedId, associatedId?.ClientId);
             (response as CNCProgramNumberResponse).Paths = paths;
             response.OriginMessageId = p_request.MessageId;
@@ -1209,14 +1209,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         axisPosition.PositionsData = lstPosDatas;
 
                         //ABSOLUTE
-                        string sUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl: iAxisHandle);
-                        string sValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl: iAxisHandle);
+                        string sUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandle);
+                        string sValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandle);
                         PositionData posData = posDataFact.Create("Absolute", sValue, sUnit);
                         lstPosDatas.Add(posData);
 
                         //MACHINE
-                        sUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl: iAxisHandle);
-                        sValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl: iAxisHandle);
+                        sUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandle);
+                        sValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandle);
                         posData = posDataFact.Create("Machine", sValue, sUnit);
                         lstPosDatas.Add(posData);
                     }
@@ -1233,6 +1233,156 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
             }
 
             return dict;
+        }
+
+        public Dictionary<string, string> GetBlockNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetBlockNumber, "block numbers");
+        }
+
+        public Dictionary<string, string> GetBlockSkipsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetBlockSkip, "block skips");
+        }
+
+        public Dictionary<string, string> GetControllerModesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetControllerMode, "controller modes");
+        }
+
+        public Dictionary<string, string> GetCoolantOnOffsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetCoolantOnOff, "coolant on/offs");
+        }
+
+        public Dictionary<string, string> GetCycleStatusesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetCycleStatus, "cycle statuses");
+        }
+
+        public Dictionary<string, string> GetDryRunsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetDryRun, "dry runs");
+        }
+
+        public Dictionary<string, string> GetEstopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetEmergencyStop, "estop states");
+        }
+
+        public Dictionary<string, string> GetFeedrateOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetFeedrateOverride, "feed rate overrides");
+        }
+
+        public Dictionary<string, string> GetLinesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetLine, "lines");
+        }
+
+        public Dictionary<string, string> GetLineNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetLineNumber, "line numbers");
+        }
+
+        public Dictionary<string, string> GetMainProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetMainProgram, "main programs");
+        }
+
+        public Dictionary<string, string> GetOptionalStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStop, "optional stops");
+        }
+
+        public Dictionary<string, string> GetOptionalStopButtonEngagedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStopButtonEngaged, "optional stop buttons engaged");
+        }
+
+        public Dictionary<string, string> GetOptionalStopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetOptionalStopState, "optional stop states");
+        }
+
+        public Dictionary<string, string> GetPathFeedRatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetPathFeedrate, "path feed rates");
+        }
+
+        public Dictionary<string, string> GetProgramNamesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetMainProgramPath, "program names");
+        }
+
+        public Dictionary<string, string> GetProgramStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetProgramStop, "program stops");
+        }
+
+        public Dictionary<string, string> GetRapidOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetRapidOverride, "rapid overrides");
+        }
+
+        public Dictionary<string, string> GetRunningStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetRunningState, "running states");
+        }
+
+        public Dictionary<string, string> GetSingleBlocksForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSingleBlock, "single blocks");
+        }
+
+        public Dictionary<string, string> GetSubProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSubProgram, "sub programs");
+        }
+
+        public Dictionary<string, string> GetToolIdsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolNumber, "tool ids");
+        }
+
+        public Dictionary<string, string> GetToolDiameterOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolDiameter, "tool diameter offsets");
+        }
+
+        public Dictionary<string, string> GetToolLengthOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveToolLength, "tool length offsets");
+        }
+
+        public Dictionary<string, string> GetWorkOffsetsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetActiveWorkOffset, "work offsets");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleDirectionsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleDirection, "spindle directions");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleLoadsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleLoad, "spindle loads");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleLoadPercentsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleLoad, "spindle load percents");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleOverride, "spindle overrides");
+        }
+
+        public Dictionary<string, List<string>> GetSpindleSpeedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
+        {
+            return getValuesFromPaths(p_lstTools, p_lstPaths, m_broker.GetSpindleCount, m_broker.GetSpindleSpeed, "spindle speeds");
         }
 
         public Dictionary<string, Dictionary<string, string>> GetSubscribedMacroVariables(DCIClientMachineSubscription p_subscription,
@@ -1489,15 +1639,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                         string strUnit = string.Empty;
                         List<PositionData> posData = new List<PositionData>();
 
-                        strValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl: iAxisHandl);
-                        strUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl: iAxisHandl);
+                        strValue = m_broker.GetToolBaseAbsolutePositionValue(pathName, iAxisHandl);
+                        strUnit = m_broker.GetToolBaseAbsolutePositionUnit(pathName, iAxisHandl);
                         if (!string.IsNullOrEmpty(strValue))
                         {
                             posData.Add(posDataFact.Create("Absolute", strValue, strUnit));
                         }
 
-                        strValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl: iAxisHandl);
-                        strUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl: iAxisHandl);
+                        strValue = m_broker.GetToolBaseMachinePositionValue(pathName, iAxisHandl);
+                        strUnit = m_broker.GetToolBaseMachinePositionUnit(pathName, iAxisHandl);
                         if (!string.IsNullOrEmpty(strValue))
                         {
                             posData.Add(posDataFact.Create("Machine", strValue, strUnit));
