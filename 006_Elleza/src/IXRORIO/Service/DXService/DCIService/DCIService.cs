@@ -86,8 +86,12 @@ namespace Elleza.IXRORIO.Service.DXService.DCIService
                 //stop the DCI one minute thread
                 m_evtStopWinServiceProcess.Set();
                 DCIUploadQueueHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(triggerWinService);
-                m_timerThread.Dispose();
-                m_timerThread = null;
+                // Under the lock the pass that re-arms the timer sees it either running or gone.
+                lock (this)
+                {
+                    m_timerThread.Dispose();
+                    m_timerThread = null;
+                }
             }
             catch (Exception ex)
             {
@@ -396,7 +400,7 @@ namespace Elleza.IXRORIO.Service.DXService.DCIService
             finally
             {
                 m_isRequestProcessingComplete = true;
-                if (m_timerThread != null)
+                lock (this) if (m_timerThread != null)
                 {
                     m_timerThread.Change(m_delayTimePeriod, 0);
                 }

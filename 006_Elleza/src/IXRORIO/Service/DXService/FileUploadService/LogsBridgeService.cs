@@ -89,8 +89,12 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
                 // the one added in OnStart.
                 DXDB.Helpers.RequestLogsHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(TriggerWinService);
 
-                this.m_timerThread.Dispose();
-                this.m_timerThread = null;
+                // Under the lock the pass that re-arms the timer sees it either running or gone.
+                lock (this)
+                {
+                    this.m_timerThread.Dispose();
+                    this.m_timerThread = null;
+                }
             }
             catch (Exception x)
             {
@@ -166,7 +170,7 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
             finally
             {
                 this.m_isRequestProcessingComplete = true;
-                if (this.m_timerThread != null)
+                lock (this) if (this.m_timerThread != null)
                 {
                     // Period 0 makes the timer fire once only. The next run is then measured from
                     // the end of this one, not from its start.

@@ -94,8 +94,12 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
                 // Removing a new delegate works because delegate equality compares target and
                 // method, not the delegate instance.
                 TMACFileUploadHelper.TriggerWinServiceEvent -= new EventHandler<EventArgs>(TriggerWinService);
-                m_timerThread.Dispose();
-                m_timerThread = null;
+                // Under the lock the pass that re-arms the timer sees it either running or gone.
+                lock (this)
+                {
+                    m_timerThread.Dispose();
+                    m_timerThread = null;
+                }
             }
             catch (Exception ex)
             {
@@ -172,7 +176,7 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
             finally
             {
                 m_isRequestProcessingComplete = true;
-                if (m_timerThread != null)
+                lock (this) if (m_timerThread != null)
                 {
                     // Period 0 makes the timer fire once; without this call no further tick would
                     // run.

@@ -411,8 +411,12 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
                 m_evtStopWinServiceProcess.Set();
                 UploadQueueHelper.TriggerWinServiceEvent -= TriggerWinService;
                 UploadQueueHelper.RemoveUploadSingleRequestCallback(g_oProcessSingleRequest);
-                m_timerThread.Dispose();
-                m_timerThread = null;
+                // Under the lock the pass that re-arms the timer sees it either running or gone.
+                lock (this)
+                {
+                    m_timerThread.Dispose();
+                    m_timerThread = null;
+                }
             }
             catch (Exception se)
             {
@@ -447,7 +451,7 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
             finally
             {
                 m_isRequestProcessingComplete = true;
-                if (m_timerThread != null)
+                lock (this) if (m_timerThread != null)
                 {
                     // The timer is re-armed as a one-shot with period 0, so the next pass starts
                     // m_delayTimePeriod after this one finishes rather than on a fixed beat. A
