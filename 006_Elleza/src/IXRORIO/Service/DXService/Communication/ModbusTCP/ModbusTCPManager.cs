@@ -109,7 +109,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             {
                 // The ModbusTCPSettings entry is matched by name, ignoring case; if there is none,
                 // the defaults below are used.
-                m_communicationSetting = settings.FirstOrDefault(x => x.settingName.ToUpperInvariant().Equals(EquipmentCommunicationSettingNames.ModbusTCPSettings.ToString().ToUpperInvariant()));
+                m_communicationSetting = settings.FirstOrDefault(x => x.settingName.ToUpperInvariant().Equals(EquipmentCommunicationSettingNames.ModbusTCPProperties.ToString().ToUpperInvariant()));
             }
             if (m_communicationSetting != null)
             {
@@ -159,14 +159,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             {
                 ModbusDataType type;
                 // An unknown ReadFunction text resolves to the default ushort 0, and an unknown
-                // DataType text falls back to SignedShort.
+                // DataType text falls back to Int.
                 m_variableInfos.Add(new ModbusTCPVariableInfos()
                 {
                     AnalogOrDigital  = Constants.ANALOG,
                     InputName        = CustVars.Where(x => x.customVariableId == item.VariableId).Select(x => x.customVariableName).FirstOrDefault(),
                     Address          = item.ModbusTCPAddress,
 					ReadFunctionType = (ReadFunctionTypes)m_readFunctionList.Where(x => x.FunctionString.Equals(item.ReadFunction)).Select(x => x.FunctionUShort).FirstOrDefault(),
-					DataType         = Enum.TryParse(item.DataType, out type) ? type : ModbusDataType.SignedShort
+					DataType         = Enum.TryParse(item.DataType, out type) ? type : ModbusDataType.Int
                 });
             }
 
@@ -178,7 +178,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                     InputName        = CustVars.Where(x => x.customVariableId == item.VariableId).Select(x => x.customVariableName).FirstOrDefault(),
                     Address          = item.ModbusTCPAddress,
                     ReadFunctionType = (ReadFunctionTypes)m_readFunctionList.Where(x => x.FunctionString.Equals(item.ReadFunction)).Select(x => x.FunctionUShort).FirstOrDefault(),
-                    DataType         = ModbusDataType.Digital
+                    DataType         = ModbusDataType.Bit
                 });
             }
         }
@@ -273,8 +273,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                     switch (type)
                     {
                         // Send variables are not read; their send format is returned unchanged.
-                        case ModbusTCPVariable.Send_Address_Boolean:
-                        case ModbusTCPVariable.Send_Address_Integer: { return p_oVariable.GetSendFormat(); }
+                        case ModbusTCPVariable.send_coil:
+                        case ModbusTCPVariable.send_register: { return p_oVariable.GetSendFormat(); }
                     }
                     returnVal = m_variableInfos.Where(x => x.Variable == type).FirstOrDefault();
                     if (returnVal == null)
@@ -340,7 +340,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                 string variableName       = string.Empty;
                 List<string> parameters   = new List<string>();
                 CVPLCVariable.GetVariableAndParameters(p_sStringToSend, ref variableName, parameters);
-                // The provider prefix is stripped so that "ModbusTCP.Send_Address_Integer" matches
+                // The provider prefix is stripped so that "ModbusTCP.send_register" matches
                 // the bare enum name.
                 variableName              = variableName.Replace(CommunicationProvider.ToString() + ".", string.Empty);
 
@@ -422,22 +422,22 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
             ModbusTCPFunction func = null;
             switch (p_enumSendVar)
             {
-                case ModbusTCPVariable.Send_Address_Integer:
+                case ModbusTCPVariable.send_register:
                     {
                         func = new ModbusTCPFunction()
                         {
-                            WriteFunction      = WriteFunctionTypes.RegisterWrite,
+                            WriteFunction      = WriteFunctionTypes.WriteRegister,
                             RegisterValue      = p_paramValue,
                             Address            = p_paramAddress
                         };
 
                         break;
                     }
-                case ModbusTCPVariable.Send_Address_Boolean:
+                case ModbusTCPVariable.send_coil:
                     {
                         func = new ModbusTCPFunction()
                         {
-                            WriteFunction  = WriteFunctionTypes.CoilWrite,
+                            WriteFunction  = WriteFunctionTypes.WriteCoil,
                             CoilValue       = p_paramValue == 1 ? true : false,
                             Address        = p_paramAddress
                         };

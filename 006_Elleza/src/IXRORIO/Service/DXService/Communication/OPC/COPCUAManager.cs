@@ -614,7 +614,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 				return returnBool;
 			}
 
-			returnBool = p_variable.VariableName.ToUpperInvariant().Equals(OPCUAVariable.GetAlarms.ToString().ToUpperInvariant()) ;
+			returnBool = p_variable.VariableName.ToUpperInvariant().Equals(OPCUAVariable.alarms.ToString().ToUpperInvariant()) ;
 
 			return returnBool;                    
 		}
@@ -632,7 +632,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 				return returnString;
 			}
 
-			if(!p_variable.VariableName.ToUpperInvariant().Equals(OPCUAVariable.GetAlarms.ToString().ToUpperInvariant()))
+			if(!p_variable.VariableName.ToUpperInvariant().Equals(OPCUAVariable.alarms.ToString().ToUpperInvariant()))
 			{
 				return returnString;
 			}
