@@ -409,7 +409,7 @@ namespace Elleza.DX.Service.Communication.DataListener
         /// </summary>
         public override void Run()
         {
-            // This returns at once unless Role is Server.
+            // This returns at once unless Role is Source.
             if (Role != VPLCCommunicationProviderRole.Source)
                 return;
 

@@ -31,7 +31,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
         public OkumaTHINCManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            // Run polls only when Role is Poll. This constructor sets that role, and the
+            // Run polls only when Role is Source. This constructor sets that role, and the
             // parameterless one leaves Role untouched.
             Role = VPLCCommunicationProviderRole.Source;
         }
@@ -160,7 +160,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
             }
         }
 
-        //run for poll provider
+        //run for a source
         public override void Run()
         {
             if (Role != VPLCCommunicationProviderRole.Source)

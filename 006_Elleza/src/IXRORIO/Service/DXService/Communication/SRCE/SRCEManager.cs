@@ -1146,8 +1146,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
         }
         public override void Start()
         {
-            // Role is set to external in initialize, so this startup write and read-back only runs
-            // if something changes Role to provider before Start is called.
+            // The startup write and read-back runs for a source (the constructor and CreateSource
+            // set Role to Source).
             if (Role == VPLCCommunicationProviderRole.Source)
             {
                 Open();
