@@ -436,17 +436,17 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 case PCSDBVariable.CYCLING:
                     p_sReturnValue = "CYCLING";
                     break;
-                case PCSDBVariable.UnknownDowntime:
+                case PCSDBVariable.UNKNOWN_DOWNTIME:
                     p_sReturnValue = "UnknownDowntime";
                     break;
-                case PCSDBVariable.PlannedDowntime:
+                case PCSDBVariable.Planned_Downtime:
                     p_sReturnValue = "PlannedDowntime";
                     if (lstParameters.Count > 0)
                     {
                         p_sReturnValue = p_sReturnValue + "{" + lstParameters[0] + "}";
                     }
                     break;
-                case PCSDBVariable.UnplannedDowntime:
+                case PCSDBVariable.Unplanned_Downtime:
                     p_sReturnValue = "UnplannedDowntime";
                     if (lstParameters.Count > 0)
                     {
@@ -461,7 +461,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     break;
             }
             // Support for Negative Numbers/ /(' ') for tags
-            if (variable.Type == CVPLCVariable.VariableType.Constant)
+            if (variable.IsConstant)
             {
                 p_sReturnValue = variable.GetSendFormat();
             }
@@ -486,11 +486,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 switch (gParam)
                 {
-                    case PCSDBVariable.GeneralEquipmentStatus:
+                    case PCSDBVariable.general_equipment_status:
                         p_sReturnValue = EquipmentDB.GetGeneralEquipmentStatus(m_equipmentID);
                         AddItemToPrevValueCollection("general_equipment_status" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentCycleStatusCode:
+                    case PCSDBVariable.current_cycle_status_code:
                         p_sReturnValue = EquipmentDB.GetCurrentCycleStatusCode(m_equipmentID);
                         // With a non-empty parameter the answer becomes "True" or "False": whether
                         // the current status code appears in the status identifier resolved for
@@ -502,11 +502,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         AddItemToPrevValueCollection("current_cycle_status_code" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentCycleStatusDescription:
+                    case PCSDBVariable.current_cycle_status_description:
                         p_sReturnValue = EquipmentDB.GetCurrentCycleStatusDescription(m_equipmentID);
                         AddItemToPrevValueCollection("current_cycle_status_description" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.HasCycleStatusCode:
+                    case PCSDBVariable.has_cycle_status_code:
                         //HasCycleStatus with no params wont work
                         if (lstParameters.Count > 0)
                         {
@@ -520,19 +520,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Cycle Status Codes does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.GeneralEquipmentStatusTime:
+                    case PCSDBVariable.general_equipment_status_time:
                         p_sReturnValue = EquipmentDB.GetGeneralEquipmentStatusTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("general_equipment_status_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.SpecificEquipmentStatusTime:
+                    case PCSDBVariable.specific_equipment_status_time:
                         p_sReturnValue = EquipmentDB.GetSpecificEquipmentStatusTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("specific_equipment_status_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentCycleStatusCodeTime:
+                    case PCSDBVariable.current_cycle_status_code_time:
                         p_sReturnValue = EquipmentDB.GetCurrentCycleStatusCodeTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("current_cycle_status_code_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CycleStatusCodeTime:
+                    case PCSDBVariable.cycle_status_code_time:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = EquipmentDB.GetCycleStatusCodeTime(m_equipmentID, lstParameters[0]).ToString();
@@ -738,7 +738,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.CurrentPlant:
                         p_sReturnValue = EquipmentDB.GetCurrentPlantName(m_equipmentID);
                         break;
-                    case PCSDBVariable.Alarms:
+                    case PCSDBVariable.alarms:
                         p_sReturnValue = AlarmDB.GetAlarms(m_equipmentID).ToString();
                         // No alarms gives "NONE". Otherwise the alarm text is wrapped as |'...'|,
                         // the same wrapper stringWrapper uses.
@@ -751,14 +751,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             p_sReturnValue = "|'" + p_sReturnValue + "'|";
                         }
                         break;
-                    case PCSDBVariable.InShift:
+                    case PCSDBVariable.in_shift:
                         p_sReturnValue = EquipmentDB.IsEquipmentInShift(m_equipmentID);
                         AddItemToPrevValueCollection("in_shift" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
                     case PCSDBVariable.InShift_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("in_shift" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ActiveShift:
+                    case PCSDBVariable.active_shift:
                         p_sReturnValue = EquipmentDB.GetEquipmentActiveShift(m_equipmentID);
                         AddItemToPrevValueCollection("active_shift" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
@@ -766,21 +766,21 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = GetItemValueFromPrevCollection("active_shift" + m_equipmentID.ToString());
                         break;
 
-                    case PCSDBVariable.InShiftBreak:
+                    case PCSDBVariable.in_shift_break:
                         p_sReturnValue = EquipmentDB.IsEquipmentInShiftBreak(m_equipmentID);
                         AddItemToPrevValueCollection("in_shift_break" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
                     case PCSDBVariable.InShiftBreak_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("in_shift_break" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ShiftBreakDTIdentifier:
+                    case PCSDBVariable.shift_break_DT_identifier:
                         p_sReturnValue = EquipmentDB.GetEquipmentShiftBreakDTIdentifier(m_equipmentID);
                         AddItemToPrevValueCollection("shift_break_DT_identifier" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
                     case PCSDBVariable.ShiftBreakDTIdentifier_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("shift_break_DT_identifier" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ShiftBreakDTName:
+                    case PCSDBVariable.shift_break_DT_name:
                         p_sReturnValue = EquipmentDB.GetEquipmentShiftBreakDTName(m_equipmentID);
                         AddItemToPrevValueCollection("shift_break_DT_name" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
@@ -788,7 +788,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = GetItemValueFromPrevCollection("shift_break_DT_name" + m_equipmentID.ToString());
                         break;
 
-                    case PCSDBVariable.CustomVariableValue:
+                    case PCSDBVariable.custom_variable_value:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = CustomVariableDB.GetCustomVariableValue(m_equipmentID, lstParameters[0]);
@@ -799,7 +799,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Custom Variable Value does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CustomVariableTime:
+                    case PCSDBVariable.custom_variable_time:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = CustomVariableDB.GetCustomVariableTime(m_equipmentID, lstParameters[0], null).ToString();
@@ -810,7 +810,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Custom Variable Time does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CustomVariableIndicator:
+                    case PCSDBVariable.custom_variable_indicator:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = CustomVariableDB.GetCustomVariableIndicator(m_equipmentID, lstParameters[0]).ToString();
@@ -851,14 +851,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.PS_DECREMENT:
                         p_sReturnValue = PartsDB.GetScrapPartDecrementIdentifiers(m_equipmentID).Trim();
                         break;
-                    case PCSDBVariable.CurrentPartNumber:
+                    case PCSDBVariable.current_part_number:
                         p_sReturnValue = PartsDB.GetCurrentPartNo(m_equipmentID).Value;
                         AddItemToPrevValueCollection("current_part_number" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
                     case PCSDBVariable.CurrentPartNumber_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_part_number" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentPartNumberTime:
+                    case PCSDBVariable.current_part_number_time:
                         p_sReturnValue = PartsDB.GetCurrentPartNoTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("current_part_number_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
@@ -874,14 +874,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.UserLogIn:
                         p_sReturnValue = UserDB.GetActiveUserByEquipmentId(m_equipmentID).userName;
                         break;
-                    case PCSDBVariable.UserLoggedOnTime:
+                    case PCSDBVariable.user_logged_on_time:
                         p_sReturnValue = UserDB.GetActiveUserLoggedOnTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("user_logged_on_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
                     case PCSDBVariable.UserLoggedOnTime_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("user_logged_on_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.IdealSetupTime:
+                    case PCSDBVariable.ideal_setup_time:
                         p_sReturnValue = IdealTimeDB.GetCurrentEquipmentPartIdealTime(m_equipmentID, IdealTimeDB.IDEAL_TIME_SETUP);
                         // "NA" and empty results pass through unchanged. Numbers are reformatted
                         // to two decimals in the current culture, for example "12.5" becomes
@@ -891,14 +891,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             p_sReturnValue = double.Parse(p_sReturnValue).ToString("F2");
                         }
                         break;
-                    case PCSDBVariable.IdealCycleTime:
+                    case PCSDBVariable.ideal_cycle_time:
                         p_sReturnValue = IdealTimeDB.GetCurrentEquipmentPartIdealTime(m_equipmentID, IdealTimeDB.IDEAL_TIME_CYCLE);
                         if (!string.IsNullOrEmpty(p_sReturnValue) && p_sReturnValue != "NA")
                         {
                             p_sReturnValue = double.Parse(p_sReturnValue).ToString("F2");
                         }
                         break;
-                    case PCSDBVariable.IdealOperationTime:
+                    case PCSDBVariable.ideal_operation_time:
                         p_sReturnValue = IdealTimeDB.GetCurrentEquipmentPartIdealTime(m_equipmentID, IdealTimeDB.IDEAL_TIME_OPERATION);
                         if (!string.IsNullOrEmpty(p_sReturnValue) && p_sReturnValue != "NA")
                         {
@@ -920,7 +920,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.CurrentEquipmentStatusNotes_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("equipment_status_notes" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ScrapPartNotes:
+                    case PCSDBVariable.scrap_part_notes:
                         p_sReturnValue = stringWrapper(PartsDB.GetScrapPartNotes(m_equipmentID));
                         AddItemToPrevValueCollection("scrap_part_notes" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
@@ -934,13 +934,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.CurrentCustomCommandNotes_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("custom_command_notes" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.PollCount:
+                    case PCSDBVariable.poll_count:
                         // Returns the count, then increments it. The first read after construction
                         // gives "1", and every instance keeps its own counter.
                         p_sReturnValue = m_poll_count.ToString();
                         m_poll_count++;
                         break;
-                    case PCSDBVariable.Connectivity:
+                    case PCSDBVariable.connectivity:
                         // Connectivity is queried only after the cache holds a value other than
                         // "NA", meaning a CONNECTIVITY_LOSS send has seeded it. Until then "NA" is
                         // returned. The constructor resets this key to "NA" when the cache already
@@ -951,7 +951,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         {
                             var conn = ConnectivityDB.GetAllEquipmentConnectivity().Where(x => x.equipmentId == m_equipmentID).FirstOrDefault();
                             // Equipment with no connectivity row counts as connected ("True").
-                            p_sReturnValue = (conn == null || conn.connectivityStatus == (int)ConnectivityStatus.Active) ? "True" : "False";
+                            p_sReturnValue = (conn == null || conn.connectivityStatus == (int)StatusActionTypes.Start) ? "True" : "False";
                             AddItemToPrevValueCollection("connectivity" + m_equipmentID.ToString(), p_sReturnValue);
                         }
                         else
@@ -964,7 +964,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = GetItemValueFromPrevCollection("connectivity" + m_equipmentID.ToString());
                         break;
 
-                    case PCSDBVariable.ConnectivityStatus:
+                    case PCSDBVariable.connectivity_status:
                         var cons = ConnectivityDB.GetAllEquipmentConnectivity().Where(x => x.equipmentId == m_equipmentID).FirstOrDefault();
                         // Missing connectivity rows read as status "0".
                         p_sReturnValue = cons != null ? cons.connectivityStatus.ToString() : "0";
@@ -974,7 +974,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.ConnectivityStatus_CachedCollection:
                         p_sReturnValue = GetItemValueFromPrevCollection("connectivity_status" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentWorkOrder:
+                    case PCSDBVariable.current_work_order:
                         var wo = WorkOrderDB.GetActiveWorkOrderByEquipmentId(m_equipmentID);
                         p_sReturnValue = wo == null ? "NA" : wo.workOrderNumber;
                         AddItemToPrevValueCollection("current_work_order" + m_equipmentID.ToString(), p_sReturnValue);
@@ -995,19 +995,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = wobq == null ? "" : wobq.buildQuantity.ToString();
                         break;
                     case PCSDBVariable.PRT_START:
-                        p_sReturnValue = ItemsDB.GetItemStartIdentifier(ItemTypes.PRT);
+                        p_sReturnValue = ItemsDB.GetItemStartIdentifier(ItemTypes.Part);
                         break;
                     case PCSDBVariable.PRT_END:
-                        p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.PRT);
+                        p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.Part);
                         break;
                     case PCSDBVariable.PRT_WOS:
-                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_START);
+                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOB);
                         break;
                     case PCSDBVariable.PRT_WOE:
-                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_END);
+                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOF);
                         break;
                     case PCSDBVariable.PRT_WOCLS:
-                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_CLOSED_SCRAP_QUANTITIES);
+                        p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOC);
                         break;
                     //EquipmentFlash
                     case PCSDBVariable.EquipmentFlash:
@@ -1046,7 +1046,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Constant does not contain a parameter");
                         }
                         break;
-                    case PCSDBVariable.CurrentProgramNumber:
+                    case PCSDBVariable.current_program_number:
                         var eq = EquipmentDB.GetEquipmentByID(m_equipmentID);
                         p_sReturnValue = eq != null && eq.activeProgramNumber != null ? eq.activeProgramNumber : "NA";
                         AddItemToPrevValueCollection("current_program_number" + m_equipmentID.ToString(), p_sReturnValue);
@@ -1109,7 +1109,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.CustomVariableValueHighSpeed:
                     case PCSDBVariable.USER_LOG_IN:
                     case PCSDBVariable.USER_LOG_OUT:
-                    case PCSDBVariable.SendCustomCommandNotes:
+                    case PCSDBVariable.send_custom_command_notes:
                     case PCSDBVariable.WorkOrderPartOperationStart:
                     case PCSDBVariable.WorkOrderOperationStart:
                     case PCSDBVariable.WorkOrderOperationEnd:
@@ -1796,7 +1796,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.SendCustomCommandNotes:
+                    case PCSDBVariable.send_custom_command_notes:
                         if (m_equipmentID > 0)
                         {
                             if (parameters.Count > 0)
@@ -1892,11 +1892,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         // Connectivity loss is only recorded when IsCurrentConnectivityStatus
                         // allows the requested status. Otherwise the event is logged as a bypass,
                         // so repeated sends of the same status are not stored twice.
-                        bool bCanProcessConnectivity = ConnectivityDB.IsCurrentConnectivityStatus(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)ConnectivityStatus.Active : (int)ConnectivityStatus.Inactive);
+                        bool bCanProcessConnectivity = ConnectivityDB.IsCurrentConnectivityStatus(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
 
                         if (bCanProcessConnectivity)
                         {
-                            ConnectivityDB.AddConnectivityLoss(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)ConnectivityStatus.Active : (int)ConnectivityStatus.Inactive);
+                            ConnectivityDB.AddConnectivityLoss(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                         }
                         else
                         {
@@ -1955,7 +1955,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         // Ends the active work order's part first, then the work order itself.
                         // With no active work order, a null is passed on to
                         // processWorkOrderPartNumber.
-                        processWorkOrderPartNumber(currentWOOE, (byte)IsStart.No, true);
+                        processWorkOrderPartNumber(currentWOOE, (byte)StatusActionTypes.End, true);
                         WorkOrderDB.SendWOEnd(m_equipmentID);
                         break;
 
@@ -1969,7 +1969,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             wOClosedCompleteness = StringHelper.RemoveParentheses(parameters[1]);
 
                             var currentWO = WorkOrderDB.GetActiveWorkOrderByEquipmentId(m_equipmentID);
-                            processWorkOrderPartNumber(currentWO, (byte)IsStart.No, true);
+                            processWorkOrderPartNumber(currentWO, (byte)StatusActionTypes.End, true);
 
                             WorkOrderDB.SendWOClosed(m_equipmentID, wOClosedNumber, wOClosedCompleteness);
                         }
@@ -2132,7 +2132,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     W.WorkOrder wo_start = WorkOrderDB.GetActiveWorkOrderByEquipmentId(p_equipmentId);
                     if (wo_start != null)
                     {
-                        processWorkOrderPartNumber(wo_start, (byte)IsStart.No, true, now);
+                        processWorkOrderPartNumber(wo_start, (byte)StatusActionTypes.End, true, now);
                         WorkOrderDB.SendWOEnd(p_equipmentId, now);
                         // 10 ticks is 1 microsecond. A start at 10:00:00.0000000 becomes
                         // 10:00:00.0000010 after the end written at 10:00:00.0000000.
@@ -2149,13 +2149,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         {
                             List<string> lstCurrentPartNumber = new List<string>() { currentPartNumber };
 
-                            ProcessSendPartStartEnd(PartsDB, lstCurrentPartNumber, (byte)IsStart.No, now);
+                            ProcessSendPartStartEnd(PartsDB, lstCurrentPartNumber, (byte)StatusActionTypes.End, now);
                             now = now.AddTicks(10);
                         }
                     }
                 }
 
-                ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)IsStart.Yes, now);
+                ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)StatusActionTypes.Start, now);
             }
             else
             {
@@ -2181,7 +2181,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     W.WorkOrder wo_end = WorkOrderDB.GetActiveWorkOrderByEquipmentId(p_equipmentId);
                     if (wo_end != null)
                     {
-                        processWorkOrderPartNumber(wo_end, (byte)IsStart.No, true);
+                        processWorkOrderPartNumber(wo_end, (byte)StatusActionTypes.End, true);
                         WorkOrderDB.SendWOEnd(p_equipmentId);
                     }
                     else
@@ -2191,13 +2191,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             // The live end without a work order passes the caller's list, so the
                             // part number that was sent is the one ended, and only when some part
                             // is currently active.
-                            ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)IsStart.No, now);
+                            ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)StatusActionTypes.End, now);
                         }
                     }
                 }
                 else
                 {
-                    ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)IsStart.No, now);
+                    ProcessSendPartStartEnd(PartsDB, p_lstParameters, (byte)StatusActionTypes.End, now);
                 }
             }
             else
@@ -2248,7 +2248,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     bool isPartNumber = PartsDB.PartNumberExists(newWO.partNumber);
                     if (isPartNumber)
                     {
-                        processWorkOrderPartNumber(newWO, (byte)IsStart.Yes, true);
+                        processWorkOrderPartNumber(newWO, (byte)StatusActionTypes.Start, true);
 
                         WorkOrderDB.SendWOStart(p_equipmentID, p_workOrderNumber1, p_operationNumber1);
                         //update current part counter here. 
@@ -2287,7 +2287,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 if (!isCurrentWOOperationActive)
                 {
-                    processWorkOrderPartNumber(currentWO, (byte)IsStart.No, true);
+                    processWorkOrderPartNumber(currentWO, (byte)StatusActionTypes.End, true);
                     WorkOrderDB.SendWOEnd(p_equipmentID);
                 }
             }
@@ -2306,7 +2306,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     List<string> lstCurrentPartNumber = new List<string>() { currentPartNumber };
                     // This end uses DateTime.Now rather than a shared timestamp, so the time it
                     // gets is independent of the start that follows.
-                    ProcessSendPartStartEnd(PartsDB, lstCurrentPartNumber, (byte)IsStart.No, DateTime.Now);
+                    ProcessSendPartStartEnd(PartsDB, lstCurrentPartNumber, (byte)StatusActionTypes.End, DateTime.Now);
                 }
             }
 
@@ -2347,12 +2347,12 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 List<W.CurrentEquipmentPartCount> convertedCepc = PartNumberHelper.ProcessCurrentEquipmentPartCounter(cur_part_count);
 
-                List<W.CurrentEquipmentPartCount> ccpc = DataCache.GetList<W.CurrentEquipmentPartCount>(DataCache.CachedType.CurrentEquipmentPartCount);
+                List<W.CurrentEquipmentPartCount> ccpc = DataCache.GetList<W.CurrentEquipmentPartCount>(DataCache.CachedType.CurrentPartCount);
 
                 //remove the previous parts and add the new ones
                 ccpc = ccpc.Where(x => x.equipmentId != this.m_equipmentID).ToList();
                 ccpc.AddRange(convertedCepc);
-                DataCache.UpdateList(DataCache.CachedType.CurrentEquipmentPartCount, ccpc);
+                DataCache.UpdateList(DataCache.CachedType.CurrentPartCount, ccpc);
             }
         }
 
@@ -2409,7 +2409,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
         }
 
         /// <summary>
-        /// An end (IsStart.No) is only written when some part is currently active. A start always
+        /// An end (StatusActionTypes.End) is only written when some part is currently active. A start always
         /// goes through. The work order's part number is the one started or ended.
         /// </summary>
         private void processWorkOrderPartNumber(W.WorkOrder p_workOrderStart, byte isStart, bool p_processedByWO = false, DateTime? p_dtNow = null)
@@ -2418,7 +2418,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
             DateTime now = p_dtNow == null ? DateTime.Now : ((DateTime)p_dtNow);
 
-            if (isStart == (byte)IsStart.No)
+            if (isStart == (byte)StatusActionTypes.End)
             {
                 hasPartNumberStarted = PartsDB.GetCurrentPartNo(m_equipmentID).Key;
             }
@@ -2445,7 +2445,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 //the current part number is also the same as parameter with which we are running the part number
                 //then please dont do anything.. return and send part.
                 //otherwise -> process the part number.
-                if (p_isStart == (byte)IsStart.Yes)
+                if (p_isStart == (byte)StatusActionTypes.Start)
                 {
                     ValidateResult = p_currentPartNumber == null || string.IsNullOrEmpty(p_currentPartNumber.partNumber) || !p_currentPartNumber.partNumber.ToLowerInvariant().Equals(p_woPartNumber.ToLowerInvariant()) || (p_currentPartNumber.partNumber.ToLowerInvariant().Equals(p_woPartNumber.ToLowerInvariant()) && p_currentPartNumber.currentlyActive == 0);
                 }
@@ -2626,7 +2626,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                     // The equipment list is only validated here. The log entry is written for this
                     // equipment alone.
-                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)UserLog.Login : (int)UserLog.LogOff);
+                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                 }
                 else
                 {
@@ -2640,7 +2640,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 if (userId > 0)
                 {
-                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)UserLog.Login : (int)UserLog.LogOff);
+                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                 }
                 else
                 {
@@ -2825,7 +2825,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             prIdent = partsDB.GetScrapPartDecrementIdentifiers(m_equipmentID).Trim();
                             break;
                         case PCSDBVariable.WorkOrderPartOperationStart:
-                            prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.PRT);
+                            prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
                             break;
                         case PCSDBVariable.USER_LOG_IN:
                             prIdent = ItemsDB.GetItemStartIdentifier(ItemTypes.ACQ);
@@ -2834,19 +2834,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             prIdent = ItemsDB.GetItemEndIdentifier(ItemTypes.ACQ);
                             break;
                         case PCSDBVariable.WorkOrderOperationStart:
-                            prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.PRT);
+                            prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
                             break;
                         case PCSDBVariable.WorkOrderOperationEnd:
-                            prIdent = itemsDB.GetItemEndIdentifier(ItemTypes.PRT);
+                            prIdent = itemsDB.GetItemEndIdentifier(ItemTypes.Part);
                             break;
                         case PCSDBVariable.WorkOrderClosedScrapQuantities:
-                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_START);
+                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOB);
                             break;
                         case PCSDBVariable.WorkOrderBuildQuantities:
-                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_END);
+                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOF);
                             break;
                         case PCSDBVariable.WorkOrderConfirmed:
-                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.PROCESS_WORK_ORDER_CLOSED_SCRAP_QUANTITIES);
+                            prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOC);
                             break;
                     }
                     //remove the identifier from the specificItem parameter
