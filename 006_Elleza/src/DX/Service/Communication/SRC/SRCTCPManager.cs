@@ -325,9 +325,9 @@ namespace Elleza.DX.Service.Communication.SRC
                 // as invalid and the poll reports failure, even if some bytes were read.
                 if (messageToBeParsed.StartsWith("X001:") && messageToBeParsed.Length > 54)
                 {
-                    // Device-count settings are loaded from the database only once per instance,
-                    // and only after a reply containing "AI01" is seen. Until then, setting stays
-                    // null when passed to the parser.
+                    // The SRC properties setting (extended input scaling) is loaded from the
+                    // database only once per instance, and only after a reply containing "AI01"
+                    // is seen. Until then, setting stays null when passed to the parser.
                     if ((messageToBeParsed.Contains("AI01")) && m_communicationDB == null)
                     {
                         m_communicationDB = new CommunicationDB();
@@ -337,7 +337,7 @@ namespace Elleza.DX.Service.Communication.SRC
                         {
                             setting = settings.FirstOrDefault(x =>
                                 x.settingName.ToUpperInvariant()
-                                    .Equals(SRCTCPSettingNames.DeviceCount.ToString().ToUpperInvariant()));
+                                    .Equals(SRCTCPSettingNames.SRCProperties.ToString().ToUpperInvariant()));
                         }
                     }
 
@@ -393,27 +393,27 @@ namespace Elleza.DX.Service.Communication.SRC
 
             switch (variable)
             {
-                case SRCVariable.SetTrueState:
+                case SRCVariable.HIGH:
                     {
                         query = HIGH;
                         break;
                     }
-                case SRCVariable.SetFalseState:
+                case SRCVariable.LOW:
                     {
                         query = LOW;
                         break;
                     }
-                case SRCVariable.SetAlternateState:
+                case SRCVariable.ALTERNATING:
                     {
                         query = ALTERNATING;
                         break;
                     }
-                case SRCVariable.SetLatchTrueState:
+                case SRCVariable.LATCHHIGH:
                     {
                         query = LATCHHIGH;
                         break;
                     }
-                case SRCVariable.SetLatchFalseState:
+                case SRCVariable.LATCHLOW:
                     {
                         query = LATCHLOW;
                         break;
