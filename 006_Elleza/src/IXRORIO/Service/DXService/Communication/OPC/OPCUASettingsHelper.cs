@@ -49,7 +49,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             p_bUpdateOPCUASettings = false;
 
             //make to connection settings
-            var sReqUri = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(VPLCConnectionKey.PLCEndpointUrl.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
+            var sReqUri = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(VPLCConnectionKey.uri.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
                                                                                         x.Key.Equals(OPCUASettings.EndpointURL.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
                                                                 : null;
 
@@ -190,7 +190,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 {
                     string sKey = null;
 
-                    if (item.Key == VPLCConnectionKey.PLCEndpointUrl.ToString())
+                    if (item.Key == VPLCConnectionKey.uri.ToString())
                     {
                         sKey = OPCUASettings.EndpointURL.ToString();
                     }
@@ -215,47 +215,47 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                     {
                         sKey = OPCUASettings.EndpointPassword.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.EndpointSecurityLevel.ToString())
+                    else if (item.Key == VPLCConnectionKey.securitylevel.ToString())
                     {
                         sKey = OPCUASettings.EndpointSecurityLevel.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.EndpointSecurityMode.ToString())
+                    else if (item.Key == VPLCConnectionKey.securitymode.ToString())
                     {
                         sKey = OPCUASettings.EndpointSecurityMode.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.SecurityPolicyUri.ToString())
+                    else if (item.Key == VPLCConnectionKey.securitypolicyuri.ToString())
                     {
                         sKey = OPCUASettings.SecurityPolicyUri.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.PLCTransportProfile.ToString())
+                    else if (item.Key == VPLCConnectionKey.transportprofileuri.ToString())
                     {
                         sKey = OPCUASettings.TransportProfile.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.EndpointUserIdentityTokens.ToString())
+                    else if (item.Key == VPLCConnectionKey.useridentitytokens.ToString())
                     {
                         sKey = OPCUASettings.UserIdentityTokens.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.ServerCertificate.ToString())
+                    else if (item.Key == VPLCConnectionKey.servercertificate.ToString())
                     {
                         sKey = OPCUASettings.ServerCertificate.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.ApplicationName.ToString())
+                    else if (item.Key == VPLCConnectionKey.applicationname.ToString())
                     {
                         sKey = OPCUASettings.ApplicationName.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.ApplicationType.ToString())
+                    else if (item.Key == VPLCConnectionKey.applicationtype.ToString())
                     {
                         sKey = OPCUASettings.ApplicationType.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.ApplicationUri.ToString())
+                    else if (item.Key == VPLCConnectionKey.applicationuri.ToString())
                     {
                         sKey = OPCUASettings.ApplicationUri.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.GatewayServerUri.ToString())
+                    else if (item.Key == VPLCConnectionKey.gatewayserveruri.ToString())
                     {
                         sKey = OPCUASettings.GatewayServerUri.ToString();
                     }
-                    else if (item.Key == VPLCConnectionKey.ProductUri.ToString())
+                    else if (item.Key == VPLCConnectionKey.producturi.ToString())
                     {
                         sKey = OPCUASettings.ProductUri.ToString();
                     }
@@ -310,29 +310,29 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                                     lstRet.AddIfNotContainsKey(VPLCConnectionKey.PLCEndpointDescription.ToString(), endpointDescription.EndpointUrl, p_sExtendedData);
                                 }
 
-                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.EndpointSecurityLevel.ToString(), endpointDescription.SecurityLevel.ToString(), p_sExtendedData);
+                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.securitylevel.ToString(), endpointDescription.SecurityLevel.ToString(), p_sExtendedData);
 
-                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.EndpointSecurityMode.ToString(), endpointDescription.SecurityMode.ToString(), p_sExtendedData);
+                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.securitymode.ToString(), endpointDescription.SecurityMode.ToString(), p_sExtendedData);
 
                                 if (!string.IsNullOrEmpty(endpointDescription.SecurityPolicyUri))
                                 {
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.SecurityPolicyUri.ToString(), endpointDescription.SecurityPolicyUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.securitypolicyuri.ToString(), endpointDescription.SecurityPolicyUri, p_sExtendedData);
                                 }
 
                                 if (!string.IsNullOrEmpty(endpointDescription.TransportProfileUri))
                                 {
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.PLCTransportProfile.ToString(), endpointDescription.TransportProfileUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.transportprofileuri.ToString(), endpointDescription.TransportProfileUri, p_sExtendedData);
                                 }
 
                                 var sUserIdentityTokens = endpointDescription.UserIdentityTokens.FlattenUserIdentityTokensToString();
                                 if (!string.IsNullOrEmpty(sUserIdentityTokens))
                                 {
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.EndpointUserIdentityTokens.ToString(), sUserIdentityTokens, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.useridentitytokens.ToString(), sUserIdentityTokens, p_sExtendedData);
                                 }
 
                                 // A missing server certificate is stored as an empty Base64
                                 // string, so the key always exists when a description is present.
-                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.ServerCertificate.ToString(), Convert.ToBase64String(endpointDescription.ServerCertificate ?? new byte[0]), p_sExtendedData);
+                                lstRet.AddIfNotContainsKey(VPLCConnectionKey.servercertificate.ToString(), Convert.ToBase64String(endpointDescription.ServerCertificate ?? new byte[0]), p_sExtendedData);
 
                                 if (endpointDescription.Server != null)
                                 {
@@ -340,12 +340,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                                     if (app.ApplicationName != null)
                                     {
-                                        lstRet.AddIfNotContainsKey(VPLCConnectionKey.ApplicationName.ToString(), string.IsNullOrEmpty(app.ApplicationName.Text) ? string.Empty : app.ApplicationName.Text, p_sExtendedData);
+                                        lstRet.AddIfNotContainsKey(VPLCConnectionKey.applicationname.ToString(), string.IsNullOrEmpty(app.ApplicationName.Text) ? string.Empty : app.ApplicationName.Text, p_sExtendedData);
                                     }
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.ApplicationType.ToString(), app.ApplicationType.ToString(), p_sExtendedData);
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.ApplicationUri.ToString(), string.IsNullOrEmpty(app.ApplicationUri) ? string.Empty : app.ApplicationUri, p_sExtendedData);
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.GatewayServerUri.ToString(), string.IsNullOrEmpty(app.GatewayServerUri) ? string.Empty : app.GatewayServerUri, p_sExtendedData);
-                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.ProductUri.ToString(), string.IsNullOrEmpty(app.ProductUri) ? string.Empty : app.ProductUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.applicationtype.ToString(), app.ApplicationType.ToString(), p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.applicationuri.ToString(), string.IsNullOrEmpty(app.ApplicationUri) ? string.Empty : app.ApplicationUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.gatewayserveruri.ToString(), string.IsNullOrEmpty(app.GatewayServerUri) ? string.Empty : app.GatewayServerUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(VPLCConnectionKey.producturi.ToString(), string.IsNullOrEmpty(app.ProductUri) ? string.Empty : app.ProductUri, p_sExtendedData);
                                 }
                             }
                         }
@@ -356,7 +356,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                 if (keyValueObject.Key == OPCUASettings.EndpointURL.ToString())
                 {
-                    sKey = VPLCConnectionKey.PLCEndpointUrl.ToString();
+                    sKey = VPLCConnectionKey.uri.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.SecurityMode.ToString())
                 {
@@ -390,47 +390,47 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 }
                 else if (keyValueObject.Key == OPCUASettings.EndpointSecurityLevel.ToString())
                 {
-                    sKey = VPLCConnectionKey.EndpointSecurityLevel.ToString();
+                    sKey = VPLCConnectionKey.securitylevel.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.EndpointSecurityMode.ToString())
                 {
-                    sKey = VPLCConnectionKey.EndpointSecurityMode.ToString();
+                    sKey = VPLCConnectionKey.securitymode.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.SecurityPolicyUri.ToString())
                 {
-                    sKey = VPLCConnectionKey.SecurityPolicyUri.ToString();
+                    sKey = VPLCConnectionKey.securitypolicyuri.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.TransportProfile.ToString())
                 {
-                    sKey = VPLCConnectionKey.PLCTransportProfile.ToString();
+                    sKey = VPLCConnectionKey.transportprofileuri.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.UserIdentityTokens.ToString())
                 {
-                    sKey = VPLCConnectionKey.EndpointUserIdentityTokens.ToString();
+                    sKey = VPLCConnectionKey.useridentitytokens.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.ServerCertificate.ToString())
                 {
-                    sKey = VPLCConnectionKey.ServerCertificate.ToString();
+                    sKey = VPLCConnectionKey.servercertificate.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.ApplicationName.ToString())
                 {
-                    sKey = VPLCConnectionKey.ApplicationName.ToString();
+                    sKey = VPLCConnectionKey.applicationname.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.ApplicationType.ToString())
                 {
-                    sKey = VPLCConnectionKey.ApplicationType.ToString();
+                    sKey = VPLCConnectionKey.applicationtype.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.ApplicationUri.ToString())
                 {
-                    sKey = VPLCConnectionKey.ApplicationUri.ToString();
+                    sKey = VPLCConnectionKey.applicationuri.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.GatewayServerUri.ToString())
                 {
-                    sKey = VPLCConnectionKey.GatewayServerUri.ToString();
+                    sKey = VPLCConnectionKey.gatewayserveruri.ToString();
                 }
                 else if (keyValueObject.Key == OPCUASettings.ProductUri.ToString())
                 {
-                    sKey = VPLCConnectionKey.ProductUri.ToString();
+                    sKey = VPLCConnectionKey.producturi.ToString();
                 }
 
                 // The key is checked first, so items added from the description entry take
