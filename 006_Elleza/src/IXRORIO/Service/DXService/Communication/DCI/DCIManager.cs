@@ -141,7 +141,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             m_sActiveWorkOffset = null;
             m_nTaskPaceVericut = 5000;
 
-            Role = DXRole.MAIN;
+            Role = DXRole.Source;
             int.TryParse(p_sEquipmentId, out m_equipmentId); //convert the equipment id from a string to an int
             m_sManagerName = GetType().Name;
             m_equipmentName = p_sCommandName;
@@ -176,7 +176,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             try
             {
-                if (ConnectionState != DXEvent.Initialized)
+                if (ConnectionState != DXEvent.Created)
                 {
                     m_dciProcesses.ForEach(process =>
                     {
@@ -194,7 +194,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             finally
             {
-                ConnectionState = DXEvent.Initialized;
+                ConnectionState = DXEvent.Created;
             }
         }
 
@@ -231,7 +231,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             if (p_hsMaps == null || p_hsMaps.Count == 0)
                 return;
 
-            var l_moMap = p_hsMaps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_hsMaps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap == null)
                 return;
 
@@ -242,7 +242,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             try
             {
-                if (ConnectionState != DXEvent.Connected)
+                if (ConnectionState != DXEvent.Opened)
                 {
                     m_dciProcesses.ForEach(process =>
                     {
@@ -256,7 +256,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             catch (Exception e)
             {
                 ConnectionFail = true;
-                ConnectionState = DXEvent.Initialized;
+                ConnectionState = DXEvent.Created;
                 CExceptionHandler.HandleException(e, m_sParentName, m_sParentGuid);
                 throw new Elleza.DX.Common.CConnectionException("Could not connect to DCI socket: " + e.Message);
             }
@@ -384,7 +384,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             var l_sResult = string.Empty;
             var l_enmDXVariable = Enum.GetValues(typeof(DXVar)).OfType<DXVar>().FirstOrDefault(x => variable.VariableName.Trim().Equals(x.ToString(), StringComparison.CurrentCultureIgnoreCase));
 
-            if (l_enmDXVariable == DXVar.UserDefined)
+            if (l_enmDXVariable == DXVar.NONE)
                 throw new Exception("Vericut Function not supported: " + variable.GetFormattedVariable());
 
             var precheckEvent = m_oDCIPrecheckDB.GetPrecheckEvent(m_equipmentId);
@@ -392,43 +392,43 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             {
                 switch (l_enmDXVariable)
                 {
-                    case DXVar.Tooling:
+                    case DXVar.FAIL:
                         l_sResult = "0";
                         break;
-                    case DXVar.NCProgram:
+                    case DXVar.PASS:
                         l_sResult = "1";
                         break;
-                    case DXVar.NCStatus:
+                    case DXVar.NOT_CHECKED:
                         l_sResult = "2";
                         break;
-                    case DXVar.DCILocation:
+                    case DXVar.precheck_status_location:
                         l_sResult = precheckEvent.Location;
                         break;
-                    case DXVar.DCIProgramNumber:
+                    case DXVar.precheck_status_nc_program:
                         l_sResult = precheckEvent.NcProgram;
                         break;
-                    case DXVar.DCIStatus:
+                    case DXVar.precheck_status_overall:
                         l_sResult = precheckEvent.OverallStatus;
                         break;
-                    case DXVar.DCIParameters:
+                    case DXVar.precheck_status_parameters:
                         l_sResult = precheckEvent.Parameters;
                         break;
-                    case DXVar.DCIProgramRunning:
+                    case DXVar.precheck_status_program_number:
                         l_sResult = precheckEvent.ProgramNumber;
                         break;
-                    case DXVar.DCIProjectFileName:
+                    case DXVar.precheck_status_project_file_name:
                         l_sResult = precheckEvent.ProjectFileName;
                         break;
-                    case DXVar.DataAge:
+                    case DXVar.precheck_status_time:
                         l_sResult = (DateTimeOffset.Now - precheckEvent.Timestamp).TotalSeconds.ToString();
                         break;
-                    case DXVar.LastQueryTimestamp:
+                    case DXVar.precheck_status_timestamp:
                         l_sResult = precheckEvent.Timestamp.ToString();
                         break;
-                    case DXVar.DCIToolOffsetList:
+                    case DXVar.precheck_status_tool_offsets:
                         l_sResult = precheckEvent.ToolOffsets;
                         break;
-                    case DXVar.DCIWorkOffsets:
+                    case DXVar.precheck_status_work_offsets:
                         l_sResult = precheckEvent.WorkOffsets;
                         break;
                     default:
@@ -440,7 +440,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         public override void Run()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment(m_sManagerName + ": Run...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -509,7 +509,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
                     if (m_bPollSuccessful)
                     {
-                        CLogger.Equipment($"Poll Successful for {CommunicationProvider}", m_sParentName, EntLog.Poll, m_sParentGuid);
+                        CLogger.Equipment($"Poll Successful for {CommunicationProvider}", m_sParentName, EntLog.Polling, m_sParentGuid);
                     }
 
                     m_hThreadStarted.Set();
@@ -527,7 +527,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -715,7 +715,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         protected void runLocalSub()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment($"{m_sManagerName}: RunLocalSub (Thread #{Thread.CurrentThread.ManagedThreadId})...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -743,7 +743,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -757,7 +757,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         protected void runClientSubs()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment($"{m_sManagerName}: RunClientSubs (Thread #{Thread.CurrentThread.ManagedThreadId})...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -785,7 +785,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -799,7 +799,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         protected void runCacher()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment($"{m_sManagerName}: RunCacher...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -827,7 +827,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -841,7 +841,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         public void runProgramScanner()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment($"{m_sManagerName}: RunProgramScanner...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -869,7 +869,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -883,7 +883,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
         public void runConstant()
         {
-            if (Role != DXRole.MAIN) return;
+            if (Role != DXRole.Source) return;
             CLogger.Equipment($"{m_sManagerName}: RunConstant (Thread #{Thread.CurrentThread.ManagedThreadId})...", m_sParentName, EntLog.DCI, m_sParentGuid);
 
             try
@@ -911,7 +911,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             }
             catch (Exception e)
             {
-                OnStateChange(new CThreadStateChangeArgs(DXEvent.Error));
+                OnStateChange(new CThreadStateChangeArgs(DXEvent.Faulted));
                 if (e is not ThreadAbortException)
                 {
                     CLogger.Equipment(e, m_sParentName, EntLog.Error, m_sParentGuid);
@@ -1683,15 +1683,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.FocasDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.FocasDCI.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     var focasBroker = new FocasBroker(m_sParentName, m_sParentGuid);
                     lstStrategies.Add(new FocasDCIMessageProcess(l_dciSrcMap, host, port, m_sToolingOption, m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, focasBroker));
                 }
@@ -1704,15 +1704,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HaasNGC.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HaasNGC.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     lstStrategies.Add(new HaasNGCDCIStrategy(l_dciSrcMap, host, port, m_sParentName, m_sParentGuid));
                 }
             }
@@ -1724,18 +1724,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.HeidenhainDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.HeidenhainDCI.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
 
-                    var deviceId = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Heidenhain_DeviceId.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    var activeToolFile = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Heidenhain_ActiveToolFile.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    var deviceId = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.cnctype.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    var activeToolFile = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.protocol.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
 
                     lstStrategies.Add(new HeidenhainDCIStrategy(l_dciSrcMap, host, port, deviceId, activeToolFile, m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, null));
                 }
@@ -1748,15 +1748,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MazakDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MazakDCI.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     var mazakBroker = new MazakBroker(m_sParentName, m_sParentGuid);
                     base.ConnectionTimeout = 5000;
                     lstStrategies.Add(new MazakDCIStrategy(l_dciSrcMap, host, port, m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, mazakBroker));
@@ -1770,16 +1770,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.MTCDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.MTCDCI.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
-                    var machineName = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.MTC_MachineName.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var machineName = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.devicename.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     lstStrategies.Add(determineMessageStrategy(l_dciSrcMap, host, port, machineName));
                 }
             }
@@ -1791,15 +1791,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.OkumaDCI.ToString()));
                 if (l_lstMaps.Any())
                 {
                     var l_dciSrcMap = l_moMap.MappingsList.Where(x => x.Value.Equals(DCISources.OkumaDCI.ToString()));
-                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.Port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
+                    var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
                     lstStrategies.Add(new OkumaDCIMessageProcess(l_dciSrcMap, host, port, m_sParentName, m_sParentGuid));
                 }
             }
@@ -1811,7 +1811,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_lstMaps = p_oCommObject.ConnectionDictList.Where(x => x.ExtendedData.Equals(DCISources.SiemensOPCUADCI.ToString()));
@@ -1826,7 +1826,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             return lstStrategies;
         }
 
-        protected void onVariableChanged(object p_oSender, Elleza.DX.Common.CVariableChangedArgs e)
+        protected void onVariableChanged(object p_oSender, Elleza.DX.Common.WCF.DataContracts.CVariableChangedArgs e)
         {
             lock (m_oChangedVariables.Variables)
             {
@@ -1838,7 +1838,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
         {
             var lstStrategies = new List<IDCIMessageProcess>();
 
-            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.EQUIPMENT.ToString()));
+            var l_moMap = p_oCommObject.Maps.FirstOrDefault(x => x.Key.Equals(Elleza.DX.Common.Mappings.DCIDataItems.ToString()));
             if (l_moMap != null)
             {
                 var l_dciSrcMap = l_moMap.MappingsList;

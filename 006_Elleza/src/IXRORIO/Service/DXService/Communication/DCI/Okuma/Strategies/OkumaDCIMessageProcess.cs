@@ -15,6 +15,7 @@ using Elleza.IXRORIO.Service.OPC;
 using Newtonsoft.Json;
 using System.ServiceModel.Channels;
 using Elleza.DX.Common.ExceptionHandling;
+using Elleza.IXRORIO.Security;
 using System.ComponentModel.Design;
 using System.Net;
 using System.Net.Http;
