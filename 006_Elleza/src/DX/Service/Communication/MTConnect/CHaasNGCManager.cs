@@ -18,7 +18,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
     public class CHaasNGCManager : ACommObjectManager
     {
         public override Type EnumType => typeof(HaasNGCVariable);
-        public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.HAAS_NGC;
+        public override VPLCCommunicationProvider CommunicationProvider => VPLCCommunicationProvider.HaasNGC;
 
         private const string STATUS_CYCLING = "ACTIVE";
         private ushort m_ushPort;
@@ -35,7 +35,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                                         p_sCommandGuid,
                                                         p_nConnectionTimeout)
         {
-            Role = VPLCCommunicationProviderRole.CLIENT;
+            Role = VPLCCommunicationProviderRole.Source;
         }
         #endregion
 
@@ -43,16 +43,16 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.OPEN)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    ConnectionState = VPLCCommunicationState.OPEN;
+                    ConnectionState = VPLCCommunicationState.Opened;
                 }
 
             }
             catch (Exception ex)
             {
                 ConnectionFail = true;
-                ConnectionState = VPLCCommunicationState.CLOSED;
+                ConnectionState = VPLCCommunicationState.Closed;
 
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException(string.Format("Could not connect to Haas NGC Service: {0}", ex.Message));
@@ -63,9 +63,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (ConnectionState != VPLCCommunicationState.CLOSED)
+                if (ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    ConnectionState = VPLCCommunicationState.CLOSED;
+                    ConnectionState = VPLCCommunicationState.Closed;
                 }
 
             }
@@ -80,7 +80,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
         public override string RequestValue(CVPLCVariable variable, int p_nTimeout)
         {
-            string[] parameters = variable.Parameters;
+            List<string> parameters = variable.Parameters;
 
             // The cast yields a sentinel outside the enum's declared members, so -1 marks "not a
             // built-in variable" until a match is found below.
@@ -122,7 +122,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             #region customresults
             // set the cycling
-            if (haasNGCVar == HaasNGCVariable.Machine_cycling)
+            if (haasNGCVar == HaasNGCVariable.CYCLING)
             {
                 returnResult = STATUS_CYCLING;
             }
@@ -151,9 +151,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
             {
                 Open();
 
-                // ConnectionStatus reports the current local time as its value when the agent
+                // connect_time reports the current local time as its value when the agent
                 // answers, and never a status word.
-                if (haasNGCVar == HaasNGCVariable.ConnectionStatus)
+                if (haasNGCVar == HaasNGCVariable.connect_time)
                 {
                     try
                     {
@@ -179,7 +179,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw con;
                     }
                 }
-                else if (haasNGCVar == HaasNGCVariable.ConnectedTimeDuration)
+                else if (haasNGCVar == HaasNGCVariable.connected_time)
                 {
                     try
                     {
@@ -206,7 +206,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                     }
                 }
                 #region Haas NG Alarms
-                else if (haasNGCVar == HaasNGCVariable.AlarmData || haasNGCVar == HaasNGCVariable.MostRecentAlarmUid || haasNGCVar == HaasNGCVariable.MostRecentAlarmMessage)
+                else if (haasNGCVar == HaasNGCVariable.alarms || haasNGCVar == HaasNGCVariable.alarm_code || haasNGCVar == HaasNGCVariable.alarm_detail)
                 {
                     try
                     {
@@ -260,7 +260,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                             catch (Exception ex)
                             {
                                 ConnectionFail = true;
-                                throw new ErrorException("Unable to connect to Haas NGC source: " + ex.Message);
+                                throw new MTConnectException("Unable to connect to Haas NGC source: " + ex.Message);
                             }
                         }
                     }
@@ -274,13 +274,13 @@ namespace Elleza.DX.Service.Communication.MTConnect
                     throw new Exception("Could not find value for: " + variable.GetFormattedVariable());
                 }
             }
-            catch (ErrorException errEx)
+            catch (MTConnectException errEx)
             {
-                DXLogger.Equipment(errEx._message, m_sParentName, LogHelper.EquipmentAppenderType.HaasNGC, m_sParentGuid);
+                DXLogger.Equipment(errEx.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.HaasNGC, m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
             }
             finally
             {
@@ -305,7 +305,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             string responseResult = haasNGCRequest.RESTRequest(queryString, ConnectionTimeout);
 
-            if (p_variable == HaasNGCVariable.AlarmData)
+            if (p_variable == HaasNGCVariable.alarms)
             {
                 return ParseAlarms(responseResult);
             }
@@ -394,7 +394,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
                     foreach (var item in itemXML1.Elements())
                     {
-                        if (p_variable == HaasNGCVariable.MostRecentAlarmUid)
+                        if (p_variable == HaasNGCVariable.alarm_code)
                         {
                             XAttribute uidAttr = item.Attribute("alarmNumber");
 
@@ -406,7 +406,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         else
                         {
 
-                            // For MostRecentAlarmMessage, any element with text counts, whether it
+                            // For alarm_detail (the most recent alarm message), any element with text counts, whether it
                             // has an alarmNumber or not.
                             if (!string.IsNullOrEmpty(item.Value))
                             {

@@ -33,7 +33,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
         public override VPLCCommunicationProvider CommunicationProvider
         {
-            get { return VPLCCommunicationProvider.LogicEngineProvider3; }
+            get { return VPLCCommunicationProvider.MTC; }
         }
 
         public string MTConnectHost
@@ -59,7 +59,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         public CMTConnectManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.Validation;
+            this.Role = VPLCCommunicationProviderRole.Source;
         }
 
         /// <summary>
@@ -70,16 +70,16 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Opened)
                 {
-                    this.ConnectionState = VPLCCommunicationState.CONNECTED;
+                    this.ConnectionState = VPLCCommunicationState.Opened;
                 }
                 return;
             }
             catch (Exception ex)
             {
                 this.ConnectionFail = true;
-                this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                this.ConnectionState = VPLCCommunicationState.Closed;
 
                 CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
 
@@ -91,9 +91,9 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             try
             {
-                if (this.ConnectionState != VPLCCommunicationState.NOT_CONNECTED)
+                if (this.ConnectionState != VPLCCommunicationState.Closed)
                 {
-                    this.ConnectionState = VPLCCommunicationState.NOT_CONNECTED;
+                    this.ConnectionState = VPLCCommunicationState.Closed;
                 }
             }
             catch (Exception ex)
@@ -113,7 +113,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             List<string> parameterLst = variable.Parameters;
             // check everything is OK
-            MTConnectVariable enumMTC = MTConnectVariable.NULL;
+            MTConnectVariable enumMTC = MTConnectVariable.NONE;
             // The name is matched to the enum case-insensitively after trimming. A name not in the
             // enum can still be served if a mapping key has the same name.
             foreach (MTConnectVariable e in Enum.GetValues(typeof(MTConnectVariable)))
@@ -126,7 +126,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             // Names that are neither an enum member nor a mapping key are rejected before any
             // network call. Mapping keys are compared without trimming, unlike the enum match.
-            if (enumMTC == MTConnectVariable.NULL)
+            if (enumMTC == MTConnectVariable.NONE)
             {
                 bool found = false;
                 foreach (CStringDictionaryWDC mapping in this.m_lstMappings)
@@ -146,7 +146,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             string strValue = string.Empty;
             // The cycling status is a constant answer, so it is returned before the mappings check
             // and needs neither mappings nor a reachable host.
-            if (enumMTC == MTConnectVariable.OPSTATUS_CYCLING)
+            if (enumMTC == MTConnectVariable.CYCLING)
             {
                 strValue = STATUS_CYCLING;
             }
@@ -173,7 +173,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
 
                 // check if MTConnect source is available
-                if (enumMTC == MTConnectVariable.OPSTATUS_AVAILABLE)
+                if (enumMTC == MTConnectVariable.connect_time)
                 {
                     try
                     {
@@ -183,7 +183,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         if (bAvailable)
                         {
                        
-                            this.Tracer.Information("Valid Connection to MTConnect");
+                            Tracer.Information("Valid Connection to MTConnect");
                             strValue = DateTime.Now.ToString(TIME_STAMP_FORMAT);
                         }
                         else
@@ -206,7 +206,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw ex;
                     }
                 }
-                else if (enumMTC == MTConnectVariable.CYCLE_COUNT)
+                else if (enumMTC == MTConnectVariable.connected_time)
                 {
                     try
                     {
@@ -215,7 +215,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         bool bAvailable = this.isMTConnectAvailable(out sResponse, out ex);
                         if (bAvailable)
                         {
-                            this.Tracer.Information("Valid Connection to MTConnect");
+                            Tracer.Information("Valid Connection to MTConnect");
                             strValue = base.GetConnectedTimeDuration();
                         }
                         else
@@ -238,7 +238,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw ex;
                     }
                 }
-                else if (enumMTC == MTConnectVariable.ALARM_ARRAY)
+                else if (enumMTC == MTConnectVariable.alarms)
                 {
                     try
                     {
@@ -270,7 +270,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                     // Part numbers are filtered through the first parameter when
                                     // one is given, and an empty result becomes "NONE" rather than
                                     // raising "Could not find value".
-                                    if (enumMTC == MTConnectVariable.PART_NUM)
+                                    if (enumMTC == MTConnectVariable.part_number)
                                     {
                                         if (parameterLst.Count > 0)
                                         {
@@ -290,7 +290,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 // A protocol-level failure yields "NONE", so the caller gets a
                                 // value and the outer empty-value exception is not raised.
                                 strValue = "NONE";
-                                DXLogger.Equipment(string.Format("{0}: {1}", this.Provider, mex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Both, m_sParentGuid);
+                                DXLogger.Equipment(string.Format("{0}: {1}", this.Provider, mex.Message), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                                 break;
                             }
                             catch (System.Net.WebException ex)
@@ -302,12 +302,12 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 // connection, sets ConnectionFail.
                                 if (ex.Status == System.Net.WebExceptionStatus.ProtocolError)
                                 {
-                                    DXLogger.Equipment("Could not query value for " + variable.GetFormattedVariable() + ". The mapping path may be invalid (" + this.stripMappingUrlPrefix(mapping.Value) + "). Error: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                    DXLogger.Equipment("Could not query value for " + variable.GetFormattedVariable() + ". The mapping path may be invalid (" + this.stripMappingUrlPrefix(mapping.Value) + "). Error: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                                 }
                                 else
                                 {
                                     this.ConnectionFail = true;
-                                    DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                    DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
       
                                 }
                                 break;
@@ -317,7 +317,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 strValue = "NONE";
                         
                                 this.ConnectionFail = true;
-                                DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                                DXLogger.Equipment("Unable to connect to MTConnect source: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                                 break;
                             }
                         }
@@ -332,14 +332,14 @@ namespace Elleza.DX.Service.Communication.MTConnect
                 }
                 return strValue;
             }
-            catch (ErrorException eex)
+            catch (MTConnectException eex)
             {
-                DXLogger.Equipment(eex._message, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(eex.Message, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return strValue;
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Both, this.m_sParentGuid);
+                DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 return strValue;
             }
             finally
@@ -546,7 +546,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             }
             foreach (CMapWDC map in p_hsMaps)
             {
-                if (map.Key.Equals(Mappings.Variables.ToString()))
+                if (map.Key.Equals(Mappings.MTConnect.ToString()))
                 {
                     base.m_lstMappings = map.MappingsList;
                     return;

@@ -6,7 +6,6 @@ using Elleza.DX.Common.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXCommon.Heidenhain;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Common.Logging;
-using Elleza.IXRORIO.Service.DXCommon.Machine.DCI;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 {
@@ -44,7 +43,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         public HeidenhainManager(string p_sCommandName, string p_sCommandGuid, int p_nConnectionTimeout)
             : base(p_sCommandName, p_sCommandGuid, p_nConnectionTimeout)
         {
-            this.Role = VPLCCommunicationProviderRole.READER;
+            this.Role = VPLCCommunicationProviderRole.Source;
             // The broker is built only in this constructor. The wrapper is created lazily by Open.
             m_oBroker = new HeidenhainBroker(m_sParentName, m_sParentGuid);
         }
@@ -75,6 +74,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
                 }
 
             }
+        }
+
+        public override void Send(string p_sStringToSend)
+        {
+            // Read-only: like the Mazak manager, a send attempt leaves the connection closed.
+            Close();
+            throw new NotSupportedException("Sending is not supported by the Heidenhain manager.");
         }
 
         public override void Close()
@@ -143,21 +149,21 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
             // 1, and modes come from the ExecutionModes table.
             switch (enumHeidenhain)
             {
-                case HeidenhainVariable.IDLE_CNC:
+                case HeidenhainVariable.IDLE:
                     return IDLE.ToString();
                 case HeidenhainVariable.CYCLING:
                     return CYCLING.ToString();
                 case HeidenhainVariable.AUTOMATIC:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_AUTOMATIC"].ToString();
-                case HeidenhainVariable.HANDWHEEL:
+                case HeidenhainVariable.JOG:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_HANDWHEEL"].ToString();
                 case HeidenhainVariable.MANUAL:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_MANUAL"].ToString();
                 case HeidenhainVariable.MDI:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_MDI"].ToString();
-                case HeidenhainVariable.RPF:
+                case HeidenhainVariable.REF_POINT:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_RPF"].ToString();
-                case HeidenhainVariable.SINGLESTEP:
+                case HeidenhainVariable.SINGLE_BLOCK:
                     return HeidenhainHelper.ExecutionModes["DNC_EXEC_SINGLESTEP"].ToString();
                 default:
                     return getValue(enumHeidenhain, variable);
@@ -173,9 +179,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
             {
                 this.Open();
                 
-                // PROGRAM does not go through the broker, but the connection is still opened
+                // connected_time does not go through the broker, but the connection is still opened
                 // first.
-                if (p_oEnumHeidenhain == HeidenhainVariable.PROGRAM)
+                if (p_oEnumHeidenhain == HeidenhainVariable.connected_time)
                 {
                     retVal = GetConnectedTimeDuration();
                 }
@@ -219,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
         {
             try
             {
-                if (ConnectionState == VPLCCommunicationState.Open)
+                if (ConnectionState == VPLCCommunicationState.Opened)
                     return;
 
                 // One wrapper is kept across reconnects and replaced only after it is nulled.
@@ -230,7 +236,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Heidenhain
 
                 if (m_oWrapper.Connect(m_sCNCType, m_sProtocol, m_sHost, m_ushPort))
                 {
-                    ConnectionState = VPLCCommunicationState.Open;
+                    ConnectionState = VPLCCommunicationState.Opened;
                     ConnectionFail = false;
                 }
                 else

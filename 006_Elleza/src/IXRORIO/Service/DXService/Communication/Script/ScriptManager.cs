@@ -39,7 +39,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         #region constructors
         public ScriptManager(string p_sCommandName, string p_sCommandGuid, CCommandManager cCommandManager) : base(p_sCommandName, p_sCommandGuid)
         {
-            this.Role = VPLCCommunicationProviderRole.PlcWrite;
+            this.Role = VPLCCommunicationProviderRole.Source;
             commandManager = cCommandManager;
             m_equipmentDB = new DXDB.EquipmentDB();
         }
@@ -55,7 +55,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                     // Int32.Parse throws on a non-numeric ScriptID. SingleOrDefault throws if two
                     // cached files share the ID. A missing or empty file leaves any earlier script
                     // unchanged.
-                    var fileDB = DataCache.GetList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DxFile).SingleOrDefault(x => x.DxFileId == Int32.Parse(oDict.Value));
+                    var fileDB = DataCache.GetList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DXFile).SingleOrDefault(x => x.DxFileId == Int32.Parse(oDict.Value));
                     byte[] scriptfile = fileDB?.DxFileContent;
                     if (scriptfile != null && scriptfile.Length > 0)
                     {
@@ -66,7 +66,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 {
                     // The key is matched case-insensitively. A value that cannot be parsed or is
                     // outside 0..65535 keeps the previous timeout, which starts at 0.
-                    if (oDict.Key.ToLower().Equals(VPLCConnectionKey.Timeout.ToString().ToLower()))
+                    if (oDict.Key.ToLower().Equals(VPLCConnectionKey.timeout.ToString().ToLower()))
                     {
                         ushort temp;
 
@@ -80,14 +80,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         }
         public override void Open()
         {
-            if (this.ConnectionState == VPLCCommunicationState.Open)
+            if (this.ConnectionState == VPLCCommunicationState.Opened)
             {
                 return;
             }
 
             // State is set to Open before the compiler is built. A compile failure therefore has
             // to reset it to Closed before throwing CConnectionException.
-            this.ConnectionState = VPLCCommunicationState.Open;
+            this.ConnectionState = VPLCCommunicationState.Opened;
             try
             {
                 // The compiler is built once and reused by every later Open while it is non-null.
@@ -99,7 +99,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             catch (Exception ExceptionalErr)
             {
                 string sMessage = string.Format("Error in C# script: {0}.", ExceptionalErr);
-                DXLogger.Equipment(sMessage, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                DXLogger.Equipment(sMessage, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 this.ConnectionState = VPLCCommunicationState.Closed;
                 CExceptionHandler.HandleException(ExceptionalErr, this.m_sParentName, this.m_sParentGuid);
                 throw new CConnectionException(sMessage);
@@ -107,8 +107,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
         }
         public override void Run()
         {
-            // The loop only runs for the PlcRead role.
-            if (this.Role != VPLCCommunicationProviderRole.PlcRead)
+            // The loop only runs for the Source role.
+            if (this.Role != VPLCCommunicationProviderRole.Source)
             {
                 return;
             }
@@ -199,7 +199,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
 
                     if (m_bPollSuccessful)
                     {
-                        DXLogger.Equipment(string.Format("Poll Successful for {0}", this.CommunicationProvider.ToString()), m_sParentName, LogHelper.EquipmentAppenderType.Debug, m_sParentGuid);
+                        DXLogger.Equipment(string.Format("Poll Successful for {0}", this.CommunicationProvider.ToString()), m_sParentName, LogHelper.EquipmentAppenderType.Verbose, m_sParentGuid);
                     }
                     this.KeepOpen = bKeepOpen;
                     if (!this.KeepOpen)
@@ -214,11 +214,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             catch (Exception ex)
             {
-                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Error));
+                OnStateChange(new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
                 // A thread abort still reports the Error state but is not logged.
                 if (!(ex is ThreadAbortException))
                 {
-                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Information, m_sParentGuid);
+                    DXLogger.Equipment(ex, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
                 }
             }
             finally
@@ -238,6 +238,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             return _valuesCollection[key];
         }
+        public override void Send(string p_sSendString)
+        {
+            throw new NotSupportedException("Sending is not supported by the script manager.");
+        }
+
         public override void Close()
         {
             if (_scriptCompiler != null)
@@ -285,7 +290,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 }
                 catch (Exception ex)
                 {
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
 
                 try
@@ -299,7 +304,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 catch (Exception ex)
                 {
                     this.Close();
-                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Information, this.m_sParentGuid);
+                    DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
             }
 
@@ -340,7 +345,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             catch (Exception ex)
             {
-                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Debug, this.m_sParentGuid);
+                DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Verbose, this.m_sParentGuid);
             }
             finally
             {

@@ -6,7 +6,6 @@ using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
-using Elleza.IXRORIO.Security.Cryptography.X509Certificates;
 using Elleza.IXRORIO.Service.DXCommon.ExceptionHandling;
 using Elleza.IXRORIO.Service.DXService.Communication.OPC;
 using Elleza.IXRORIO.Service.DXService.Helpers;
@@ -90,7 +89,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 }
                 catch (Exception e)
                 {
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 }
             }
             m_bDisposed = true;
@@ -120,7 +119,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             if (p_hsMaps == null || p_hsMaps.Count == 0) return;
             foreach (var map in p_hsMaps)
             {
-                if (!map.Key.Equals(Mappings.Siemens.ToString()))
+                if (!map.Key.Equals(Mappings.SiemensOPCUA.ToString()))
                     continue;
                 m_lstMappings = map.MappingsList;
                 return;
@@ -137,7 +136,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             /// otherwise we could mix two ReConnect calls.
             try
             {
-                if (ConnectionState != VPLCCommunicationState.Open)
+                if (ConnectionState != VPLCCommunicationState.Opened)
                 {
                     Opc.Ua.Utils.SetTraceLog(@".\logs\OPCTraceLogging.log", false);
 
@@ -160,12 +159,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                     }
 
                     if (waitUntilSubscriptionReady())
-                        ConnectionState = VPLCCommunicationState.Open;
+                        ConnectionState = VPLCCommunicationState.Opened;
                 }
             }
             catch (ThreadAbortException ea)
             {
-                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Equipment, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(ea, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 // needed for proper shut down
             }
             catch (Exception e)
@@ -176,14 +175,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 var message = ErrorHelper.GetMessageForException(e);
                 if (!string.IsNullOrEmpty(message))
                 {
-                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(message, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
 
                     // cancel the reconnect procedure of the timer elapse event if the problem isn't the opcua server connection
                     if (m_oBroker.IsOpcUaServerConnectionError(e))
                         throw e;
                 }
                 else
-                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                    DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
             }
         }
 
@@ -211,10 +210,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             {
                 case SiemensVariable.HCModelCRC:
                     return "0";
-                case SiemensVariable.HCIdle:
+                case SiemensVariable.IDLE:
                     nValue = IDLE;
                     return $"{nValue}";
-                case SiemensVariable.HCCycling:
+                case SiemensVariable.CYCLING:
                     nValue = CYCLING;
                     return $"{nValue}";
                 case SiemensVariable.HCModelRev:
@@ -238,7 +237,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         public void Initialize()
         {
             KeepOpen = true;
-            Role = VPLCCommunicationProviderRole.Client;
+            Role = VPLCCommunicationProviderRole.Source;
             m_oBroker = new OPCUASiemensBroker(m_sParentName, m_sParentGuid);
             m_oBroker.InvalidCertificate += onInvalidCertificate;
             m_oCertificateHelper = new CertificateHelper(m_sParentName, m_sParentGuid, MANAGER_PREFIX);
@@ -271,18 +270,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 }
                 switch (p_enumSiemens)
                 {
-                    case SiemensVariable.ActiveToolNumber:
+                    case SiemensVariable.active_tool:
                         retVal = m_oBroker.GetActiveToolNumber(p_oVariable.Path); break;
-                    case SiemensVariable.AlarmCode:
+                    case SiemensVariable.alarm_code:
                         retVal = m_oBroker.GetAlarmCode(1); break;
-                    case SiemensVariable.AlarmOn:
+                    case SiemensVariable.alarm_status:
                         {
                             var data = m_oBroker.GetAlarmStatus(1);
                             int nValue = 0;
                             retVal = !string.IsNullOrEmpty(data) && int.TryParse(data, out nValue) && nValue > 0 ? "1" : "0";
                         }
                         break;
-                    case SiemensVariable.Alarms:
+                    case SiemensVariable.alarms:
                         {
                             var list = m_oBroker.GetAlarms();
 
@@ -298,75 +297,75 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                             retVal = $"|{strData}|";
                         }
                         break;
-                    case SiemensVariable.AxisFeedrate:
+                    case SiemensVariable.axis_feed_rate:
                         int index;
                         index = (p_oVariable.Parameters.Count > 0) && int.TryParse(p_oVariable.Parameters[0], out index) ? index : 1;
                         retVal = m_oBroker.GetAxisFeedrate(p_oVariable.Path, index);
                         break;
-                    case SiemensVariable.CurrentDateTime:
+                    case SiemensVariable.connect_time:
                         retVal = DateTime.Now.ToString(TIME_STAMP_FORMAT);
                         break;
-                    case SiemensVariable.ConnectedTimeDuration:
+                    case SiemensVariable.connected_time:
                         retVal = GetConnectedTimeDuration();
                         break;
-                    case SiemensVariable.CoolantOnOff:
+                    case SiemensVariable.coolant:
                         retVal = m_oBroker.GetCoolantOnOff(p_oVariable.Path);
                         break;
-                    case SiemensVariable.Line:
+                    case SiemensVariable.current_block:
                         retVal = m_oBroker.GetLine(p_oVariable.Path);
                         break;
-                    case SiemensVariable.CycleStatus:
+                    case SiemensVariable.cycle_status:
                         retVal = m_oBroker.GetMappedCycleStatusOnOff(m_oBroker.GetCycleStatus(p_oVariable.Path));
                         break;
-                    case SiemensVariable.DryRun:
+                    case SiemensVariable.dry_run:
                         retVal = m_oBroker.GetDryRun(p_oVariable.Path);
                         break;
-                    case SiemensVariable.EmergencyStop:
+                    case SiemensVariable.emergency_status:
                         retVal = m_oBroker.GetEmergencyStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.FeedHold:
+                    case SiemensVariable.feed_hold_status:
                         retVal = m_oBroker.GetFeedHold(p_oVariable.Path);
                         break;
-                    case SiemensVariable.FeedrateOverride:
+                    case SiemensVariable.feedrate_override:
                         retVal = m_oBroker.GetFeedrateOverride(p_oVariable.Path);
                         break;
-                    case SiemensVariable.HaasMtbMode:
+                    case SiemensVariable.mode_selection:
                         retVal = m_oBroker.GetControllerMode(p_oVariable.Path);
                         break;
-                    case SiemensVariable.OptionalStop:
+                    case SiemensVariable.optional_stop:
                         retVal = m_oBroker.GetOptionalStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.PartCounter:
+                    case SiemensVariable.part_count:
                         retVal = m_oBroker.GetPartCount(p_oVariable.Path);
                         break;
-                    case SiemensVariable.PathFeedrate:
+                    case SiemensVariable.path_feedrate:
                         retVal = m_oBroker.GetPathFeedrate(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramMain:
+                    case SiemensVariable.program_filename:
                         retVal = m_oBroker.GetMainProgram(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramSub:
+                    case SiemensVariable.program_filename_executing:
                         retVal = m_oBroker.GetSubProgram(p_oVariable.Path);
                         break;
-                    case SiemensVariable.ProgramStop:
+                    case SiemensVariable.program_stop:
                         retVal = m_oBroker.GetProgramStop(p_oVariable.Path);
                         break;
-                    case SiemensVariable.RapidOverride:
+                    case SiemensVariable.rapid_override:
                         retVal = m_oBroker.GetRapidOverride(p_oVariable.Path);
                         break;
-                    case SiemensVariable.SingleBlock:
+                    case SiemensVariable.single_block_status:
                         retVal = m_oBroker.GetSingleBlock(p_oVariable.Path);
                         break;
-                    case SiemensVariable.SpindleLoad:
+                    case SiemensVariable.spindle_load_meter_percent:
                         retVal = m_oBroker.GetSpindleLoad(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.SpindleOverride:
+                    case SiemensVariable.spindle_override:
                         retVal = m_oBroker.GetSpindleOverride(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.SpindleSpeed:
+                    case SiemensVariable.spindle_speed:
                         retVal = m_oBroker.GetSpindleSpeed(p_oVariable.Path, int.Parse(p_oVariable.Parameters[0]));
                         break;
-                    case SiemensVariable.Variable:
+                    case SiemensVariable.variable:
                         retVal = m_oBroker.GetVariable(p_oVariable.Path, p_oVariable.Parameters[0], p_oVariable.Parameters[1], p_oVariable.Parameters.Count > 2 ? p_oVariable.Parameters[2] : null, p_oVariable.Parameters.Count > 3 ? p_oVariable.Parameters[3] : null);
                         break;
                 }
@@ -375,7 +374,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
             {
                 // silent close
                 ConnectionFail = true;
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (CConnectionException e)
@@ -383,7 +382,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                 // silent close
                 ConnectionFail = true;
                 e = new CConnectionException($"'{m_sParentName}' - " + e.Message);
-                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Communication, m_sParentGuid, MANAGER_PREFIX);
+                DXLogger.Equipment(e, m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid, MANAGER_PREFIX);
                 Close();
             }
             catch (Exception e)
