@@ -673,7 +673,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 
             var protocolVersion = protocol.Versions.Max();
 
-            p_oSubscription = new DCIClientMachineSubscription(protocol, null, 1000)
+            // The DX service is itself the client of its local subscription, so its own requests
+            // pass the processor's authentication check.
+            p_oSubscription = new DCIClientMachineSubscription(protocol, new DCIClientSettings(p_oEndPoint) { AuthenticationStatus = DCIClientAuthenticated.Success }, 1000)
             {
                 PollRate = p_iPollRate,
                 ProtocolVersion = Version.Parse(protocolVersion),
@@ -1416,7 +1418,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 var factory = new CNCProgramRequestFactory(version);
                 var progIdRequest = new CNCProgramNumberRequestFactory(version).Create(machineId, machineName, p_subscription.Paths, p_subscription.AssociatedId, p_subscription.ClientId);
                 m_sCNCProgramMainNamePreviousCache = m_sCNCProgramMainNameCurrentCache;
-                var progIdFromResponse = m_dciProcessor.ProcessRequest(progIdRequest, null, version, false);
+                var progIdFromResponse = m_dciProcessor.ProcessRequest(progIdRequest, p_subscription.AssociatedSettings, version, false);
                 if (progIdFromResponse is not null)
                 {
                     if (progIdFromResponse is Error)
@@ -1427,7 +1429,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                     {
                         var request = factory.Create(sCacheCNCMainProgram, machineId, machineName, p_subscription.Paths, p_subscription.AssociatedId, p_subscription.ClientId);
                         m_oLocalCNCProgramPreviousCache = m_oLocalCNCProgramCurrentCache;
-                        var response = m_dciProcessor.ProcessRequest(request, null, version, false);
+                        var response = m_dciProcessor.ProcessRequest(request, p_subscription.AssociatedSettings, version, false);
 
                         if (response is Error)
                             throw new Elleza.DX.Common.CConnectionException((response as Error).Message);
@@ -1462,7 +1464,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 m_sActiveWorkOffset = m_oLocalSubDataCache.Paths?.FirstOrDefault()?.Discrete?.WorkOffset;
                 var request = new WorkOffsetsRequestFactory(version).Create(machineId, machineName, p_subscription.Paths, null, p_subscription.AssociatedId, p_subscription.ClientId);
                 m_oLocalWorkOffsetsPreviousCache = m_oLocalWorkOffsetsCurrentCache;
-                var response = m_dciProcessor.ProcessRequest(request, null, version, false);
+                var response = m_dciProcessor.ProcessRequest(request, p_subscription.AssociatedSettings, version, false);
 
                 if (response is Error)
                     throw new Elleza.DX.Common.CConnectionException((response as Error).Message);
@@ -1494,7 +1496,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             {
                 var request = new ToolOffsetsRequestFactory(version).Create(machineId, machineName, p_subscription.Paths, null, p_subscription.AssociatedId, p_subscription.ClientId);
                 m_oLocalToolOffsetsPreviousCache = m_oLocalToolOffsetsCurrentCache;
-                var response = m_dciProcessor.ProcessRequest(request, null, version, false);
+                var response = m_dciProcessor.ProcessRequest(request, p_subscription.AssociatedSettings, version, false);
 
                 if (response is Error)
                     throw new Elleza.DX.Common.CConnectionException((response as Error).Message);
@@ -1586,7 +1588,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             CLogger.Equipment(printStr, m_sParentName, EntLog.DCI);
             if (p_oRequest.MsgIntent == ADCIMessage.MessageIntent.Request)
             {
-                resp = m_dciProcessor.ProcessRequest(p_oRequest, null, p_version);
+                resp = m_dciProcessor.ProcessRequest(p_oRequest, m_oLocalSubData?.AssociatedSettings, p_version);
 
                 if (resp is ToolOffsetsResponse)
                 {
@@ -1826,7 +1828,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
             return lstStrategies;
         }
 
-        protected void onVariableChanged(object p_oSender, Elleza.DX.Common.WCF.DataContracts.CVariableChangedArgs e)
+        protected void onVariableChanged(object p_oSender, Elleza.DX.Common.CVariableChangedArgs e)
         {
             lock (m_oChangedVariables.Variables)
             {
