@@ -6,6 +6,10 @@ using Elleza.IXRORIO.Service.OPC;
 using Elleza.IXRORIO.Service.OPC.UA;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Service.DXDB.Entities;
+using CertificateStore = Elleza.IXRORIO.Service.DXDB.Entities.CertificateStore;
+using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
+using EquipmentCommunication = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentCommunication;
+using EquipmentCommunicationSetting = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentCommunicationSetting;
 
 using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
@@ -572,8 +576,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             var equipComms = RestClient.Current.GetAllEquipmentCommunication();
             var equipCommSettings = RestClient.Current.GetAllEquipmentCommunicationSettings();
 
-            Elleza.IXRORIO.Core.DataContracts.Tenants.Communication oComm = comms.FirstOrDefault(x => x.CommunicationRole == VPLCCommunicationProviderRole.PLC.ToString() && x.CommunicationType == p_eProvider.ToString());           
-            // Throws when no PLC communication of the provider type exists, because oComm is null.
+            Elleza.IXRORIO.Core.DataContracts.Tenants.Communication oComm = comms.FirstOrDefault(x => x.CommunicationRole == VPLCCommunicationProviderRole.Source.ToString() && x.CommunicationType == p_eProvider.ToString());           
+            // Throws when no Source communication of the provider type exists, because oComm is null.
             // The same happens on the next line when the equipment has no such communication.
             EquipmentCommunication oEquipComm = equipComms.FirstOrDefault(x => x.EquipmentId == p_sEquipmentId && x.CommunicationId == oComm.CommunicationId);
             EquipmentCommunicationSetting oEquipCommSetting = equipCommSettings.FirstOrDefault(x => x.EquipmentCommunicationId == oEquipComm.EquipmentCommunicationId && x.SettingName == p_settingName.ToString());
