@@ -17,9 +17,9 @@ namespace Elleza.DX.LogicEngine
         private static readonly Regex g_oTextQuote = new Regex(CVPLCVariable.VARIABLE_IN_TEXT_QUOTES_PATTERN, RegexOptions.Compiled);
 
         /// <summary>
-        /// Replaces each quoted text |'…'| by a new key and records key to the text between the
-        /// quotes, so nothing inside a quote is read as a variable or operator. Returns the
-        /// formula with the keys.
+        /// Replaces each quoted text |'…'| by a new key and records key to the quoted text, quotes
+        /// included (so it never reads as a variable); nothing inside a quote is then read as a
+        /// variable or operator. Returns the formula with the keys.
         /// </summary>
         public static string TextQuoteParse(Dictionary<string, string> p_dicTexts, string p_sFormula)
         {
@@ -27,7 +27,7 @@ namespace Elleza.DX.LogicEngine
             {
                 return string.Empty;
             }
-            return g_oTextQuote.Replace(p_sFormula, oMatch => addText(p_dicTexts, oMatch.Groups[1].Value));
+            return g_oTextQuote.Replace(p_sFormula, oMatch => addText(p_dicTexts, oMatch.Value));
         }
 
         /// <summary>

@@ -189,6 +189,11 @@ namespace Elleza.DX.LogicEngine.TempParser
             string sText;
             if (m_dicTexts.TryGetValue(sToken, out sText))
             {
+                // A quoted text, or a value that carries the quotes, counts without them.
+                if (sText.Length >= 4 && sText.StartsWith("|'") && sText.EndsWith("'|"))
+                {
+                    sText = sText.Substring(2, sText.Length - 4);
+                }
                 return CValue.FromText(sText);
             }
             if (sToken.Equals("true", StringComparison.OrdinalIgnoreCase) || sToken.Equals("false", StringComparison.OrdinalIgnoreCase))
