@@ -76,7 +76,10 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
             if (!HasRESTAccess)
                 return oLayout;
 
-            var lstEquipmentIds = new EquipmentDB().GetAllEquipment().Select(x => x.equipmentID).ToList();
+            // The equipment this DX service runs, as SQLiteSync keeps them.
+            int nServiceId = new SettingDB().GetSettingValue("DXServiceID", 0);
+            var lstEquipmentIds = (RestClient.Current.GetAllEquipments() ?? new List<IXRORIO.Core.DataContracts.Tenants.Equipment>())
+                .Where(x => x.DxServiceId == nServiceId).Select(x => x.EquipmentId).ToList();
             if (lstEquipmentIds.Count == 0)
                 return oLayout;
 
