@@ -273,8 +273,8 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
 
         /// <summary>
         /// What Mono's web client lacks: it cannot write a bare JSON request body, so requests are
-        /// sent as XML, which the server reads as well; and it cannot read a Stream reply, which is
-        /// read here from the raw body.
+        /// sent as XML, which the server reads as well; it cannot write a wrapped body of several
+        /// parts or a Stream body; and it cannot read a Stream reply.
         /// </summary>
         private class MonoWebClient : IEndpointBehavior, IClientMessageInspector
         {
