@@ -122,6 +122,9 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 
             [Description("")]
             ProgramUpload,
+
+            [Description("")]
+            LogicalAlarm,
         }
 
         public enum MessageResponseType
