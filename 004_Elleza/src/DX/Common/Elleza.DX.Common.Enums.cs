@@ -96,7 +96,28 @@ namespace Elleza.DX.Common
         applicationtype,
         applicationuri,
         gatewayserveruri,
-        producturi
+        producturi,
+        PLCSecurityMode,
+        PLCSecurityPolicyId,
+        PLCRequestedSecurityPolicy,
+        PLCEndpointDescription,
+        PLCEndpointPassword,
+        AAUse,
+        AAPassword,
+        SIEMENSOPCUASWLGCLOCATION,
+        SIEMENSOPCUAAPPNAME,
+        SIEMENSOPCUASERVERURI,
+        SIEMENSOPCUAAPPURI,
+        SIEMENSOPCUASERVERDISCOVERYURL,
+        SIEMENSOPCUATRUSTEDCERTLOCATION,
+        SIEMENSOPCUATRUSTEDISSUERCERTLOCATION,
+        SIEMENSOPCUATRUSTLIST,
+        SIEMENSOPCUAREJECTLIST,
+        SIEMENSOPCUAMESSAGESL,
+        SIEMENSOPCUALOADTYPES,
+        SIEMENSOPCUASTRUCTUREDTYPES,
+        SIEMENSOPCUAENUMERATEDTYPES,
+        SIEMENSOPCUAOPTIONALFIELDS
     }
 
     public enum VPLCCommunicationProviderRole

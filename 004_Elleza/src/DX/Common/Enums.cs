@@ -775,7 +775,7 @@ namespace Elleza.DX.Common {
     public enum MazakVariable {
         
         /// <summary>
-        /// Items pair with prev_ at value + 1; values 51 to 55 are mode and state names.
+        /// Items pair with prev_ at value + 1; values 51 to 57 are mode and state names.
         /// </summary>
         NONE = 0,
         
@@ -888,6 +888,9 @@ namespace Elleza.DX.Common {
         TAPE = 54,
         
         MDI = 55,
+        STATUS_SETUP = 56,
+        STATUS_STOPPED = 57,
+        MACHINE_TYPE = 58,
     }
     
     public enum MazakAxisType {
@@ -1502,6 +1505,95 @@ namespace Elleza.DX.Common {
         Workpiece_Counter_D = 94,
         
         Zero_Offsets = 95,
+
+        /// <summary>
+        /// The upper-case gateway items the DCI strategy reads follow, in alphabetical order of their own.
+        /// </summary>
+        ABSOLUTE_COORDINATE_VALUES = 96,
+        
+        AUX_COOLANT = 97,
+        
+        BLOCK_NUMBER = 98,
+        
+        BLOCK_SKIP = 99,
+        
+        CS_OVERRIDE = 100,
+        
+        CYCLE_STATUS_READY = 101,
+        
+        DIFFERENCE_COORDINATE_VALUES = 102,
+        
+        DISPLAY_COORDINATE_VALUES = 103,
+        
+        DRY_RUN = 104,
+        
+        EMG_STOP = 105,
+        
+        F_COMMAND = 106,
+        
+        F_OVERRIDE = 107,
+        
+        LOAD_METER = 108,
+        
+        LOAD_SPEED = 109,
+        
+        MACHINE_COORDINATE_VALUES = 110,
+        
+        MACHINE_MODEL = 111,
+        
+        MACHINE_SERIALNO = 112,
+        
+        MACHINE_TYPE = 113,
+        
+        MACRO_VARIABLE = 114,
+        
+        MAIN_BLOCK_LOCATION = 115,
+        
+        MAIN_BLOCK_NO = 116,
+        
+        MAIN_PROGRAM_DISPLAYINNER = 117,
+        
+        MODAL_INFO = 118,
+        
+        M_CODE_VALUE = 119,
+        
+        OPERATION_MODE = 120,
+        
+        OPERATION_STATE = 121,
+        
+        OPTIONAL_SKIP = 122,
+        
+        PATH1 = 123,
+        
+        POPUP_COMMENT = 124,
+        
+        POPUP_PROGRAM = 125,
+        
+        POPUP_PROGRAM_SHORT = 126,
+        
+        POPUP_SIGNAL = 127,
+        
+        PROGRAMNAME_DISPLAYPATH = 128,
+        
+        RPD_OVERRIDE = 129,
+        
+        RUN_HOLD = 130,
+        
+        RUN_RESET = 131,
+        
+        R_START_COMMAND = 132,
+        
+        SINGLEBLOCK_STATE = 133,
+        
+        TOOLDATA = 134,
+        
+        TOOL_DIAMETER_OFFSET = 135,
+        
+        TOOL_LENGTH_OFFSET = 136,
+        
+        WORKCOORD = 137,
+        
+        WORK_OFFSET = 138,
     }
     
     /// <summary>Variable of OKUMA</summary>

@@ -353,6 +353,10 @@ namespace Elleza.DX.Common.Mazak
                     _strValue = _oMRI.ToolId.ToString();
                     break;
 
+                case MazakVariable.MACHINE_TYPE:
+                    _strValue = m_wrapper.GetMachineType().Value;
+                    break;
+
                 // Any variable not handled above, including the prev_ ones, is reported as
                 // unsupported.
                 default:

@@ -22,6 +22,8 @@ namespace Elleza.DX.Common.Mazak
         public const string MAZAK_APP_DATAXCHANGE_PWD = "<MAZAK_APP_DATAXCHANGE_PWD>";
         public const string MAZAK_APP_DXIQ_ONDEMAND_NAME = "<MAZAK_APP_DXIQ_ONDEMAND_NAME>";
         public const string MAZAK_APP_DXIQ_ONDEMAND_PWD = "<MAZAK_APP_DXIQ_ONDEMAND_PWD>";
+        public const string MAZAK_APP_DXIQ_CONTINUOUS_NAME = "<MAZAK_APP_DXIQ_CONTINUOUS_NAME>";
+        public const string MAZAK_APP_DXIQ_CONTINUOUS_PWD = "<MAZAK_APP_DXIQ_CONTINUOUS_PWD>";
 
         private readonly string m_sParentName;
         private ushort m_ushHandle;
