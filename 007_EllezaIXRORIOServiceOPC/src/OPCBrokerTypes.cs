@@ -37,7 +37,26 @@ namespace Elleza.IXRORIO.Service.OPC {
         ApplicationUri,
         GatewayServerUri,
         ProductUri,
-        DiscoveryRoute
+        DiscoveryRoute,
+        RequestedSecurityPolicy,
+        EndpointDescription,
+        SecurityPolicyId,
+        AAUse,
+        AAPassword,
+        misc,
+        appname,
+        servername,
+        appuri,
+        discoveryUrl,
+        TrustedCertificateStorePath,
+        TrustedIssuerCertificateStorePath,
+        TrustedList,
+        RejectedCertificateStorePath,
+        MessageSL,
+        LoadTypes,
+        structTypes,
+        EnumTypes,
+        OptionalFields
     }
 
     /// <summary>
@@ -150,7 +169,8 @@ namespace Elleza.IXRORIO.Service.OPC.UA {
         X509Certificate2,
         TrustedCertificates,
         UserName,
-        Password        
+        Password,
+        RequestedSecurityPolicyId
     }
 
 }
