@@ -596,7 +596,9 @@ namespace Elleza.IXRORIO.Core
         ConnectionSettings = 3,
         SRCEProperties = 4,
         ModbusTCPProperties = 5,
-        DCIProperties = 6
+        DCIProperties = 6,
+        CommProtocol = 7,
+        OPCUASecurityType = 8
     }
     public enum EquipmentDisplayType
     {
