@@ -598,7 +598,12 @@ namespace Elleza.IXRORIO.Core
         ModbusTCPProperties = 5,
         DCIProperties = 6,
         CommProtocol = 7,
-        OPCUASecurityType = 8
+        OPCUASecurityType = 8,
+        General = 9,
+        Endpoint = 10,
+        AppUri = 11,
+        clientId = 12,
+        loginInfo = 13
     }
     public enum EquipmentDisplayType
     {

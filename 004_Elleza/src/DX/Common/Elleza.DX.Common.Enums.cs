@@ -269,6 +269,9 @@ namespace Elleza.DX.Common
         IDLE,
         JOG,
         MDI,
+        HCModelCRC,
+        HCModelRev,
+        IsOpcUARunning,
     }
 
     /// <summary>
@@ -396,7 +399,19 @@ namespace Elleza.DX.Common
         integer,
         prev_integer,
         connected_time,
-        prev_connected_time
+        prev_connected_time,
+        DiagSupplyOOR,
+        DiagHighSupplySpeed,
+        DiagLowSupplySpeed,
+        DiagHighSupplyOffset,
+        DiagLowSupplyOffset,
+        DiagSupplyAir,
+        SRCInhibit,
+        SRCResumed,
+        SRCFault,
+        SRCResumedFault,
+        SRCCableFault,
+        Status
     }
 
     /// <summary>

@@ -92,6 +92,40 @@ namespace Elleza.DX.Common {
         connected_time = 28,
         
         prev_connected_time = 29,
+        
+        Machine_status = 30,
+        
+        tmchyd = 31,
+        
+        tmchyt = 32,
+        
+        tmchyt2 = 33,
+        
+        tmchyd2 = 34,
+        
+        tmchyd_default = 35,
+        
+        tmchyt_default = 36,
+        
+        tmchyt2_default = 37,
+        
+        tmchyd2_default = 38,
+        
+        tmchyt3 = 39,
+        
+        tmchyt4 = 40,
+        
+        tmchyt5 = 41,
+        
+        tmchyt6 = 42,
+        
+        tmchyt7 = 43,
+        
+        tmchyt8 = 44,
+        
+        tmchyt9 = 45,
+        
+        tmchyt10 = 46,
     }
     
     /// <summary>
@@ -133,6 +167,14 @@ namespace Elleza.DX.Common {
         custom_command_notes_data = 3,
         
         IS_EMPTY = 4,
+        
+        Equipment = 5,
+        
+        BarcodeString = 6,
+        
+        FromBarcodeUntilCharacterInString = 7,
+        
+        RFIDString = 8,
     }
     
     /// <summary>Variable of Mikron Dornier</summary>
@@ -389,6 +431,14 @@ namespace Elleza.DX.Common {
         path_feed_rate = 98,
         
         prev_path_feed_rate = 99,
+        
+        CoolantBitOff = 100,
+        
+        CoolantBitOn = 101,
+        
+        CornerRetractBitOn = 102,
+        
+        CornerTurnBitOn = 103,
     }
     
     /// <summary>
@@ -1305,6 +1355,10 @@ namespace Elleza.DX.Common {
         alarms = 18,
         
         prev_alarms = 19,
+        
+        PHAlarm = 20,
+        
+        HepaVOCAlarm = 21,
     }
     
     /// <summary>Okuma Data item</summary>
@@ -1793,6 +1847,12 @@ namespace Elleza.DX.Common {
         MANUAL = 92,
         
         MDI = 93,
+        
+        ReadMacroVariableSingleStatusCyclingStopped = 94,
+        
+        ReadMacroVariableSingleStatusCurrentRuntime = 95,
+        
+        ReadMacroVariableSingleStatusCurrentCycleTime = 96,
     }
     
     /// <summary>
