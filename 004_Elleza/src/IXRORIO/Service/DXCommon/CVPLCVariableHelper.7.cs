@@ -351,5 +351,70 @@ namespace Elleza.IXRORIO.Service.DXCommon
 
             return list;
         }
+
+        /// <summary>
+        /// Builds one entry for each MazakVariable member that has a case below, tagged with the
+        /// Mazak provider. A prev_ member takes its live partner's case, with "(Previous)" added.
+        /// </summary>
+        public static List<CVPLCVariable> GetMazakVariables()
+        {
+            List<CVPLCVariable> list = new List<CVPLCVariable>();
+
+            foreach (MazakVariable mVar in Enum.GetValues(typeof(MazakVariable)))
+            {
+                bool isPrevious = mVar.ToString().StartsWith("prev_");
+                MazakVariable liveVar = isPrevious ? (MazakVariable)((int)mVar - 1) : mVar;
+                string name = string.Empty;
+                string description = string.Empty;
+                bool isRefVariable = false;
+
+                switch (liveVar)
+                {
+                    case MazakVariable.alarm_code: name = "Alarm Code"; description = "The active alarm number reported by the control without the description. "; break;
+                    case MazakVariable.alarm_detail: name = "Alarm Detail"; description = "The active alarm number and alarm description reported by the control. "; break;
+                    case MazakVariable.alarm_status: name = "Alarm Status"; description = "0 = No Alarm. 1 = Alarm. "; break;
+                    case MazakVariable.alarms: name = "Alarms"; description = "The list of active alarm numbers and descriptions reported by the control. "; break;
+                    case MazakVariable.common_variable: name = "Common Variable"; description = "The value of the common variable given as parameter. "; break;
+                    case MazakVariable.cycle_status: name = "Cycle Status"; description = "0 = Idle. 1 = Cycling. "; break;
+                    case MazakVariable.emergency_status: name = "Emergency Status"; description = "Whether or not the machine is in Emergency Stop."; break;
+                    case MazakVariable.feed_hold: name = "Feed Hold"; description = "Whether or not the machine is in feed hold."; break;
+                    case MazakVariable.feedrate_override: name = "Feed Rate Override"; description = "The active feed rate override setting as a percentage. "; break;
+                    case MazakVariable.mode: name = "Mode Selection"; description = "The current setting for the mode selection."; break;
+                    case MazakVariable.optional_stop: name = "Optional Stop (M1)"; description = "The program has stopped due to an M1 code."; break;
+                    case MazakVariable.part_count: name = "Part Count"; description = "The part count reported by the control. "; break;
+                    case MazakVariable.part_number_fep: name = "Part Number FEP"; description = "The part number taken from the executing program. "; break;
+                    case MazakVariable.part_number_fmp: name = "Part Number FMP"; description = "The part number taken from the main program. "; break;
+                    case MazakVariable.path_feed_rate: name = "Path Feed Rate"; description = "Relevant feed rate information for the current path."; break;
+                    case MazakVariable.program_comment: name = "Program Comment"; description = "The comment of the program currently in the control."; break;
+                    case MazakVariable.program_executing: name = "Program Executing"; description = "The program, main or sub, currently executing in the control."; break;
+                    case MazakVariable.program_main: name = "Main Program"; description = "The main program currently in the control."; break;
+                    case MazakVariable.program_stop: name = "Program Stop (M0)"; description = "The program has stopped due to an M0 code."; break;
+                    case MazakVariable.rapid_override: name = "Rapid Override"; description = "The percentage of the rapid traverse override."; break;
+                    case MazakVariable.spindle_load: name = "Spindle Load {}"; description = "Spindle Load of the specified spindle."; break;
+                    case MazakVariable.spindle_override: name = "Spindle Override {}"; description = "The active spindle override setting as a percentage. "; break;
+                    case MazakVariable.spindle_speed: name = "Spindle Speed {}"; description = "Relevant spindle speed information of the specified spindle. "; break;
+                    case MazakVariable.tool_number: name = "Active Tool"; description = "The active tool number reported by the control. "; break;
+
+                    // *** REFERENCE VALUES ***
+
+                    case MazakVariable.CYCLING: name = "Cycling"; description = "A constant referencing the In Cycle status (1). "; isRefVariable = true; break;
+                    case MazakVariable.IDLE: name = "Idle"; description = "A constant referencing the not In Cycle status (0). "; isRefVariable = true; break;
+                    case MazakVariable.STATUS_SETUP: name = "Setup"; description = "A constant referencing the Setup status (1). "; isRefVariable = true; break;
+                    case MazakVariable.STATUS_STOPPED: name = "Stopped"; description = "A constant referencing the Stopped status (2). "; isRefVariable = true; break;
+                }
+
+                if (!string.IsNullOrEmpty(name))
+                {
+                    if (isPrevious)
+                    {
+                        name += " (Previous)";
+                        description = "The previous value. " + description;
+                    }
+                    list.Add(new CVPLCVariable(VPLCCommunicationProvider.Mazak, mVar.ToString(), name, description, isRefVariable));
+                }
+            }
+
+            return list;
+        }
     }
 }
