@@ -96,7 +96,28 @@ namespace Elleza.DX.Common
         applicationtype,
         applicationuri,
         gatewayserveruri,
-        producturi
+        producturi,
+        PLCSecurityMode,
+        PLCSecurityPolicyId,
+        PLCRequestedSecurityPolicy,
+        PLCEndpointDescription,
+        PLCEndpointPassword,
+        AAUse,
+        AAPassword,
+        SIEMENSOPCUASWLGCLOCATION,
+        SIEMENSOPCUAAPPNAME,
+        SIEMENSOPCUASERVERURI,
+        SIEMENSOPCUAAPPURI,
+        SIEMENSOPCUASERVERDISCOVERYURL,
+        SIEMENSOPCUATRUSTEDCERTLOCATION,
+        SIEMENSOPCUATRUSTEDISSUERCERTLOCATION,
+        SIEMENSOPCUATRUSTLIST,
+        SIEMENSOPCUAREJECTLIST,
+        SIEMENSOPCUAMESSAGESL,
+        SIEMENSOPCUALOADTYPES,
+        SIEMENSOPCUASTRUCTUREDTYPES,
+        SIEMENSOPCUAENUMERATEDTYPES,
+        SIEMENSOPCUAOPTIONALFIELDS
     }
 
     public enum VPLCCommunicationProviderRole
@@ -248,6 +269,9 @@ namespace Elleza.DX.Common
         IDLE,
         JOG,
         MDI,
+        HCModelCRC,
+        HCModelRev,
+        IsOpcUARunning,
     }
 
     /// <summary>
@@ -375,7 +399,19 @@ namespace Elleza.DX.Common
         integer,
         prev_integer,
         connected_time,
-        prev_connected_time
+        prev_connected_time,
+        DiagSupplyOOR,
+        DiagHighSupplySpeed,
+        DiagLowSupplySpeed,
+        DiagHighSupplyOffset,
+        DiagLowSupplyOffset,
+        DiagSupplyAir,
+        SRCInhibit,
+        SRCResumed,
+        SRCFault,
+        SRCResumedFault,
+        SRCCableFault,
+        Status
     }
 
     /// <summary>
