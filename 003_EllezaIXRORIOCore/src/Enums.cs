@@ -596,7 +596,14 @@ namespace Elleza.IXRORIO.Core
         ConnectionSettings = 3,
         SRCEProperties = 4,
         ModbusTCPProperties = 5,
-        DCIProperties = 6
+        DCIProperties = 6,
+        CommProtocol = 7,
+        OPCUASecurityType = 8,
+        General = 9,
+        Endpoint = 10,
+        AppUri = 11,
+        clientId = 12,
+        loginInfo = 13
     }
     public enum EquipmentDisplayType
     {
