@@ -42,7 +42,7 @@ namespace Elleza.IXRORIO.DuplexHttp
 
         /// <summary>
         /// Waits for the next received message. A closed channel returns false at once: Mono's
-        /// receive loops take true with a null message for a message.
+        /// receive loops treat true with a null message as a message and fail on it.
         /// </summary>
         public virtual bool TryReceive(TimeSpan timeout, out Message message)
         {
