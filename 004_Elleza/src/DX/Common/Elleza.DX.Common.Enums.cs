@@ -749,6 +749,17 @@ namespace Elleza.DX.Common
         part_number_active,
         work_order_active,
         user_active,
+        PG_START,
+        PG_END,
+        ACQ_START,
+        ACQ_END,
+        PartSpecificStart,
+        PartSpecificEnd,
+        SET_PROGRAM_NUMBER_READ_ONLY,
+        SET_PROGRAM_HISTORICAL_READ_ONLY,
+        GenericSPOutputString,
+        GenericSPOutputDateTime,
+        GenericSPOutputNumericValue,
     }
 
     public enum PredatorDataType
