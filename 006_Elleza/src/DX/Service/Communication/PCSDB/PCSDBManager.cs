@@ -453,7 +453,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = p_sReturnValue + "{" + lstParameters[0] + "}";
                     }
                     break;
-                case PCSDBVariable.EMPTY_STRING:
+                case PCSDBVariable.IS_EMPTY:
                     p_sReturnValue = "|''|";
                     break;
                 default:
@@ -543,7 +543,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Cycle Status Codes does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusCode:
+                    case PCSDBVariable.current_pdt_status_code:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusCode(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime");
                         if (lstParameters.Count > 0 && !string.IsNullOrEmpty(lstParameters[0]))
                         {
@@ -552,11 +552,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         AddItemToPrevValueCollection("current_pdt_status_code" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusDescription:
+                    case PCSDBVariable.current_pdt_status_description:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusDescription(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime");
                         AddItemToPrevValueCollection("current_pdt_status_description" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentUnplannedDTStatusCode:
+                    case PCSDBVariable.current_updt_status_code:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusCode(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime");
                         if (lstParameters.Count > 0 && !string.IsNullOrEmpty(lstParameters[0]))
                         {
@@ -565,19 +565,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         AddItemToPrevValueCollection("current_updt_status_code" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentUnplannedDTStatusDescription:
+                    case PCSDBVariable.current_updt_status_description:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusDescription(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime");
                         AddItemToPrevValueCollection("current_updt_status_description" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusCodeTime:
+                    case PCSDBVariable.current_pdt_status_code_time:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusCodeTime(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime").ToString();
                         AddItemToPrevValueCollection("current_pdt_status_code_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentUnplannedDTStatusCodeTime:
+                    case PCSDBVariable.current_updt_status_code_time:
                         p_sReturnValue = EquipmentDB.GetCurrentDowntimeStatusCodeTime(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime").ToString();
                         AddItemToPrevValueCollection("current_updt_status_code_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.PlannedDTStatusCodeTime:
+                    case PCSDBVariable.pdt_status_code_time:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = EquipmentDB.GetDowntimeStatusCodeTime(m_equipmentID, lstParameters[0], "EquipmentStatusTypeName.PlannedDowntime").ToString();
@@ -588,7 +588,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Planned Downtime Codes does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.UnplannedDTStatusCodeTime:
+                    case PCSDBVariable.updt_status_code_time:
                         if (lstParameters.Count > 0)
                         {
                             p_sReturnValue = EquipmentDB.GetDowntimeStatusCodeTime(m_equipmentID, lstParameters[0], "EquipmentStatusTypeName.UnplannedDowntime").ToString();
@@ -599,7 +599,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Unplanned Downtime Codes does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CYCLE_START:
+                    case PCSDBVariable.SI_Cycle_Start:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -610,7 +610,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             p_sReturnValue = m_siCycleStart;
                         }
                         break;
-                    case PCSDBVariable.CYCLE_END:
+                    case PCSDBVariable.SI_Cycle_End:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -622,7 +622,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.PLANNEDDT_START:
+                    case PCSDBVariable.SI_Planned_DT_Start:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -634,7 +634,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.PLANNEDDT_END:
+                    case PCSDBVariable.SI_Planned_DT_End:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -646,7 +646,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.UNPLANNEDDT_START:
+                    case PCSDBVariable.SI_Unplanned_DT_Start:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -658,7 +658,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.UNPLANNEDDT_END:
+                    case PCSDBVariable.SI_Unplanned_DT_End:
                         if (lstParameters.Count > 0)
                         {
                             //check to see if it is empty and take the lower.
@@ -671,40 +671,40 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         break;
 
                     //current values (current_value values) from a previous collection variable
-                    case PCSDBVariable.CurrentUnplannedDTStatusCodeTime_CachedCollection:
+                    case PCSDBVariable.prev_current_updt_status_code_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_updt_status_code_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusCodeTime_CachedCollection:
+                    case PCSDBVariable.prev_current_pdt_status_code_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_pdt_status_code_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.UnplannedDTStatusCodeTime_CachedCollection:
+                    case PCSDBVariable.prev_updt_status_code_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("updt_status_code_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.PlannedDTStatusCodeTime_CachedCollection:
+                    case PCSDBVariable.prev_pdt_status_code_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("pdt_status_code_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusCode_CachedCollection:
+                    case PCSDBVariable.prev_current_pdt_status_code:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_pdt_status_code" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentPlannedDTStatusDescription_CachedCollection:
+                    case PCSDBVariable.prev_current_pdt_status_description:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_pdt_status_description" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentUnplannedDTStatusCode_CachedCollection:
+                    case PCSDBVariable.prev_current_updt_status_code:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_updt_status_code" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentUnplannedDTStatusDescription_CachedCollection:
+                    case PCSDBVariable.prev_current_updt_status_description:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_updt_status_description" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.GeneralEquipmentStatus_CachedCollection:
+                    case PCSDBVariable.prev_general_equipment_status:
                         p_sReturnValue = GetItemValueFromPrevCollection("general_equipment_status" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentCycleStatusCode_CachedCollection:
+                    case PCSDBVariable.prev_current_cycle_status_code:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_cycle_status_code" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentCycleStatusDescription_CachedCollection:
+                    case PCSDBVariable.prev_current_cycle_status_description:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_cycle_status_description" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.HasCycleStatusCode_CachedCollection:
+                    case PCSDBVariable.prev_has_cycle_status_code:
                         //HasCycleStatus with no blank parameter will not work, always has to have a parameter defined.
                         if (lstParameters.Count > 0)
                         {
@@ -715,27 +715,27 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new DX.Common.CParameterException("Cycle Status Codes does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.GeneralEquipmentStatusTime_CachedCollection:
+                    case PCSDBVariable.prev_general_equipment_status_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("general_equipment_status_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.SpecificEquipmentStatusTime_CachedCollection:
+                    case PCSDBVariable.prev_specific_equipment_status_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("specific_equipment_status_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentCycleStatusCodeTime_CachedCollection:
+                    case PCSDBVariable.prev_current_cycle_status_code_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_cycle_status_code_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.SYSTEM_SECONDS:
+                    case PCSDBVariable.current_time:
                         // Despite the name, SYSTEM_SECONDS returns hours and minutes in 24-hour
                         // format, for example "14:05".
                         p_sReturnValue = DateTime.Now.ToString("HH:mm");
                         break;
-                    case PCSDBVariable.SYSTEM_DATE_TIME:
+                    case PCSDBVariable.current_timestamp:
                         // Local time with seven fractional digits, for example "03/07/2024
                         // 14:05:09.1234567".
                         p_sReturnValue = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss.fffffff");
                         break;
 
-                    case PCSDBVariable.CurrentPlant:
+                    case PCSDBVariable.plant:
                         p_sReturnValue = EquipmentDB.GetCurrentPlantName(m_equipmentID);
                         break;
                     case PCSDBVariable.alarms:
@@ -755,14 +755,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = EquipmentDB.IsEquipmentInShift(m_equipmentID);
                         AddItemToPrevValueCollection("in_shift" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.InShift_CachedCollection:
+                    case PCSDBVariable.prev_in_shift:
                         p_sReturnValue = GetItemValueFromPrevCollection("in_shift" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.active_shift:
                         p_sReturnValue = EquipmentDB.GetEquipmentActiveShift(m_equipmentID);
                         AddItemToPrevValueCollection("active_shift" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ActiveShift_CachedCollection:
+                    case PCSDBVariable.prev_active_shift:
                         p_sReturnValue = GetItemValueFromPrevCollection("active_shift" + m_equipmentID.ToString());
                         break;
 
@@ -770,21 +770,21 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = EquipmentDB.IsEquipmentInShiftBreak(m_equipmentID);
                         AddItemToPrevValueCollection("in_shift_break" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.InShiftBreak_CachedCollection:
+                    case PCSDBVariable.prev_in_shift_break:
                         p_sReturnValue = GetItemValueFromPrevCollection("in_shift_break" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.shift_break_DT_identifier:
                         p_sReturnValue = EquipmentDB.GetEquipmentShiftBreakDTIdentifier(m_equipmentID);
                         AddItemToPrevValueCollection("shift_break_DT_identifier" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ShiftBreakDTIdentifier_CachedCollection:
+                    case PCSDBVariable.prev_shift_break_DT_identifier:
                         p_sReturnValue = GetItemValueFromPrevCollection("shift_break_DT_identifier" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.shift_break_DT_name:
                         p_sReturnValue = EquipmentDB.GetEquipmentShiftBreakDTName(m_equipmentID);
                         AddItemToPrevValueCollection("shift_break_DT_name" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ShiftBreakDTName_CachedCollection:
+                    case PCSDBVariable.prev_shift_break_DT_name:
                         p_sReturnValue = GetItemValueFromPrevCollection("shift_break_DT_name" + m_equipmentID.ToString());
                         break;
 
@@ -822,13 +822,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
                     //collection
-                    case PCSDBVariable.CustomVariableValue_CachedCollection:
+                    case PCSDBVariable.prev_custom_variable_value:
                         p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_value" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CustomVariableTime_CachedCollection:
+                    case PCSDBVariable.prev_custom_variable_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CustomVariableIndicator_CachedCollection:
+                    case PCSDBVariable.prev_custom_variable_indicator:
                         p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_indicator" + m_equipmentID.ToString());
                         break;
 
@@ -839,30 +839,30 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.PG_END:
                         p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.PG);
                         break;
-                    case PCSDBVariable.PG_INCREMENT:
+                    case PCSDBVariable.PCI_add_good_part:
                         p_sReturnValue = PartsDB.GetGoodPartIncrementIdentifiers(m_equipmentID);
                         break;
-                    case PCSDBVariable.PG_DECREMENT:
+                    case PCSDBVariable.PCI_subtract_good_part:
                         p_sReturnValue = PartsDB.GetGoodPartDecrementIdentifiers(m_equipmentID);
                         break;
-                    case PCSDBVariable.PS_INCREMENT:
+                    case PCSDBVariable.PCI_add_scrap_part:
                         p_sReturnValue = PartsDB.GetScrapPartIncrementIdentifiers(m_equipmentID).Trim();
                         break;
-                    case PCSDBVariable.PS_DECREMENT:
+                    case PCSDBVariable.PCI_subtract_scrap_part:
                         p_sReturnValue = PartsDB.GetScrapPartDecrementIdentifiers(m_equipmentID).Trim();
                         break;
                     case PCSDBVariable.current_part_number:
                         p_sReturnValue = PartsDB.GetCurrentPartNo(m_equipmentID).Value;
                         AddItemToPrevValueCollection("current_part_number" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentPartNumber_CachedCollection:
+                    case PCSDBVariable.prev_current_part_number:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_part_number" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.current_part_number_time:
                         p_sReturnValue = PartsDB.GetCurrentPartNoTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("current_part_number_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentPartNumberTime_CachedCollection:
+                    case PCSDBVariable.prev_current_part_number_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_part_number_time" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.ACQ_START:
@@ -871,14 +871,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.ACQ_END:
                         p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.ACQ);
                         break;
-                    case PCSDBVariable.UserLogIn:
+                    case PCSDBVariable.UI_user_start:
                         p_sReturnValue = UserDB.GetActiveUserByEquipmentId(m_equipmentID).userName;
                         break;
                     case PCSDBVariable.user_logged_on_time:
                         p_sReturnValue = UserDB.GetActiveUserLoggedOnTime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("user_logged_on_time" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.UserLoggedOnTime_CachedCollection:
+                    case PCSDBVariable.prev_user_logged_on_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("user_logged_on_time" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.ideal_setup_time:
@@ -905,33 +905,33 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             p_sReturnValue = double.Parse(p_sReturnValue).ToString("F2");
                         }
                         break;
-                    case PCSDBVariable.CurrentPartsPerHourPlan:
+                    case PCSDBVariable.pph_plan:
                         var pph = PartsDB.GetPPHData(m_equipmentID);
                         p_sReturnValue = pph.PPHPlan.HasValue ? pph.PPHPlan.ToString() : string.Empty;
                         break;
-                    case PCSDBVariable.CurrentPartsPerHourPct:
+                    case PCSDBVariable.pph_percent:
                         var pphPCT = PartsDB.GetPPHData(m_equipmentID);
                         p_sReturnValue = pphPCT.PPHPct.HasValue ? pphPCT.PPHPct.ToString() : string.Empty;
                         break;
-                    case PCSDBVariable.CurrentEquipmentStatusNotes:
+                    case PCSDBVariable.equipment_status_notes:
                         p_sReturnValue = stringWrapper(EquipmentDB.GetCurrentEquipmentStatusNotes(m_equipmentID));
                         AddItemToPrevValueCollection("equipment_status_notes" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentEquipmentStatusNotes_CachedCollection:
+                    case PCSDBVariable.prev_equipment_status_notes:
                         p_sReturnValue = GetItemValueFromPrevCollection("equipment_status_notes" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.scrap_part_notes:
                         p_sReturnValue = stringWrapper(PartsDB.GetScrapPartNotes(m_equipmentID));
                         AddItemToPrevValueCollection("scrap_part_notes" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ScrapPartNotes_CachedCollection:
+                    case PCSDBVariable.prev_scrap_part_notes:
                         p_sReturnValue = GetItemValueFromPrevCollection("scrap_part_notes" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentCustomCommandNotes:
+                    case PCSDBVariable.custom_command_notes:
                         p_sReturnValue = stringWrapper(CustomCommandDB.GetCurrentCustomCommandNotes(m_equipmentID));
                         AddItemToPrevValueCollection("custom_command_notes" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentCustomCommandNotes_CachedCollection:
+                    case PCSDBVariable.prev_custom_command_notes:
                         p_sReturnValue = GetItemValueFromPrevCollection("custom_command_notes" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.poll_count:
@@ -960,7 +960,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.Connectivity_CachedCollection:
+                    case PCSDBVariable.prev_connectivity:
                         p_sReturnValue = GetItemValueFromPrevCollection("connectivity" + m_equipmentID.ToString());
                         break;
 
@@ -971,7 +971,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                         AddItemToPrevValueCollection("connectivity_status" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ConnectivityStatus_CachedCollection:
+                    case PCSDBVariable.prev_connectivity_status:
                         p_sReturnValue = GetItemValueFromPrevCollection("connectivity_status" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.current_work_order:
@@ -979,56 +979,56 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = wo == null ? "NA" : wo.workOrderNumber;
                         AddItemToPrevValueCollection("current_work_order" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentWorkOrder_CachedCollection:
+                    case PCSDBVariable.prev_current_work_order:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_work_order" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.CurrentWorkOrderOperation:
+                    case PCSDBVariable.current_wo_operation:
                         var woo = WorkOrderDB.GetActiveWorkOrderOperation(m_equipmentID);
                         p_sReturnValue = woo == null ? "NA" : woo.operation;
                         AddItemToPrevValueCollection("current_wo_operation" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentWorkOrderOperation_CachedCollection:
+                    case PCSDBVariable.prev_current_wo_operation:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_wo_operation" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.WorkOrderBuildQuantity:
+                    case PCSDBVariable.wo_build_qty:
                         var wobq = WorkOrderDB.GetActiveWorkOrderByEquipmentId(m_equipmentID);
                         p_sReturnValue = wobq == null ? "" : wobq.buildQuantity.ToString();
                         break;
-                    case PCSDBVariable.PRT_START:
+                    case PCSDBVariable.PI_part_start:
                         p_sReturnValue = ItemsDB.GetItemStartIdentifier(ItemTypes.Part);
                         break;
-                    case PCSDBVariable.PRT_END:
+                    case PCSDBVariable.PI_part_end:
                         p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.Part);
                         break;
-                    case PCSDBVariable.PRT_WOS:
+                    case PCSDBVariable.WI_wo_start:
                         p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOB);
                         break;
-                    case PCSDBVariable.PRT_WOE:
+                    case PCSDBVariable.WI_wo_end:
                         p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOF);
                         break;
-                    case PCSDBVariable.PRT_WOCLS:
+                    case PCSDBVariable.WI_wo_closed:
                         p_sReturnValue = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOC);
                         break;
                     //EquipmentFlash
-                    case PCSDBVariable.EquipmentFlash:
+                    case PCSDBVariable.current_odi_flashing:
                         p_sReturnValue = EquipmentDB.GetEquipmentCurrentCommandData(m_equipmentID).CommandFlash;
                         break;
-                    case PCSDBVariable.ScheduledDowntimeCode:
+                    case PCSDBVariable.scheduled_planned_downtime_code:
                         p_sReturnValue = ScheduledDowntimeDB.GetActiveScheduledDowntime(m_equipmentID).ToString();
                         AddItemToPrevValueCollection("scheduled_planned_downtime_code" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ScheduledDowntimeCode_CachedCollection:
+                    case PCSDBVariable.prev_scheduled_planned_downtime_code:
                         p_sReturnValue = GetItemValueFromPrevCollection("scheduled_planned_downtime_code" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ScheduledDowntimeStatus:
+                    case PCSDBVariable.in_scheduled_downtime:
                         // Any active scheduled downtime other than "NA" reads as "True".
                         p_sReturnValue = ScheduledDowntimeDB.GetActiveScheduledDowntime(m_equipmentID).ToString() != "NA" ? "True" : "False";
                         AddItemToPrevValueCollection("in_scheduled_downtime" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.ScheduledDowntimeStatus_CachedCollection:
+                    case PCSDBVariable.prev_in_scheduled_downtime:
                         p_sReturnValue = GetItemValueFromPrevCollection("in_scheduled_downtime" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.GetConstant:
+                    case PCSDBVariable.constant:
                         if (lstParameters.Count > 0)
                         {
                             W.Constants c = ConstantsDB.GetConstant(lstParameters[0]);
@@ -1051,20 +1051,20 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = eq != null && eq.activeProgramNumber != null ? eq.activeProgramNumber : "NA";
                         AddItemToPrevValueCollection("current_program_number" + m_equipmentID.ToString(), p_sReturnValue);
                         break;
-                    case PCSDBVariable.CurrentProgramNumber_CachedCollection:
+                    case PCSDBVariable.prev_current_program_number:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_program_number" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.UnkownDowntimeStartTime:
+                    case PCSDBVariable.unknown_downtime_start_time:
                         p_sReturnValue = getUnknownDowntimeStartTime(m_equipmentID);
                         break;
-                    case PCSDBVariable.CurrentPartNumberId:
+                    case PCSDBVariable.part_number_active:
                         p_sReturnValue = PartsDB.GetCurrentPartNo(m_equipmentID).Key.ToString();
                         break;
-                    case PCSDBVariable.WorkOrderStatus:
+                    case PCSDBVariable.work_order_active:
                         var work_order = WorkOrderDB.GetActiveWorkOrderByEquipmentId(m_equipmentID);
                         p_sReturnValue = work_order == null ? "False" : "True";
                         break;
-                    case PCSDBVariable.UserLogInStatus:
+                    case PCSDBVariable.user_active:
                         var user = UserDB.GetActiveUserByEquipmentId(m_equipmentID, false);
                         // A user id of 0 means nobody is logged in on this equipment.
                         p_sReturnValue = user.userId == 0 ? "False" : "True";
@@ -1074,56 +1074,56 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     #region Same Values
                     // These are send-only variables. Reading one returns its send format so that
                     // it can be passed to Send.
-                    case PCSDBVariable.CycleStart:
-                    case PCSDBVariable.CYCLE_START_HISTORICAL:
-                    case PCSDBVariable.CycleEndSpecific:
-                    case PCSDBVariable.CYCLE_END_HISTORICAL:
-                    case PCSDBVariable.PlannedDTStart:
-                    case PCSDBVariable.PLANNED_DT_START_HISTORICAL:
-                    case PCSDBVariable.PlannedDTEndSpecific:
-                    case PCSDBVariable.PLANNED_DT_END_HISTORICAL:
-                    case PCSDBVariable.PlannedDTEndANY:
-                    case PCSDBVariable.UNPLANNED_DT_START:
-                    case PCSDBVariable.UNPLANNED_DT_START_HISTORICAL:
-                    case PCSDBVariable.UNPLANNED_DT_END_SPECIFIC:
-                    case PCSDBVariable.UNPLANNED_DT_END_HISTORICAL:
-                    case PCSDBVariable.UNPLANNED_DT_END_ANY:
-                    case PCSDBVariable.UNPLANNED_PLANNED_DT_END_ANY:
-                    case PCSDBVariable.CustomVariableValueNoEvent:
-                    case PCSDBVariable.CustomVariableIndicatorNoEvent:
-                    case PCSDBVariable.SetCustomVariableValue:
-                    case PCSDBVariable.SetCustomVariableIndicator:
-                    case PCSDBVariable.PartNumberStart:
-                    case PCSDBVariable.PART_START_HISTORICAL:
-                    case PCSDBVariable.PartNumberEnd:
-                    case PCSDBVariable.PART_END_HISTORICAL:
-                    case PCSDBVariable.PartIncrementGood:
-                    case PCSDBVariable.PartDecrementGood:
+                    case PCSDBVariable.send_start_cycle:
+                    case PCSDBVariable.send_start_cycle_historical:
+                    case PCSDBVariable.send_end_cycle:
+                    case PCSDBVariable.send_end_cycle_historical:
+                    case PCSDBVariable.send_planned_DT_start:
+                    case PCSDBVariable.send_planned_DT_start_historical:
+                    case PCSDBVariable.send_planned_DT_end:
+                    case PCSDBVariable.send_planned_DT_end_historical:
+                    case PCSDBVariable.send_planned_DT_end_any:
+                    case PCSDBVariable.send_unplanned_DT_start:
+                    case PCSDBVariable.send_unplanned_DT_start_historical:
+                    case PCSDBVariable.send_unplanned_DT_end:
+                    case PCSDBVariable.send_unplanned_DT_end_historical:
+                    case PCSDBVariable.send_unplanned_DT_end_any:
+                    case PCSDBVariable.send_DT_end_any:
+                    case PCSDBVariable.send_save_custom_variable_value:
+                    case PCSDBVariable.send_save_custom_variable_indicator:
+                    case PCSDBVariable.send_custom_variable_value:
+                    case PCSDBVariable.send_custom_variable_indicator:
+                    case PCSDBVariable.send_part_start:
+                    case PCSDBVariable.send_part_start_historical:
+                    case PCSDBVariable.send_part_end:
+                    case PCSDBVariable.send_part_end_historical:
+                    case PCSDBVariable.send_add_good_part:
+                    case PCSDBVariable.send_subtract_good_part:
                     case PCSDBVariable.PartSpecificStart:
                     case PCSDBVariable.PartSpecificEnd:
-                    case PCSDBVariable.PartIncrementScrap:
-                    case PCSDBVariable.PartDecrementScrap:
-                    case PCSDBVariable.TMACDataItems:
-                    case PCSDBVariable.SetAlarms:
-                    case PCSDBVariable.CustomVariableValueLogConfigured:
-                    case PCSDBVariable.CustomVariableValueHighSpeed:
-                    case PCSDBVariable.USER_LOG_IN:
-                    case PCSDBVariable.USER_LOG_OUT:
+                    case PCSDBVariable.send_add_scrap_part:
+                    case PCSDBVariable.send_subtract_scrap_part:
+                    case PCSDBVariable.send_all_tmac_dataitems:
+                    case PCSDBVariable.send_alarms:
+                    case PCSDBVariable.send_data:
+                    case PCSDBVariable.send_data_hs:
+                    case PCSDBVariable.send_user_start:
+                    case PCSDBVariable.send_user_end:
                     case PCSDBVariable.send_custom_command_notes:
-                    case PCSDBVariable.WorkOrderPartOperationStart:
-                    case PCSDBVariable.WorkOrderOperationStart:
-                    case PCSDBVariable.WorkOrderOperationEnd:
-                    case PCSDBVariable.WorkOrderClosedScrapQuantities:
-                    case PCSDBVariable.WorkOrderBuildQuantities:
-                    case PCSDBVariable.WorkOrderConfirmed:
-                    case PCSDBVariable.SetIdealSetupTime:
-                    case PCSDBVariable.SetIdealCycleTime:
-                    case PCSDBVariable.SetIdealOperationTime:
-                    case PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE:
-                    case PCSDBVariable.CONNECTIVITY_LOSS_INACTIVE:
-                    case PCSDBVariable.ODI_COMMAND:
-                    case PCSDBVariable.SET_PROGRAM_NUMBER:
-                    case PCSDBVariable.SET_PROGRAM_HISTORICAL:
+                    case PCSDBVariable.send_wo_part_op_start:
+                    case PCSDBVariable.send_wo_start:
+                    case PCSDBVariable.send_wo_end:
+                    case PCSDBVariable.send_wo_closed:
+                    case PCSDBVariable.send_wo_build_qty:
+                    case PCSDBVariable.send_wo_confirmed_part_counts:
+                    case PCSDBVariable.ideal_setup_time_update:
+                    case PCSDBVariable.ideal_cycle_time_update:
+                    case PCSDBVariable.ideal_operation_time_update:
+                    case PCSDBVariable.send_connectivity_start:
+                    case PCSDBVariable.send_connectivity_end:
+                    case PCSDBVariable.send_odi_flash:
+                    case PCSDBVariable.send_program_number_start:
+                    case PCSDBVariable.send_program_start_historical:
                     case PCSDBVariable.SET_PROGRAM_NUMBER_READ_ONLY:
                     case PCSDBVariable.SET_PROGRAM_HISTORICAL_READ_ONLY:
                         p_sReturnValue = variable.GetSendFormat();
@@ -1375,7 +1375,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 switch (send)
                 {
-                    case PCSDBVariable.CycleStart:
+                    case PCSDBVariable.send_start_cycle:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.InCycle", parameters[0], sXmlMessage);
@@ -1385,7 +1385,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.InCycle", string.Empty, sXmlMessage);
                         }
                         break;
-                    case PCSDBVariable.CYCLE_START_HISTORICAL:
+                    case PCSDBVariable.send_start_cycle_historical:
                         if (parameters.Count >= 2)
                         {
                             // A historical status change needs at least two parameters. With three
@@ -1398,7 +1398,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("send start cycle historical does not contain the right parameters");
                         }
                         break;
-                    case PCSDBVariable.CycleEndSpecific:
+                    case PCSDBVariable.send_end_cycle:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleEnd(m_equipmentID, "EquipmentStatusTypeName.InCycle", parameters[0], sXmlMessage);
@@ -1412,7 +1412,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         // update it.
                         SetUnknownDowntimeStartTime(m_equipmentID, DateTime.Now);
                         break;
-                    case PCSDBVariable.CYCLE_END_HISTORICAL:
+                    case PCSDBVariable.send_end_cycle_historical:
                         if (parameters.Count >= 2)
                         {
                             EquipmentDB.CycleEndHistorical(m_equipmentID, "EquipmentStatusTypeName.InCycle", processHistoricalParameter(parameters));
@@ -1422,7 +1422,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("send end cycle historical does not contain the right parameters");
                         }
                         break;
-                    case PCSDBVariable.PlannedDTStart:
+                    case PCSDBVariable.send_planned_DT_start:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", parameters[0], sXmlMessage);
@@ -1432,7 +1432,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", string.Empty, sXmlMessage);
                         }
                         break;
-                    case PCSDBVariable.PLANNED_DT_START_HISTORICAL:
+                    case PCSDBVariable.send_planned_DT_start_historical:
                         if (parameters.Count >= 2)
                         {
                             EquipmentDB.CycleStartHistorical(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", processHistoricalParameter(parameters));
@@ -1442,7 +1442,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("send planned dt start historical does not contain the right parameters");
                         }
                         break;
-                    case PCSDBVariable.PlannedDTEndSpecific:
+                    case PCSDBVariable.send_planned_DT_end:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleEnd(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", parameters[0], sXmlMessage);
@@ -1453,7 +1453,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         SetUnknownDowntimeStartTime(m_equipmentID, DateTime.Now);
                         break;
-                    case PCSDBVariable.PLANNED_DT_END_HISTORICAL:
+                    case PCSDBVariable.send_planned_DT_end_historical:
                         if (parameters.Count >= 2)
                         {
                             EquipmentDB.CycleEndHistorical(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", processHistoricalParameter(parameters));
@@ -1464,7 +1464,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.UNPLANNED_DT_START:
+                    case PCSDBVariable.send_unplanned_DT_start:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", parameters[0], sXmlMessage);
@@ -1474,7 +1474,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             EquipmentDB.CycleStart(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", string.Empty, sXmlMessage);
                         }
                         break;
-                    case PCSDBVariable.UNPLANNED_DT_START_HISTORICAL:
+                    case PCSDBVariable.send_unplanned_DT_start_historical:
                         if (parameters.Count >= 2)
                         {
                             EquipmentDB.CycleStartHistorical(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", processHistoricalParameter(parameters));
@@ -1484,7 +1484,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("send unplanned dt start historical does not contain the right parameters");
                         }
                         break;
-                    case PCSDBVariable.UNPLANNED_DT_END_SPECIFIC:
+                    case PCSDBVariable.send_unplanned_DT_end:
                         if (parameters.Count > 0)
                         {
                             EquipmentDB.CycleEnd(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", parameters[0], sXmlMessage);
@@ -1495,7 +1495,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         SetUnknownDowntimeStartTime(m_equipmentID, DateTime.Now);
                         break;
-                    case PCSDBVariable.UNPLANNED_DT_END_HISTORICAL:
+                    case PCSDBVariable.send_unplanned_DT_end_historical:
                         if (parameters.Count >= 2)
                         {
                             EquipmentDB.CycleEndHistorical(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", processHistoricalParameter(parameters));
@@ -1505,19 +1505,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("send unplanned dt end historical does not contain the right parameters");
                         }
                         break;
-                    case PCSDBVariable.PlannedDTEndANY:
+                    case PCSDBVariable.send_planned_DT_end_any:
                         EquipmentDB.CycleEndANY(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", sXmlMessage);
                         break;
-                    case PCSDBVariable.UNPLANNED_DT_END_ANY:
+                    case PCSDBVariable.send_unplanned_DT_end_any:
                         EquipmentDB.CycleEndANY(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", sXmlMessage);
                         break;
-                    case PCSDBVariable.UNPLANNED_PLANNED_DT_END_ANY:
+                    case PCSDBVariable.send_DT_end_any:
                         // Ends unplanned downtime first, then planned downtime, with the same XML
                         // payload for both.
                         EquipmentDB.CycleEndANY(m_equipmentID, "EquipmentStatusTypeName.UnplannedDowntime", sXmlMessage);
                         EquipmentDB.CycleEndANY(m_equipmentID, "EquipmentStatusTypeName.PlannedDowntime", sXmlMessage);
                         break;
-                    case PCSDBVariable.SetAlarms: //Alarms
+                    case PCSDBVariable.send_alarms: //Alarms
                         string CurrentAlarm = AlarmDB.GetAlarms(m_equipmentID).ToString();
                         if (string.IsNullOrEmpty(CurrentAlarm))
                         {
@@ -1547,7 +1547,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         AlarmDB.SetAlarms(m_equipmentID, AlramsToSet, alarmsToUpload);
                         break;
 
-                    case PCSDBVariable.SetCustomVariableValue:
+                    case PCSDBVariable.send_custom_variable_value:
                         if (parameters.Count > 0)
                         {
                             // SetCustomVariable* receives parameters[0], which holds an assignment
@@ -1568,7 +1568,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Custom Variable Value does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.SetCustomVariableIndicator:
+                    case PCSDBVariable.send_custom_variable_indicator:
                         if (parameters.Count > 0)
                         {
                             CustomVariableCurrent ci = this.CustomVariableDB.SetCustomVariableIndicator(m_equipmentID, parameters[0], null);
@@ -1588,7 +1588,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                     // Same as SetCustomVariableValue except canSaveEvent is not set true, so the
                     // value is written without forcing an event to be saved.
-                    case PCSDBVariable.CustomVariableValueNoEvent:
+                    case PCSDBVariable.send_save_custom_variable_value:
                         if (parameters.Count > 0)
                         {
                             CustomVariableCurrent ccv = this.CustomVariableDB.SetCustomVariableValue(m_equipmentID, parameters[0], null);
@@ -1603,7 +1603,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Custom Variable Value does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CustomVariableIndicatorNoEvent:
+                    case PCSDBVariable.send_save_custom_variable_indicator:
                         if (parameters.Count > 0)
                         {
                             CustomVariableCurrent ci = this.CustomVariableDB.SetCustomVariableIndicator(m_equipmentID, parameters[0], null);
@@ -1621,7 +1621,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.CustomVariableValueLogConfigured:
+                    case PCSDBVariable.send_data:
                         if (parameters.Count > 0)
                         {
                             CustomVariableCurrent ccv = this.CustomVariableDB.SetCustomVariableValue(m_equipmentID, parameters[0], null);
@@ -1639,7 +1639,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Acquired Data Value does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.CustomVariableValueHighSpeed:
+                    case PCSDBVariable.send_data_hs:
                         if (parameters.Count > 0)
                         {
                             CustomVariableCurrent ccv = this.CustomVariableDB.SetCustomVariableValue(m_equipmentID, parameters[0], null);
@@ -1655,12 +1655,12 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Acquired High Speed Data Value does not contain the parameter");
                         }
                         break;
-                    case PCSDBVariable.USER_LOG_IN:
-                    case PCSDBVariable.USER_LOG_OUT:
+                    case PCSDBVariable.send_user_start:
+                    case PCSDBVariable.send_user_end:
                         this.SendUserStartEnd(parameters, send);
                         break;
                     
-                    case PCSDBVariable.PartNumberStart:
+                    case PCSDBVariable.send_part_start:
                         if (parameters.Count > 0)
                         {
                             ProcessSendPartStart(m_equipmentID, parameters);
@@ -1672,7 +1672,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         break;
 
                     ////[PART.START.HISTORICAL:[part number] [timestamp in Service time zone][Request timestamp]]
-                    case PCSDBVariable.PART_START_HISTORICAL:
+                    case PCSDBVariable.send_part_start_historical:
                         if (parameters.Count >= 2)
                         {
                             ProcessSendPartStart(m_equipmentID, parameters);
@@ -1683,7 +1683,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.PartNumberEnd:
+                    case PCSDBVariable.send_part_end:
                         if (parameters.Count > 0)
                         {
                             ProcessSendPartEnd(m_equipmentID, parameters);
@@ -1694,7 +1694,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
                     ////[PART.END.HISTORICAL:[part number] [timestamp in Service time zone][Request timestamp]]
-                    case PCSDBVariable.PART_END_HISTORICAL:
+                    case PCSDBVariable.send_part_end_historical:
                         if (parameters.Count >= 2)
                         {
                             ProcessSendPartEnd(m_equipmentID, parameters);
@@ -1705,7 +1705,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.PartIncrementGood:
+                    case PCSDBVariable.send_add_good_part:
                         // A good-part increment or decrement without parameters counts one part.
                         string partIncrementQty = "1";
                         if (parameters.Count() > 0)
@@ -1716,7 +1716,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         debugCache(m_equipmentID, "send_add_good_part");
                         break;
 
-                    case PCSDBVariable.PartDecrementGood:
+                    case PCSDBVariable.send_subtract_good_part:
                         string partDecrementQty = "1";
                         if (parameters.Count() > 0)
                         {
@@ -1727,7 +1727,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         debugCache(m_equipmentID, "send_subtract_good_part");
                         break;
 
-                    case PCSDBVariable.PartIncrementScrap:
+                    case PCSDBVariable.send_add_scrap_part:
                         string scrapPartDesc = "1";
                         string scrapPartSeqInc = string.Empty;
                         // Scrap needs at least two parameters: the scrap identifier first, then
@@ -1746,7 +1746,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.PartDecrementScrap:
+                    case PCSDBVariable.send_subtract_scrap_part:
                         string scrapPartDesc2 = "1";
                         string scrapPartSeqDec = string.Empty;
                         if (parameters.Count > 1)
@@ -1764,7 +1764,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                         break;
 
-                    case PCSDBVariable.TMACDataItems:
+                    case PCSDBVariable.send_all_tmac_dataitems:
                         if (parameters.Count == 1)
                         {
                             // The single parameter holds "Name:value" pairs separated by "::". The
@@ -1815,23 +1815,23 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                         break;
 
-                    case PCSDBVariable.SetIdealSetupTime:
-                    case PCSDBVariable.SetIdealCycleTime:
-                    case PCSDBVariable.SetIdealOperationTime:
+                    case PCSDBVariable.ideal_setup_time_update:
+                    case PCSDBVariable.ideal_cycle_time_update:
+                    case PCSDBVariable.ideal_operation_time_update:
                         string idealTimeType = string.Empty;
                         string idealTimeTypeDesc = string.Empty;
 
                         switch (send)
                         {
-                            case PCSDBVariable.SetIdealSetupTime:
+                            case PCSDBVariable.ideal_setup_time_update:
                                 idealTimeType = IdealTimeDB.IDEAL_TIME_SETUP;
                                 idealTimeTypeDesc = "Setup";
                                 break;
-                            case PCSDBVariable.SetIdealCycleTime:
+                            case PCSDBVariable.ideal_cycle_time_update:
                                 idealTimeType = IdealTimeDB.IDEAL_TIME_CYCLE;
                                 idealTimeTypeDesc = "Cycle";
                                 break;
-                            case PCSDBVariable.SetIdealOperationTime:
+                            case PCSDBVariable.ideal_operation_time_update:
                                 idealTimeType = IdealTimeDB.IDEAL_TIME_OPERATION;
                                 idealTimeTypeDesc = "Operation";
                                 break;
@@ -1886,21 +1886,21 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                         break;
 
-                    case PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE:
-                    case PCSDBVariable.CONNECTIVITY_LOSS_INACTIVE:
+                    case PCSDBVariable.send_connectivity_start:
+                    case PCSDBVariable.send_connectivity_end:
 
                         // Connectivity loss is only recorded when IsCurrentConnectivityStatus
                         // allows the requested status. Otherwise the event is logged as a bypass,
                         // so repeated sends of the same status are not stored twice.
-                        bool bCanProcessConnectivity = ConnectivityDB.IsCurrentConnectivityStatus(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
+                        bool bCanProcessConnectivity = ConnectivityDB.IsCurrentConnectivityStatus(m_equipmentID, send == PCSDBVariable.send_connectivity_start ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
 
                         if (bCanProcessConnectivity)
                         {
-                            ConnectivityDB.AddConnectivityLoss(m_equipmentID, send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
+                            ConnectivityDB.AddConnectivityLoss(m_equipmentID, send == PCSDBVariable.send_connectivity_start ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                         }
                         else
                         {
-                            string sCurrentStatus = send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? "Active" : "Inactive";
+                            string sCurrentStatus = send == PCSDBVariable.send_connectivity_start ? "Active" : "Inactive";
                             DXLogger.Equipment("Bypass - Connectivity Status is Currently " + sCurrentStatus, m_equipmentID, LogHelper.EquipmentAppenderType.Info, "", "");
                         }
 
@@ -1911,11 +1911,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         // read refreshes the value from the database.
                         if (GetItemValueFromPrevCollection(VariableName + m_equipmentID.ToString()) == "NA")
                         {
-                            AddItemToPrevValueCollection(VariableName + m_equipmentID.ToString(), send == PCSDBVariable.CONNECTIVITY_LOSS_ACTIVE ? "False" : "True");
+                            AddItemToPrevValueCollection(VariableName + m_equipmentID.ToString(), send == PCSDBVariable.send_connectivity_start ? "False" : "True");
                         }
                         break;
 
-                    case PCSDBVariable.WorkOrderPartOperationStart:
+                    case PCSDBVariable.send_wo_part_op_start:
                         if (parameters.Count() == 3)
                         {
                             // Work order, part and operation may arrive wrapped in parentheses.
@@ -1936,7 +1936,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.WorkOrderOperationStart:
+                    case PCSDBVariable.send_wo_start:
                         if (parameters.Count() == 2)
                         {
                             string woID = StringHelper.RemoveParentheses(parameters[0]);
@@ -1950,7 +1950,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
 
-                    case PCSDBVariable.WorkOrderOperationEnd:
+                    case PCSDBVariable.send_wo_end:
                         var currentWOOE = WorkOrderDB.GetActiveWorkOrderByEquipmentId(m_equipmentID);
                         // Ends the active work order's part first, then the work order itself.
                         // With no active work order, a null is passed on to
@@ -1959,7 +1959,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         WorkOrderDB.SendWOEnd(m_equipmentID);
                         break;
 
-                    case PCSDBVariable.WorkOrderClosedScrapQuantities:
+                    case PCSDBVariable.send_wo_closed:
                         string wOClosedNumber = null;
                         string wOClosedCompleteness = null;
 
@@ -1979,7 +1979,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
 
                         break;
-                    case PCSDBVariable.WorkOrderBuildQuantities:
+                    case PCSDBVariable.send_wo_build_qty:
                         if (parameters.Count() == 1)
                         {
                             string wOBuildQty = parameters[0];
@@ -1991,7 +1991,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Send Work Order Build Quantity does not contain correct parameters");
                         }
                         break;
-                    case PCSDBVariable.WorkOrderConfirmed:
+                    case PCSDBVariable.send_wo_confirmed_part_counts:
                         string WOConfirmNumber = null;
                         string WOConfirmCompleteness = null;
 
@@ -2009,7 +2009,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Send Work Order Confirmed does not contain correct parameters");
                         }
                         break;
-                    case PCSDBVariable.ODI_COMMAND:
+                    case PCSDBVariable.send_odi_flash:
                         if (parameters.Count() == 1)
                         {
                             string odiCommandName = parameters[0];
@@ -2025,14 +2025,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Send ODI Message does not contain a correct parameter");
                         }
                         break;
-                    case PCSDBVariable.SET_PROGRAM_NUMBER:
+                    case PCSDBVariable.send_program_number_start:
                     case PCSDBVariable.SET_PROGRAM_NUMBER_READ_ONLY:
                         if (parameters.Count() == 1)
                         {
                             // SET_PROGRAM_NUMBER passes 1 and the READ_ONLY variant passes 0 as
                             // the third argument, so the flag is inverted relative to the variant
                             // names.
-                            var readOnly = (send == PCSDBVariable.SET_PROGRAM_NUMBER) ? 1 : 0;
+                            var readOnly = (send == PCSDBVariable.send_program_number_start) ? 1 : 0;
                             EquipmentDB.SetSendCurrentProgramNumber(m_equipmentID, parameters[0], readOnly);
                         }
                         else
@@ -2040,11 +2040,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             throw new CParameterException("Send program number does not contain a correct parameter.");
                         }
                         break;
-                    case PCSDBVariable.SET_PROGRAM_HISTORICAL:
+                    case PCSDBVariable.send_program_start_historical:
                     case PCSDBVariable.SET_PROGRAM_HISTORICAL_READ_ONLY:
                         if (parameters.Count() == 2)
                         {
-                            var readOnly = (send == PCSDBVariable.SET_PROGRAM_HISTORICAL) ? 1 : 0;
+                            var readOnly = (send == PCSDBVariable.send_program_start_historical) ? 1 : 0;
                             EquipmentDB.SetSendProgramNumberHistorical(m_equipmentID, parameters[0], parameters[1], readOnly);
                         }
                         else
@@ -2626,7 +2626,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                     // The equipment list is only validated here. The log entry is written for this
                     // equipment alone.
-                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
+                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.send_user_start ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                 }
                 else
                 {
@@ -2640,7 +2640,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                 if (userId > 0)
                 {
-                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.USER_LOG_IN ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
+                    UserDB.SetUserStartEnd(new List<int> { m_equipmentID }, userId, p_enumSendVar == PCSDBVariable.send_user_start ? (int)StatusActionTypes.Start : (int)StatusActionTypes.End);
                 }
                 else
                 {
@@ -2737,10 +2737,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                     switch (enumSendVar)
                     {
-                        case PCSDBVariable.CycleStart:
-                        case PCSDBVariable.CYCLE_START_HISTORICAL:
-                        case PCSDBVariable.CycleEndSpecific:
-                        case PCSDBVariable.CYCLE_END_HISTORICAL:
+                        case PCSDBVariable.send_start_cycle:
+                        case PCSDBVariable.send_start_cycle_historical:
+                        case PCSDBVariable.send_end_cycle:
+                        case PCSDBVariable.send_end_cycle_historical:
                             // For cycle variables only the in-cycle start and end identifiers are
                             // removed. For planned and unplanned downtime variables all four
                             // downtime identifiers are removed, whichever downtime type is being
@@ -2749,19 +2749,19 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             specificItem = specificItem.Replace(m_siCycleStart, "");
                             specificItem = specificItem.Replace(m_siCycleEnd, "");
                             break;
-                        case PCSDBVariable.PlannedDTStart:
-                        case PCSDBVariable.PLANNED_DT_START_HISTORICAL:
-                        case PCSDBVariable.PlannedDTEndSpecific:
-                        case PCSDBVariable.PLANNED_DT_END_HISTORICAL:
+                        case PCSDBVariable.send_planned_DT_start:
+                        case PCSDBVariable.send_planned_DT_start_historical:
+                        case PCSDBVariable.send_planned_DT_end:
+                        case PCSDBVariable.send_planned_DT_end_historical:
                             specificItem = specificItem.Replace(m_siUnplannedDtEnd, "");
                             specificItem = specificItem.Replace(m_siUnplannedDtStart, "");
                             specificItem = specificItem.Replace(m_siPlannedDtEnd, "");
                             specificItem = specificItem.Replace(m_siPlannedDtStart, "");
                             break;
-                        case PCSDBVariable.UNPLANNED_DT_START:
-                        case PCSDBVariable.UNPLANNED_DT_START_HISTORICAL:
-                        case PCSDBVariable.UNPLANNED_DT_END_SPECIFIC:
-                        case PCSDBVariable.UNPLANNED_DT_END_HISTORICAL:
+                        case PCSDBVariable.send_unplanned_DT_start:
+                        case PCSDBVariable.send_unplanned_DT_start_historical:
+                        case PCSDBVariable.send_unplanned_DT_end:
+                        case PCSDBVariable.send_unplanned_DT_end_historical:
                             specificItem = specificItem.Replace(m_siUnplannedDtEnd, "");
                             specificItem = specificItem.Replace(m_siUnplannedDtStart, "");
                             specificItem = specificItem.Replace(m_siPlannedDtEnd, "");
@@ -2806,46 +2806,46 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
                     switch (enumSendVar)
                     {
-                        case PCSDBVariable.PartNumberStart:
+                        case PCSDBVariable.send_part_start:
                             prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.PG);
                             break;
-                        case PCSDBVariable.PartIncrementGood:
+                        case PCSDBVariable.send_add_good_part:
                             prIdent = partsDB.GetGoodPartIncrementIdentifiers(m_equipmentID);
                             break;
-                        case PCSDBVariable.PartDecrementGood:
+                        case PCSDBVariable.send_subtract_good_part:
                             prIdent = partsDB.GetGoodPartDecrementIdentifiers(m_equipmentID);
                             break;
-                        case PCSDBVariable.PartNumberEnd:
+                        case PCSDBVariable.send_part_end:
                             prIdent = itemsDB.GetItemEndIdentifier(ItemTypes.PG);
                             break;
-                        case PCSDBVariable.PartIncrementScrap:
+                        case PCSDBVariable.send_add_scrap_part:
                             prIdent = partsDB.GetScrapPartIncrementIdentifiers(m_equipmentID).Trim();
                             break;
-                        case PCSDBVariable.PartDecrementScrap:
+                        case PCSDBVariable.send_subtract_scrap_part:
                             prIdent = partsDB.GetScrapPartDecrementIdentifiers(m_equipmentID).Trim();
                             break;
-                        case PCSDBVariable.WorkOrderPartOperationStart:
+                        case PCSDBVariable.send_wo_part_op_start:
                             prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
                             break;
-                        case PCSDBVariable.USER_LOG_IN:
+                        case PCSDBVariable.send_user_start:
                             prIdent = ItemsDB.GetItemStartIdentifier(ItemTypes.ACQ);
                             break;
-                        case PCSDBVariable.USER_LOG_OUT:
+                        case PCSDBVariable.send_user_end:
                             prIdent = ItemsDB.GetItemEndIdentifier(ItemTypes.ACQ);
                             break;
-                        case PCSDBVariable.WorkOrderOperationStart:
+                        case PCSDBVariable.send_wo_start:
                             prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
                             break;
-                        case PCSDBVariable.WorkOrderOperationEnd:
+                        case PCSDBVariable.send_wo_end:
                             prIdent = itemsDB.GetItemEndIdentifier(ItemTypes.Part);
                             break;
-                        case PCSDBVariable.WorkOrderClosedScrapQuantities:
+                        case PCSDBVariable.send_wo_closed:
                             prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOB);
                             break;
-                        case PCSDBVariable.WorkOrderBuildQuantities:
+                        case PCSDBVariable.send_wo_build_qty:
                             prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOF);
                             break;
-                        case PCSDBVariable.WorkOrderConfirmed:
+                        case PCSDBVariable.send_wo_confirmed_part_counts:
                             prIdent = WorkOrderDB.GetWorkOrderIdentifier(WorkOrderIdentifiers.WOC);
                             break;
                     }
