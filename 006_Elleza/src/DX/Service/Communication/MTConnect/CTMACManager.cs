@@ -196,7 +196,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
             {
                 Open();
 
-                if (TMACVar == CaronTMACVariable.ConnectionStatus)
+                if (TMACVar == CaronTMACVariable.connect_time)
                 {
                     try
                     {
@@ -217,7 +217,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                         throw con;
                     }
                 }
-                else if (TMACVar == CaronTMACVariable.ConnectedTimeDuration)
+                else if (TMACVar == CaronTMACVariable.connected_time)
                 {
                     try
                     {

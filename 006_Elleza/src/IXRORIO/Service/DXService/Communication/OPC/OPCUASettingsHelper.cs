@@ -50,7 +50,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
             //make to connection settings
             var sReqUri = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(VPLCConnectionKey.uri.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
-                                                                                        x.Key.Equals(OPCUASettings.EndpointURL.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
+                                                                                        x.Key.Equals(OPCUASettings.URI.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
                                                                 : null;
 
             var sReqSecMode = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(VPLCConnectionKey.PLCSecurityMode.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
@@ -78,7 +78,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 var dicReqEndpoint = new Dictionary<string, string>();
                 if (!string.IsNullOrEmpty(sReqUri))
                 {
-                    dicReqEndpoint.Add(OPCUASettings.EndpointURL.ToString(), sReqUri);
+                    dicReqEndpoint.Add(OPCUASettings.URI.ToString(), sReqUri);
                 }
 
                 if (!string.IsNullOrEmpty(sReqSecMode))
@@ -93,7 +93,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                 if (!string.IsNullOrEmpty(sReqPassword))
                 {
-                    dicReqEndpoint.Add(OPCUASettings.EndpointPassword.ToString(), sReqPassword);
+                    dicReqEndpoint.Add(OPCUASettings.Password.ToString(), sReqPassword);
                 }
 
                 // Discovery is called even when dicReqEndpoint is empty. Only the first endpoint
@@ -110,7 +110,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             }
 
             //append the generated connectionstring to the collection
-            dic.Add(OPCConnectionSetting.EndpointDesc.ToString(), desc);
+            dic.Add(OPCConnectionSetting.EndpointDescriptionString.ToString(), desc);
 
             //load the certificate settings from DB
 
@@ -141,7 +141,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             X509Certificate2 oCert = desc.Is256Policy ? SecurityHelper.GetPri(dicAcctSettings, cipher, SecurityHelper.SettingName.ClientPfx256) :
                                                         SecurityHelper.GetPri(dicAcctSettings, cipher, SecurityHelper.SettingName.ClientPfx);
 
-            dic.Add(OPCConnectionSetting.ClientCertificate.ToString(), oCert);
+            dic.Add(OPCConnectionSetting.X509Certificate2.ToString(), oCert);
 
             var lstStoreCerts = new SecurityDB().GetCertificateStore().ConvertAll(toX509Certificate);
             dic.Add(OPCConnectionSetting.TrustedCertificates.ToString(), lstStoreCerts);
@@ -155,7 +155,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
             // The password is searched only under the OPCUASettings key, not under the VPLC key
             // used for sReqPassword above. The value must be Base64 text, or FromBase64String
             // throws a FormatException.
-            var reqPwrd = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(OPCUASettings.EndpointPassword.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
+            var reqPwrd = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(OPCUASettings.Password.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
                                                 : null;
 
             // Stays null unless a password was found, so callers can pass it back to
@@ -170,7 +170,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 // SecureString. The plain text is never added to the dictionary.
                 var dec = SecurityHelper.ToReadOnlySecureString(ScyX509Certificate.DecryptString(cpd, p_oGPfk));
 
-                dic.Add(OPCConnectionSetting.ServerPassword.ToString(), dec);
+                dic.Add(OPCConnectionSetting.Password.ToString(), dec);
             }
 
             return dic;
@@ -192,7 +192,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                     if (item.Key == VPLCConnectionKey.uri.ToString())
                     {
-                        sKey = OPCUASettings.EndpointURL.ToString();
+                        sKey = OPCUASettings.URI.ToString();
                     }
                     else if (item.Key == VPLCConnectionKey.PLCSecurityMode.ToString())
                     {
@@ -213,15 +213,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                     }
                     else if (item.Key == VPLCConnectionKey.PLCEndpointPassword.ToString())
                     {
-                        sKey = OPCUASettings.EndpointPassword.ToString();
+                        sKey = OPCUASettings.Password.ToString();
                     }
                     else if (item.Key == VPLCConnectionKey.securitylevel.ToString())
                     {
-                        sKey = OPCUASettings.EndpointSecurityLevel.ToString();
+                        sKey = OPCUASettings.SecurityLevel.ToString();
                     }
                     else if (item.Key == VPLCConnectionKey.securitymode.ToString())
                     {
-                        sKey = OPCUASettings.EndpointSecurityMode.ToString();
+                        sKey = OPCUASettings.SecurityMode.ToString();
                     }
                     else if (item.Key == VPLCConnectionKey.securitypolicyuri.ToString())
                     {
@@ -229,7 +229,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                     }
                     else if (item.Key == VPLCConnectionKey.transportprofileuri.ToString())
                     {
-                        sKey = OPCUASettings.TransportProfile.ToString();
+                        sKey = OPCUASettings.TransportProfileUri.ToString();
                     }
                     else if (item.Key == VPLCConnectionKey.useridentitytokens.ToString())
                     {
@@ -286,7 +286,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                 // The description entry is flattened into separate fields and does not fall
                 // through to the generic mapping below.
-                if (keyValueObject.Key == OPCConnectionSetting.EndpointDesc.ToString())
+                if (keyValueObject.Key == OPCConnectionSetting.EndpointDescriptionString.ToString())
                 {
                     if (keyValueObject.Value is EndpointDescriptionString)
                     {
@@ -354,7 +354,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                     continue;
                 }
 
-                if (keyValueObject.Key == OPCUASettings.EndpointURL.ToString())
+                if (keyValueObject.Key == OPCUASettings.URI.ToString())
                 {
                     sKey = VPLCConnectionKey.uri.ToString();
                 }
@@ -376,7 +376,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 {
                     sKey = VPLCConnectionKey.PLCSecurityPolicyId.ToString();
                 }
-                else if (keyValueObject.Key == OPCUASettings.EndpointPassword.ToString())
+                else if (keyValueObject.Key == OPCUASettings.Password.ToString())
                 {
                     sKey = VPLCConnectionKey.PLCEndpointPassword.ToString();
                     var pwrd = SecurityHelper.ToStringFromSecureString((keyValueObject.Value as SecureString));
@@ -388,11 +388,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                         sCipher = Convert.ToBase64String(ScyX509Certificate.EncryptString(pwrd, p_oGfk));
                     }
                 }
-                else if (keyValueObject.Key == OPCUASettings.EndpointSecurityLevel.ToString())
+                else if (keyValueObject.Key == OPCUASettings.SecurityLevel.ToString())
                 {
                     sKey = VPLCConnectionKey.securitylevel.ToString();
                 }
-                else if (keyValueObject.Key == OPCUASettings.EndpointSecurityMode.ToString())
+                else if (keyValueObject.Key == OPCUASettings.SecurityMode.ToString())
                 {
                     sKey = VPLCConnectionKey.securitymode.ToString();
                 }
@@ -400,7 +400,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 {
                     sKey = VPLCConnectionKey.securitypolicyuri.ToString();
                 }
-                else if (keyValueObject.Key == OPCUASettings.TransportProfile.ToString())
+                else if (keyValueObject.Key == OPCUASettings.TransportProfileUri.ToString())
                 {
                     sKey = VPLCConnectionKey.transportprofileuri.ToString();
                 }
@@ -457,7 +457,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 string sKey = null;
                 string sCipher = null;
 
-                if (keyValueObject.Key == OPCConnectionSetting.EndpointDesc.ToString())
+                if (keyValueObject.Key == OPCConnectionSetting.EndpointDescriptionString.ToString())
                 {
                     if (keyValueObject.Value is EndpointDescriptionString)
                     {
@@ -478,9 +478,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                                     lstRet.AddIfNotContainsKey(OPCUASettings.EndpointDescription.ToString(), endpointDescription.EndpointUrl, p_sExtendedData);
                                 }
 
-                                lstRet.AddIfNotContainsKey(OPCUASettings.EndpointSecurityLevel.ToString(), endpointDescription.SecurityLevel.ToString(), p_sExtendedData);
+                                lstRet.AddIfNotContainsKey(OPCUASettings.SecurityLevel.ToString(), endpointDescription.SecurityLevel.ToString(), p_sExtendedData);
 
-                                lstRet.AddIfNotContainsKey(OPCUASettings.EndpointSecurityMode.ToString(), endpointDescription.SecurityMode.ToString(), p_sExtendedData);
+                                lstRet.AddIfNotContainsKey(OPCUASettings.SecurityMode.ToString(), endpointDescription.SecurityMode.ToString(), p_sExtendedData);
 
                                 if (!string.IsNullOrEmpty(endpointDescription.SecurityPolicyUri))
                                 {
@@ -489,7 +489,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                                 if (!string.IsNullOrEmpty(endpointDescription.TransportProfileUri))
                                 {
-                                    lstRet.AddIfNotContainsKey(OPCUASettings.TransportProfile.ToString(), endpointDescription.TransportProfileUri, p_sExtendedData);
+                                    lstRet.AddIfNotContainsKey(OPCUASettings.TransportProfileUri.ToString(), endpointDescription.TransportProfileUri, p_sExtendedData);
                                 }
 
                                 var sUserIdentityTokens = endpointDescription.UserIdentityTokens.FlattenUserIdentityTokensToString();
@@ -522,16 +522,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
                 // This whitelist must match the keys handled in FromOPCUASettings. A key missing
                 // here is silently dropped from the General setting.
-                if (keyValueObject.Key == OPCUASettings.EndpointURL.ToString() ||
+                if (keyValueObject.Key == OPCUASettings.URI.ToString() ||
                     keyValueObject.Key == OPCUASettings.SecurityMode.ToString() ||
                     keyValueObject.Key == OPCUASettings.RequestedSecurityPolicy.ToString() ||
                     keyValueObject.Key == OPCUASettings.EndpointDescription.ToString() ||
                     keyValueObject.Key == OPCUASettings.SecurityPolicyId.ToString() ||
-                    keyValueObject.Key == OPCUASettings.EndpointPassword.ToString() ||
-                    keyValueObject.Key == OPCUASettings.EndpointSecurityLevel.ToString() ||
-                    keyValueObject.Key == OPCUASettings.EndpointSecurityMode.ToString() ||
+                    keyValueObject.Key == OPCUASettings.Password.ToString() ||
+                    keyValueObject.Key == OPCUASettings.SecurityLevel.ToString() ||
+                    keyValueObject.Key == OPCUASettings.SecurityMode.ToString() ||
                     keyValueObject.Key == OPCUASettings.SecurityPolicyUri.ToString() ||
-                    keyValueObject.Key == OPCUASettings.TransportProfile.ToString() ||
+                    keyValueObject.Key == OPCUASettings.TransportProfileUri.ToString() ||
                     keyValueObject.Key == OPCUASettings.UserIdentityTokens.ToString() ||
                     keyValueObject.Key == OPCUASettings.ServerCertificate.ToString() ||
                     keyValueObject.Key == OPCUASettings.ApplicationName.ToString() ||
@@ -587,10 +587,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 CCommObjectWDC oWDC = null;
                 List<CStringDictionaryWDC> lstWDC = null;
 
-                // Settings stores a plain key list with encrypted passwords. General stores a
+                // ConnectionSettings stores a plain key list with encrypted passwords. General stores a
                 // CCommObjectWDC wrapper with unencrypted, filtered values. Any other setting name
                 // leaves lstWDC null.
-                bool bIsEquipmentCommSetting = p_settingName == EquipmentCommunicationSettingNames.Settings;
+                bool bIsEquipmentCommSetting = p_settingName == EquipmentCommunicationSettingNames.ConnectionSettings;
                 bool bIsEquipCommGeneralSetting = p_settingName == EquipmentCommunicationSettingNames.General;
 
                 if (bIsEquipCommGeneralSetting)
