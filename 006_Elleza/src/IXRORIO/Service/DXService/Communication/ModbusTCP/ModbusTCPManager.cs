@@ -300,7 +300,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP
                   
                     // Only byte-swapped floats are scaled; when the text does not parse as a
                     // double, the method falls through and returns an empty string.
-                    if (returnVal.DataType == ModbusDataType.FloatByteSwap)
+                    if (returnVal.DataType == ModbusDataType.Float)
                     {
                         double calculatedDouble;
                         if (Double.TryParse(func.RegisterValue32BitFloatByteSwap, out calculatedDouble))

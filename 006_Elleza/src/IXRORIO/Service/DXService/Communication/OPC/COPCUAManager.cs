@@ -718,11 +718,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 			KeepOpen = true;
 
 			// get broker for current host
-			// for now only xmloveropc, consider for future to allow 
+			// for now only OPC UA, consider for future to allow 
 			// custom communication object classes to be instantiated from
 			// broker
 			Role = VPLCCommunicationProviderRole.Source;
-			m_oOPCBroker = OPCBrokerFactory.CreateOPCBroker(OPCType.XMLOverOPC, getEquipmentLogger(m_sParentName, LogHelper.EquipmentAppenderType.Info));
+			m_oOPCBroker = OPCBrokerFactory.CreateOPCBroker(OPCType.UA, getEquipmentLogger(m_sParentName, LogHelper.EquipmentAppenderType.Info));
 
 			//Implement the delegate method...
 			m_oOPCBroker.InvalidCertificate += new EventHandler<InvalidCertificateArgs>(onInvalidCertificate);
