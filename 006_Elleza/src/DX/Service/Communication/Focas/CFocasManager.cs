@@ -168,19 +168,20 @@ namespace Elleza.DX.Service.Communication.Focas
                 switch (enumFocas)
                 {
                     case FocasVariable.send_on_bit:
-                        sendToPMC(lstPMCAddresses, 1, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
+                        sendToPMC(lstPMCAddresses, 1, FanucAddressDataType.Byte, shAddressIDCode, shStartAddress);
                         break;
 
                     case FocasVariable.send_off_bit:
-                        sendToPMC(lstPMCAddresses, 0, FanucAddressDataType.Bit, shAddressIDCode, shStartAddress);
+                        sendToPMC(lstPMCAddresses, 0, FanucAddressDataType.Byte, shAddressIDCode, shStartAddress);
                         break;
                     case FocasVariable.send_macro_variable:
                         writeMacroVariable(lstParameters);
                         break;
                     default:
-                        // Other variables send the whole raw send string as bit data, not a parsed
-                        // value.
-                        sendToPMC(lstPMCAddresses, p_sSendString, FanucAddressDataType.Bit, shAddressIDCode);
+                        // Other variables send the whole raw send string as byte data (the PMC
+                        // data type the wrapper takes; bit writes go through Byte too), not a
+                        // parsed value.
+                        sendToPMC(lstPMCAddresses, p_sSendString, FanucAddressDataType.Byte, shAddressIDCode);
                         break;
                 }
                 return;
