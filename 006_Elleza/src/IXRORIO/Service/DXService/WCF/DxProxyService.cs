@@ -15,6 +15,10 @@ using Elleza.IXRORIO.Service.DXService.RESTClient;
 using Elleza.IXRORIO.Service.OPC;
 using EquipmentStatusData = Elleza.IXRORIO.Core.DataContracts.Tenants.EquipmentStatusData;
 using NoteHistoryData = Elleza.IXRORIO.Service.DXCommon.CurrentData.NoteHistoryData;
+using Elleza.IXRORIO.Security;
+using TimeHelper = Elleza.IXRORIO.Core.TimeHelper;
+using DEEquipmentStatusDetail = Elleza.IXRORIO.Service.DXDB.Entities.DEEquipmentStatusDetail;
+using CurrentEquipmentPartCount = Elleza.IXRORIO.Service.DXDB.Entities.CurrentEquipmentPartCount;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -258,7 +262,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         {
             List<ItemIdentifier> lstItemIdentifiers = new ItemsDB().GetAllItemIdentifiers()
                 .ConvertAll<ItemIdentifier>(row => ToDataContract(row))
-                .Where(x => x.itemType == (byte)ItemIdentifierType.PN_CODE).ToList();
+                .Where(x => x.itemType == (byte)ItemTypes.Part).ToList();
             List<PartNumberIdentifierData> lstPNIdentifierData = new List<PartNumberIdentifierData>();
             foreach (var item in lstItemIdentifiers)
             {
@@ -311,7 +315,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         {
             var filteredEvents = p_lstData;
 
-            var lstUnknownDTCachedData = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.UnknownDowntimeCachedData>(DataCache.CachedType.DataAssignment_UnknownDowntime);
+            var lstUnknownDTCachedData = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.UnknownDowntimeCachedData>(DataCache.CachedType.UnknownDowntimeCachedList);
             if (lstUnknownDTCachedData != null)
             {
                 var lstCachedData = lstUnknownDTCachedData.Where(x => x.equipmentId == p_equipmentId).ToList();
@@ -361,7 +365,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         public List<EquipmentCurrentPartNumberDataLegacy> GetCurrentPartNumbers()
         {
             var db = new PartsDB();
-            List<PartCount> lstPartCounts = db.GetAllPartCounts();
+            List<Elleza.IXRORIO.Service.DXDB.Entities.PartCount> lstPartCounts = db.GetAllPartCounts();
             List<CurrentEquipmentPartCount> lstCurPartCounts = db.GetCurrentEquipmentPartCountEvent();
 
             List<EquipmentCurrentPartNumberDataLegacy> list = db.GetCurrentPartNumbers().ConvertAll<EquipmentCurrentPartNumberDataLegacy>(row => ToDataContractLegacy(row));
@@ -373,7 +377,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         public List<EquipmentCurrentPartNumberData> GetCurrentPartNumbersNew()
         {
             var db = new PartsDB();
-            List<PartCount> lstPartCounts = db.GetAllPartCounts();
+            List<Elleza.IXRORIO.Service.DXDB.Entities.PartCount> lstPartCounts = db.GetAllPartCounts();
             List<CurrentEquipmentPartCount> lstCurPartCounts = db.GetCurrentEquipmentPartCountEvent();
 
             List<EquipmentCurrentPartNumberData> list = db.GetCurrentPartNumbers().ConvertAll<EquipmentCurrentPartNumberData>(row => ToDataContract(row));
@@ -467,7 +471,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
                     {
                         equipmentId = item.equipmentId,
                         partCountId = item.partCountId,
-                        partCountTypeId = (int)Core.PartCountType.ScrapReason,
+                        partCountTypeId = (int)Core.PartCountTypes.Scrap,
                         partCountIdentifier = item.partCountIdentifier,
                         partCountDescription = item.partCountDescription,
                         partCountColor = item.partCountColor,
@@ -500,7 +504,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
                 .ConvertAll<PartCountGroup_PartCount>(row => ToDataContract(row));
 
             var scrapReasons = new List<PartCountData>();
-            lstData = lstData.Where(x => (x.partCountTypeId == (int)Core.PartCountType.ScrapReason && x.parentPartCountTypeId == 0) || x.parentPartCountTypeId == (int)Core.PartCountType.ScrapReason).ToList();
+            lstData = lstData.Where(x => (x.partCountTypeId == (int)Core.PartCountTypes.Scrap && x.parentPartCountTypeId == 0) || x.parentPartCountTypeId == (int)Core.PartCountTypes.Scrap).ToList();
             foreach (int equipmentID in lstData.Select(t => t.equipmentId).Distinct())
             {
                 List<PartCountGroupAssignment> assignedEq = lstRelData.Where(x => x.equipmentId == equipmentID).ToList();
@@ -800,7 +804,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
             }
 
             var dxServiceId = new SettingDB().GetSettingValue<int>("DXServiceID", 0);
-            var devices = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.DataCollection_ProxyHeartbeat);
+            var devices = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.Device);
 
             if (devices == null)
             {
@@ -810,7 +814,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
             if (devices.Where(x => x.userId == userId && x.DXServiceId == dxServiceId && x.MACAddress.ToUpperInvariant().Equals(p_macAddress.ToUpperInvariant())).FirstOrDefault() != null)
             {
                 devices.Where(x => x.userId == userId && x.DXServiceId == dxServiceId && x.MACAddress.ToUpperInvariant().Equals(p_macAddress.ToUpperInvariant())).ToList().ForEach(x => x.updateTime = DateTime.Now);
-                DataCache.UpdateList<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.DataCollection_ProxyHeartbeat, devices);                
+                DataCache.UpdateList<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.Device, devices);                
             }
             else
             {
@@ -823,7 +827,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
                     updateTime = DateTime.Now
                 };
                 
-                DataCache.UpdateItem<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.DataCollection_ProxyHeartbeat, device);
+                DataCache.UpdateItem<Elleza.IXRORIO.Service.DXDB.Entities.Device>(DataCache.CachedType.Device, device);
                 SyncDeviceEquipmentAssignment(device, "ProxyHeartbeat");
             }
             
@@ -1340,7 +1344,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
                 {
                     data.AssignmentType = device.assignmentType;
 
-                    List<Elleza.IXRORIO.Service.DXDB.Entities.Device_Equipment> devEqList = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.Device_Equipment>(DataCache.CachedType.Management_DeviceEquipment);
+                    List<Elleza.IXRORIO.Service.DXDB.Entities.Device_Equipment> devEqList = DataCache.GetList<Elleza.IXRORIO.Service.DXDB.Entities.Device_Equipment>(DataCache.CachedType.DeviceEquipment);
 
                     if (devEqList != null && devEqList.Count > 0)
                     {
