@@ -15,6 +15,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
 using W = Elleza.IXRORIO.Service.DXDB.Entities;
+using TimeHelper = Elleza.IXRORIO.Core.TimeHelper;
 
 namespace Elleza.DX.Service.Communication.PCSDB
 {
