@@ -18,6 +18,7 @@ using Elleza.IXRORIO.Service.DXCommon.DCI;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Event;
 using Elleza.IXRORIO.Service.DXCommon.ExceptionHandling;
+using Elleza.IXRORIO.Service.DXCommon.Heidenhain;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies;
@@ -1736,10 +1737,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                     var host = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.host.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
                     ushort.TryParse(l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.port.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value, out var port);
 
-                    var deviceId = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.cnctype.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
-                    var activeToolFile = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.protocol.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
+                    var cncType = l_lstMaps.FirstOrDefault(x => x.Key.Equals(DXKey.cnctype.ToString(), StringComparison.CurrentCultureIgnoreCase))?.Value;
 
-                    lstStrategies.Add(new HeidenhainDCIStrategy(l_dciSrcMap, host, port, deviceId, activeToolFile, m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, null));
+                    lstStrategies.Add(new HeidenhainDCIStrategy(l_dciSrcMap, host, port, HeidenhainHelper.CNCTypesSupported[cncType], HeidenhainHelper.GetProtocol(cncType), m_sParentName, m_sParentGuid, m_nTaskPace, base.ConnectionTimeout, null));
                 }
             }
 
