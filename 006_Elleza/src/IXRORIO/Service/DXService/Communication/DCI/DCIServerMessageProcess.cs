@@ -667,7 +667,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
                 {
                     // License features are looked up per machine by its id as text, one broker
                     // call per machine.
-                    List<License> l_licenses = License.FromLicenseFeatures(SLicenseBroker.GetEquipmentLicenseFeatures(l_equipment.equipmentID.ToString()));
+                    List<Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.License> l_licenses = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.License.FromLicenseFeatures(SLicenseBroker.GetEquipmentLicenseFeatures(l_equipment.equipmentID.ToString()));
                     l_response.Machines.Add(l_equipmentFactory.Create(l_equipment.equipmentID, l_equipment.equipmentName, l_licenses));
                 }
             }

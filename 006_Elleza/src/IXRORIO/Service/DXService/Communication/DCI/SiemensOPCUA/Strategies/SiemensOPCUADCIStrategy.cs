@@ -16,6 +16,7 @@ using Elleza.IXRORIO.Service.OPC.UA;
 using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
 using DCIMessageErrorHandler = Elleza.IXRORIO.Service.DXCommon.DCI.Communication.DCIMessageErrorHandler;
 using OPCUASettingsHelper = Elleza.IXRORIO.Service.DXService.Communication.OPC.OPCUASettingsHelper;
+using ErrorHelper = Elleza.IXRORIO.Service.DXService.Communication.OPC.ErrorHelper;
 using CExceptionHandler = Elleza.DX.Common.ExceptionHandling.CExceptionHandler;
 using Path = Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
 using Path1_1 = Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path;
