@@ -146,6 +146,7 @@ namespace Elleza.Tests
                     "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1'); " +
                     "INSERT INTO [PartCount] ([partCountId], [partCountTypeId]) VALUES (9, 1)");
             }
+            DataCache.ClearCache(DataCache.CachedType.EquipmentList); // the rows above were written past the cache
             new EquipmentDB().SyncCurrentEquipmentPartCount(new List<CurrentEquipmentPartCount>
             {
                 new CurrentEquipmentPartCount { equipmentId = 1, partNumber = "A-100", partCountId = 9, quantity = 4, lastTimeStamp = DateTime.Today.AddDays(-2) },
