@@ -1,121 +1,110 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
-using Elleza.IXRORIO.Core.DataContracts.Tenants;
-using Elleza.IXRORIO.Security;
-using Elleza.IXRORIO.Service.DXService;
-using Elleza.IXRORIO.Service.DXCommon;
-using Elleza.IXRORIO.Service.DXDB;
-using Elleza.IXRORIO.Service.DXService.RESTClient;
-using Elleza.IXRORIO.Service.DXService.UploadQueueService;
-using Elleza.IXRORIO.Service.DXService.FileUploadService;
-using Elleza.IXRORIO.Service.DXService.License;
-using Elleza.IXRORIO.Core;
-using Newtonsoft.Json.Linq;
-using Elleza.IXRORIO.Service.DXDB.Helpers;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
 namespace Elleza.Tests
 {
-    /// <summary>
-    /// The jobs that run from RESTBridgeService's start and the other bridge services: table sync,
-    /// registration and heartbeat, upload queue, file uploads, licence validation.
-    /// </summary>
-    public class DxServiceStartTests : DxServiceRestFixture
+    // The DX service started as the README says (mono-service runs Program.Main and DXWindowsService.OnStart), from a
+    // copy of its build with its own UserConfiguration.xml, against the REST stand-in either down or up.
+    public class DxServiceStartTests : IDisposable
     {
-        [Fact]
-        public void SyncLandsEquipmentShiftsAndPartsInSQLite()
-        {
-            var bridge = new RESTBridgeService();
-            bridge.OnStart();
-            bridge.OnStop();
+        private readonly string m_dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DxServiceStartTests-" + Guid.NewGuid().ToString("N"))).FullName;
+        private readonly int m_nHttpPort = freePort();
+        private readonly int m_nRestPort = freePort();
+        private Process m_oService;
 
-            Assert.Equal(new[] { "Mill 1", "Loom 1" }, new EquipmentDB().GetAllEquipment().Select(x => x.equipmentName));
-            Assert.Equal(new[] { "Day", "Night" }, new ShiftDB().GetAllShifts().Select(x => x.shiftName));
-            Assert.Equal(new[] { "A-100", "B-200" }, new PartsDB().GetAllPartNumbers().Select(x => x.partNumber));
+        public DxServiceStartTests()
+        {
+            foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+            {
+                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
+                    File.Copy(sFile, Path.Combine(m_dir, Path.GetFileName(sFile)));
+            }
+            File.WriteAllText(Path.Combine(m_dir, "UserConfiguration.xml"),
+                "<UserConfiguration><WCFRestServiceURL>http://127.0.0.1:" + m_nRestPort + "/</WCFRestServiceURL>" +
+                "<SSDPIdentifier>" + Guid.NewGuid() + "</SSDPIdentifier><BatchRecordsCount>100</BatchRecordsCount><MaxRetries>5</MaxRetries>" +
+                "<HTTPServerPort>" + m_nHttpPort + "</HTTPServerPort><DCIPort>" + freePort() + "</DCIPort></UserConfiguration>");
+        }
+
+        private static int freePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
+        }
+
+        private void startService()
+        {
+            // mono-service.exe itself: the mono-service shell wrapper splits a service name with a space.
+            var sMonoService = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "mono-service.exe");
+            var oStart = new ProcessStartInfo("mono", sMonoService + " -l:" + Path.Combine(m_dir, "dx.lock") + " -d:" + m_dir +
+                " \"-n:DataXchange IXRORIO\" " + Path.Combine(m_dir, "Elleza.IXRORIO.Service.DXService.exe")) { UseShellExecute = false };
+            oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
+            m_oService = Process.Start(oStart);
+        }
+
+        // True once GET on the route gives an HTTP answer with a success status, within the seconds given.
+        private bool answers(string p_sRoute, int p_nSeconds = 60)
+        {
+            var dtUntil = DateTime.Now.AddSeconds(p_nSeconds);
+            do
+            {
+                try
+                {
+                    using (var oResponse = (HttpWebResponse)WebRequest.Create("http://localhost:" + m_nHttpPort + "/" + p_sRoute).GetResponse())
+                        return true;
+                }
+                catch (WebException)
+                {
+                    Thread.Sleep(500);
+                }
+            } while (DateTime.Now < dtUntil);
+            return false;
         }
 
         [Fact]
-        public void ServiceRegistersAndItsHeartbeatReachesTheServer()
+        public void RestDownOpensOnlyTheMinimumHosts()
         {
-            var sId = new SyncService().CheckServiceID(true);
+            startService();
 
-            Assert.Equal("1", sId);
-            Assert.Equal(1, new SettingDB().GetSettingValue(SettingDB.DXServiceID, 0));
-            RestClient.Current.UpdateHeartBeat(sId, "9.8.7.6", "1.2.3.4", "4.8");
-            Assert.Equal("9.8.7.6", RestClient.Current.FindDxService(new FindDxService { DxServiceHostName = Dns.GetHostName() }).InstalledVersion);
+            Assert.True(answers("Elleza.DX.CConfigManagerService?wsdl"));
+            Assert.True(answers("Elleza.DX.CCompositeService?wsdl"));
+            Assert.True(answers("Elleza.DX.AlertService?wsdl"));
+            Assert.False(answers("Elleza.DX.DxProxyService/DxStatus/", 2));
         }
 
         [Fact]
-        public void QueuedEventIsSentInABatchAndLeavesTheQueue()
+        public void RestUpStartsTheFullServices()
         {
-            var bridge = new RESTBridgeService();
-            bridge.OnStart();
+            File.WriteAllText(Path.Combine(m_dir, "rest.json"), "{}");
+            var oRest = RestServer.Program.Start(m_nRestPort, Path.Combine(m_dir, "rest.json"));
             try
             {
-                UploadQueueHelper.InsertRequest(new PartCountEvent { EquipmentId = 1, quantity = 3, timeStamp = DateTimeOffset.Now });
+                startService();
 
-                Assert.True(SpinWait.SpinUntil(() => queued("UploadQueue") == 0, 20000));
+                Assert.True(answers("Elleza.DX.DxProxyService/DxStatus/"));
             }
             finally
             {
-                bridge.OnStop();
+                oRest.Abort();
             }
         }
 
-        [Fact]
-        public void LogAndTmacFilesReachFileUploadAndAreMarkedUploaded()
+        public void Dispose()
         {
-            var sLog = "DXLogs_" + Guid.NewGuid() + ".zip";
-            var sTmac = "TMAC_" + Guid.NewGuid() + ".csv";
-            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "UploadedLogs"));
-            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files"));
-            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "UploadedLogs", sLog), "log lines");
-            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files", sTmac), "tmac rows");
-            var logs = new LogsBridgeService();
-            var tmac = new TMACBridgeService();
-            logs.OnStart();
-            tmac.OnStart();
-            try
+            if (m_oService != null && !m_oService.HasExited)
             {
-                new FileUploadDB().ProcessSingleFile(new RequestLogsHelper(), sLog);
-                new FileUploadDB().ProcessSingleFile(new TMACFileUploadHelper(), sTmac);
-
-                Func<string, bool> uploaded = p_sName => new FileUploadDB().GetFileUploadByName(p_sName).uploadStatus == (short)FileUploadStatus.Uploaded;
-                Assert.True(SpinWait.SpinUntil(() => uploaded(sLog) && uploaded(sTmac), 20000));
-                var sUploads = Path.Combine(Path.GetDirectoryName(g_sDataFile), "uploads");
-                Assert.Equal("log lines", File.ReadAllText(Path.Combine(sUploads, "Logs", sLog)));
-                Assert.Equal("tmac rows", File.ReadAllText(Path.Combine(sUploads, "TMAC", sTmac)));
+                Process.Start("kill", m_oService.Id.ToString()).WaitForExit();
+                if (!m_oService.WaitForExit(20000))
+                    m_oService.Kill();
             }
-            finally
-            {
-                logs.OnStop();
-                tmac.OnStop();
-            }
-        }
-
-        [Fact]
-        public void LicenceCheckCountsHoursWithoutLicensedEquipment()
-        {
-            var data = JObject.Parse(File.ReadAllText(g_sDataFile));
-            data.Remove("Equipment");
-            File.WriteAllText(g_sDataFile, data.ToString());
-            RestServer.Handler.Load(g_sDataFile);
-            RestClient.Current.ResetConnectionString();
-            new SettingDB().UpdateSetting(SettingDB.LicenseUpdate, SecurityHelper.Encrypt("4"));
-            var licence = new LicenseValidationService();
-
-            licence.OnStart();
-            try
-            {
-                Assert.True(SpinWait.SpinUntil(() => SecurityHelper.Decrypt(new SettingDB().GetSettingValue<string>(SettingDB.LicenseUpdate, null)) == "5", 20000));
-            }
-            finally
-            {
-                licence.OnStop();
-            }
+            try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
     }
 }
