@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using Elleza.IXRORIO.Security;
+using Elleza.IXRORIO.Service.DXService;
+using Elleza.IXRORIO.Service.DXCommon;
+using Elleza.IXRORIO.Service.DXDB;
+using Elleza.IXRORIO.Service.DXService.RESTClient;
+using Elleza.IXRORIO.Service.DXService.UploadQueueService;
+using Elleza.IXRORIO.Service.DXService.FileUploadService;
+using Elleza.IXRORIO.Service.DXService.License;
+using Elleza.IXRORIO.Core;
+using Newtonsoft.Json.Linq;
+using Elleza.IXRORIO.Service.DXDB.Helpers;
+using System.Threading;
+using Xunit;
+
+namespace Elleza.Tests
+{
+    /// <summary>
+    /// The jobs that run from RESTBridgeService's start and the other bridge services: table sync,
+    /// registration and heartbeat, upload queue, file uploads, licence validation.
+    /// </summary>
+    public class DxServiceRestJobTests : DxServiceRestFixture
+    {
+        [Fact]
+        public void SyncLandsEquipmentShiftsAndPartsInSQLite()
+        {
+            var bridge = new RESTBridgeService();
+            bridge.OnStart();
+            bridge.OnStop();
+
+            Assert.Equal(new[] { "Mill 1", "Loom 1" }, new EquipmentDB().GetAllEquipment().Select(x => x.equipmentName));
+            Assert.Equal(new[] { "Day", "Night" }, new ShiftDB().GetAllShifts().Select(x => x.shiftName));
+            Assert.Equal(new[] { "A-100", "B-200" }, new PartsDB().GetAllPartNumbers().Select(x => x.partNumber));
+        }
+
+        [Fact]
+        public void ServiceRegistersAndItsHeartbeatReachesTheServer()
+        {
+            var sId = new SyncService().CheckServiceID(true);
+
+            Assert.Equal("1", sId);
+            Assert.Equal(1, new SettingDB().GetSettingValue(SettingDB.DXServiceID, 0));
+            RestClient.Current.UpdateHeartBeat(sId, "9.8.7.6", "1.2.3.4", "4.8");
+            Assert.Equal("9.8.7.6", RestClient.Current.FindDxService(new FindDxService { DxServiceHostName = Dns.GetHostName() }).InstalledVersion);
+        }
+
+        [Fact]
+        public void QueuedEventIsSentInABatchAndLeavesTheQueue()
+        {
+            var bridge = new RESTBridgeService();
+            bridge.OnStart();
+            try
+            {
+                UploadQueueHelper.InsertRequest(new PartCountEvent { EquipmentId = 1, quantity = 3, timeStamp = DateTimeOffset.Now });
+
+                Assert.True(SpinWait.SpinUntil(() => queued("UploadQueue") == 0, 20000));
+            }
+            finally
+            {
+                bridge.OnStop();
+            }
+        }
+
+        [Fact]
+        public void LogAndTmacFilesReachFileUploadAndAreMarkedUploaded()
+        {
+            var sLog = "DXLogs_" + Guid.NewGuid() + ".zip";
+            var sTmac = "TMAC_" + Guid.NewGuid() + ".csv";
+            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "UploadedLogs"));
+            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files"));
+            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "UploadedLogs", sLog), "log lines");
+            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files", sTmac), "tmac rows");
+            var logs = new LogsBridgeService();
+            var tmac = new TMACBridgeService();
+            logs.OnStart();
+            tmac.OnStart();
+            try
+            {
+                new FileUploadDB().ProcessSingleFile(new RequestLogsHelper(), sLog);
+                new FileUploadDB().ProcessSingleFile(new TMACFileUploadHelper(), sTmac);
+
+                Func<string, bool> uploaded = p_sName => new FileUploadDB().GetFileUploadByName(p_sName).uploadStatus == (short)FileUploadStatus.Uploaded;
+                Assert.True(SpinWait.SpinUntil(() => uploaded(sLog) && uploaded(sTmac), 20000));
+                var sUploads = Path.Combine(Path.GetDirectoryName(g_sDataFile), "uploads");
+                Assert.Equal("log lines", File.ReadAllText(Path.Combine(sUploads, "Logs", sLog)));
+                Assert.Equal("tmac rows", File.ReadAllText(Path.Combine(sUploads, "TMAC", sTmac)));
+            }
+            finally
+            {
+                logs.OnStop();
+                tmac.OnStop();
+            }
+        }
+
+        [Fact]
+        public void LicenceCheckCountsHoursWithoutLicensedEquipment()
+        {
+            var data = JObject.Parse(File.ReadAllText(g_sDataFile));
+            data.Remove("Equipment");
+            File.WriteAllText(g_sDataFile, data.ToString());
+            RestServer.Handler.Load(g_sDataFile);
+            RestClient.Current.ResetConnectionString();
+            new SettingDB().UpdateSetting(SettingDB.LicenseUpdate, SecurityHelper.Encrypt("4"));
+            var licence = new LicenseValidationService();
+
+            licence.OnStart();
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => SecurityHelper.Decrypt(new SettingDB().GetSettingValue<string>(SettingDB.LicenseUpdate, null)) == "5", 20000));
+            }
+            finally
+            {
+                licence.OnStop();
+            }
+        }
+    }
+}
