@@ -8,6 +8,8 @@ using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using static Elleza.IXRORIO.Core.LicenseEnums;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
+using Elleza.IXRORIO.Security;
+using AppSetting = Elleza.IXRORIO.Service.DXDB.Entities.AppSetting;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -175,7 +177,7 @@ namespace Elleza.DX.Service.License
 			oldAccountLicense = setting.appSettingValue;
 
 			List<CCommandManager> lstStartedEquipments = Elleza.DX.Service.Communication.SCommandPool.GetEquipmentList()
-																							 .Where(t => t.CommunicationState == Common.VPLCCommunicationState.STARTED).ToList();
+																							 .Where(t => t.CommunicationState == Common.VPLCCommunicationState.Opened).ToList();
 			g_prevStartedEquipments = lstStartedEquipments.Count;
 			// On expiry every started machine has already been stopped, so the pool checks are
 			// skipped.
@@ -292,7 +294,7 @@ namespace Elleza.DX.Service.License
 
 						if (eq != null)
 						{
-							Elleza.DX.Common.Logging.DXLogger.Equipment("License has been Expired.", eq.equipmentName, Common.Logging.LogHelper.EquipmentAppenderType.DAL, equipment.GUID);
+							Elleza.DX.Common.Logging.DXLogger.Equipment("License has been Expired.", eq.equipmentName, Common.Logging.LogHelper.EquipmentAppenderType.Error, equipment.GUID);
 						}
 					}
 
