@@ -15,6 +15,7 @@ using Elleza.IXRORIO.Service.DXService.RESTClient;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Constants = Elleza.IXRORIO.Service.DXCommon.Constants;
 
 namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
 {
@@ -58,7 +59,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
         {
             m_checkRunFunction = new ModbusTCPFunction()
             {
-                ReadFunction = ReadFunctionTypes.DiscreteInput,
+                ReadFunction = ReadFunctionTypes.ReadDiscreteInputs,
                 Address = SRCEAddress.Execution_Status.GetDescription()
             };
 
@@ -81,7 +82,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 // The SRCE setting entry is matched by name without regard to case. Without one,
                 // default SRCESettings are used.
-                m_communicationSetting = list.FirstOrDefault(x => x.settingName.ToUpperInvariant().Equals(EquipmentCommunicationSettingNames.SRCE.ToString().ToUpperInvariant()));
+                m_communicationSetting = list.FirstOrDefault(x => x.settingName.ToUpperInvariant().Equals(EquipmentCommunicationSettingNames.SRCEProperties.ToString().ToUpperInvariant()));
             }
 
             if (m_communicationSetting != null)
@@ -163,8 +164,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.Direction_Status,
                 InputName = string.Empty,
                 Address = SRCEAddress.Direction_Status.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -174,8 +175,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.Feedback_Status,
                 InputName = string.Empty,
                 Address = SRCEAddress.Feedback_Status.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             loadStandardDigitalInputVariableInfos();
@@ -228,7 +229,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                     InputName = CustVars.Where(x => x.customVariableId.Equals(item.VariableId)).Select(x => x.customVariableName).FirstOrDefault(),
                     Address = item.SRCEAddress,
                     ReadFunctionType = (ReadFunctionTypes)m_readFunctionList.Where(x => x.FunctionString.Equals(item.ReadFunction)).Select(x => x.FunctionUShort).FirstOrDefault(),
-                    DataType = ModbusDataType.Boolean
+                    DataType = ModbusDataType.Bit
                 };
                 m_variableInfos.Add(variableInfos);
             }
@@ -247,8 +248,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input1.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -260,8 +261,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input1Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_1_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_1_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -273,8 +274,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input2.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -286,8 +287,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input2Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_2_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_2_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -299,8 +300,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input3.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -312,8 +313,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input3Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_3_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_3_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -325,8 +326,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input4.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -338,8 +339,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input4Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_4_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_4_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
         }
 
@@ -352,8 +353,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD1I_4_20_mA_RawValue,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AD1I_4_20_mA_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -363,8 +364,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD1I_4_20_mA_ScaledValue,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AD1I_4_20_mA_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -374,8 +375,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD1I_4_20_mA_DirectionValue,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AD1I_4_20_mA_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -385,8 +386,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD1I_4_20_mA_FeedbackValue,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AD1I_4_20_mA_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -396,8 +397,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD1I_4_20_mA_StatusValue,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AD1I_4_20_mA_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -407,8 +408,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD2I_4_20_mA_RawValue,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AD2I_4_20_mA_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -418,8 +419,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD2I_4_20_mA_ScaledValue,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AD2I_4_20_mA_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -429,8 +430,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD2I_4_20_mA_DirectionValue,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AD2I_4_20_mA_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -440,8 +441,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD2I_4_20_mA_FeedbackValue,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AD2I_4_20_mA_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -451,8 +452,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD2I_4_20_mA_StatusValue,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AD2I_4_20_mA_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -462,8 +463,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD3I_0_20_mA_RawValue,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AD3I_0_20_mA_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -473,8 +474,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD3I_0_20_mA_ScaledValue,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AD3I_0_20_mA_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -484,8 +485,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD3I_0_20_mA_DirectionValue,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AD3I_0_20_mA_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -495,8 +496,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD3I_0_20_mA_FeedbackValue,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AD3I_0_20_mA_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -506,8 +507,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD3I_0_20_mA_StatusValue,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AD3I_0_20_mA_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -517,8 +518,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD4I_0_20_mA_RawValue,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AD4I_0_20_mA_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -528,8 +529,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD4I_0_20_mA_ScaledValue,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AD4I_0_20_mA_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -539,8 +540,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD4I_0_20_mA_DirectionValue,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AD4I_0_20_mA_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -550,8 +551,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD4I_0_20_mA_FeedbackValue,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AD4I_0_20_mA_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -561,8 +562,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.AD4I_0_20_mA_StatusValue,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AD4I_0_20_mA_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
         }
 
@@ -577,8 +578,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input5.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             // The extended counters are numbered 13 to 20 but are paired with the startup
@@ -592,8 +593,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input13Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_5_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_5_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -605,8 +606,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input6.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -618,8 +619,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input14Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_6_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_6_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -631,8 +632,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input7.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -644,8 +645,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input15Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_7_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_7_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -657,8 +658,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input8.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -670,8 +671,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input16Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_8_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_8_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -683,8 +684,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input9.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -696,8 +697,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input17Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_9_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_9_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -709,8 +710,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input10.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -722,8 +723,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input18Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_10_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_10_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -735,8 +736,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input11.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -748,8 +749,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input19Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_11_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_11_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -761,8 +762,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input12.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -774,8 +775,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Address = SRCEAddress.Input20Counter.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.Startup_Default_Input_12_Functionality.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_12_AlternatingTimer.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.DiscreteInput,
-                DataType = ModbusDataType.UInt16
+                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                DataType = ModbusDataType.Int
             });
         }
 
@@ -788,8 +789,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH1_RawValue,
                 InputName = "CH1",
                 Address = SRCEAddress.CH1_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -799,8 +800,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH1_ScaledValue,
                 InputName = "CH1",
                 Address = SRCEAddress.CH1_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -810,8 +811,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH1_DirectionValue,
                 InputName = "CH1",
                 Address = SRCEAddress.CH1_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -821,8 +822,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH1_FeedbackValue,
                 InputName = "CH1",
                 Address = SRCEAddress.CH1_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -832,8 +833,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH1_StatusValue,
                 InputName = "CH1",
                 Address = SRCEAddress.CH1_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -843,8 +844,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH2_RawValue,
                 InputName = "CH2",
                 Address = SRCEAddress.CH2_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -854,8 +855,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH2_ScaledValue,
                 InputName = "CH2",
                 Address = SRCEAddress.CH2_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -865,8 +866,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH2_DirectionValue,
                 InputName = "CH2",
                 Address = SRCEAddress.CH2_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -876,8 +877,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH2_FeedbackValue,
                 InputName = "CH2",
                 Address = SRCEAddress.CH2_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -887,8 +888,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH2_StatusValue,
                 InputName = "CH2",
                 Address = SRCEAddress.CH2_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -898,8 +899,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH3_RawValue,
                 InputName = "CH3",
                 Address = SRCEAddress.CH3_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -909,8 +910,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH3_ScaledValue,
                 InputName = "CH3",
                 Address = SRCEAddress.CH3_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -920,8 +921,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH3_DirectionValue,
                 InputName = "CH3",
                 Address = SRCEAddress.CH3_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -931,8 +932,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH3_FeedbackValue,
                 InputName = "CH3",
                 Address = SRCEAddress.CH3_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -942,8 +943,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH3_StatusValue,
                 InputName = "CH3",
                 Address = SRCEAddress.CH3_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -953,8 +954,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH4_RawValue,
                 InputName = "CH4",
                 Address = SRCEAddress.CH4_RawValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -964,8 +965,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH4_ScaledValue,
                 InputName = "CH4",
                 Address = SRCEAddress.CH4_ScaledValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -975,8 +976,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH4_DirectionValue,
                 InputName = "CH4",
                 Address = SRCEAddress.CH4_DirectionValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -986,8 +987,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH4_FeedbackValue,
                 InputName = "CH4",
                 Address = SRCEAddress.CH4_FeedbackValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
 
             m_variableInfos.Add(new SRCEVariableInfos
@@ -997,8 +998,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 Variable = SRCEVariable.CH4_StatusValue,
                 InputName = "CH4",
                 Address = SRCEAddress.CH4_StatusValue.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.HoldingRegister,
-                DataType = ModbusDataType.FloatingPoint
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                DataType = ModbusDataType.Float
             });
         }
 
@@ -1018,7 +1019,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 p_funcLst.Add(new ModbusTCPFunction()
                 {
                     Address = input.StartupFunctionAddress,
-                    WriteFunction = WriteFunctionTypes.HoldingRegister,
+                    WriteFunction = WriteFunctionTypes.WriteRegister,
                     RegisterValue = ushortSetting,
                 });
 
@@ -1031,7 +1032,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                     p_funcLst.Add(new ModbusTCPFunction()
                     {
                         Address = input.StartupAlternatingTimerAddress,
-                        WriteFunction = WriteFunctionTypes.HoldingRegister,
+                        WriteFunction = WriteFunctionTypes.WriteRegister,
                         RegisterValue = (ushort)(input.Delay * 1000),
                     });
                 }
@@ -1048,14 +1049,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             var funcLst = new List<ModbusTCPFunction>();
             funcLst.Add(new ModbusTCPFunction()
             {
-                Address = SRCEAddress.SRC_Code_Version.GetDescription(),
-                ReadFunction = ReadFunctionTypes.HoldingRegister
+                Address = SRCEAddress.CodeVersion.GetDescription(),
+                ReadFunction = ReadFunctionTypes.ReadHoldingRegisters
             });
 
             funcLst.Add(new ModbusTCPFunction()
             {
-                Address = SRCEAddress.SRC_Type.GetDescription(),
-                ReadFunction = ReadFunctionTypes.HoldingRegister
+                Address = SRCEAddress.SRCType.GetDescription(),
+                ReadFunction = ReadFunctionTypes.ReadHoldingRegisters
             });
 
             ICollection<string> resLst = m_modbusTCPBroker.PerformReads(funcLst);
@@ -1116,7 +1117,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             var functionAddressRead = new ModbusTCPFunction()
             {
                 Address = p_variableInfo.StartupFunctionAddress,
-                ReadFunction = ReadFunctionTypes.HoldingRegister
+                ReadFunction = ReadFunctionTypes.ReadHoldingRegisters
             };
 
             if (m_modbusTCPBroker.PerformReads(new List<ModbusTCPFunction>() { functionAddressRead }) != null)
@@ -1128,7 +1129,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                     var alternatingTimerAddressRead = new ModbusTCPFunction()
                     {
                         Address = p_variableInfo.StartupAlternatingTimerAddress,
-                        ReadFunction = ReadFunctionTypes.HoldingRegister
+                        ReadFunction = ReadFunctionTypes.ReadHoldingRegisters
                     };
 
                     if (m_modbusTCPBroker.PerformReads(new List<ModbusTCPFunction>() { alternatingTimerAddressRead }) != null)
@@ -1238,7 +1239,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 // be matched against the SRCEVariable member names without regard to case.
                 sSendVariable = sSendVariable.Replace(CommunicationProvider.ToString() + ".", string.Empty);
 
-                SRCEVariable enumSendVar = SRCEVariable.None;
+                SRCEVariable enumSendVar = SRCEVariable.NONE;
                 foreach (SRCEVariable enumpTemp in Enum.GetValues(typeof(SRCEVariable)))
                 {
                     if (sSendVariable.ToLower().Trim().Equals(enumpTemp.ToString().ToLower()))
@@ -1248,7 +1249,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                     }
                 }
 
-                if (enumSendVar == SRCEVariable.None)
+                if (enumSendVar == SRCEVariable.NONE)
                 {
                     // The throw is caught below, so an unsupported name is only logged and never
                     // reaches the caller.
@@ -1317,7 +1318,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             // returns an empty string for that poll without a read.
             if (ConnectionFail) return string.Empty;
 
-            SRCEVariable srceVariable = SRCEVariable.None;
+            SRCEVariable srceVariable = SRCEVariable.NONE;
             foreach (SRCEVariable enumpTemp in Enum.GetValues(typeof(SRCEVariable)).Cast<SRCEVariable>()
                 .Where(enumpTemp => p_oVariable.VariableName.ToLower().Trim().Equals(enumpTemp.ToString().ToLower())))
             {
@@ -1326,7 +1327,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             }
 
             SRCEVariableInfos variableInfos = null;
-            if (srceVariable == SRCEVariable.None)
+            if (srceVariable == SRCEVariable.NONE)
             {
                 // A custom variable is matched by its display name, case-sensitively. This differs
                 // from the case-insensitive match used for enum variables.
@@ -1377,8 +1378,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
 
             // A custom variable whose ReadFunction string matched no entry in m_readFunctionList
             // ends up here. That happens because FirstOrDefault yields 0, and 0 is assumed to cast
-            // to ReadFunctionTypes.None.
-            if (variableInfos.ReadFunctionType == ReadFunctionTypes.None)
+            // to ReadFunctionTypes.NONE.
+            if (variableInfos.ReadFunctionType == ReadFunctionTypes.NONE)
             {
                 DXLogger.Equipment("Read Function Type cannot be NONE for: " + variableInfos.InputName, m_equipmentId, LogHelper.EquipmentAppenderType.Info, "");
                 return string.Empty;
@@ -1408,7 +1409,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 }
                 else
                 {
-                    if (variableInfos.DataType == ModbusDataType.FloatingPoint)
+                    if (variableInfos.DataType == ModbusDataType.Float)
                     {
                         // A float text that does not parse falls through and returns an empty
                         // string, with no log entry.
@@ -1523,13 +1524,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             bool sendRegister = false;
             ModbusTCPFunction commandRegister = new ModbusTCPFunction()
             {
-                WriteFunction = WriteFunctionTypes.HoldingRegister,
+                WriteFunction = WriteFunctionTypes.WriteRegister,
                 RegisterValue = p_param
             };
 
             ModbusTCPFunction commandCoil = new ModbusTCPFunction()
             {
-                WriteFunction = WriteFunctionTypes.Coil,
+                WriteFunction = WriteFunctionTypes.WriteCoil,
                 CoilValue = true
             };
 
