@@ -115,6 +115,8 @@ namespace Elleza.IXRORIO.Core
 
         public static T FromXml<T>(this string p_xml)
         {
+            // No text reads as no object: the licence checks test the result for null.
+            if (string.IsNullOrEmpty(p_xml)) return default(T);
             using (var reader = System.Xml.XmlReader.Create(new StringReader(p_xml)))
             {
                 return (T)new DataContractSerializer(typeof(T)).ReadObject(reader);

@@ -92,6 +92,8 @@ namespace Elleza.IXRORIO.Security
         /// </summary>
         public static string Decrypt(string p_sCipherText)
         {
+            // Nothing stored decrypts to nothing (an account the server sent no licence text for).
+            if (p_sCipherText == null) return null;
             byte[] data = Convert.FromBase64String(p_sCipherText);
             using (var aes = Aes.Create())
             {
