@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Text;
 using System.ServiceModel.Web;
 using Elleza.IXRORIO.Core;
+using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Core.DataContracts.Main;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Newtonsoft.Json.Linq;
@@ -19,7 +20,7 @@ namespace RestServer
 {
     public static class Handler
     {
-        // The operations the DX service calls for its jobs 1-8; every other one answers 501.
+        // The operations the DX service calls for its jobs 1-8 and its command layout; every other one answers 501.
         static readonly HashSet<string> g_called = new HashSet<string>((
             "Login ValidateAccount FindAccountId InsertAppUsage GetGlobalSecuritySettings GetSecuritySettingsForAccountNumber " +
             "FindDxService CreateDxService UpdateDxService UpdateHeartBeat UpdateConnectivityHeartBeat UpdateDevicesHeartBeat " +
@@ -37,7 +38,7 @@ namespace RestServer
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
             "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {
@@ -181,6 +182,10 @@ namespace RestServer
                     var synced = store(g_syncTypes[p_sName].Name + "Synced/" + sId).Select(t => t.ToString()).ToList();
                     var idName = idProperty(g_syncTypes[p_sName]);
                     return typedList(g_syncTypes[p_sName], items(g_syncTypes[p_sName].Name).Where(o => same(p_args[1], "True") || !synced.Contains(o.GetValue(idName, StringComparison.OrdinalIgnoreCase)?.ToString())))
+                        .ToCompressedStream();
+                case "GetEquipmentConfigurationStream":
+                    var configurationIds = ((IEnumerable)p_args[0]).Cast<object>().Select(t => t.ToString()).ToList();
+                    return typedList(typeof(EquipmentCommandConfiguration), items(nameof(EquipmentCommandConfiguration)).Where(o => configurationIds.Contains(o["EquipmentId"]?.ToString())))
                         .ToCompressedStream();
                 case "UpdatePartNumberSyncTable":
                 case "UpdateIdealTimeSyncTable":

@@ -99,7 +99,7 @@ namespace Elleza.IXRORIO.Service.DXService.DiscoveryService
                 {
                     CacheLifetime = TimeSpan.FromMinutes(30),
                     Location = new Uri(
-                        $"http://{p_ipAddress}/Elleza.DX.DxProxyService/SSDP/description"),
+                        $"http://{p_ipAddress}:{UserConfiguration.Current.HTTPServerPort}/Elleza.DX.DxProxyService/SSDP/description"),
                     DeviceTypeNamespace = "elleza-dx-service",
                     DeviceType = "Elleza Windows DataXchange Service",
                     FriendlyName = Dns.GetHostName(),
