@@ -11,16 +11,19 @@ namespace Elleza.DX.Common.Logging
     public static class DXLogger
     {
         private static DXLogManager mLogManager;
+        private static readonly object mLogManagerLock = new object();
 
         public static DXLogManager LogManager
         {
             get
             {
-                // Lazy creation is unlocked; simultaneous first calls may build two managers and
-                // one is discarded along with its settings.
-                if (mLogManager == null)
+                // Created once under a lock: simultaneous first calls would otherwise add each appender twice.
+                lock (mLogManagerLock)
                 {
-                    mLogManager = new DXLogManager(10000000, 10, 5);
+                    if (mLogManager == null)
+                    {
+                        mLogManager = new DXLogManager(10000000, 10, 5);
+                    }
                 }
 
                 return mLogManager;
