@@ -38,7 +38,7 @@ namespace RestServer
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
             "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream GetAllExpressions").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {
