@@ -39,6 +39,8 @@ namespace Elleza.Tests
 
         public HostedServicesFixture()
         {
+            // Duplex polling holds connections open (the limit counts from a host's first request).
+            ServicePointManager.DefaultConnectionLimit = 20;
             foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
             {
                 if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
@@ -54,8 +56,8 @@ namespace Elleza.Tests
             // This host's DX service runs equipment 1, whose command configuration the layout is read from.
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json")));
             data["DxService"] = new JArray(new JObject { ["DxServiceId"] = 1, ["DxServiceHostName"] = Dns.GetHostName() });
-            data["EquipmentCommandConfiguration"] = JArray.Parse("[{ EquipmentId: 1, EquipmentName: 'Mill 1', StartUp: 'Manual', Expressions: [], EquipmentCommunicationSettings: []," +
-                " EquipmentCommunications: [{ EquipmentCommunicationId: 1, CommunicationType: 'PCSDB', CommunicationRole: 'Source', PollRateInt: 500 }] }]");
+            data["EquipmentCommandConfiguration"] = new JArray(new[] { "1, EquipmentName: 'Mill 1'", "2, EquipmentName: 'Loom 1'" }.Select(s => JObject.Parse("{ EquipmentId: " + s +
+                ", StartUp: 'Manual', Expressions: [], EquipmentCommunicationSettings: [], EquipmentCommunications: [{ EquipmentCommunicationId: 1, CommunicationType: 'PCSDB', CommunicationRole: 'Source', PollRateInt: 500 }] }")));
             File.WriteAllText(Path.Combine(Dir, "rest.json"), data.ToString());
             m_oRest = RestServer.Program.Start(nRestPort, Path.Combine(Dir, "rest.json"));
 
@@ -71,8 +73,9 @@ namespace Elleza.Tests
             m_oService = Process.Start(oStart);
             // The full services (the MTConnect proxy among them) open once the REST gate is passed.
             SpinWait.SpinUntil(() => Get("Elleza.DX.DxProxyService/DxStatus/") != null, 90000);
-            // Duplex polling holds connections open.
-            ServicePointManager.DefaultConnectionLimit = 20;
+            // Then the command layout is read (the service's automatic start).
+            var oComposite = Channel<IComposite>("Elleza.DX.CCompositeService");
+            SpinWait.SpinUntil(() => oComposite.GetAllCommandStatuses().Any(), 20000);
         }
 
         private static int freePort()
@@ -130,6 +133,7 @@ namespace Elleza.Tests
     public class HostedServicesTests : IClassFixture<HostedServicesFixture>
     {
         private const string MILL_GUID = "00000001-0000-0000-0000-000000000000";
+        private const string LOOM_GUID = "00000002-0000-0000-0000-000000000000";
         private readonly HostedServicesFixture m_oFixture;
 
         public HostedServicesTests(HostedServicesFixture p_oFixture)
@@ -154,11 +158,13 @@ namespace Elleza.Tests
         public void CompositeStartOfAnUnlicensedCommandReportsItFaulted()
         {
             var oComposite = m_oFixture.Channel<IComposite>("Elleza.DX.CCompositeService");
+            Func<string> status = () => oComposite.GetAllCommandStatuses().Single(s => s.Key == MILL_GUID).Value;
+            Assert.Equal("NONE", status());
 
             oComposite.Start(MILL_GUID);
 
             // The REST stand-in issues no licence: the command's start is refused.
-            Assert.True(SpinWait.SpinUntil(() => oComposite.GetAllCommandStatuses().Any(s => s.Key == MILL_GUID && s.Value == "Faulted"), 20000));
+            Assert.True(SpinWait.SpinUntil(() => status() == "Faulted", 20000));
         }
 
         class AlertCallback : IAlertServiceCallback
@@ -186,14 +192,14 @@ namespace Elleza.Tests
             try
             {
                 oAlerts.SubscribeErrors();
-                m_oFixture.Channel<IComposite>("Elleza.DX.CCompositeService").Start(MILL_GUID);
+                m_oFixture.Channel<IComposite>("Elleza.DX.CCompositeService").Start(LOOM_GUID);
 
                 // Other errors of the service may come first.
                 string sAlert;
                 while (oCallback.Received.TryTake(out sAlert, 20000) && !sAlert.StartsWith("Error Invalid License for Equipment"))
                 {
                 }
-                Assert.Equal("Error Invalid License for Equipment [Mill 1] " + MILL_GUID, sAlert);
+                Assert.Equal("Error Invalid License for Equipment [Loom 1] " + LOOM_GUID, sAlert);
             }
             finally
             {

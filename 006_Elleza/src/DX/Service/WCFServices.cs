@@ -150,6 +150,12 @@ namespace Elleza.DX.Service
             {
                 return false;
             }
+            finally
+            {
+                // Mono's SOAP channel listeners leave an ambient transaction on the thread that opens them: later work
+                // on this pool thread would enlist its SQLite connections in it and keep the database locked.
+                System.Transactions.Transaction.Current = null;
+            }
         }
 
         private Boolean stopMinimumServiceHosts()
