@@ -152,6 +152,8 @@ namespace Elleza.Tests
 
             Assert.Equal("250", oConfig.GetDxServiceSettings()["BatchRecordsCount"]);
             Assert.Contains("<BatchRecordsCount>250</BatchRecordsCount>", File.ReadAllText(Path.Combine(m_oFixture.Dir, "UserConfiguration.xml")));
+            // The proxy settings match the service's configuration: no restart is asked for.
+            Assert.False(oConfig.RestartService(true));
         }
 
         [Fact]
