@@ -1,7 +1,7 @@
 // Stand-in for FANUC's FOCAS library class Focas1 (Fwlib32), which is not available here.
 // It simulates one controller whose values come from the run's input: a text file of "key=value" lines,
 // named by the environment variable FOCAS1_INPUT (default: Focas1.txt in the working directory), read again
-// on each cnc_allclibhndl3. A key is the function name without its prefix, then the struct's field path
+// on each cnc_allclibhndl3 (PMC and macro writes stay over it, as in a controller's memory). A key is the function name without its prefix, then the struct's field path
 // (e.g. "sysinfo.cnc_type=30", "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated,
 // and a program to upload is "upload.<name>=<text>" with \n for line ends (upstart3 names it O<number>).
 // A missing file answers EW_SOCKET like an unreachable controller; missing keys read as zero or empty.
@@ -12,7 +12,7 @@ using System.Linq;
 
 public class Focas1
 {
-    public enum focas_ret
+    public enum focas_ret : short
     {
         EW_UNKNOWN = -18, EW_PROTOCOL = -17, EW_SOCKET = -16, EW_NODLL = -15, EW_BUS = -11, EW_SYSTEM2 = -10, EW_HSSB = -9, EW_HANDLE = -8,
         EW_VERSION = -7, EW_UNEXP = -6, EW_SYSTEM = -5, EW_PARITY = -4, EW_MMCSYS = -3, EW_RESET = -2, EW_BUSY = -1, EW_OK = 0,
@@ -33,6 +33,7 @@ public class Focas1
     public const short EW_PASSWD = (short)focas_ret.EW_PASSWD;
 
     private static Dictionary<string, string> s_values;
+    private static readonly Dictionary<string, string> s_written = new Dictionary<string, string>();
     private static ushort s_hLastHandle;
     private static readonly HashSet<ushort> s_handles = new HashSet<ushort>();
     private static short s_shPath = 1;
@@ -45,6 +46,8 @@ public class Focas1
             return EW_SOCKET;
         s_values = File.ReadAllLines(sFile).Where(l => l.Contains("=")).Select(l => l.Split(new[] { '=' }, 2))
             .GroupBy(a => a[0].Trim()).ToDictionary(g => g.Key, g => g.Last()[1].Trim());
+        foreach (var written in s_written)
+            s_values[written.Key] = written.Value;
         FlibHndl = ++s_hLastHandle;
         s_handles.Add(FlibHndl);
         return EW_OK;
@@ -137,7 +140,7 @@ public class Focas1
         foreach (var field in p_oBlock.GetType().GetFields())
         {
             object oValue = field.GetValue(p_oBlock);
-            s_values[p_sKey + "." + field.Name] = oValue is char[] ? new string((char[])oValue) : oValue is Array ? string.Join(",", ((Array)oValue).Cast<object>()) : System.Convert.ToString(oValue, System.Globalization.CultureInfo.InvariantCulture);
+            s_values[p_sKey + "." + field.Name] = s_written[p_sKey + "." + field.Name] = oValue is char[] ? new string((char[])oValue) : oValue is Array ? string.Join(",", ((Array)oValue).Cast<object>()) : System.Convert.ToString(oValue, System.Globalization.CultureInfo.InvariantCulture);
         }
         return EW_OK;
     }

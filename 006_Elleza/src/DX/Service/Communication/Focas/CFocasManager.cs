@@ -489,8 +489,8 @@ namespace Elleza.DX.Service.Communication.Focas
                 }
                 catch { }
             }
-            // The wrapper is disconnected and its library handle is freed even when called from a
-            // finalizer, because the handle is unmanaged memory.
+            // The wrapper is disconnected even when called from a finalizer: Disconnect frees the
+            // library handle.
             if (m_oWrapper != null)
             {
                 try

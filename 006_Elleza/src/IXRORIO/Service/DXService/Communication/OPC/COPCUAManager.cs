@@ -754,7 +754,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 		private void onInvalidCertificate(object sender, InvalidCertificateArgs e)
 		{
 			//wrap it in a thread so that the service does not hang
-			m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate).Start();
+			m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate);
 		}
 
         public override void LoadMappings(HashSet<CMapWDC> p_hsMaps)

@@ -406,7 +406,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
 
         private void onInvalidCertificate(object sender, InvalidCertificateArgs e)
         {
-            m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate).Start();
+            m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate);
         }
 
         private bool waitUntilSubscriptionReady()

@@ -1544,7 +1544,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
 
         private void onInvalidCertificate(object sender, InvalidCertificateArgs e)
         {
-            m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate).Start();
+            m_oCertificateHelper.AddTrustedCertificateIfNotExists(e.Certificate);
         }
 
         /// <summary>

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.DX.Service.Communication.Focas;
+using Xunit;
+
+namespace Elleza.Tests
+{
+    /// <summary>
+    /// Data collection through the vendor libraries' stand-ins (jobs 18, 23, 24, 29, 30), behind the licence gate:
+    /// each manager is built and started directly, as CCommandManager does for a command's sources.
+    /// </summary>
+    public class VendorManagerTests : DxServiceRestFixture, IDisposable
+    {
+        private readonly string m_sInput = Path.GetTempFileName();
+        private ACommObjectManager m_oManager;
+
+        [Fact]
+        public void FocasValuesReachTheVariablesAndSendWritesAMacro()
+        {
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\n");
+            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, new CStringDictionaryWDC[0],
+                "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}");
+
+            // The first poll fills the variables without a change.
+            Assert.True(SpinWait.SpinUntil(() => value("[Focas.macro_variable]{501}") == "7", 10000));
+            Assert.Equal("12.34", value("[Focas.macro_variable]{500}"));
+
+            m_oManager.Send("[Focas.send_macro_variable]{501,42,0}");
+            Assert.True(changed.WaitOne(10000));
+            Assert.Equal("42", value("[Focas.macro_variable]{501}"));
+        }
+
+        [Fact]
+        public void FocasControllerRefusingTheConnectionLeavesTheValueEmpty()
+        {
+            // No input: the stand-in answers EW_SOCKET, like an unreachable controller.
+            File.Delete(m_sInput);
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            var oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+            m_oManager = oManager;
+
+            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[Focas.macro_variable]{500}"), 1000));
+            Assert.True(oManager.ConnectionFail);
+            Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
+        }
+
+        private ManualResetEvent start(ACommObjectManager p_oManager, VPLCCommunicationProvider p_eProvider, CStringDictionaryWDC[] p_settings, params string[] p_formulas)
+        {
+            m_oManager = p_oManager;
+            var oCommObject = new CCommObjectWDC { Provider = p_eProvider, PollRate = 200, KeepOpen = p_oManager.KeepOpen };
+            oCommObject.ConnectionDictList.AddRange(p_settings);
+            m_oManager.CreateSource(oCommObject, p_formulas.Select(x => new CExpressionWDC(false) { Formula = x }).ToList(), new Dictionary<string, string>());
+            var changed = new ManualResetEvent(false);
+            m_oManager.ProviderVariablesChanged += (s, e) => changed.Set();
+            m_oManager.Start();
+            return changed;
+        }
+
+        private string value(string p_sVariable)
+        {
+            var variable = new CVPLCVariable(p_sVariable);
+            m_oManager.AssignVariableValue(variable, variable.Parameters, variable.Provider);
+            return variable.Value;
+        }
+
+        void IDisposable.Dispose()
+        {
+            m_oManager?.Dispose();
+            File.Delete(m_sInput);
+            base.Dispose();
+        }
+    }
+}
