@@ -7,6 +7,8 @@ using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.DX.Service.Communication.Focas;
+using Elleza.IXRORIO.Service.DXService.Communication.Heidenhain;
+using Elleza.IXRORIO.Service.DXService.Communication.Mazak;
 using Xunit;
 
 namespace Elleza.Tests
@@ -25,7 +27,7 @@ namespace Elleza.Tests
         {
             Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
             File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\n");
-            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, new CStringDictionaryWDC[0],
+            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, settings(),
                 "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}");
 
             // The first poll fills the variables without a change.
@@ -49,6 +51,38 @@ namespace Elleza.Tests
             Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[Focas.macro_variable]{500}"), 1000));
             Assert.True(oManager.ConnectionFail);
             Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
+        }
+
+        [Fact]
+        public void MazakValuesReachTheVariables()
+        {
+            // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".
+            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetPartsCount.0=25000000\nMazGetMainPro.0=3132333400\n");
+            start(new MazakManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Mazak, settings(),
+                "[Mazak.part_count]", "[Mazak.program_main]");
+
+            // The variables are read in turn: once the last holds its value, so does the first.
+            Assert.True(SpinWait.SpinUntil(() => value("[Mazak.program_main]") == "1234", 10000));
+            Assert.Equal("37", value("[Mazak.part_count]"));
+        }
+
+        [Fact]
+        public void HeidenhainValuesReachTheVariables()
+        {
+            Environment.SetEnvironmentVariable("HEIDENHAIN_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "state=available\noverride.feed=85\nstatus=DNC_PRG_STS_RUNNING\n");
+            start(new HeidenhainManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Heidenhain,
+                settings(new CStringDictionaryWDC("cnctype", "TNC640")), "[Heidenhain.feedrate_override]", "[Heidenhain.cycle_status]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[Heidenhain.cycle_status]") == "1", 10000));
+            Assert.Equal("85", value("[Heidenhain.feedrate_override]"));
+        }
+
+        // The controller's address: the stand-ins serve whatever they are given.
+        private static CStringDictionaryWDC[] settings(params CStringDictionaryWDC[] p_more)
+        {
+            return new[] { new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", "8193") }.Concat(p_more).ToArray();
         }
 
         private ManualResetEvent start(ACommObjectManager p_oManager, VPLCCommunicationProvider p_eProvider, CStringDictionaryWDC[] p_settings, params string[] p_formulas)
