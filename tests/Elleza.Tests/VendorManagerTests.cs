@@ -9,6 +9,12 @@ using Elleza.DX.Service.Communication;
 using Elleza.DX.Service.Communication.Focas;
 using Elleza.IXRORIO.Service.DXService.Communication.Heidenhain;
 using Elleza.IXRORIO.Service.DXService.Communication.Mazak;
+using Elleza.IXRORIO.Service.DXService.Communication.OPC;
+using Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA;
+using Elleza.IXRORIO.Core.DataContracts.Main;
+using Elleza.IXRORIO.Security;
+using Elleza.IXRORIO.Service.DXDB;
+using Opc.Ua;
 using Xunit;
 
 namespace Elleza.Tests
@@ -27,7 +33,7 @@ namespace Elleza.Tests
         {
             Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
             File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\n");
-            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, settings(),
+            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, settings(), null,
                 "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}");
 
             // The first poll fills the variables without a change.
@@ -59,7 +65,7 @@ namespace Elleza.Tests
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".
             Environment.SetEnvironmentVariable("NTIFDLL_INPUT", m_sInput);
             File.WriteAllText(m_sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetPartsCount.0=25000000\nMazGetMainPro.0=3132333400\n");
-            start(new MazakManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Mazak, settings(),
+            start(new MazakManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Mazak, settings(), null,
                 "[Mazak.part_count]", "[Mazak.program_main]");
 
             // The variables are read in turn: once the last holds its value, so does the first.
@@ -73,10 +79,76 @@ namespace Elleza.Tests
             Environment.SetEnvironmentVariable("HEIDENHAIN_INPUT", m_sInput);
             File.WriteAllText(m_sInput, "state=available\noverride.feed=85\nstatus=DNC_PRG_STS_RUNNING\n");
             start(new HeidenhainManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Heidenhain,
-                settings(new CStringDictionaryWDC("cnctype", "TNC640")), "[Heidenhain.feedrate_override]", "[Heidenhain.cycle_status]");
+                settings(new CStringDictionaryWDC("cnctype", "TNC640")), null, "[Heidenhain.feedrate_override]", "[Heidenhain.cycle_status]");
 
             Assert.True(SpinWait.SpinUntil(() => value("[Heidenhain.cycle_status]") == "1", 10000));
             Assert.Equal("85", value("[Heidenhain.feedrate_override]"));
+        }
+
+        [Fact]
+        public void OpcUaNodesReachTheMappedVariablesAndAChangeNotifies()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 1200);
+            var oManager = new COPCUAManager("Mill 1", Guid.NewGuid().ToString());
+            var oMap = new CMapWDC { Key = Mappings.OPCUA.ToString() };
+            oMap.MappingsList.Add(new CStringDictionaryWDC("spindle_speed", "ns=2;s=Spindle"));
+            var changed = start(oManager, VPLCCommunicationProvider.OPCUA, opcSettings(sUrl), new[] { oMap }, "[OPCUA.spindle_speed]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[OPCUA.spindle_speed]") == "1200", 10000));
+            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 900);
+            Assert.True(changed.WaitOne(10000));
+            Assert.Equal("900", value("[OPCUA.spindle_speed]"));
+        }
+
+        [Fact]
+        public void SiemensOpcUaNodesReachTheVariablesAndAChangeNotifies()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Nck/Configuration/numChannels", 1);
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/ProgramPointer/progName[u1]", "PART1.MPF");
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 100.0);
+            var changed = start(new SiemensOPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.SiemensOPCUA, opcSettings(sUrl), null,
+                "[SiemensOPCUA.feedrate_override]", "[SiemensOPCUA.program_filename]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[SiemensOPCUA.program_filename]") == "PART1.MPF", 10000));
+            Assert.Equal("100", value("[SiemensOPCUA.feedrate_override]"));
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 80.0);
+            Assert.True(changed.WaitOne(10000));
+            Assert.Equal("80", value("[SiemensOPCUA.feedrate_override]"));
+        }
+
+        [Fact]
+        public void OpcUaEndpointThatDoesNotExistLeavesTheValueEmpty()
+        {
+            opcServer();
+            var oManager = new COPCUAManager("Mill 1", Guid.NewGuid().ToString());
+            m_oManager = oManager;
+            oManager.LoadConnectionSettings(opcSettings("opc.tcp://127.0.0.1:1/nobody").ToList());
+
+            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[OPCUA.spindle_speed]"), 1000));
+            Assert.True(oManager.ConnectionFail);
+            Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
+        }
+
+        // An OPC UA server in this process (no security, anonymous), and the client certificates and global key the
+        // DX service's sync would have stored from the REST server.
+        private string opcServer()
+        {
+            var sUrl = "opc.tcp://127.0.0.1:4840/" + Guid.NewGuid();
+            InProcessServers.Add(sUrl);
+            var account = SecurityHelper.CreateCertSettings("Elleza DataXchange", null, false);
+            var global = new Dictionary<string, byte[]> { { "GlobalPfx", SecurityHelper.CreateCertSettings("Global", "", true)["ClientPfx256"] } };
+            SecurityHelper.EncryptPwrd(global, account);
+            SecurityDB.StorGlobalSettings(global.Select(x => new GlobalBinarySetting { BinarySettingName = x.Key, BinarySettingValue = x.Value }).ToList());
+            SecurityDB.StoreAccountSettings(account.Select(x => new AccountBinarySetting { SettingName = x.Key, SettingValue = x.Value }).ToList());
+            return sUrl;
+        }
+
+        // A configured equipment's endpoint: its URL and the endpoint description saved when it was discovered.
+        private static CStringDictionaryWDC[] opcSettings(string p_sUrl)
+        {
+            return new[] { new CStringDictionaryWDC("uri", p_sUrl), new CStringDictionaryWDC("PLCEndpointDescription", p_sUrl) };
         }
 
         // The controller's address: the stand-ins serve whatever they are given.
@@ -85,11 +157,12 @@ namespace Elleza.Tests
             return new[] { new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", "8193") }.Concat(p_more).ToArray();
         }
 
-        private ManualResetEvent start(ACommObjectManager p_oManager, VPLCCommunicationProvider p_eProvider, CStringDictionaryWDC[] p_settings, params string[] p_formulas)
+        private ManualResetEvent start(ACommObjectManager p_oManager, VPLCCommunicationProvider p_eProvider, CStringDictionaryWDC[] p_settings, CMapWDC[] p_maps, params string[] p_formulas)
         {
             m_oManager = p_oManager;
             var oCommObject = new CCommObjectWDC { Provider = p_eProvider, PollRate = 200, KeepOpen = p_oManager.KeepOpen };
             oCommObject.ConnectionDictList.AddRange(p_settings);
+            oCommObject.MapHashSet.UnionWith(p_maps ?? new CMapWDC[0]);
             m_oManager.CreateSource(oCommObject, p_formulas.Select(x => new CExpressionWDC(false) { Formula = x }).ToList(), new Dictionary<string, string>());
             var changed = new ManualResetEvent(false);
             m_oManager.ProviderVariablesChanged += (s, e) => changed.Set();
