@@ -35,7 +35,7 @@ namespace RestServer
             "GetMostRecentConnectivityEvents GetPPHDowntimeSum GetAllItemFormats GetAllItemIdentifiers GetAllMessagingTemplatesSync GetAllMetrics " +
             "GetAllEquipmentWithCardLayouts GetAllPartCountGroupAssignments GetAllPartCountGroups GetAllPartCountGroupsPerPartCounts GetAllPartCountTypes " +
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
-            "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
+            "GetAllCertificates CreateCertificate GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
             "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.

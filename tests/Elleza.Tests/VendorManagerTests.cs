@@ -90,12 +90,16 @@ namespace Elleza.Tests
         {
             var sUrl = opcServer();
             InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 1200);
-            var oManager = new COPCUAManager("Mill 1", Guid.NewGuid().ToString());
+            // The server's certificate is not trusted yet: the first connection is refused, the certificate helper
+            // trusts it (through the REST server into the local store) and the next poll connects.
+            var sCertificate = Convert.ToBase64String(SecurityHelper.CreateCertSettings("Server", "", true)["ClientCert256"]);
             var oMap = new CMapWDC { Key = Mappings.OPCUA.ToString() };
             oMap.MappingsList.Add(new CStringDictionaryWDC("spindle_speed", "ns=2;s=Spindle"));
-            var changed = start(oManager, VPLCCommunicationProvider.OPCUA, opcSettings(sUrl), new[] { oMap }, "[OPCUA.spindle_speed]");
+            var changed = start(new COPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.OPCUA,
+                opcSettings(sUrl).Append(new CStringDictionaryWDC("servercertificate", sCertificate)).ToArray(), new[] { oMap }, "[OPCUA.spindle_speed]");
 
             Assert.True(SpinWait.SpinUntil(() => value("[OPCUA.spindle_speed]") == "1200", 10000));
+            Assert.Equal(sCertificate, Convert.ToBase64String(new SecurityDB().GetCertificateStore().Single().certificate));
             InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 900);
             Assert.True(changed.WaitOne(10000));
             Assert.Equal("900", value("[OPCUA.spindle_speed]"));
