@@ -241,7 +241,15 @@ public class Focas1
     public static short cnc_rdzofsinfo(ushort FlibHndl, out short a) { return Number(FlibHndl, "rdzofsinfo", out a); }
     public static short cnc_acts(ushort FlibHndl, ODBACT a) { return Fill(FlibHndl, a, "acts"); }
     public static short cnc_acts2(ushort FlibHndl, short sp_no, ODBACT2 a) { return Fill(FlibHndl, a, "acts2." + sp_no); }
-    public static short pmc_rdpmcrng(ushort FlibHndl, short adr_type, short data_type, ushort s_number, ushort e_number, ushort length, object buf) { return Fill(FlibHndl, buf, "rdpmcrng." + adr_type + "." + s_number); }
+    public static short pmc_rdpmcrng(ushort FlibHndl, short adr_type, short data_type, ushort s_number, ushort e_number, ushort length, object buf)
+    {
+        short ret = Fill(FlibHndl, buf, "rdpmcrng." + adr_type + "." + s_number);
+        // The block's head answers the range asked for, as the library's does.
+        var head = new Dictionary<string, short> { { "type_a", adr_type }, { "type_d", data_type }, { "datano_s", (short)s_number }, { "datano_e", (short)e_number } };
+        foreach (var field in head)
+            buf.GetType().GetField(field.Key).SetValue(buf, field.Value);
+        return ret;
+    }
     public static short pmc_wrpmcrng(ushort FlibHndl, ushort length, object buf)
     {
         return Store(FlibHndl, buf, "rdpmcrng." + buf.GetType().GetField("type_a").GetValue(buf) + "." + buf.GetType().GetField("datano_s").GetValue(buf));
