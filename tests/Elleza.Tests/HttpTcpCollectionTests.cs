@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.DX.Service.Communication.MTConnect;
+using Elleza.DX.Common;
+using Xunit;
+
+namespace Elleza.Tests
+{
+    // Data collection managers driven directly (behind the licence gate), configured as the command layout configures
+    // them, against the device stand-ins in stubs/Devices on 127.0.0.1.
+    public class HttpTcpCollectionTests : DxServiceRestFixture
+    {
+        internal static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
+        }
+
+        // CreateSource as CCommandManager calls it, with the settings of the EquipmentCommunicationSetting rows.
+        private static ACommObjectManager create(ACommObjectManager p_oManager, VPLCCommunicationProvider p_enumProvider, string p_sFormula, HashSet<CMapWDC> p_maps, params string[] p_settings)
+        {
+            var oCommObject = new CCommObjectWDC { Provider = p_enumProvider, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 200 };
+            for (int i = 0; i < p_settings.Length; i += 2)
+                oCommObject.ConnectionDictList.Add(new CStringDictionaryWDC(p_settings[i], p_settings[i + 1]));
+            if (p_maps != null)
+                foreach (var map in p_maps)
+                    oCommObject.MapHashSet.Add(map);
+            p_oManager.CreateSource(oCommObject, new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "e", Formula = p_sFormula } }, new Dictionary<string, string>());
+            return p_oManager;
+        }
+
+        // Starts polling; the list collects the variable names the change events carry.
+        private static List<string> start(ACommObjectManager p_oManager)
+        {
+            var changed = new List<string>();
+            p_oManager.ProviderVariablesChanged += (s, e) => { lock (changed) changed.AddRange(e.Variables.Variables.Select(v => v.VariableName)); };
+            p_oManager.Start();
+            return changed;
+        }
+
+        private static void waitFor(ACommObjectManager p_oManager, string p_sName, string p_sValue)
+        {
+            SpinWait.SpinUntil(() => value(p_oManager, p_sName) == p_sValue, 10000);
+            Assert.Equal(p_sValue, value(p_oManager, p_sName));
+        }
+
+        private static void waitForChange(List<string> p_changed, string p_sName)
+        {
+            SpinWait.SpinUntil(() => { lock (p_changed) return p_changed.Contains(p_sName); }, 10000);
+            lock (p_changed) Assert.Contains(p_sName, p_changed);
+        }
+
+        private static string value(ACommObjectManager p_oManager, string p_sName)
+        {
+            lock (p_oManager.m_lstLockedData)
+                return p_oManager.m_lstLockedData.FirstOrDefault(v => v.VariableName == p_sName)?.CurrentValue;
+        }
+
+        [Fact]
+        public void MTConnectValuesReachTheManagerAndAChangeIsReported()
+        {
+            var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
+            int nPort = FreePort();
+            agent.Start(nPort);
+            try
+            {
+                var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.MTConnect.ToString(), MappingsList = {
+                    new CStringDictionaryWDC("program_number", "http://{0}:{1}/current?path=//Device[@id=\"{2}\"]//DataItem[@type=\"PROGRAM\"]"),
+                    new CStringDictionaryWDC("part_count", "http://{0}:{1}/current?path=//Device[@id=\"{2}\"]//DataItem[@type=\"PART_COUNT\"]") } } };
+                var oManager = create(new CMTConnectManager("Mill 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.MTC,
+                    "[MTC.program_number] == \"O1234\" && [MTC.part_count] > 3 && [MTC.alarms] != \"\"", maps,
+                    "host", "127.0.0.1", "port", nPort.ToString(), "deviceid", "d1", "devicename", "VMC1");
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "program_number", "O1234");
+                    waitFor(oManager, "part_count", "17");
+                    agent.Set("partcount", "18");
+                    waitFor(oManager, "part_count", "18");
+                    waitForChange(changed, "part_count");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                agent.Stop();
+            }
+        }
+    }
+}
