@@ -98,5 +98,68 @@ namespace Elleza.Tests
                 agent.Stop();
             }
         }
+
+        [Fact]
+        public void HaasNGCValuesAndAlarmsReachTheManagerAndAChangeIsReported()
+        {
+            var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
+            int nPort = FreePort();
+            agent.Start(nPort);
+            try
+            {
+                var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.HaasNGC.ToString(), MappingsList = {
+                    new CStringDictionaryWDC("part_count_1", "http://{0}:{1}/current?path=//DataItem[@type=\"PART_COUNT\"]") } } };
+                var oManager = create(new CHaasNGCManager("Mill 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.HaasNGC,
+                    "[HaasNGC.part_count_1] > 3 && [HaasNGC.alarm_code] != \"\" && [HaasNGC.connect_time] != \"\"", maps,
+                    "host", "127.0.0.1", "port", nPort.ToString());
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "part_count_1", "17");
+                    waitFor(oManager, "alarm_code", "102");
+                    Assert.NotEmpty(value(oManager, "connect_time"));
+                    agent.Set("partcount", "18");
+                    waitForChange(changed, "part_count_1");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                agent.Stop();
+            }
+        }
+
+        [Fact]
+        public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
+        {
+            var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));
+            int nPort = FreePort();
+            gateway.Start(nPort);
+            try
+            {
+                var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
+                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\"", null,
+                    "host", "127.0.0.1", "port", nPort.ToString());
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "part_count_1", "42");
+                    waitFor(oManager, "program_number", "O1000");
+                    gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
+                    waitForChange(changed, "part_count_1");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                gateway.Stop();
+            }
+        }
     }
 }
