@@ -59,6 +59,17 @@ namespace Elleza.Tests
             lock (p_changed) Assert.Contains(p_sName, p_changed);
         }
 
+        // The EquipmentCommunicationSetting row of one equipment's source, as SQLiteSync keeps it.
+        private static void addSetting(int p_nEquipmentId, string p_sType, string p_sName, string p_sValue)
+        {
+            using (var connection = new Devart.Data.SQLite.SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Open();
+                Dapper.SqlMapper.Execute(connection, "INSERT INTO [Communication] VALUES (@id, 'Source', @type); INSERT INTO [EquipmentCommunication] VALUES (@id, @equipmentId, @id, 200); " +
+                    "INSERT INTO [EquipmentCommunicationSetting] VALUES (@id, @id, @name, @value)", new { id = p_nEquipmentId, equipmentId = p_nEquipmentId, type = p_sType, name = p_sName, value = p_sValue });
+            }
+        }
+
         private static string value(ACommObjectManager p_oManager, string p_sName)
         {
             lock (p_oManager.m_lstLockedData)
@@ -159,6 +170,93 @@ namespace Elleza.Tests
             finally
             {
                 gateway.Stop();
+            }
+        }
+
+        [Fact]
+        public void ModbusTCPRegistersAndCoilsReachTheManagerAndAChangeIsReported()
+        {
+            var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());
+            device.State.HoldingRegisters[0] = 1234;
+            device.State.Coils[3] = true;
+            int nPort = FreePort();
+            device.Start(nPort);
+            try
+            {
+                using (var connection = new Devart.Data.SQLite.SQLiteConnection("Data Source=" + g_sDatabase))
+                {
+                    connection.Open();
+                    Dapper.SqlMapper.Execute(connection, "INSERT INTO [CustomVariable] ([customVariableId], [customVariableName], [customVariableTypeId], [statusid]) VALUES (901, 'spindle_temp', 8, 1), (902, 'door_closed', 8, 1)");
+                }
+                Elleza.IXRORIO.Service.DXDB.DataCache.ClearCache(Elleza.IXRORIO.Service.DXDB.DataCache.CachedType.CustomVariableList);
+                var settings = new Elleza.IXRORIO.Core.DataContracts.Generic.ModbusTCPSettings();
+                settings.ModbusTCPAnalogCustomVariableSettings.Add(new Elleza.IXRORIO.Core.DataContracts.Generic.ModbusTCPAnalogCustomVariable { VariableId = 901, ModbusTCPAddress = "1", ReadFunction = "Read Holding Registers", DataType = "Int" });
+                settings.ModbusTCPDigitalCustomVariableSettings.Add(new Elleza.IXRORIO.Core.DataContracts.Generic.ModbusTCPDigitalCustomVariable { VariableId = 902, ModbusTCPAddress = "4", ReadFunction = "Read Coils" });
+                // Addresses are counted from 1 (register and coil 1 are wire addresses 0).
+                var sXml = Elleza.IXRORIO.Core.ExtensionMethods.ToXml(settings);
+                addSetting(61, "ModbusTCP", "ModbusTCPProperties", sXml);
+                var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.ModbusTCP.ModbusTCPManager("Press 1", Guid.NewGuid().ToString(), "61"), VPLCCommunicationProvider.ModbusTCP,
+                    "[ModbusTCP.spindle_temp] > 100 && [ModbusTCP.door_closed] == 1", null,
+                    "host", "127.0.0.1", "port", nPort.ToString(), "ModbusTCPProperties", sXml);
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "spindle_temp", "1234");
+                    waitFor(oManager, "door_closed", "1");
+                    lock (device.State)
+                        device.State.HoldingRegisters[0] = 1250;
+                    waitForChange(changed, "spindle_temp");
+                    Assert.Equal("1250", value(oManager, "spindle_temp"));
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                device.Stop();
+            }
+        }
+
+        [Fact]
+        public void SRCInputsReachTheManagerAndAMalformedReplyIsLoggedAndSkipped()
+        {
+            var device = new Devices.SRC.SRCDevice(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.SRC.SRCState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SRC", "state.json"))));
+            int nPort = FreePort();
+            device.Start(nPort);
+            try
+            {
+                var oManager = create(new Elleza.DX.Service.Communication.SRC.SRCTCPManager("Mill 2", Guid.NewGuid().ToString(), "62"), VPLCCommunicationProvider.SRC,
+                    "[SRC.X001] == \"H\" && [SRC.X003] == \"A\"", null, "host", "127.0.0.1", "port", nPort.ToString());
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "x001", "H");
+                    waitFor(oManager, "x003", "A");
+                    // A reply that does not start with X001: is logged as invalid; the values stay.
+                    List<string> fields;
+                    lock (device.State)
+                    {
+                        fields = device.State.Fields.ToList();
+                        device.State.Fields = new List<string> { "garbage" };
+                    }
+                    Thread.Sleep(3000);
+                    Assert.Equal("H", value(oManager, "x001"));
+                    lock (device.State)
+                        device.State.Fields = fields;
+                    device.Set("X001", "L");
+                    waitFor(oManager, "x001", "L");
+                    waitForChange(changed, "x001");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                device.Stop();
             }
         }
     }
