@@ -28,13 +28,18 @@ namespace Elleza.Tests
         // CreateSource as CCommandManager calls it, with the settings of the EquipmentCommunicationSetting rows.
         private static ACommObjectManager create(ACommObjectManager p_oManager, VPLCCommunicationProvider p_enumProvider, string p_sFormula, HashSet<CMapWDC> p_maps, params string[] p_settings)
         {
+            return create(p_oManager, p_enumProvider, p_sFormula, "", p_maps, p_settings);
+        }
+
+        private static ACommObjectManager create(ACommObjectManager p_oManager, VPLCCommunicationProvider p_enumProvider, string p_sFormula, string p_sDataListenerName, HashSet<CMapWDC> p_maps, params string[] p_settings)
+        {
             var oCommObject = new CCommObjectWDC { Provider = p_enumProvider, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 200 };
             for (int i = 0; i < p_settings.Length; i += 2)
                 oCommObject.ConnectionDictList.Add(new CStringDictionaryWDC(p_settings[i], p_settings[i + 1]));
             if (p_maps != null)
                 foreach (var map in p_maps)
                     oCommObject.MapHashSet.Add(map);
-            p_oManager.CreateSource(oCommObject, new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "e", Formula = p_sFormula } }, new Dictionary<string, string>());
+            p_oManager.CreateSource(oCommObject, new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "e", Formula = p_sFormula, DataListenerName = p_sDataListenerName } }, new Dictionary<string, string>());
             return p_oManager;
         }
 
@@ -257,6 +262,53 @@ namespace Elleza.Tests
             finally
             {
                 device.Stop();
+            }
+        }
+
+        [Fact]
+        public void DornierTelegramsReachTheManagerAndAChangeIsReported()
+        {
+            // The loom connects to the Dornier servers' fixed ports (12200 and 12201) on this machine.
+            var loom = new Devices.Dornier.DornierLoom(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Dornier.LoomState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dornier", "state.json"))));
+            var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.Dornier,
+                "[Dornier.loom_speed] > 0 && [Dornier.cycle_status] == 1", null, "host", "127.0.0.1", "machinenumber", "7");
+            var changed = start(oManager);
+            try
+            {
+                loom.Start("127.0.0.1", 12200);
+                waitFor(oManager, "loom_speed", "600");
+                Assert.NotNull(value(oManager, "cycle_status"));
+                lock (loom.State)
+                    loom.State.Replies[42] = "2A 00 01 02 BC";
+                waitFor(oManager, "loom_speed", "700");
+                waitForChange(changed, "loom_speed");
+            }
+            finally
+            {
+                oManager.Stop();
+                Elleza.DX.Common.Dornier.Communication.DornierServerManager.Instance.Stop();
+            }
+        }
+
+        [Fact]
+        public void DataListenerTCPLinesReachTheManagerAndAChangeIsReported()
+        {
+            int nPort = FreePort();
+            var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerTCPManager("Scale 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.ListenerTCP,
+                "[ListenerTCP.tcp_data] > 0", "Scale 1", null, "host", "127.0.0.1", "port", nPort.ToString(), "name", "Scale 1", "terminationstring", "\r\n");
+            var changed = start(oManager);
+            try
+            {
+                var sender = new Devices.DataListener.DataListenerSender(new Devices.DataListener.SenderState { IntervalMs = 300, Messages = { "42,OK\r\n", "43,NOK\r\n" } });
+                sender.Start("127.0.0.1", nPort);
+                waitFor(oManager, "tcp_data", "43");
+                waitForChange(changed, "tcp_data");
+                lock (oManager.m_lstLockedData)
+                    Assert.Equal("NOK", oManager.m_lstLockedData.Single(v => v.VariableName == "tcp_data").AdditionalData);
+            }
+            finally
+            {
+                oManager.Stop();
             }
         }
     }
