@@ -311,5 +311,22 @@ namespace Elleza.Tests
                 oManager.Stop();
             }
         }
+
+        [Fact]
+        public void DataListenerSerialLineReachesTheListenerVariable()
+        {
+            // Mono's SerialPort opens no pseudo-terminal (its modem-signal ioctls fail) and never raises DataReceived, so
+            // the line is handed to the manager where its DataReceived handler hands it on.
+            var oManager = (Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager)create(new Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager("Gauge 1", Guid.NewGuid().ToString()),
+                VPLCCommunicationProvider.ListenerSerial, "[Listener.tcp_data] > 0", "Gauge 1", null, "portname", "/dev/ttyS9", "name", "Gauge 1", "terminationstring", "\r\n");
+            var changed = new List<string>();
+            oManager.ProviderVariablesChanged += (s, e) => changed.AddRange(e.Variables.Variables.Select(v => v.VariableName));
+            oManager.AssignValueToVariable("7.5,mm");
+            oManager.AssignValueToVariable("7.6,mm");
+
+            Assert.Equal("7.6", value(oManager, "tcp_data"));
+            Assert.Equal("mm", oManager.m_lstLockedData.Single().AdditionalData);
+            Assert.Contains("tcp_data", changed);
+        }
     }
 }
