@@ -116,6 +116,25 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void UnreachableHttpDevicesMarkTheConnectionFailed()
+        {
+            int nPort = FreePort();
+            var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.MTConnect.ToString(), MappingsList = {
+                new CStringDictionaryWDC("part_count", "http://{0}:{1}/current?path=//Device[@id=\"{2}\"]//DataItem[@type=\"PART_COUNT\"]") } } };
+            var mtc = create(new CMTConnectManager("Mill 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.MTC, "[MTC.part_count] > 3", maps,
+                "host", "127.0.0.1", "port", nPort.ToString(), "deviceid", "d1", "devicename", "VMC1");
+            var okuma = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
+                "[OkumaTHINC.part_count_1] > 3", null, "host", "127.0.0.1", "port", nPort.ToString());
+
+            // A mapped value reads NONE; Okuma's ping fails, so its reads return nothing.
+            Assert.Equal("NONE", mtc.RequestValue(mtc.m_lstLockedData.Single(), 2000));
+            Assert.True(mtc.ConnectionFail);
+            okuma.Open();
+            Assert.Equal(VPLCCommunicationState.Faulted, okuma.ConnectionState);
+            Assert.Equal("", okuma.RequestValue(okuma.m_lstLockedData.Single(), 2000));
+        }
+
+        [Fact]
         public void HaasNGCValuesAndAlarmsReachTheManagerAndAChangeIsReported()
         {
             var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
