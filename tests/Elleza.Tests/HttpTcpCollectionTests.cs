@@ -168,6 +168,40 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void TMACValuesReachTheManagerAndAChangeIsReported()
+        {
+            // The manager reads each TMAC item from the attribute Device_XElement of the one child of the event named after it.
+            var tmchyd = new Devices.MTConnect.DataItem { Id = "t1", Name = "tmchyd", Type = "TOOL_MONITOR", Entries = { new Devices.MTConnect.Entry { Name = "Value", Attributes = { { "Device_XElement", "5" } } } } };
+            var agent = new Devices.MTConnect.MTConnectAgent(new Devices.MTConnect.AgentState { Devices = { new Devices.MTConnect.Device { Id = "tm", Name = "TMAC1", DataItems = { tmchyd } } } });
+            int nPort = FreePort();
+            agent.Start(nPort);
+            try
+            {
+                var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.Caron_TMAC.ToString(), MappingsList = { new CStringDictionaryWDC("tmchyd", "@name='tmchyd'") } } };
+                var oManager = create(new CTMACManager("Mill 3", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.TMAC,
+                    "[TMAC.tmchyd] > 0 && [TMAC.connect_time] != \"\"", maps, "host", "127.0.0.1", "port", nPort.ToString(), "devicename", "TMAC1");
+                var changed = start(oManager);
+                try
+                {
+                    waitFor(oManager, "tmchyd", "5");
+                    Assert.NotEmpty(value(oManager, "connect_time"));
+                    lock (agent.State)
+                        tmchyd.Entries[0].Attributes["Device_XElement"] = "6";
+                    waitFor(oManager, "tmchyd", "6");
+                    waitForChange(changed, "tmchyd");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                agent.Stop();
+            }
+        }
+
+        [Fact]
         public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
         {
             var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));

@@ -398,9 +398,6 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
         private string getTMACParseDataItems()
         {
-            // This call overwrites the dictionary with fixed values before formatting, so the
-            // output never reflects the REST response.
-            setSimTMACVariablesIntoDictionary();
             StringBuilder sb = new StringBuilder();
             string retVal = string.Empty;
 
