@@ -75,10 +75,12 @@ namespace Elleza.Tests
             }
         }
 
+        // The value as the expression engine reads it from the manager.
         private static string value(ACommObjectManager p_oManager, string p_sName)
         {
-            lock (p_oManager.m_lstLockedData)
-                return p_oManager.m_lstLockedData.FirstOrDefault(v => v.VariableName == p_sName)?.CurrentValue;
+            var variable = new CVPLCVariable("[" + p_oManager.CommunicationProvider + "." + p_sName + "]");
+            p_oManager.AssignVariableValue(variable, variable.Parameters, variable.Provider);
+            return variable.Value;
         }
 
         [Fact]
