@@ -1,9 +1,9 @@
 // Stand-in for FANUC's FOCAS library class Focas1 (Fwlib32), which is not available here.
 // It simulates one controller whose values come from the run's input: a text file of "key=value" lines,
 // named by the environment variable FOCAS1_INPUT (default: Focas1.txt in the working directory), read again
-// on each cnc_allclibhndl3 (PMC and macro writes stay over it, as in a controller's memory). A key is the function name without its prefix, then the struct's field path
-// (e.g. "sysinfo.cnc_type=30", "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated,
-// and a program to upload is "upload.<name>=<text>" with \n for line ends (upstart3 names it O<number>).
+// on each cnc_allclibhndl3 (PMC and macro writes stay over it, as in a controller's memory). A key is the
+// function name without its prefix, then the struct's field path (e.g. "sysinfo.cnc_type=30",
+// "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated, and a program to upload is "upload.<name>=<text>" (upstart3 names it O<number>); in texts \n ends a line.
 // A missing file answers EW_SOCKET like an unreachable controller; missing keys read as zero or empty.
 using System;
 using System.Collections.Generic;
@@ -115,7 +115,7 @@ public class Focas1
     {
         if (Check(p_hHandle) != EW_OK)
             return (short)focas_ret.EW_HANDLE;
-        string sText = Value(p_sKey) ?? "";
+        string sText = (Value(p_sKey) ?? "").Replace("\\n", "\n");
         p_nLength = Math.Min(sText.Length, Math.Min(p_buffer.Length, p_nLength));
         sText.CopyTo(0, p_buffer, 0, p_nLength);
         return EW_OK;
