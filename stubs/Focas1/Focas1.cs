@@ -3,7 +3,8 @@
 // named by the environment variable FOCAS1_INPUT (default: Focas1.txt in the working directory), read again
 // on each cnc_allclibhndl3 (PMC and macro writes stay over it, as in a controller's memory). A key is the
 // function name without its prefix, then the struct's field path (e.g. "sysinfo.cnc_type=30",
-// "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated, and a program to upload is "upload.<name>=<text>" (upstart3 names it O<number>); in texts \n ends a line.
+// "rdmacro.500.mcr_val=1234", "statinfo.run=3"); arrays are comma separated, and a program to upload is
+// "upload.<name>=<text>" (upstart3 names it O<number>); in texts \n ends a line.
 // A missing file answers EW_SOCKET like an unreachable controller; missing keys read as zero or empty.
 using System;
 using System.Collections.Generic;
