@@ -129,6 +129,7 @@ namespace Elleza.Tests
         [Fact]
         public void OpcUaEndpointThatDoesNotExistLeavesTheValueEmpty()
         {
+            // The client's certificates are there; nobody serves the endpoint asked for.
             opcServer();
             var oManager = new COPCUAManager("Mill 1", Guid.NewGuid().ToString());
             m_oManager = oManager;
