@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Elleza.DX.Common;
@@ -8,6 +9,7 @@ using Elleza.DX.LogicEngine;
 using Elleza.DX.Service.Communication.Messaging;
 using Elleza.DX.Service.License;
 using Elleza.IXRORIO.Core.DataContracts;
+using Elleza.IXRORIO.Service.DXService.Communication;
 using static Elleza.IXRORIO.Core.LicenseEnums;
 
 namespace Elleza.DX.Service.Communication
@@ -124,12 +126,13 @@ namespace Elleza.DX.Service.Communication
                     return;
                 }
 
-                bool bResult = CExpression.Evaluate(p_oExpression.Formula, valueOf).ToBoolean();
+                Func<CVPLCVariable, string> fnValue = v => valueOf(v, p_oExpression.DataListenerName);
+                bool bResult = CExpression.Evaluate(p_oExpression.Formula, fnValue).ToBoolean();
                 DXLogger.Equipment($"Expression [{p_oExpression.ExpressionName}] is {bResult}", m_sCommandName, LogHelper.EquipmentAppenderType.Expression, m_sCommandGuid);
 
                 if (bResult)
                 {
-                    send(p_oExpression.TrueReturn, p_oExpression.TrueTarget);
+                    send(p_oExpression.TrueReturn, p_oExpression.TrueTarget, fnValue);
                     if (!string.IsNullOrWhiteSpace(p_oExpression.MessagingTemplateName))
                     {
                         sendMessagingTemplate(p_oExpression);
@@ -138,7 +141,7 @@ namespace Elleza.DX.Service.Communication
                 }
                 else
                 {
-                    send(p_oExpression.FalseReturn, p_oExpression.FalseTarget);
+                    send(p_oExpression.FalseReturn, p_oExpression.FalseTarget, fnValue);
                 }
             }
             catch (Exception ex)
@@ -147,11 +150,11 @@ namespace Elleza.DX.Service.Communication
             }
         }
 
-        private void send(string p_sReturn, string p_sTarget)
+        private void send(string p_sReturn, string p_sTarget, Func<CVPLCVariable, string> p_fnValue)
         {
             if (string.IsNullOrWhiteSpace(p_sReturn)) { return; }
 
-            string sSend = CExpression.ResolveParameters(p_sReturn, valueOf);
+            string sSend = CExpression.ResolveParameters(p_sReturn, p_fnValue);
             VPLCCommunicationProvider enumTarget = new CVPLCVariable(string.IsNullOrWhiteSpace(p_sTarget) ? sSend : p_sTarget).Provider;
             foreach (ACommObjectManager oTarget in m_lstTargets.Where(t => t.Provider == enumTarget || t.CommunicationProvider == enumTarget))
             {
@@ -176,13 +179,17 @@ namespace Elleza.DX.Service.Communication
         }
 
         /// <summary>
-        /// The first source holding the variable gives its value; "" when none does.
+        /// The first source that collects the variable (as its CreateSource decided, e.g. a
+        /// [Listener.data] of the "Data Entry" listener is the DataEntry source's) and holds a value
+        /// for it gives its value; "" when none does.
         /// </summary>
-        private string valueOf(CVPLCVariable p_oVariable)
+        private string valueOf(CVPLCVariable p_oVariable, string p_sDataListenerName)
         {
             foreach (ACommObjectManager oSource in m_lstSources)
             {
-                oSource.AssignVariableValue(p_oVariable, p_oVariable.Parameters, p_oVariable.Provider);
+                IEqualityComparer oComparer = oSource.Provider == VPLCCommunicationProvider.DCI ? new DCIProviderComparer() : new DefaultProviderComparer();
+                if (!oSource.IsVariableSupported(p_oVariable, oSource.CommunicationProvider, p_sDataListenerName, oComparer)) { continue; }
+                oSource.AssignVariableValue(p_oVariable, p_oVariable.Parameters, oSource.Provider);
                 if (!string.IsNullOrEmpty(p_oVariable.Value)) { break; }
             }
             return p_oVariable.Value;

@@ -308,7 +308,8 @@ namespace Elleza.DX.Service.Communication
                                 break;
                             case VPLCCommunicationProvider.System:
                                 oCommObjectMgr = new CSystemManager(m_sCommandName, m_sCommandGuid);
-                                break;                        }
+                                break;
+                        }
 
                         if (oCommObjectMgr != null)
                         {

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Dapper;
+using Devart.Data.SQLite;
+using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.DX.Service.Communication.DataEntry;
+using Elleza.DX.Service.Communication.PCSDB;
+using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using Elleza.IXRORIO.Service.DXService.WCF;
+using Elleza.IXRORIO.Service.DXDB;
+using Xunit;
+using static Elleza.IXRORIO.Core.LicenseEnums;
+
+namespace Elleza.Tests
+{
+    /// <summary>
+    /// The command engine (job 17): a command's sources, expressions and targets. The machine start
+    /// is licence-gated and the REST stand-in issues no licence, so the managers are driven directly
+    /// behind the gate.
+    /// </summary>
+    public class CommandEngineTests : DxServiceRestFixture
+    {
+        private const string EQUIPMENT_ID = "1";
+
+        public CommandEngineTests()
+        {
+            new SettingDB().GetSettingValue(SettingDB.DXServiceID, 0); // the first connection makes the schema
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("DELETE FROM [UploadQueue]; DELETE FROM [Equipment]; DELETE FROM [EquipmentStatusType]; DELETE FROM [EquipmentStatus]; DELETE FROM [CurrentEquipmentStatus]; " +
+                    "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1'); " +
+                    "INSERT INTO [EquipmentStatusType] ([equipmentStatusTypeID], [equipmentStatusTypeName_ResourceKey], [equipmentStatusTypeStart], [equipmentStatusTypeEnd]) VALUES (1, 'EquipmentStatusTypeName.InCycle', 'SI_Cycle_Start', 'SI_Cycle_End'); " +
+                    "INSERT INTO [EquipmentStatus] ([equipmentStatusID], [equipmentStatusTypeID], [equipmentStatusIdentifier], [equipmentStatusDescription], [statusID]) VALUES (1, 1, 'CYCLE', 'In cycle', 1)");
+            }
+            DataCache.ClearCache(DataCache.CachedType.EquipmentList);
+        }
+
+        internal static CVPLCCommandWDC command(VPLCCommunicationProvider p_enumSource, VPLCCommunicationProvider p_enumTarget, CExpressionWDC p_oExpression, params CStringDictionaryWDC[] p_arrSourceSettings)
+        {
+            var oCommand = new CVPLCCommandWDC { Name = "Mill 1", GUID = Guid.NewGuid().ToString(), EquipmentID = EQUIPMENT_ID };
+            var oSource = new CCommObjectWDC { Provider = p_enumSource, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 200 };
+            oSource.ConnectionDictList.AddRange(p_arrSourceSettings);
+            oCommand.CommObjectList.Add(oSource);
+            oCommand.CommObjectList.Add(new CCommObjectWDC { Provider = p_enumTarget, ProviderRole = VPLCCommunicationProviderRole.Target });
+            oCommand.ExpressionList.Add(p_oExpression);
+            return oCommand;
+        }
+
+        [Fact]
+        public void MachineStartIsRefusedWithoutEquipmentLicence()
+        {
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[PCSDB.current_time] > 0", TrueReturn = "[PCSDB.send_start_cycle]" };
+            var oCommand = new CCommandManager(command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.PCSDB, oExpression));
+
+            oCommand.Start();
+
+            Assert.Equal(VPLCCommunicationState.Faulted, oCommand.CommunicationState);
+            Assert.Equal(0, queued("UploadQueue"));
+        }
+
+        [Fact]
+        public void SourceVariableChangeDrivesAnExpressionThatWritesTheTarget()
+        {
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[PCSDB.current_timestamp] <> |''| && (1 + 2) * 2 >= 6", TrueReturn = "[PCSDB.send_start_cycle]" };
+            var oCommand = command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.PCSDB, oExpression);
+            var oSource = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
+            var oTarget = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            oTarget.CreateTarget(oCommand.CommObjectList[1]);
+            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
+            {
+                EquipmentLicense = LicenseType.HistoryAndDataStorage
+            };
+
+            oExpressions.Start();
+            oSource.Start();
+            try
+            {
+                // current_timestamp changes at every poll; its first change evaluates the expression.
+                Assert.True(SpinWait.SpinUntil(() => queued("UploadQueue") > 0, 10000));
+            }
+            finally
+            {
+                oSource.Stop();
+                oExpressions.Stop();
+            }
+            Assert.Contains("EquipmentStatus", new UploadQueueDB().GetAllPendingRequests(10).First().message);
+        }
+        [Fact]
+        public void DataEntryRequestReachesItsManagerAndItsExpression()
+        {
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "entry", DataListenerName = "Data Entry", Formula = "[Listener.data] == |'START42'|", TrueReturn = "[PCSDB.send_start_cycle]" };
+            var oCommand = command(VPLCCommunicationProvider.DataEntry, VPLCCommunicationProvider.PCSDB, oExpression);
+            var oSource = new DataEntryManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
+            var oTarget = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            oTarget.CreateTarget(oCommand.CommObjectList[1]);
+            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
+            {
+                EquipmentLicense = LicenseType.HistoryAndDataStorage
+            };
+            oExpressions.Start();
+            try
+            {
+                // Another equipment's request is not this manager's.
+                Assert.True(new DxProxyService().ProcessDataEntryRequest(new DataEntryRequest { EquipmentID = 2, Command = "START", Data = "42" }));
+                Assert.Equal(string.Empty, oSource.m_lstLockedData.Single().CurrentValue);
+
+                Assert.True(new DxProxyService().ProcessDataEntryRequest(new DataEntryRequest { EquipmentID = 1, Command = "START", Data = "42" }));
+                Assert.Equal("START42", oSource.m_lstLockedData.Single().CurrentValue);
+                Assert.Equal(1, queued("UploadQueue"));
+            }
+            finally
+            {
+                oExpressions.Stop();
+                oSource.Close();
+            }
+        }
+    }
+}
