@@ -10,6 +10,7 @@ using Elleza.DX.Service.Communication;
 using Elleza.DX.Service.Communication.DataEntry;
 using Elleza.DX.Service.Communication.PCSDB;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
+using Elleza.IXRORIO.Service.DXService.Communication.Script;
 using Elleza.IXRORIO.Service.DXService.WCF;
 using Elleza.IXRORIO.Service.DXDB;
 using Xunit;
@@ -31,7 +32,8 @@ namespace Elleza.Tests
             new SettingDB().GetSettingValue(SettingDB.DXServiceID, 0); // the first connection makes the schema
             using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
             {
-                connection.Execute("DELETE FROM [UploadQueue]; DELETE FROM [Equipment]; DELETE FROM [EquipmentStatusType]; DELETE FROM [EquipmentStatus]; DELETE FROM [CurrentEquipmentStatus]; " +
+                connection.Execute("DELETE FROM [UploadQueue]; DELETE FROM [Equipment]; DELETE FROM [EquipmentStatusType]; DELETE FROM [EquipmentStatus]; DELETE FROM [CurrentEquipmentStatus]; DELETE FROM [Plant]; " +
+                    "INSERT INTO [Plant] ([plantId], [plantName], [timeZone]) VALUES (1, 'Plant 1', 'UTC'); " +
                     "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1'); " +
                     "INSERT INTO [EquipmentStatusType] ([equipmentStatusTypeID], [equipmentStatusTypeName_ResourceKey], [equipmentStatusTypeStart], [equipmentStatusTypeEnd]) VALUES (1, 'EquipmentStatusTypeName.InCycle', 'SI_Cycle_Start', 'SI_Cycle_End'); " +
                     "INSERT INTO [EquipmentStatus] ([equipmentStatusID], [equipmentStatusTypeID], [equipmentStatusIdentifier], [equipmentStatusDescription], [statusID]) VALUES (1, 1, 'CYCLE', 'In cycle', 1)");
@@ -118,6 +120,39 @@ namespace Elleza.Tests
             {
                 oExpressions.Stop();
                 oSource.Close();
+            }
+        }
+        [Fact]
+        public void ScriptSourceReturnsItsComputedValues()
+        {
+            const string SCRIPT = "using System.Collections.Generic;\n" +
+                "public class DataXchangeScript {\n" +
+                "    private int m_nCount;\n" +
+                "    public Dictionary<string, string> Process(Dictionary<string, string> vars) {\n" +
+                "        m_nCount++;\n" +
+                "        return new Dictionary<string, string> { { \"[Script.count]\", m_nCount.ToString() }, { \"[Script.machine]\", vars[\"[PCSDB.equipment]\"].ToUpper() } };\n" +
+                "    }\n" +
+                "}\n";
+            DataCache.UpdateList(DataCache.CachedType.DXFile, new List<DxFile> { new DxFile { DxFileId = 7, DxFileContent = System.Text.Encoding.UTF8.GetBytes(SCRIPT) } });
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "script", Formula = "[Script.count] > 1 && [Script.machine] == |'MILL 1'|" };
+            var oCommand = command(VPLCCommunicationProvider.Script, VPLCCommunicationProvider.PCSDB, oExpression, new CStringDictionaryWDC("ScriptID", "7"), new CStringDictionaryWDC("timeout", "20"));
+            var oSource = new ScriptManager(oCommand.Name, oCommand.GUID, new CCommandManager(oCommand, EQUIPMENT_ID));
+            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
+            var lstChanged = new List<string>();
+            oSource.ProviderVariablesChanged += (sender, e) => { lock (lstChanged) lstChanged.AddRange(e.Variables.Variables.Select(x => x.VariableName)); };
+
+            oSource.Start();
+            try
+            {
+                // The first value of a variable is no change: the count changes from the second run on.
+                Assert.True(SpinWait.SpinUntil(() => { lock (lstChanged) return lstChanged.Contains("count"); }, 30000));
+                var dicValues = oSource.m_lstLockedData.ToDictionary(x => x.VariableName, x => x.CurrentValue);
+                Assert.True(int.Parse(dicValues["count"]) > 1);
+                Assert.Equal("MILL 1", dicValues["machine"]);
+            }
+            finally
+            {
+                oSource.Stop();
             }
         }
     }

@@ -85,6 +85,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             cp.GenerateExecutable = false;
             cp.GenerateInMemory = true;
             cp.CompilerOptions = "/optimize";
+            // Mono keeps the facades (System.IO.dll, System.Runtime.dll ...) apart from the runtime
+            // directory, where its compiler does not look for them.
+            string sFacades = System.IO.Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "Facades");
+            if (System.IO.Directory.Exists(sFacades))
+            {
+                cp.CompilerOptions += " /lib:\"" + sFacades + "\"";
+            }
 
             return codeProvider.CompileAssemblyFromSource(cp, m_script);
         }
