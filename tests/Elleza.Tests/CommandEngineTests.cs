@@ -8,6 +8,7 @@ using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.DX.Service.Communication.DataEntry;
+using Elleza.DX.Service.Communication.Messaging;
 using Elleza.DX.Service.Communication.PCSDB;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXService.Communication.Script;
@@ -32,7 +33,7 @@ namespace Elleza.Tests
             new SettingDB().GetSettingValue(SettingDB.DXServiceID, 0); // the first connection makes the schema
             using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
             {
-                connection.Execute("DELETE FROM [UploadQueue]; DELETE FROM [Equipment]; DELETE FROM [EquipmentStatusType]; DELETE FROM [EquipmentStatus]; DELETE FROM [CurrentEquipmentStatus]; DELETE FROM [Plant]; " +
+                connection.Execute("DELETE FROM [UploadQueue]; DELETE FROM [Equipment]; DELETE FROM [EquipmentStatusType]; DELETE FROM [EquipmentStatus]; DELETE FROM [CurrentEquipmentStatus]; DELETE FROM [Plant]; DELETE FROM [MessagingTemplate]; " +
                     "INSERT INTO [Plant] ([plantId], [plantName], [timeZone]) VALUES (1, 'Plant 1', 'UTC'); " +
                     "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1'); " +
                     "INSERT INTO [EquipmentStatusType] ([equipmentStatusTypeID], [equipmentStatusTypeName_ResourceKey], [equipmentStatusTypeStart], [equipmentStatusTypeEnd]) VALUES (1, 'EquipmentStatusTypeName.InCycle', 'SI_Cycle_Start', 'SI_Cycle_End'); " +
@@ -154,6 +155,45 @@ namespace Elleza.Tests
             {
                 oSource.Stop();
             }
+        }
+        [Fact]
+        public void MessagingTemplateBecomesAQueuedMessageAndWaitsForTheLicence()
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("INSERT INTO [MessagingTemplate] ([messagingTemplateId], [messagingTemplateName], [messageSubject], [messageBody]) VALUES (3, 'Alarm', 'Alarm on [Listener.Equipment]', 'Raised at [PCSDB.current_timestamp]')");
+            }
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "alarm", Formula = "[PCSDB.current_timestamp] <> |''|", MessagingTemplateName = "Alarm", MessagingTemplateAliasName = "shift lead" };
+            var oCommand = command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.EmailTarget, oExpression);
+            var oSource = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
+            var oTarget = new MessagingTargetManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID, VPLCCommunicationProvider.EmailTarget);
+            oTarget.CreateTarget(oCommand.CommObjectList[1]);
+            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
+            {
+                EquipmentLicense = LicenseType.HistoryAndDataStorage
+            };
+            oExpressions.Start();
+            // Handlers run in the order they were added: this one after the expression's.
+            int nChanges = 0;
+            oSource.ProviderVariablesChanged += (sender, e) => Interlocked.Increment(ref nChanges);
+            oSource.Start();
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => nChanges > 0, 10000));
+            }
+            finally
+            {
+                oSource.Stop();
+                oExpressions.Stop();
+            }
+            // The equipment has no messaging licence: the template is not sent.
+            Assert.Equal(0, queued("UploadQueue"));
+
+            oTarget.InsertSendMessageRequest(new EquipmentDB().GetMessagingTemplateByName("Alarm"));
+
+            var sMessage = new UploadQueueDB().GetAllPendingRequests(10).Single().message;
+            Assert.Contains("Alarm on [Listener.Equipment]", sMessage);
         }
     }
 }
