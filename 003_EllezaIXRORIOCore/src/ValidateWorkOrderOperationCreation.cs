@@ -10,9 +10,6 @@ namespace Elleza.IXRORIO.Core
         WorkOrderOperation = 2,
         OperationExists = 3,
         OperationNotExists = 4,
-        WorkOrderNotExists = 5,
-        Allowed = 6,
-        NotUniqueWorkOrderNumber = 7,
-        NotUniqueWorkOrderOperationNumber = 8
+        WorkOrderNotExists = 5
     }
 }

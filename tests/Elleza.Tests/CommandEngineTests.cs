@@ -39,7 +39,11 @@ namespace Elleza.Tests
                     "INSERT INTO [EquipmentStatusType] ([equipmentStatusTypeID], [equipmentStatusTypeName_ResourceKey], [equipmentStatusTypeStart], [equipmentStatusTypeEnd]) VALUES (1, 'EquipmentStatusTypeName.InCycle', 'SI_Cycle_Start', 'SI_Cycle_End'); " +
                     "INSERT INTO [EquipmentStatus] ([equipmentStatusID], [equipmentStatusTypeID], [equipmentStatusIdentifier], [equipmentStatusDescription], [statusID]) VALUES (1, 1, 'CYCLE', 'In cycle', 1)");
             }
-            DataCache.ClearCache(DataCache.CachedType.EquipmentList);
+            // Every list cached by an earlier test was read before the rows above.
+            foreach (DataCache.CachedType enumType in Enum.GetValues(typeof(DataCache.CachedType)))
+            {
+                DataCache.ClearCache(enumType);
+            }
         }
 
         internal static CVPLCCommandWDC command(VPLCCommunicationProvider p_enumSource, VPLCCommunicationProvider p_enumTarget, CExpressionWDC p_oExpression, params CStringDictionaryWDC[] p_arrSourceSettings)
@@ -194,6 +198,34 @@ namespace Elleza.Tests
 
             var sMessage = new UploadQueueDB().GetAllPendingRequests(10).Single().message;
             Assert.Contains("Alarm on [Listener.Equipment]", sMessage);
+        }
+        [Fact]
+        public void PcsdbTargetEventsReachTheUploadQueue()
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("DELETE FROM [PartNumber]; DELETE FROM [PartCountType]; DELETE FROM [PartCount]; DELETE FROM [WorkOrder]; DELETE FROM [WorkOrderOperation]; DELETE FROM [CurrentEquipmentPart]; DELETE FROM [CurrentEquipmentPartCount]; " +
+                    "INSERT INTO [EquipmentStatusType] ([equipmentStatusTypeID], [equipmentStatusTypeName_ResourceKey], [equipmentStatusTypeStart], [equipmentStatusTypeEnd]) VALUES (3, 'EquipmentStatusTypeName.UnplannedDowntime', 'SI_Unplanned_DT_Start', 'SI_Unplanned_DT_End'); " +
+                    "INSERT INTO [EquipmentStatus] ([equipmentStatusID], [equipmentStatusTypeID], [equipmentStatusIdentifier], [equipmentStatusDescription], [statusID]) VALUES (3, 3, 'UDT', 'Unplanned downtime', 1); " +
+                    "INSERT INTO [PartNumber] ([partNumberId], [partNumber], [statusID]) VALUES (1, 'A-100', 1); " +
+                    "INSERT INTO [PartCountType] ([partCountTypeID], [partCountTypeName_resourceKey]) VALUES (1, 'PartCount.GoodPart'); " +
+                    "INSERT INTO [PartCount] ([partCountId], [partCountTypeId], [partCountIdentifier]) VALUES (1, 1, 'GOOD'); " +
+                    "INSERT INTO [WorkOrder] ([workOrderNumber], [partNumber], [buildQuantity], [statusId]) VALUES ('WO-1', 'A-100', 10, 1); " +
+                    "INSERT INTO [WorkOrderOperation] ([equipmentId], [workOrderNumber], [operation], [partCountPerCycle], [statusId]) VALUES (1, 'WO-1', '10', 1, 1)");
+            }
+            foreach (DataCache.CachedType enumType in Enum.GetValues(typeof(DataCache.CachedType)))
+            {
+                DataCache.ClearCache(enumType);
+            }
+            var oTarget = new PCSDBManager("Mill 1", Guid.NewGuid().ToString(), EQUIPMENT_ID);
+            oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.PCSDB, ProviderRole = VPLCCommunicationProviderRole.Target });
+
+            foreach (string sSend in new[] { "[PCSDB.send_unplanned_DT_start]", "[PCSDB.send_part_start]{A-100}", "[PCSDB.send_add_good_part]{3}", "[PCSDB.send_wo_start]{WO-1,10}" })
+            {
+                int nQueued = queued("UploadQueue");
+                oTarget.Send(sSend);
+                Assert.True(queued("UploadQueue") > nQueued, sSend + " queued nothing");
+            }
         }
     }
 }

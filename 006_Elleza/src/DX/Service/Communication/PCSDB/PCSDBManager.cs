@@ -2358,8 +2358,8 @@ namespace Elleza.DX.Service.Communication.PCSDB
         }
 
         /// <summary>
-        /// Allowed passes straight through. For a non-unique work order number or operation number,
-        /// the REST service decides, and a refusal throws. Any other result returns false, and the
+        /// An existing operation (None) passes straight through. For a work order or operation not
+        /// held locally, the REST service decides whether it may be created, and a refusal throws. Any other result returns false, and the
         /// start is then skipped without error.
         /// </summary>
         private bool allowAddWorkOrderOperation(int p_equipmentId, string p_workOrderNumber, string p_operationNumber)
@@ -2370,17 +2370,17 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
             switch (validationResult)
             {
-                case ValidateWorkOrderOperationCreation.Allowed:
+                case ValidateWorkOrderOperationCreation.None:
                     isAllowed = true;
                     break;
-                case ValidateWorkOrderOperationCreation.NotUniqueWorkOrderNumber:
+                case ValidateWorkOrderOperationCreation.WorkOrder:
                     isAllowed = validateWorkOrderCreation(p_workOrderNumber);
                     if (!isAllowed)
                     {
                         throw new CParameterException("Work Order can not be added");
                     }
                     break;
-                case ValidateWorkOrderOperationCreation.NotUniqueWorkOrderOperationNumber:
+                case ValidateWorkOrderOperationCreation.WorkOrderOperation:
                     W.Equipment eq = m_equipmentDB.GetEquipmentByID(p_equipmentId);
                     isAllowed = validateWorkOrderOperationCreation(p_workOrderNumber, p_operationNumber, eq.equipmentName);
                     if (!isAllowed)
