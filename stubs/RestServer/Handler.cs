@@ -37,7 +37,7 @@ namespace RestServer
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
             "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {
@@ -182,6 +182,11 @@ namespace RestServer
                     var idName = idProperty(g_syncTypes[p_sName]);
                     return typedList(g_syncTypes[p_sName], items(g_syncTypes[p_sName].Name).Where(o => same(p_args[1], "True") || !synced.Contains(o.GetValue(idName, StringComparison.OrdinalIgnoreCase)?.ToString())))
                         .ToCompressedStream();
+                case "GetEquipmentConfigurationStream":
+                    // The command configurations (EquipmentCommandConfiguration) of the equipment ids sent.
+                    var configurationIds = ((IEnumerable)p_args[0]).Cast<object>().Select(t => t.ToString()).ToList();
+                    return typedList(typeof(Elleza.IXRORIO.Core.DataContracts.Generic.EquipmentCommandConfiguration), items("EquipmentCommandConfiguration")
+                        .Where(o => configurationIds.Contains(o["EquipmentId"]?.ToString()))).ToCompressedStream();
                 case "UpdatePartNumberSyncTable":
                 case "UpdateIdealTimeSyncTable":
                     foreach (var sSynced in ((Stream)p_args[1]).ToDecompressedStream<List<string>>())
