@@ -808,11 +808,14 @@ namespace Elleza.DX.Service.Communication
 
             if (m_lstLockedData != null)
             {
-                foreach (CLockedVariableData cLockVar in m_lstLockedData)
+                lock (m_lstLockedData)
                 {
-                    if (cLockVar != null)
+                    foreach (CLockedVariableData cLockVar in m_lstLockedData)
                     {
-                        cLockVar.Clear();
+                        if (cLockVar != null)
+                        {
+                            cLockVar.Clear();
+                        }
                     }
                 }
             }
@@ -896,7 +899,10 @@ namespace Elleza.DX.Service.Communication
                         // cycle, and connected_time is refreshed from the last good poll.
                         if (ConnectionFail)
                         {
-                            SetConnectedTimeDuration(m_lstLockedData);
+                            lock (m_lstLockedData)
+                            {
+                                SetConnectedTimeDuration(m_lstLockedData);
+                            }
                             break;
                         }
 
