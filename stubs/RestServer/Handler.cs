@@ -106,8 +106,9 @@ namespace RestServer
                 case "Login":
                 case "ValidateAccount":
                     var request = (LoginRequest)p_args[0];
+                    // ValidateAccount is sent the account number and password only.
                     var account = items(nameof(LoginResponse)).FirstOrDefault(o => o["AccountNumber"] != null && new[] { "AccountNumber", "AccountPassword", "AppUserName", "AppPassword" }
-                        .All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
+                        .Take(p_sName == "Login" ? 4 : 2).All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
                     if (account == null)
                     {
                         throw new Refusal(HttpStatusCode.Unauthorized, "Unknown account or password.");
