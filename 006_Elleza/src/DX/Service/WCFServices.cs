@@ -222,6 +222,7 @@ namespace Elleza.DX.Service
             endpoint.AutomaticFormatSelectionEnabled = true;
             endpoint.MaxReceivedMessageSize = 2147483647;
             endpoint.CrossDomainScriptAccessEnabled = true;
+            endpoint.HostNameComparisonMode = HostNameComparisonMode.Exact;
             endpoint.Behaviors.Add(new EnableCrossOriginResourceSharingBehavior());
             var svcHost = new WebServiceHost(p_concreteClass);
             svcHost.AddServiceEndpoint(endpoint);
@@ -258,7 +259,8 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IComposite",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0)
+                SendTimeout = new TimeSpan(0, 25, 0),
+                HostNameComparisonMode = HostNameComparisonMode.Exact
             };
             wsbinding3.Security.Mode = BasicHttpSecurityMode.None;
             var compositeHost = new CServiceHost<CCompositeService>(baseAddress)
@@ -277,7 +279,8 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IConfigManager",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0)
+                SendTimeout = new TimeSpan(0, 25, 0),
+                HostNameComparisonMode = HostNameComparisonMode.Exact
             };
             wsbinding4.Security.Mode = BasicHttpSecurityMode.None;
             var configHost = new CServiceHost<CConfigManagerService>(baseAddress)

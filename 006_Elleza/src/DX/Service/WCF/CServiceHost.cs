@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 
 namespace Elleza.DX.Service.WCF
@@ -39,7 +40,10 @@ namespace Elleza.DX.Service.WCF
 
                 if (!Description.Endpoints.Any(e => e.Contract.ContractType == typeof(IMetadataExchange)))
                 {
-                    AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexHttpBinding(), "mex");
+                    // Mono's WSHttpBinding does not hand its HostNameComparisonMode on: Exact keeps the port on the host named.
+                    var oMex = new CustomBinding(MetadataExchangeBindings.CreateMexHttpBinding());
+                    oMex.Elements.Find<HttpTransportBindingElement>().HostNameComparisonMode = HostNameComparisonMode.Exact;
+                    AddServiceEndpoint(typeof(IMetadataExchange), oMex, "mex");
                 }
             }
         }
