@@ -12,6 +12,7 @@ using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXDB.Entities;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
+using ServiceController = ServiceControlManager.ServiceController;
 
 namespace Elleza.IXRORIO.Service.DXService
 {

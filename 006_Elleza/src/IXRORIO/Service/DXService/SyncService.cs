@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -92,6 +93,31 @@ namespace Elleza.IXRORIO.Service.DXService
             RestClient.Current.ResetConnectionString();
         }
 
+        /// <summary>
+        /// Fetches the DX version the server names (app setting DxService.CurrentVersion, as DxUpdateService.CurrentVersion
+        /// names the update service's) into Updates/DXService.zip when it differs from this one and was not fetched yet,
+        /// and flags it for the update service; then updates the update service itself.
+        /// </summary>
+        public void CheckForUpdates()
+        {
+            var sLatest = RestClient.Current.GetAllSettings()?.Find(x => x.AppSettingResourceKey.Trim().Equals("DxService.CurrentVersion", StringComparison.InvariantCultureIgnoreCase))?.AppSettingValue;
+            if (!string.IsNullOrEmpty(sLatest) && Version.Parse(sLatest) != Version.Parse(FileUtil.GetEntryAssemblyFileVersion())
+                && sLatest != m_oSettingDB.GetSettingValue<string>(SettingDB.DxServiceLatestDownloadedVersion, null))
+            {
+                var sPath = Path.Combine(FileUtil.EntryAssemblyDirectory, "Updates", "DXService.zip");
+                Directory.CreateDirectory(Path.GetDirectoryName(sPath));
+                using (var oSource = RestClient.Current.DownloadLatestVersion())
+                using (var oFile = File.Create(sPath))
+                {
+                    oSource.CopyTo(oFile);
+                }
+                m_oSettingDB.UpdateSetting(SettingDB.DxServiceLatestDownloadedVersion, sLatest);
+                m_oSettingDB.UpdateSetting(SettingDB.DxServiceLatestDownloadedPath, sPath);
+                m_oSettingDB.UpdateSetting(SettingDB.DxServiceLatestDownloadedAndAvailable, true);
+            }
+            new ProcessUpdateServiceUpdates().CheckforUpdateServiceUpdates();
+        }
+
         private void heartbeat(object p_oState)
         {
             try
@@ -109,6 +135,7 @@ namespace Elleza.IXRORIO.Service.DXService
                     m_oSettingDB.UpdateSetting("DxService.DXServiceRestart", true);
                     RestClient.Current.UpdateRestartDxServicesToValue(sId, "0");
                 }
+                CheckForUpdates();
             }
             catch (Exception ex)
             {
