@@ -16,6 +16,8 @@ using System.Collections.Generic;
 using Elleza.IXRORIO.Service.DXService.DCIService;
 using Elleza.IXRORIO.Core.DataContracts.Tenants.DCI;
 using Elleza.DCI.Protocol;
+using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Path;
+using Elleza.IXRORIO.Service.DXService.Communication.DCI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Dapper;
@@ -117,16 +119,21 @@ namespace Elleza.Tests
         public void QueuedDciEventIsSentInABatchAndLeavesTheQueue()
         {
             useDatabase("DCISQLiteDB", g_sDciDatabase);
-            new SettingDB().UpdateSetting(SettingDB.DCIDataStorageBatchRecordsCount, 1);
+            new SettingDB().UpdateSetting(SettingDB.DCIDataStorageBatchRecordsCount, 2);
             new SettingDB().UpdateSetting(SettingDB.DCIDataStorageMaxRetries, 5);
             new SettingDB().UpdateSetting(SettingDB.DCIUploadPace, 60000);
+            new SettingDB().UpdateSetting(SettingDB.EnableDCIDataStorage, true);
             RestClient.Current.ResetConnectionString();
             var dci = new DCIService();
             dci.OnStart();
             try
             {
-                var request = new CNCProgramNumberRequestFactory("1.1").Create(1, "Mill 1", new[] { "1" }, "a1", "c1");
-                DCIUploadQueueHelper.InsertRequest(new DCIKeyEvent { EquipmentId = 1, Message = JsonConvert.SerializeObject(request), Timestamp = DateTime.UtcNow });
+                // Queued as DCIManager queues the subscription notifications it sends; a trigger sends full batches only.
+                var notification = new DataSubscriptionsNotificationFactory("1.1").Create(1, "Mill 1", new List<DataSubscriptionsPath>());
+                DCIMessageEventUploader.QueueUploadMessage(notification, "1.1");
+                Thread.Sleep(1000);
+                Assert.Equal(1, queued("UploadQueue", g_sDciDatabase));
+                DCIMessageEventUploader.QueueUploadMessage(notification, "1.1");
 
                 Assert.True(SpinWait.SpinUntil(() => queued("UploadQueue", g_sDciDatabase) == 0, 20000));
             }

@@ -214,7 +214,7 @@ namespace Elleza.IXRORIO.Service.DXService
                 // The {0} placeholder is filled with "Common" for service logs or with the
                 // equipment name for equipment logs. The same placeholder is used in
                 // sLogpathFormat for the folder inside the zip.
-                string sPathToLogsBase = Path.Combine(FileUtil.EntryAssemblyDirectory, @"logs\{0}");
+                string sPathToLogsBase = Path.Combine(FileUtil.EntryAssemblyDirectory, @"Logs\{0}");
 
                 //service paths in DX update service
                 string sPathToUpdateServiceLogs = Path.Combine(FileUtil.EntryAssemblyDirectory,

@@ -10,6 +10,7 @@ using AppSetting = Elleza.IXRORIO.Service.DXDB.Entities.AppSetting;
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
+using ServiceController = ServiceControlManager.ServiceController;
 using System.Threading;
 
 namespace Elleza.IXRORIO.Service.DXService.License
@@ -84,7 +85,7 @@ namespace Elleza.IXRORIO.Service.DXService.License
                         if (update >= 72)
                         {
                             DXLogger.Error("LicenseService: Current value of Setting:" + update + " is more then 72. Stopping the Service.");
-                            ServiceController sc = new ServiceController("DataXchange IXRORIO");
+                            ServiceController sc = new ServiceController("Elleza DataXchange IXRORIO Service");
                             sc.Stop();
                         }
                         shutdownStatus.appSettingValue = SecurityHelper.Encrypt((update + 1).ToString());

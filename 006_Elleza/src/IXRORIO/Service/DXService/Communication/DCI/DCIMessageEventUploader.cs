@@ -39,7 +39,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI {
                 case DCIEventType.Error:
                     dciEvent = getDCIErrorEvent(p_dciMessage, p_sVersion);
                     break;
-                case DCIEventType.Stream:
+                // Subscription messages (DataSubscriptionsNotification, ...) carry Data; DCIEventMonitor reads them back as Data.
+                case DCIEventType.Data:
                     dciEvent = getDCIStreamEvent(p_dciMessage, p_sVersion);
                     break;
                 case DCIEventType.KeyEvent:
@@ -57,7 +58,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI {
             // without error.
             if (dciEvent != null && enableDCIDataStorage) {
                 // if the event is stream event, then update monitors
-                if (p_dciMessage.EventType == DCIEventType.Stream) {
+                if (p_dciMessage.EventType == DCIEventType.Data) {
                     // The lock makes the check-then-create and the UpdateEvents call atomic per
                     // process, so two stream messages for the same equipment cannot each create a
                     // monitor or update one concurrently.
