@@ -326,7 +326,8 @@ namespace Elleza.DX.Service
             m_oTMACBridgeService.OnStart();
             m_oLogsBridgeService.OnStart();
             m_oTimePeriodService.OnStart();
-            var bEnableDCIDataStorage = m_oSettingDB.GetSettingValue<String>("EnableDCIDataStorage");
+            // Read afresh: m_oSettingDB keeps the settings from before the sync that m_bgService.OnStart just ran.
+            var bEnableDCIDataStorage = new SettingDB().GetSettingValue<String>("EnableDCIDataStorage");
             Boolean bResult;
             if (Boolean.TryParse(bEnableDCIDataStorage, out bResult) && bResult)
             {
