@@ -12,6 +12,9 @@ using Elleza.IXRORIO.Service.DXService.UploadQueueService;
 using Elleza.IXRORIO.Service.DXService.FileUploadService;
 using Elleza.IXRORIO.Service.DXService.License;
 using Elleza.IXRORIO.Core;
+using Elleza.DX.Service.License;
+using Dapper;
+using Devart.Data.SQLite;
 using Newtonsoft.Json.Linq;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using System.Threading;
@@ -97,7 +100,7 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void LicenceCheckCountsHoursWithoutLicensedEquipment()
+        public void LicenceCheckCountsHoursAndRefusesUnlicensedEquipment()
         {
             var data = JObject.Parse(File.ReadAllText(g_sDataFile));
             data.Remove("Equipment");
@@ -111,6 +114,13 @@ namespace Elleza.Tests
             try
             {
                 Assert.True(SpinWait.SpinUntil(() => SecurityHelper.Decrypt(new SettingDB().GetSettingValue<string>(SettingDB.LicenseUpdate, null)) == "5", 20000));
+                // A machine as the stand-in serves it, with no licence level, is refused.
+                using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+                {
+                    connection.Execute("DELETE FROM [Equipment] WHERE [equipmentID] = 1; INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1')");
+                }
+                DataCache.ClearCache(DataCache.CachedType.EquipmentList);
+                Assert.Equal(LicenseEnums.LicenseType.NoLicense, SLicenseBroker.GetEquipmentLicense("1"));
             }
             finally
             {
