@@ -37,7 +37,7 @@ namespace RestServer
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
             "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {
@@ -106,8 +106,9 @@ namespace RestServer
                 case "Login":
                 case "ValidateAccount":
                     var request = (LoginRequest)p_args[0];
+                    // ValidateAccount is sent the account number and password only.
                     var account = items(nameof(LoginResponse)).FirstOrDefault(o => o["AccountNumber"] != null && new[] { "AccountNumber", "AccountPassword", "AppUserName", "AppPassword" }
-                        .All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
+                        .Take(p_sName == "Login" ? 4 : 2).All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
                     if (account == null)
                     {
                         throw new Refusal(HttpStatusCode.Unauthorized, "Unknown account or password.");
@@ -182,6 +183,11 @@ namespace RestServer
                     var idName = idProperty(g_syncTypes[p_sName]);
                     return typedList(g_syncTypes[p_sName], items(g_syncTypes[p_sName].Name).Where(o => same(p_args[1], "True") || !synced.Contains(o.GetValue(idName, StringComparison.OrdinalIgnoreCase)?.ToString())))
                         .ToCompressedStream();
+                case "GetEquipmentConfigurationStream":
+                    // The command configurations (EquipmentCommandConfiguration) of the equipment ids sent.
+                    var configurationIds = ((IEnumerable)p_args[0]).Cast<object>().Select(t => t.ToString()).ToList();
+                    return typedList(typeof(Elleza.IXRORIO.Core.DataContracts.Generic.EquipmentCommandConfiguration), items("EquipmentCommandConfiguration")
+                        .Where(o => configurationIds.Contains(o["EquipmentId"]?.ToString()))).ToCompressedStream();
                 case "UpdatePartNumberSyncTable":
                 case "UpdateIdealTimeSyncTable":
                     foreach (var sSynced in ((Stream)p_args[1]).ToDecompressedStream<List<string>>())
