@@ -106,6 +106,9 @@ namespace RestServer
                 case "Login":
                 case "ValidateAccount":
                     var request = (LoginRequest)p_args[0];
+                    // Passwords may come encrypted (SecurityHelper), as MobileLogin and DCI authentication send them.
+                    request.AccountPassword = Elleza.IXRORIO.Security.SecurityHelper.TryDecrypt(request.AccountPassword);
+                    request.AppPassword = Elleza.IXRORIO.Security.SecurityHelper.TryDecrypt(request.AppPassword);
                     var account = items(nameof(LoginResponse)).FirstOrDefault(o => o["AccountNumber"] != null && new[] { "AccountNumber", "AccountPassword", "AppUserName", "AppPassword" }
                         .All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
                     if (account == null)

@@ -8,9 +8,10 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
 {
     /// <summary>
     /// Lists the protocol versions; it is synchronous and needs no authentication, so it can be
-    /// sent before logging in.
+    /// sent before logging in. It names no machine (MachineID 0 is not written) and a request has no
+    /// Versions, so neither is required.
     /// </summary>
-    [JsonObject(MemberSerialization.OptIn, ItemRequired = Required.Always)]
+    [JsonObject(MemberSerialization.OptIn)]
     public class ProtocolVersions : ADCIMessage
     {
         #region Fields
