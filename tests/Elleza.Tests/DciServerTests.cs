@@ -11,7 +11,12 @@ using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
 using Elleza.IXRORIO.Security;
 using Elleza.IXRORIO.Service.DXCommon;
 using Elleza.IXRORIO.Service.DXDB;
+using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXService.Communication.DCI;
+using Devices.MTConnect;
 using Xunit;
 
 namespace Elleza.Tests
@@ -23,9 +28,11 @@ namespace Elleza.Tests
     {
         private static readonly int g_nDciPort = freePort();
         private static readonly ProtocolHelper g_helper = new ProtocolHelper();
+        private static MTConnectAgent g_agent;
 
         public DciServerTests()
         {
+            useDatabase("DCISQLiteDB", g_sDciDatabase);
             DXDBSchema.CreateMissingTables("Data Source=" + g_sDatabase);
             using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
             {
@@ -35,6 +42,39 @@ namespace Elleza.Tests
             DataCache.ClearCache(DataCache.CachedType.EquipmentList);
             UserConfiguration.Current.DCIPort = g_nDciPort;
             DCIServerManager.Instance.Start();
+            UserConfiguration.Current.MockDCIData = false;
+            if (g_agent == null)
+            {
+                startDciCommand();
+            }
+        }
+
+        // The MTConnect agent stand-in as the machine, and Mill 1's command with a DCI source as a layout gives it. The
+        // command's own start is licence-gated (the REST stand-in issues none): its DCI manager is started directly.
+        private static void startDciCommand()
+        {
+            g_agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
+                
+                new DataItem { Id = "program", Type = "PROGRAM", Component = "Path", Value = "O1234" },
+                new DataItem { Id = "execution", Type = "EXECUTION", Component = "Path", Value = "ACTIVE" } } } } });
+            var nAgentPort = freePort();
+            g_agent.Start(nAgentPort);
+
+            var source = new CCommObjectWDC { Provider = VPLCCommunicationProvider.DCI, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 500 };
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("host", "127.0.0.1", "MTCDCI"));
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("port", nAgentPort.ToString(), "MTCDCI"));
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("devicename", "VMC1", "MTCDCI"));
+            var map = new CMapWDC { Key = Mappings.DCIDataItems.ToString() };
+            map.MappingsList.Add(new CStringDictionaryWDC("System Info", "MTCDCI"));
+            map.MappingsList.Add(new CStringDictionaryWDC(DCIStreamedDataSubscription.MainProgram.GetDescription(), "MTCDCI"));
+            source.Maps = new[] { map };
+            var command = new CVPLCCommandWDC { Name = "Mill 1", GUID = Guid.NewGuid().ToString(), EquipmentID = "1", Startup = VPLCStartupType.Manual };
+            command.CommObjectList.Add(source);
+            new Elleza.DX.Service.ServerComposite.CCommandServer(command); // into the command pool
+            var pool = typeof(CCommandManager).Assembly.GetType("Elleza.DX.Service.Communication.SCommandPool");
+            var manager = ((List<CCommandManager>)pool.GetMethod("GetEquipmentList").Invoke(null, null)).Single(x => x.GUID == command.GUID);
+            manager.Refresh(command);
+            manager.SourceMgrs.Single().Start();
         }
 
         [Fact]
@@ -46,6 +86,20 @@ namespace Elleza.Tests
                 Assert.Equal(ADCIMessage.MessageResponseStatus.Success, status.Result);
                 Assert.Contains("1.3", Assert.IsAssignableFrom<ProtocolVersions>(ask(client, new ProtocolVersionsFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Versions);
                 Assert.Equal("Mill 1", Assert.IsAssignableFrom<SupportedMachines>(ask(client, new SupportedMachinesFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Machines.Single().Name);
+            }
+        }
+
+        [Fact]
+        public void ControllerRequestIsAnsweredFromTheMachineAndInMockMode()
+        {
+            using (var client = connect())
+            {
+                ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass")));
+                var info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
+                Assert.Equal("d1_path", info.PathInfo.Single().Path);
+                UserConfiguration.Current.MockDCIData = true;
+                info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
+                Assert.NotEqual("d1_path", info.PathInfo.First().Path);
             }
         }
 
@@ -103,4 +157,5 @@ namespace Elleza.Tests
             }
         }
     }
+
 }
