@@ -24,7 +24,7 @@ namespace Elleza.Tests
     /// <summary>
     /// The DCI TCP server as the DX service starts it (DCIServerManager.Instance.Start), with a client on 127.0.0.1.
     /// </summary>
-    public class DciServerTests : DxServiceRestFixture
+    public class DciServerTests : DxServiceRestFixture, IDisposable
     {
         private static readonly int g_nDciPort = freePort();
         private static readonly ProtocolHelper g_helper = new ProtocolHelper();
@@ -42,11 +42,17 @@ namespace Elleza.Tests
             DataCache.ClearCache(DataCache.CachedType.EquipmentList);
             UserConfiguration.Current.DCIPort = g_nDciPort;
             DCIServerManager.Instance.Start();
-            UserConfiguration.Current.MockDCIData = false;
             if (g_agent == null)
             {
                 startDciCommand();
             }
+        }
+
+        void IDisposable.Dispose()
+        {
+            DCIServerManager.Instance.Stop();
+            UserConfiguration.Current.MockDCIData = false;
+            Dispose();
         }
 
         // The MTConnect agent stand-in as the machine, and Mill 1's command with a DCI source as a layout gives it. The
@@ -100,6 +106,32 @@ namespace Elleza.Tests
                 UserConfiguration.Current.MockDCIData = true;
                 info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
                 Assert.NotEqual("d1_path", info.PathInfo.First().Path);
+            }
+        }
+
+        // No licence is issued here, so the licensed kinds (streamed data, playback, key events) show the gate refusing.
+        [Fact]
+        public void SubscriptionsAndKeyEventsMeetTheLicenceGate()
+        {
+            using (var client = connect())
+            {
+                ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass")));
+                var update = new DataSubscriptionsUpdateFactory("1.0").Create(1, "Mill 1", null, new List<string> { "MainProgram" }, null, null, null);
+                Assert.Equal("Equipment Mill 1 is not licensed for the ProgramData feature!", Assert.IsAssignableFrom<Error>(ask(client, update)).Message);
+                var keyEvents = new KeyEventListRequestFactory("1.3").Create(1, "Mill 1", new Dictionary<string, IEnumerable<string>> { { "StartDateTime", new[] { "2026-01-01" } } });
+                Assert.Contains("not licensed for the Playback", Assert.IsAssignableFrom<Error>(ask(client, keyEvents, "1.3")).Message);
+            }
+        }
+
+        [Fact]
+        public void MalformedFrameIsAnsweredWithAnError()
+        {
+            using (var client = connect())
+            {
+                var body = System.Text.Encoding.UTF8.GetBytes("{\"Intent\":\"Request\",\"Type\":\"NoSuchType\"}");
+                var buffer = g_helper.CreateHeaderAsBuf(body.Length, Guid.NewGuid(), Guid.Empty, "1.0").Concat(body).ToArray();
+                client.GetStream().Write(buffer, 0, buffer.Length);
+                Assert.Contains("NoSuchType", Assert.IsAssignableFrom<Error>(read(client)).Message);
             }
         }
 

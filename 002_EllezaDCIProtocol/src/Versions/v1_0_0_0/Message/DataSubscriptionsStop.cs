@@ -51,8 +51,8 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
     }
 
     /// <summary>
-    /// Stop request. MachineID and MachineName are hidden from the JSON, so only Intent, Type and
-    /// Paths are sent.
+    /// Stop request. It names the machine, as the update did: the server finds the subscription by
+    /// endpoint and machine.
     /// </summary>
     public class DataSubscriptionsStopRequest : ADCIRequestMessage
     {
@@ -83,16 +83,6 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
         {
             get { return LicenseFeature.None; }
         }
-
-        /// <summary>
-        /// Overriding with JsonIgnore removes the property that the base would otherwise write at
-        /// order 5.
-        /// </summary>
-        [JsonIgnore]
-        public override int MachineID { get; set; }
-
-        [JsonIgnore]
-        public override string MachineName { get; set; }
 
         [JsonIgnore]
         public override DCIEventType EventType

@@ -70,15 +70,6 @@ namespace Elleza.DCI.Protocol.Versions.v1_0_0_0.Message
             }
         }
 
-        /// <summary>
-        /// Machine identity is kept off the wire for this message; the connection is expected to
-        /// identify the machine.
-        /// </summary>
-        [JsonIgnore]
-        public override int MachineID { get ; set ; }
-        [JsonIgnore]
-        public override string MachineName { get ; set ; }
-
         [JsonIgnore]
         public override DCIEventType EventType
         {
