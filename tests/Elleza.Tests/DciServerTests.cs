@@ -14,7 +14,6 @@ using Elleza.IXRORIO.Service.DXDB;
 using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
-using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Service.DXService.Communication.DCI;
 using Devices.MTConnect;
 using Xunit;
@@ -60,7 +59,6 @@ namespace Elleza.Tests
         private static void startDciCommand()
         {
             g_agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
-                
                 new DataItem { Id = "program", Type = "PROGRAM", Component = "Path", Value = "O1234" },
                 new DataItem { Id = "execution", Type = "EXECUTION", Component = "Path", Value = "ACTIVE" } } } } });
             var nAgentPort = freePort();
@@ -72,7 +70,6 @@ namespace Elleza.Tests
             source.ConnectionDictList.Add(new CStringDictionaryWDC("devicename", "VMC1", "MTCDCI"));
             var map = new CMapWDC { Key = Mappings.DCIDataItems.ToString() };
             map.MappingsList.Add(new CStringDictionaryWDC("System Info", "MTCDCI"));
-            map.MappingsList.Add(new CStringDictionaryWDC(DCIStreamedDataSubscription.MainProgram.GetDescription(), "MTCDCI"));
             source.Maps = new[] { map };
             var command = new CVPLCCommandWDC { Name = "Mill 1", GUID = Guid.NewGuid().ToString(), EquipmentID = "1", Startup = VPLCStartupType.Manual };
             command.CommObjectList.Add(source);
@@ -105,7 +102,7 @@ namespace Elleza.Tests
                 Assert.Equal("d1_path", info.PathInfo.Single().Path);
                 UserConfiguration.Current.MockDCIData = true;
                 info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
-                Assert.NotEqual("d1_path", info.PathInfo.First().Path);
+                Assert.Equal("1", info.PathInfo.Single().Path); // the mock machine's one path
             }
         }
 
