@@ -120,15 +120,18 @@ namespace Elleza.Tests
             }
         }
 
+        // A malformed frame and a ping sent in one write: both are answered.
         [Fact]
-        public void MalformedFrameIsAnsweredWithAnError()
+        public void MalformedFrameIsAnsweredWithAnErrorAndTheNextFrameStillIs()
         {
             using (var client = connect())
             {
                 var body = System.Text.Encoding.UTF8.GetBytes("{\"Intent\":\"Request\",\"Type\":\"NoSuchType\"}");
-                var buffer = g_helper.CreateHeaderAsBuf(body.Length, Guid.NewGuid(), Guid.Empty, "1.0").Concat(body).ToArray();
+                var buffer = g_helper.CreateHeaderAsBuf(body.Length, Guid.NewGuid(), Guid.Empty, "1.0").Concat(body)
+                    .Concat(g_helper.CreateMessageAsBuf(new PingFactory("1.0").Create(ADCIMessage.MessageIntent.Request), Guid.Empty, "1.0")).ToArray();
                 client.GetStream().Write(buffer, 0, buffer.Length);
                 Assert.Contains("NoSuchType", Assert.IsAssignableFrom<Error>(read(client)).Message);
+                Assert.IsAssignableFrom<Ping>(read(client));
             }
         }
 

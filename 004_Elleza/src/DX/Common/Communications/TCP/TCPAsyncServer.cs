@@ -429,16 +429,11 @@ namespace Elleza.DX.Common.Communications.TCP
         {
             // i = number of bytes left to process from StreamAcceptReadCallback read.
             int i = 0;
-            // firstMsgLength = number of bytes needed to create the first message.
-            int firstMsgLength = 0;
             p_state.BytesProcessed = 0;
-            // The loop ends when all bytes are used, or once a whole message has been raised in
-            // this call (BytesProcessed reaches firstMsgLength). Bytes left over in the buffer
-            // after that are not processed.
-            while (i != p_nNumberOfBytesRead && (0 == p_state.BytesProcessed || p_state.BytesProcessed < firstMsgLength))
+            // The loop ends when all bytes are used: every message in this read is raised in turn,
+            // and one cut off at its end is completed by the next read.
+            while (i != p_nNumberOfBytesRead)
             {
-                // i is reset to 0 once the message length buffer has been filled.
-                // p_state.BytesProcessed is not reset; it is needed to compare against firstMsgLength to determine if this read is first for this buffer.
                 int bytesLeft = p_nNumberOfBytesRead - i;
                 if (null != p_state.BufData)
                 {
@@ -467,40 +462,21 @@ namespace Elleza.DX.Common.Communications.TCP
                     // Takes only as many bytes as are still missing from the length prefix,
                     // counted from MessageLengthBufStartIndex.
                     int nCount = Math.Min(p_state.MessageLengthBufStartIndex + p_state.MessageLengthBuf.Length - p_state.BytesReceived, bytesLeft);
+                    // The length bytes are taken from where this message starts in the read, also
+                    // when a read ends inside them.
+                    Array.Copy(p_state.Buffer, i, p_state.MessageLengthBuf, p_state.BytesReceived, nCount);
                     i += nCount;
-                    if (i >= p_state.MessageLengthBufStartIndex + p_state.MessageLengthBuf.Length)
-                    {
-                        // We have a full message length buffer, which means we know how long the whole message will be,
-                        // and we can allocate our message length buffer
-                        Array.Copy(p_state.Buffer, p_state.MessageLengthBufStartIndex, p_state.MessageLengthBuf, p_state.BytesReceived, Math.Min(p_state.MessageLengthBuf.Length, nCount));
-                        // Resetting i makes the body copy start again at offset 0 of Buffer.
-                        i = 0;
-                    }
                     // Notify readCompleted that nCount bytes were transfered to our state.MessageLengthBuf.
                     readCompleted(p_state, nCount);
 
-                    // Note p_state.BufData will be null until readCompleted is called, so we cannot capture the buffer length before this point.
+                    // Note p_state.BufData will be null until readCompleted is called.
                     if (null != p_state.BufData)
                     {
-                        // We now know the entire message length, and so have instantiated a p_state.BufData. 
-                        // Capture the new message's expected length. We will use this as a loop guard if the p_nNumberOfBytesRead returned by
-                        // StreamAcceptReadCallback is long enough to hold more than one message.
-                        firstMsgLength = p_state.BufData.Length;
+                        // The message handed on is the whole frame, its length bytes included.
+                        Array.Copy(p_state.MessageLengthBuf, 0, p_state.BufData, p_state.MessageLengthBufStartIndex, p_state.MessageLengthBuf.Length);
+                        p_state.BytesReceived = p_state.MessageLengthBufStartIndex + p_state.MessageLengthBuf.Length;
                     }
                 }
-            }
-            // Reached when the loop ended with bytes still unread. The whole receive buffer is
-            // written to the debug log.
-            if (i != p_nNumberOfBytesRead)
-            {
-                string buf = "";
-                foreach (byte b in p_state.Buffer)
-                {
-                    buf = buf + " " + b.ToString();
-                }
-                DXLogger.Debug(string.Format("TCPAsyncServer.DataRecieved: Hacked! Jumped out of while loop with i = {0}, p_state.BytesProcessed = {1}, firstMsgLength = {2}, p_nNumberOfBytesRead = {3}",
-                    i, p_state.BytesProcessed, firstMsgLength, p_nNumberOfBytesRead));
-                DXLogger.Debug("Buffer = " + buf);
             }
         }
 
@@ -554,8 +530,6 @@ namespace Elleza.DX.Common.Communications.TCP
                 // This means we are at the end of the message, and can create it!
                 EndPoint remoteEndpoint = GetRemoteEndpoint(p_oState);
                 OnMessageReady(p_oState.BufData, remoteEndpoint, p_oState);
-                // BytesProcessed tells DataReceived that a whole message was raised during this
-                // read.
                 p_oState.BytesProcessed = p_oState.BytesReceived;
                 p_oState.BufData = null;
                 p_oState.BytesReceived = 0;
