@@ -5,6 +5,7 @@ using Elleza.DX.Common;
 using Elleza.DX.Common.Logging;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
+using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Service.DXDB;
 using Elleza.IXRORIO.Service.DXService.RESTClient;
@@ -133,7 +134,19 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
                 foreach (var oSetting in (p_oConfiguration.EquipmentCommunicationSettings ?? Enumerable.Empty<IXRORIO.Core.DataContracts.Tenants.EquipmentCommunicationSetting>())
                     .Where(x => x.EquipmentCommunicationId == oCommunication.EquipmentCommunicationId))
                 {
-                    oCommObject.ConnectionDictList.Add(new CStringDictionaryWDC(oSetting.SettingName, oSetting.SettingValue));
+                    // As OPCUASettingsHelper.SaveOPCUASettings stores them: General holds a CCommObjectWDC (its connection
+                    // settings and maps), ConnectionSettings a list of settings. Other rows (the *Properties the managers
+                    // read themselves from SQLite) stay one entry each.
+                    if (oSetting.SettingName == EquipmentCommunicationSettingNames.General.ToString())
+                    {
+                        var oGeneral = oSetting.SettingValue.FromXml<CCommObjectWDC>();
+                        oCommObject.ConnectionDictList.AddRange(oGeneral.ConnectionSettings);
+                        oCommObject.MapHashSet.UnionWith(oGeneral.Maps);
+                    }
+                    else if (oSetting.SettingName == EquipmentCommunicationSettingNames.ConnectionSettings.ToString())
+                        oCommObject.ConnectionDictList.AddRange(oSetting.SettingValue.FromXml<List<CStringDictionaryWDC>>());
+                    else
+                        oCommObject.ConnectionDictList.Add(new CStringDictionaryWDC(oSetting.SettingName, oSetting.SettingValue));
                 }
                 oCommand.CommObjectList.Add(oCommObject);
             }
