@@ -19,7 +19,7 @@ namespace RestServer
 {
     public static class Handler
     {
-        // The operations the DX service calls for its jobs 1-8; every other one answers 501.
+        // The operations the DX service calls for its jobs 1-8 and 13; every other one answers 501.
         static readonly HashSet<string> g_called = new HashSet<string>((
             "Login ValidateAccount FindAccountId InsertAppUsage GetGlobalSecuritySettings GetSecuritySettingsForAccountNumber " +
             "FindDxService CreateDxService UpdateDxService UpdateHeartBeat UpdateConnectivityHeartBeat UpdateDevicesHeartBeat " +
@@ -37,7 +37,7 @@ namespace RestServer
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
             "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetUser GetDataEntryUnknownDowntime InsertAuthenticationLog").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {

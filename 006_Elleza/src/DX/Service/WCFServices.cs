@@ -223,6 +223,7 @@ namespace Elleza.DX.Service
             endpoint.MaxReceivedMessageSize = 2147483647;
             endpoint.CrossDomainScriptAccessEnabled = true;
             endpoint.Behaviors.Add(new EnableCrossOriginResourceSharingBehavior());
+            endpoint.Behaviors.Add(new MonoWebServer());
             var svcHost = new WebServiceHost(p_concreteClass);
             svcHost.AddServiceEndpoint(endpoint);
             return svcHost;

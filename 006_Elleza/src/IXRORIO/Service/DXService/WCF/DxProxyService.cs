@@ -1334,7 +1334,8 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
             var oDB = new DeviceDB();
             var device = oDB.GetDeviceByUserAndMacAddressCache(dxServiceId, iUserId, MACAddress);
 
-            SyncDeviceEquipmentAssignment(device, "Proxy Call");
+            // A device not yet cached is asked for as it is; the sync caches it from the reply.
+            SyncDeviceEquipmentAssignment(device ?? new Elleza.IXRORIO.Service.DXDB.Entities.Device { DXServiceId = dxServiceId, userId = iUserId, MACAddress = MACAddress }, "Proxy Call");
 
             //reload with updated sync
             device = oDB.GetDeviceByUserAndMacAddressCache(dxServiceId, iUserId, MACAddress);
