@@ -229,9 +229,16 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void StatusClientAddressAndSsdpDescription()
+        public void StatusClientAddressSsdpDescriptionAndCorsPreflight()
         {
             Assert.Equal("true", m_f.Call("DxStatus/"));
+            var preflight = (HttpWebRequest)WebRequest.Create(m_f.Url + "login");
+            preflight.Method = "OPTIONS";
+            using (var response = (HttpWebResponse)preflight.GetResponse())
+            {
+                Assert.Equal(HttpStatusCode.NoContent, response.StatusCode);
+                Assert.Equal("*", response.Headers["Access-Control-Allow-Origin"]);
+            }
             Assert.Equal("\"127.0.0.1\"", m_f.Call("IPAddress/Client/"));
             Assert.Contains("<UDN>uuid:" + m_f.SsdpId + "</UDN>", m_f.Call("SSDP/description"));
         }

@@ -7,14 +7,15 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Web;
+using System.Xml;
 
 namespace Elleza.IXRORIO.Service.DXService.WCF
 {
     /// <summary>
     /// What Mono's web host lacks (as ServiceContext's MonoWebClient does for the client): it reads a
     /// wrapped request body once per parameter, so an operation with several body parameters fails;
-    /// its HTTP channel gives no RemoteEndpointMessageProperty; and it ends the process when it
-    /// writes the fault for a request body it cannot read.
+    /// its HTTP channel gives no RemoteEndpointMessageProperty; it sends a CORS preflight to an operation;
+    /// and it ends the process when it writes the fault for a request body it cannot read.
     /// </summary>
     public class MonoWebServer : IEndpointBehavior, IDispatchMessageInspector, IErrorHandler
     {
@@ -27,6 +28,9 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         {
             p_dispatcher.DispatchRuntime.MessageInspectors.Add(this);
             p_dispatcher.ChannelDispatcher.ErrorHandlers.Add(this);
+            var preflight = new Preflight(p_dispatcher.DispatchRuntime.OperationSelector);
+            p_dispatcher.DispatchRuntime.OperationSelector = preflight;
+            p_dispatcher.DispatchRuntime.UnhandledDispatchOperation.Invoker = preflight;
             foreach (var operation in p_endpoint.Contract.Operations)
             {
                 var invoke = operation.Behaviors.Find<WebInvokeAttribute>();
@@ -61,6 +65,39 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
         {
             // The fault Mono's host writes for an operation's exception (these services include the details).
             p_fault = Message.CreateMessage(p_version, new FaultCode("InternalServiceFault", "http://schemas.microsoft.com/ws/2005/05/addressing/none"), p_error.Message, new ExceptionDetail(p_error), null);
+        }
+
+        /// <summary>
+        /// A CORS preflight (OPTIONS) goes to the unhandled operation, as on .NET (Mono's selector picks the
+        /// operation at that address whatever its method, and its unhandled operation has no invoker): it
+        /// answers with no body, to which the CORS inspector adds its headers.
+        /// </summary>
+        private class Preflight : BodyWriter, IDispatchOperationSelector, IOperationInvoker
+        {
+            private readonly IDispatchOperationSelector m_oSelector;
+
+            public Preflight(IDispatchOperationSelector p_oSelector)
+                : base(true)
+            {
+                m_oSelector = p_oSelector;
+            }
+
+            public bool IsSynchronous => true;
+
+            public string SelectOperation(ref Message p_message)
+            {
+                return (p_message.Properties[HttpRequestMessageProperty.Name] as HttpRequestMessageProperty)?.Method == "OPTIONS" ? "" : m_oSelector.SelectOperation(ref p_message);
+            }
+
+            public object[] AllocateInputs() => new object[1];
+            public object Invoke(object p_instance, object[] p_inputs, out object[] p_outputs)
+            {
+                p_outputs = new object[0];
+                return Message.CreateMessage(MessageVersion.None, null, this);
+            }
+            public IAsyncResult InvokeBegin(object p_instance, object[] p_inputs, AsyncCallback p_callback, object p_state) => throw new NotSupportedException();
+            public object InvokeEnd(object p_instance, out object[] p_outputs, IAsyncResult p_result) => throw new NotSupportedException();
+            protected override void OnWriteBodyContents(XmlDictionaryWriter p_writer) { }
         }
 
         /// <summary>
