@@ -222,6 +222,7 @@ namespace Elleza.DX.Service
             endpoint.AutomaticFormatSelectionEnabled = true;
             endpoint.MaxReceivedMessageSize = 2147483647;
             endpoint.CrossDomainScriptAccessEnabled = true;
+            endpoint.HostNameComparisonMode = HostNameComparisonMode.Exact;
             endpoint.Behaviors.Add(new EnableCrossOriginResourceSharingBehavior());
             endpoint.Behaviors.Add(new MonoWebServer());
             var svcHost = new WebServiceHost(p_concreteClass);
@@ -259,7 +260,8 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IComposite",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0)
+                SendTimeout = new TimeSpan(0, 25, 0),
+                HostNameComparisonMode = HostNameComparisonMode.Exact
             };
             wsbinding3.Security.Mode = BasicHttpSecurityMode.None;
             var compositeHost = new CServiceHost<CCompositeService>(baseAddress)
@@ -278,7 +280,8 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IConfigManager",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0)
+                SendTimeout = new TimeSpan(0, 25, 0),
+                HostNameComparisonMode = HostNameComparisonMode.Exact
             };
             wsbinding4.Security.Mode = BasicHttpSecurityMode.None;
             var configHost = new CServiceHost<CConfigManagerService>(baseAddress)
@@ -327,7 +330,8 @@ namespace Elleza.DX.Service
             m_oTMACBridgeService.OnStart();
             m_oLogsBridgeService.OnStart();
             m_oTimePeriodService.OnStart();
-            var bEnableDCIDataStorage = m_oSettingDB.GetSettingValue<String>("EnableDCIDataStorage");
+            // Read afresh: m_oSettingDB keeps the settings from before the sync that m_bgService.OnStart just ran.
+            var bEnableDCIDataStorage = new SettingDB().GetSettingValue<String>("EnableDCIDataStorage");
             Boolean bResult;
             if (Boolean.TryParse(bEnableDCIDataStorage, out bResult) && bResult)
             {

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Dapper;
+using Devart.Data.SQLite;
+using Elleza.DCI.Protocol;
+using Elleza.DCI.Protocol.Versions.v1_0_0_0.Message;
+using Elleza.IXRORIO.Security;
+using Elleza.IXRORIO.Service.DXCommon;
+using Elleza.IXRORIO.Service.DXDB;
+using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.IXRORIO.Service.DXService.Communication.DCI;
+using Devices.MTConnect;
+using Xunit;
+
+namespace Elleza.Tests
+{
+    /// <summary>
+    /// The DCI TCP server as the DX service starts it (DCIServerManager.Instance.Start), with a client on 127.0.0.1.
+    /// </summary>
+    public class DciServerTests : DxServiceRestFixture, IDisposable
+    {
+        private static readonly int g_nDciPort = freePort();
+        private static readonly ProtocolHelper g_helper = new ProtocolHelper();
+        private static MTConnectAgent g_agent;
+
+        public DciServerTests()
+        {
+            useDatabase("DCISQLiteDB", g_sDciDatabase);
+            DXDBSchema.CreateMissingTables("Data Source=" + g_sDatabase);
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("DELETE FROM [Equipment]; DELETE FROM [Plant]; INSERT INTO [Plant] ([plantId], [plantName], [timeZone]) VALUES (1, 'Plant 1', 'UTC'); " +
+                    "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1')");
+            }
+            DataCache.ClearCache(DataCache.CachedType.EquipmentList);
+            UserConfiguration.Current.DCIPort = g_nDciPort;
+            DCIServerManager.Instance.Start();
+            if (g_agent == null)
+            {
+                startDciCommand();
+            }
+        }
+
+        void IDisposable.Dispose()
+        {
+            DCIServerManager.Instance.Stop();
+            UserConfiguration.Current.MockDCIData = false;
+            Dispose();
+        }
+
+        // The MTConnect agent stand-in as the machine, and Mill 1's command with a DCI source as a layout gives it. The
+        // command's own start is licence-gated (the REST stand-in issues none): its DCI manager is started directly.
+        private static void startDciCommand()
+        {
+            g_agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
+                new DataItem { Id = "program", Type = "PROGRAM", Component = "Path", Value = "O1234" },
+                new DataItem { Id = "execution", Type = "EXECUTION", Component = "Path", Value = "ACTIVE" } } } } });
+            var nAgentPort = freePort();
+            g_agent.Start(nAgentPort);
+
+            var source = new CCommObjectWDC { Provider = VPLCCommunicationProvider.DCI, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 500 };
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("host", "127.0.0.1", "MTCDCI"));
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("port", nAgentPort.ToString(), "MTCDCI"));
+            source.ConnectionDictList.Add(new CStringDictionaryWDC("devicename", "VMC1", "MTCDCI"));
+            var map = new CMapWDC { Key = Mappings.DCIDataItems.ToString() };
+            map.MappingsList.Add(new CStringDictionaryWDC("System Info", "MTCDCI"));
+            source.Maps = new[] { map };
+            var command = new CVPLCCommandWDC { Name = "Mill 1", GUID = Guid.NewGuid().ToString(), EquipmentID = "1", Startup = VPLCStartupType.Manual };
+            command.CommObjectList.Add(source);
+            new Elleza.DX.Service.ServerComposite.CCommandServer(command); // into the command pool
+            var pool = typeof(CCommandManager).Assembly.GetType("Elleza.DX.Service.Communication.SCommandPool");
+            var manager = ((List<CCommandManager>)pool.GetMethod("GetEquipmentList").Invoke(null, null)).Single(x => x.GUID == command.GUID);
+            manager.Refresh(command);
+            manager.SourceMgrs.Single().Start();
+        }
+
+        [Fact]
+        public void ClientAuthenticatesAndReadsVersionsAndMachines()
+        {
+            using (var client = connect())
+            {
+                var status = Assert.IsAssignableFrom<StatusResponseAuthenticate>(ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass"))));
+                Assert.Equal(ADCIMessage.MessageResponseStatus.Success, status.Result);
+                Assert.Contains("1.3", Assert.IsAssignableFrom<ProtocolVersions>(ask(client, new ProtocolVersionsFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Versions);
+                Assert.Equal("Mill 1", Assert.IsAssignableFrom<SupportedMachines>(ask(client, new SupportedMachinesFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Machines.Single().Name);
+            }
+        }
+
+        [Fact]
+        public void ControllerRequestIsAnsweredFromTheMachineAndInMockMode()
+        {
+            using (var client = connect())
+            {
+                ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass")));
+                var info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
+                Assert.Equal("d1_path", info.PathInfo.Single().Path);
+                UserConfiguration.Current.MockDCIData = true;
+                info = Assert.IsAssignableFrom<SystemInfoResponse>(ask(client, new SystemInfoRequestFactory("1.0").Create(1, "Mill 1")));
+                Assert.Equal("1", info.PathInfo.Single().Path); // the mock machine's one path
+            }
+        }
+
+        // No licence is issued here, so the licensed kinds (streamed data, playback, key events) show the gate refusing.
+        [Fact]
+        public void SubscriptionsAndKeyEventsMeetTheLicenceGate()
+        {
+            using (var client = connect())
+            {
+                ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass")));
+                var update = new DataSubscriptionsUpdateFactory("1.0").Create(1, "Mill 1", null, new List<string> { "MainProgram" }, null, null, null);
+                Assert.Equal("Equipment Mill 1 is not licensed for the ProgramData feature!", Assert.IsAssignableFrom<Error>(ask(client, update)).Message);
+                var keyEvents = new KeyEventListRequestFactory("1.3").Create(1, "Mill 1", new Dictionary<string, IEnumerable<string>> { { "StartDateTime", new[] { "2026-01-01" } } });
+                Assert.Contains("not licensed for the Playback", Assert.IsAssignableFrom<Error>(ask(client, keyEvents, "1.3")).Message);
+            }
+        }
+
+        // A malformed frame and a ping sent in one write: both are answered.
+        [Fact]
+        public void MalformedFrameIsAnsweredWithAnErrorAndTheNextFrameStillIs()
+        {
+            using (var client = connect())
+            {
+                var body = System.Text.Encoding.UTF8.GetBytes("{\"Intent\":\"Request\",\"Type\":\"NoSuchType\"}");
+                var buffer = g_helper.CreateHeaderAsBuf(body.Length, Guid.NewGuid(), Guid.Empty, "1.0").Concat(body)
+                    .Concat(g_helper.CreateMessageAsBuf(new PingFactory("1.0").Create(ADCIMessage.MessageIntent.Request), Guid.Empty, "1.0")).ToArray();
+                client.GetStream().Write(buffer, 0, buffer.Length);
+                Assert.Contains("NoSuchType", Assert.IsAssignableFrom<Error>(read(client)).Message);
+                Assert.IsAssignableFrom<Ping>(read(client));
+            }
+        }
+
+        private static int freePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
+        }
+
+        // The listener opens on the server's 5 s licence tick.
+        private static TcpClient connect()
+        {
+            for (var start = DateTime.Now; ; System.Threading.Thread.Sleep(500))
+            {
+                try
+                {
+                    var client = new TcpClient();
+                    client.Connect(IPAddress.Loopback, g_nDciPort);
+                    client.ReceiveTimeout = 20000;
+                    return client;
+                }
+                catch (SocketException) when (DateTime.Now - start < TimeSpan.FromSeconds(20))
+                {
+                }
+            }
+        }
+
+        private static ADCIMessage ask(TcpClient p_client, ADCIMessage p_request, string p_version = "1.0")
+        {
+            var buffer = g_helper.CreateMessageAsBuf(p_request, Guid.Empty, p_version);
+            p_client.GetStream().Write(buffer, 0, buffer.Length);
+            return read(p_client);
+        }
+
+        private static ADCIMessage read(TcpClient p_client)
+        {
+            var stream = p_client.GetStream();
+            var frame = new byte[4];
+            readAll(stream, frame, 0, 4);
+            Array.Resize(ref frame, BitConverter.ToInt32(frame, 0));
+            readAll(stream, frame, 4, frame.Length - 4);
+            return g_helper.CreateMessageFromBuf(frame);
+        }
+
+        private static void readAll(Stream p_stream, byte[] p_buffer, int p_offset, int p_count)
+        {
+            for (int n; p_count > 0; p_offset += n, p_count -= n)
+            {
+                n = p_stream.Read(p_buffer, p_offset, p_count);
+                if (n == 0)
+                    throw new EndOfStreamException();
+            }
+        }
+    }
+
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Elleza.DX.Common;
+using Elleza.DX.Common.WCF.DataContracts;
+using Elleza.DX.Service.Communication;
+using Elleza.DX.Service.Communication.Focas;
+using Elleza.IXRORIO.Service.DXService.Communication.Heidenhain;
+using Elleza.IXRORIO.Service.DXService.Communication.Mazak;
+using Elleza.IXRORIO.Service.DXService.Communication.OPC;
+using Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA;
+using Elleza.IXRORIO.Core.DataContracts.Main;
+using Elleza.IXRORIO.Security;
+using Elleza.IXRORIO.Service.DXDB;
+using Opc.Ua;
+using Xunit;
+
+namespace Elleza.Tests
+{
+    /// <summary>
+    /// Data collection through the vendor libraries' stand-ins (jobs 18, 23, 24, 29, 30), behind the licence gate:
+    /// each manager is built and started directly, as CCommandManager does for a command's sources.
+    /// </summary>
+    public class VendorManagerTests : DxServiceRestFixture, IDisposable
+    {
+        private readonly string m_sInput = Path.GetTempFileName();
+        private ACommObjectManager m_oManager;
+
+        [Fact]
+        public void FocasValuesReachTheVariablesAndSendWritesAMacroAndAPmcBit()
+        {
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\n" +
+                "rdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\nrdpmcrng.0.10.cdata=4\n");
+            var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, settings(), null,
+                "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}", "[Focas.pmc_address_bit_value]{G0010,0}");
+
+            // The first poll fills the variables, in turn, without a change.
+            Assert.True(SpinWait.SpinUntil(() => value("[Focas.pmc_address_bit_value]{G0010,0}") == "0", 10000));
+            Assert.Equal("12.34", value("[Focas.macro_variable]{500}"));
+            Assert.Equal("7", value("[Focas.macro_variable]{501}"));
+
+            m_oManager.Send("[Focas.send_macro_variable]{501,42,0}");
+            m_oManager.Send("[Focas.send_on_bit]{G0010,0}");
+            Assert.True(changed.WaitOne(10000));
+            Assert.True(SpinWait.SpinUntil(() => value("[Focas.pmc_address_bit_value]{G0010,0}") == "1", 10000));
+            Assert.Equal("42", value("[Focas.macro_variable]{501}"));
+        }
+
+        [Fact]
+        public void FocasControllerRefusingTheConnectionLeavesTheValueEmpty()
+        {
+            // No input: the stand-in answers EW_SOCKET, like an unreachable controller.
+            File.Delete(m_sInput);
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            var oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+            m_oManager = oManager;
+
+            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[Focas.macro_variable]{500}"), 1000));
+            Assert.True(oManager.ConnectionFail);
+            Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
+        }
+
+        [Fact]
+        public void MazakValuesReachTheVariables()
+        {
+            // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".
+            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetPartsCount.0=25000000\nMazGetMainPro.0=3132333400\n");
+            start(new MazakManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Mazak, settings(), null,
+                "[Mazak.part_count]", "[Mazak.program_main]");
+
+            // The variables are read in turn: once the last holds its value, so does the first.
+            Assert.True(SpinWait.SpinUntil(() => value("[Mazak.program_main]") == "1234", 10000));
+            Assert.Equal("37", value("[Mazak.part_count]"));
+        }
+
+        [Fact]
+        public void HeidenhainValuesReachTheVariables()
+        {
+            Environment.SetEnvironmentVariable("HEIDENHAIN_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "state=available\noverride.feed=85\nstatus=DNC_PRG_STS_RUNNING\n");
+            start(new HeidenhainManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Heidenhain,
+                settings(new CStringDictionaryWDC("cnctype", "TNC640")), null, "[Heidenhain.feedrate_override]", "[Heidenhain.cycle_status]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[Heidenhain.cycle_status]") == "1", 10000));
+            Assert.Equal("85", value("[Heidenhain.feedrate_override]"));
+        }
+
+        [Fact]
+        public void OpcUaNodesReachTheMappedVariablesAndAChangeNotifies()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 1200);
+            // The server's certificate is not trusted yet: the first connection is refused, the certificate helper
+            // trusts it (through the REST server into the local store) and the next poll connects.
+            var sCertificate = Convert.ToBase64String(SecurityHelper.CreateCertSettings("Server", "", true)["ClientCert256"]);
+            var oMap = new CMapWDC { Key = Mappings.OPCUA.ToString() };
+            oMap.MappingsList.Add(new CStringDictionaryWDC("spindle_speed", "ns=2;s=Spindle"));
+            var changed = start(new COPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.OPCUA,
+                opcSettings(sUrl).Append(new CStringDictionaryWDC("servercertificate", sCertificate)).ToArray(), new[] { oMap }, "[OPCUA.spindle_speed]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[OPCUA.spindle_speed]") == "1200", 10000));
+            Assert.Equal(sCertificate, Convert.ToBase64String(new SecurityDB().GetCertificateStore().Single().certificate));
+            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 900);
+            Assert.True(changed.WaitOne(10000));
+            Assert.Equal("900", value("[OPCUA.spindle_speed]"));
+        }
+
+        [Fact]
+        public void SiemensOpcUaNodesReachTheVariablesAndAChangeNotifies()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Nck/Configuration/numChannels", 1);
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/ProgramPointer/progName[u1]", "PART1.MPF");
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 100.0);
+            var changed = start(new SiemensOPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.SiemensOPCUA, opcSettings(sUrl), null,
+                "[SiemensOPCUA.feedrate_override]", "[SiemensOPCUA.program_filename]");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[SiemensOPCUA.program_filename]") == "PART1.MPF", 10000));
+            Assert.Equal("100", value("[SiemensOPCUA.feedrate_override]"));
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 80.0);
+            Assert.True(changed.WaitOne(10000));
+            Assert.Equal("80", value("[SiemensOPCUA.feedrate_override]"));
+        }
+
+        [Fact]
+        public void OpcUaEndpointThatDoesNotExistLeavesTheValueEmpty()
+        {
+            // The client's certificates are there; nobody serves the endpoint asked for.
+            opcServer();
+            var oManager = new COPCUAManager("Mill 1", Guid.NewGuid().ToString());
+            m_oManager = oManager;
+            oManager.LoadConnectionSettings(opcSettings("opc.tcp://127.0.0.1:1/nobody").ToList());
+
+            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[OPCUA.spindle_speed]"), 1000));
+            Assert.True(oManager.ConnectionFail);
+            Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
+        }
+
+        // An OPC UA server in this process (no security, anonymous), and the client certificates and global key the
+        // DX service's sync would have stored from the REST server.
+        private string opcServer()
+        {
+            var sUrl = "opc.tcp://127.0.0.1:4840/" + Guid.NewGuid();
+            InProcessServers.Add(sUrl);
+            var account = SecurityHelper.CreateCertSettings("Elleza DataXchange", null, false);
+            var global = new Dictionary<string, byte[]> { { "GlobalPfx", SecurityHelper.CreateCertSettings("Global", "", true)["ClientPfx256"] } };
+            SecurityHelper.EncryptPwrd(global, account);
+            SecurityDB.StorGlobalSettings(global.Select(x => new GlobalBinarySetting { BinarySettingName = x.Key, BinarySettingValue = x.Value }).ToList());
+            SecurityDB.StoreAccountSettings(account.Select(x => new AccountBinarySetting { SettingName = x.Key, SettingValue = x.Value }).ToList());
+            return sUrl;
+        }
+
+        // A configured equipment's endpoint: its URL and the endpoint description saved when it was discovered.
+        private static CStringDictionaryWDC[] opcSettings(string p_sUrl)
+        {
+            return new[] { new CStringDictionaryWDC("uri", p_sUrl), new CStringDictionaryWDC("PLCEndpointDescription", p_sUrl) };
+        }
+
+        // The controller's address: the stand-ins serve whatever they are given.
+        private static CStringDictionaryWDC[] settings(params CStringDictionaryWDC[] p_more)
+        {
+            return new[] { new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", "8193") }.Concat(p_more).ToArray();
+        }
+
+        private ManualResetEvent start(ACommObjectManager p_oManager, VPLCCommunicationProvider p_eProvider, CStringDictionaryWDC[] p_settings, CMapWDC[] p_maps, params string[] p_formulas)
+        {
+            m_oManager = p_oManager;
+            var oCommObject = new CCommObjectWDC { Provider = p_eProvider, PollRate = 200, KeepOpen = p_oManager.KeepOpen };
+            oCommObject.ConnectionDictList.AddRange(p_settings);
+            oCommObject.MapHashSet.UnionWith(p_maps ?? new CMapWDC[0]);
+            m_oManager.CreateSource(oCommObject, p_formulas.Select(x => new CExpressionWDC(false) { Formula = x }).ToList(), new Dictionary<string, string>());
+            var changed = new ManualResetEvent(false);
+            m_oManager.ProviderVariablesChanged += (s, e) => changed.Set();
+            m_oManager.Start();
+            return changed;
+        }
+
+        private string value(string p_sVariable)
+        {
+            var variable = new CVPLCVariable(p_sVariable);
+            m_oManager.AssignVariableValue(variable, variable.Parameters, variable.Provider);
+            return variable.Value;
+        }
+
+        void IDisposable.Dispose()
+        {
+            m_oManager?.Dispose();
+            File.Delete(m_sInput);
+            base.Dispose();
+        }
+    }
+}
