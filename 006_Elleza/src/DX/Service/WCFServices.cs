@@ -224,6 +224,7 @@ namespace Elleza.DX.Service
             endpoint.CrossDomainScriptAccessEnabled = true;
             endpoint.HostNameComparisonMode = HostNameComparisonMode.Exact;
             endpoint.Behaviors.Add(new EnableCrossOriginResourceSharingBehavior());
+            endpoint.Behaviors.Add(new MonoWebServer());
             var svcHost = new WebServiceHost(p_concreteClass);
             svcHost.AddServiceEndpoint(endpoint);
             return svcHost;
