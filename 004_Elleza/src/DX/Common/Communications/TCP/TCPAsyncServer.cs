@@ -383,7 +383,8 @@ namespace Elleza.DX.Common.Communications.TCP
             }
             else
             {
-                // If nBytesRead == 0, the client disconnected gracefully
+                // If nBytesRead == 0, the client disconnected gracefully: its settings go with it
+                OnClientRemoved(oState.Client);
                 oState.Stream.Close();
             }
         }
