@@ -11,7 +11,6 @@ using System.Reflection;
 using System.Text;
 using System.ServiceModel.Web;
 using Elleza.IXRORIO.Core;
-using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Core.DataContracts.Main;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Newtonsoft.Json.Linq;
@@ -20,7 +19,7 @@ namespace RestServer
 {
     public static class Handler
     {
-        // The operations the DX service calls for its jobs 1-8 and its command layout; every other one answers 501.
+        // The operations the DX service calls for its jobs 1-8, 10 and 13 and its command layout; every other one answers 501.
         static readonly HashSet<string> g_called = new HashSet<string>((
             "Login ValidateAccount FindAccountId InsertAppUsage GetGlobalSecuritySettings GetSecuritySettingsForAccountNumber " +
             "FindDxService CreateDxService UpdateDxService UpdateHeartBeat UpdateConnectivityHeartBeat UpdateDevicesHeartBeat " +
@@ -36,9 +35,9 @@ namespace RestServer
             "GetMostRecentConnectivityEvents GetPPHDowntimeSum GetAllItemFormats GetAllItemIdentifiers GetAllMessagingTemplatesSync GetAllMetrics " +
             "GetAllEquipmentWithCardLayouts GetAllPartCountGroupAssignments GetAllPartCountGroups GetAllPartCountGroupsPerPartCounts GetAllPartCountTypes " +
             "GetAllPartCounts GetCurrentEquipmentPartCountEvents GetCurrentEquipmentPartsIncludeWO GetAllPlants GetAvailableScheduledDowntimesForSync " +
-            "GetAllCertificates GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
+            "GetAllCertificates CreateCertificate GetAllSettings GetAllEquipmentByShiftGroups GetAllShiftBreaksWithShiftHours GetAllShiftGroups GetAllShiftHours GetAllShifts " +
             "GetAllTMACCurrentStatuses GetAllTMACFields GetAllDXUserUserGroups GetAllDXUsers GetDataEntryAppSectionsForAllUsers GetUser_Equipment " +
-            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream GetAllExpressions").Split(' '));
+            "GetWorkOrdersForSync GetWorkOrdersProjectedFinishForSync GetEquipmentConfigurationStream GetUser GetDataEntryUnknownDowntime InsertAuthenticationLog GetAllExpressions").Split(' '));
         // The lists sent as compressed streams, and the data contract they hold.
         static readonly Dictionary<string, Type> g_syncTypes = new Dictionary<string, Type>
         {
@@ -107,8 +106,12 @@ namespace RestServer
                 case "Login":
                 case "ValidateAccount":
                     var request = (LoginRequest)p_args[0];
+                    // Passwords may come encrypted (SecurityHelper), as MobileLogin and DCI authentication send them.
+                    request.AccountPassword = Elleza.IXRORIO.Security.SecurityHelper.TryDecrypt(request.AccountPassword);
+                    request.AppPassword = Elleza.IXRORIO.Security.SecurityHelper.TryDecrypt(request.AppPassword);
+                    // ValidateAccount is sent the account number and password only.
                     var account = items(nameof(LoginResponse)).FirstOrDefault(o => o["AccountNumber"] != null && new[] { "AccountNumber", "AccountPassword", "AppUserName", "AppPassword" }
-                        .All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
+                        .Take(p_sName == "Login" ? 4 : 2).All(k => o[k] == null || (string)o[k] == (string)typeof(LoginRequest).GetProperty(k).GetValue(request)));
                     if (account == null)
                     {
                         throw new Refusal(HttpStatusCode.Unauthorized, "Unknown account or password.");
@@ -184,9 +187,10 @@ namespace RestServer
                     return typedList(g_syncTypes[p_sName], items(g_syncTypes[p_sName].Name).Where(o => same(p_args[1], "True") || !synced.Contains(o.GetValue(idName, StringComparison.OrdinalIgnoreCase)?.ToString())))
                         .ToCompressedStream();
                 case "GetEquipmentConfigurationStream":
+                    // The command configurations (EquipmentCommandConfiguration) of the equipment ids sent.
                     var configurationIds = ((IEnumerable)p_args[0]).Cast<object>().Select(t => t.ToString()).ToList();
-                    return typedList(typeof(EquipmentCommandConfiguration), items(nameof(EquipmentCommandConfiguration)).Where(o => configurationIds.Contains(o["EquipmentId"]?.ToString())))
-                        .ToCompressedStream();
+                    return typedList(typeof(Elleza.IXRORIO.Core.DataContracts.Generic.EquipmentCommandConfiguration), items("EquipmentCommandConfiguration")
+                        .Where(o => configurationIds.Contains(o["EquipmentId"]?.ToString()))).ToCompressedStream();
                 case "UpdatePartNumberSyncTable":
                 case "UpdateIdealTimeSyncTable":
                     foreach (var sSynced in ((Stream)p_args[1]).ToDecompressedStream<List<string>>())
