@@ -25,7 +25,7 @@ namespace Elleza.Tests
 {
     /// <summary>
     /// The DX service started with mono-service (README) from a copy of its build, against the REST stand-in (which
-    /// serves one unlicensed command, Mill 1) and the MTConnect agent stand-in, all on 127.0.0.1 with free ports.
+    /// serves two unlicensed commands, Mill 1 and Loom 1) and the MTConnect agent stand-in, all on 127.0.0.1 with free ports.
     /// </summary>
     public class HostedServicesFixture : IDisposable
     {
@@ -53,7 +53,7 @@ namespace Elleza.Tests
                 "<BatchRecordsCount>100</BatchRecordsCount><MaxRetries>5</MaxRetries><HTTPServerPort>" + HttpPort + "</HTTPServerPort><DCIPort>" + freePort() + "</DCIPort>" +
                 "<ServiceRetriesDelayInMinutes>0</ServiceRetriesDelayInMinutes><ServiceRetriesDelayInSeconds>30</ServiceRetriesDelayInSeconds><ChangeEndian>false</ChangeEndian></UserConfiguration>");
 
-            // This host's DX service runs equipment 1, whose command configuration the layout is read from.
+            // This host's DX service runs equipment 1 and 2, whose command configurations the layout is read from.
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json")));
             data["DxService"] = new JArray(new JObject { ["DxServiceId"] = 1, ["DxServiceHostName"] = Dns.GetHostName() });
             data["EquipmentCommandConfiguration"] = new JArray(new[] { "1, EquipmentName: 'Mill 1'", "2, EquipmentName: 'Loom 1'" }.Select(s => JObject.Parse("{ EquipmentId: " + s +
