@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -46,6 +47,8 @@ namespace Elleza.Tests
                 if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
                     File.Copy(sFile, Path.Combine(Dir, Path.GetFileName(sFile)));
             }
+            Directory.CreateDirectory(Path.Combine(Dir, "ConfigFiles", "Expressions"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFiles", "Expressions", "CustomExpressions.xsd"), Path.Combine(Dir, "ConfigFiles", "Expressions", "CustomExpressions.xsd"));
             var nRestPort = freePort();
             File.WriteAllText(Path.Combine(Dir, "UserConfiguration.xml"),
                 "<UserConfiguration><AccountNumber>1001</AccountNumber><AccountPassword>acct-pass</AccountPassword><AppUserName>dx</AppUserName><AppPassword>dx-pass</AppPassword>" +
@@ -154,6 +157,10 @@ namespace Elleza.Tests
             Assert.Contains("<BatchRecordsCount>250</BatchRecordsCount>", File.ReadAllText(Path.Combine(m_oFixture.Dir, "UserConfiguration.xml")));
             // The proxy settings match the service's configuration: no restart is asked for.
             Assert.False(oConfig.RestartService(true));
+
+            Assert.True(oConfig.SaveCustomExpressions(new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "Door", Formula = "1 = 1",
+                TrueReturn = "", TrueTarget = "", GroupName = "", ParentGroupName = "", Summary = "", MessagingTemplateAliasName = "" } }));
+            Assert.Contains("<ExpressionValue>1 = 1</ExpressionValue>", File.ReadAllText(Path.Combine(m_oFixture.Dir, "ConfigFiles", "Expressions", "CustomExpressions.xml")));
         }
 
         [Fact]
