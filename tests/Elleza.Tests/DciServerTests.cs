@@ -23,13 +23,25 @@ namespace Elleza.Tests
     /// <summary>
     /// The DCI TCP server as the DX service starts it (DCIServerManager.Instance.Start), with a client on 127.0.0.1.
     /// </summary>
-    public class DciServerTests : DxServiceRestFixture, IDisposable
+    public class DciServerTests : DxServiceRestFixture, IDisposable, IClassFixture<DciServerTests.DciCommand>
     {
+        // Mill 1's started DCI manager and its machine, stopped after the class (its threads would outlive the runner).
+        public class DciCommand : IDisposable
+        {
+            public MTConnectAgent Agent;
+            public CCommandManager Manager;
+
+            public void Dispose()
+            {
+                Manager?.SourceMgrs.Single().Stop();
+                Agent?.Stop();
+            }
+        }
+
         private static readonly int g_nDciPort = freePort();
         private static readonly ProtocolHelper g_helper = new ProtocolHelper();
-        private static MTConnectAgent g_agent;
 
-        public DciServerTests()
+        public DciServerTests(DciCommand p_oCommand)
         {
             useDatabase("DCISQLiteDB", g_sDciDatabase);
             DXDBSchema.CreateMissingTables("Data Source=" + g_sDatabase);
@@ -41,9 +53,9 @@ namespace Elleza.Tests
             DataCache.ClearCache(DataCache.CachedType.EquipmentList);
             UserConfiguration.Current.DCIPort = g_nDciPort;
             DCIServerManager.Instance.Start();
-            if (g_agent == null)
+            if (p_oCommand.Agent == null)
             {
-                startDciCommand();
+                startDciCommand(p_oCommand);
             }
         }
 
@@ -56,13 +68,13 @@ namespace Elleza.Tests
 
         // The MTConnect agent stand-in as the machine, and Mill 1's command with a DCI source as a layout gives it. The
         // command's own start is licence-gated (the REST stand-in issues none): its DCI manager is started directly.
-        private static void startDciCommand()
+        private static void startDciCommand(DciCommand p_oCommand)
         {
-            g_agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
+            p_oCommand.Agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
                 new DataItem { Id = "program", Type = "PROGRAM", Component = "Path", Value = "O1234" },
                 new DataItem { Id = "execution", Type = "EXECUTION", Component = "Path", Value = "ACTIVE" } } } } });
             var nAgentPort = freePort();
-            g_agent.Start(nAgentPort);
+            p_oCommand.Agent.Start(nAgentPort);
 
             var source = new CCommObjectWDC { Provider = VPLCCommunicationProvider.DCI, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 500 };
             source.ConnectionDictList.Add(new CStringDictionaryWDC("host", "127.0.0.1", "MTCDCI"));
@@ -75,7 +87,7 @@ namespace Elleza.Tests
             command.CommObjectList.Add(source);
             new Elleza.DX.Service.ServerComposite.CCommandServer(command); // into the command pool
             var pool = typeof(CCommandManager).Assembly.GetType("Elleza.DX.Service.Communication.SCommandPool");
-            var manager = ((List<CCommandManager>)pool.GetMethod("GetEquipmentList").Invoke(null, null)).Single(x => x.GUID == command.GUID);
+            var manager = p_oCommand.Manager = ((List<CCommandManager>)pool.GetMethod("GetEquipmentList").Invoke(null, null)).Single(x => x.GUID == command.GUID);
             manager.Refresh(command);
             manager.SourceMgrs.Single().Start();
         }
