@@ -60,7 +60,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             m_checkRunFunction = new ModbusTCPFunction()
             {
                 ReadFunction = ReadFunctionTypes.ReadDiscreteInputs,
-                Address = SRCEAddress.Execution_Status.GetDescription()
+                Address = SRCEAddress.RunMode.GetDescription()
             };
 
             if (string.IsNullOrEmpty(p_equipmentId))
@@ -245,7 +245,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input1,
                 InputName = "1",
-                Address = SRCEAddress.Input1.GetDescription(),
+                Address = SRCEAddress.DigitalInput1_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -258,9 +258,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input1Counter,
                 InputName = "1",
-                Address = SRCEAddress.Input1Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_1_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_1_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter1_Standard.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction1_Standard.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer1_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -271,7 +271,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input2,
                 InputName = "2",
-                Address = SRCEAddress.Input2.GetDescription(),
+                Address = SRCEAddress.DigitalInput2_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -284,9 +284,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input2Counter,
                 InputName = "2",
-                Address = SRCEAddress.Input2Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_2_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_2_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter2_Standard.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction2_Standard.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer2_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -297,7 +297,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input3,
                 InputName = "3",
-                Address = SRCEAddress.Input3.GetDescription(),
+                Address = SRCEAddress.DigitalInput3_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -310,9 +310,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input3Counter,
                 InputName = "3",
-                Address = SRCEAddress.Input3Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_3_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_3_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter3_Standard.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction3_Standard.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer3_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -323,7 +323,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input4,
                 InputName = "4",
-                Address = SRCEAddress.Input4.GetDescription(),
+                Address = SRCEAddress.DigitalInput4_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -336,9 +336,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.Input4Counter,
                 InputName = "4",
-                Address = SRCEAddress.Input4Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_4_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_4_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter4_Standard.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction4_Standard.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer4_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -352,7 +352,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.AD1I_4_20_mA_RawValue,
                 InputName = "AD1I 4 - 20 mA",
-                Address = SRCEAddress.AD1I_4_20_mA_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputAD1_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -407,7 +407,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.AD2I_4_20_mA_RawValue,
                 InputName = "AD2I 4 - 20 mA",
-                Address = SRCEAddress.AD2I_4_20_mA_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputAD2_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -462,7 +462,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.AD3I_0_20_mA_RawValue,
                 InputName = "AD3I 0 - 20 mA",
-                Address = SRCEAddress.AD3I_0_20_mA_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputAD3_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -517,7 +517,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = STANDARD,
                 Variable = SRCEVariable.AD4I_0_20_mA_RawValue,
                 InputName = "AD4I 0 - 20 mA",
-                Address = SRCEAddress.AD4I_0_20_mA_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputAD4_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -575,7 +575,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input5,
                 InputName = "1",
-                Address = SRCEAddress.Input5.GetDescription(),
+                Address = SRCEAddress.DigitalInput1_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -590,9 +590,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input13Counter,
                 InputName = "1",
-                Address = SRCEAddress.Input13Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_5_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_5_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter1_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction1_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer1_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -603,7 +603,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input6,
                 InputName = "2",
-                Address = SRCEAddress.Input6.GetDescription(),
+                Address = SRCEAddress.DigitalInput2_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -616,9 +616,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input14Counter,
                 InputName = "2",
-                Address = SRCEAddress.Input14Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_6_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_6_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter2_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction2_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer2_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -629,7 +629,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input7,
                 InputName = "3",
-                Address = SRCEAddress.Input7.GetDescription(),
+                Address = SRCEAddress.DigitalInput3_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -642,9 +642,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input15Counter,
                 InputName = "3",
-                Address = SRCEAddress.Input15Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_7_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_7_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter3_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction3_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer3_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -655,7 +655,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input8,
                 InputName = "4",
-                Address = SRCEAddress.Input8.GetDescription(),
+                Address = SRCEAddress.DigitalInput4_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -668,9 +668,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input16Counter,
                 InputName = "4",
-                Address = SRCEAddress.Input16Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_8_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_8_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter4_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction4_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer4_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -681,7 +681,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input9,
                 InputName = "5",
-                Address = SRCEAddress.Input9.GetDescription(),
+                Address = SRCEAddress.DigitalInput5_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -694,9 +694,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input17Counter,
                 InputName = "5",
-                Address = SRCEAddress.Input17Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_9_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_9_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter5_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction5_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer5_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -707,7 +707,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input10,
                 InputName = "6",
-                Address = SRCEAddress.Input10.GetDescription(),
+                Address = SRCEAddress.DigitalInput6_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -720,9 +720,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input18Counter,
                 InputName = "6",
-                Address = SRCEAddress.Input18Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_10_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_10_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter6_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction6_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer6_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -733,7 +733,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input11,
                 InputName = "7",
-                Address = SRCEAddress.Input11.GetDescription(),
+                Address = SRCEAddress.DigitalInput7_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -746,9 +746,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input19Counter,
                 InputName = "7",
-                Address = SRCEAddress.Input19Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_11_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_11_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter7_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction7_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer7_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -759,7 +759,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input12,
                 InputName = "8",
-                Address = SRCEAddress.Input12.GetDescription(),
+                Address = SRCEAddress.DigitalInput8_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
@@ -772,9 +772,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.Input20Counter,
                 InputName = "8",
-                Address = SRCEAddress.Input20Counter.GetDescription(),
-                StartupFunctionAddress = SRCEAddress.Startup_Default_Input_12_Functionality.GetDescription(),
-                StartupAlternatingTimerAddress = SRCEAddress.Startup_Default_Input_12_AlternatingTimer.GetDescription(),
+                Address = SRCEAddress.Counter8_Extended.GetDescription(),
+                StartupFunctionAddress = SRCEAddress.GetAndSetFunction8_Extended.GetDescription(),
+                StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer8_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
                 DataType = ModbusDataType.Int
             });
@@ -788,7 +788,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.CH1_RawValue,
                 InputName = "CH1",
-                Address = SRCEAddress.CH1_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputCH1_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -843,7 +843,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.CH2_RawValue,
                 InputName = "CH2",
-                Address = SRCEAddress.CH2_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputCH2_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -898,7 +898,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.CH3_RawValue,
                 InputName = "CH3",
-                Address = SRCEAddress.CH3_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputCH3_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -953,7 +953,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 StandardOrExtended = EXTENDED,
                 Variable = SRCEVariable.CH4_RawValue,
                 InputName = "CH4",
-                Address = SRCEAddress.CH4_RawValue.GetDescription(),
+                Address = SRCEAddress.AnalogInputCH4_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Float
             });
@@ -1501,7 +1501,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             return p_value.ToString();
         }
         /// <summary>
-        /// The run switch is read as a discrete input at Execution_Status. A failed read counts as
+        /// The run switch is read as a discrete input at RunMode. A failed read counts as
         /// STOP.
         /// </summary>
         private Boolean checkRunState()
