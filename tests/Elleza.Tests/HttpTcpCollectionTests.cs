@@ -280,6 +280,38 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void SRCEAnalogInputReachesTheManagerWhileTheModeSwitchIsOnRun()
+        {
+            var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());
+            // RunMode (61450) and AD1's raw value (28673, a float over two registers: 42.5) at their wire addresses.
+            device.State.DiscreteInputs[61449] = true;
+            device.State.HoldingRegisters[28673] = 16938;
+            int nPort = FreePort();
+            device.Start(nPort);
+            try
+            {
+                var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.SRCE.SRCEManager("Loom 9", Guid.NewGuid().ToString(), "69"), VPLCCommunicationProvider.SRCE,
+                    "[SRCE.AD1I_4_20_mA_RawValue] > 40", null, "host", "127.0.0.1", "port", nPort.ToString());
+                start(oManager);
+                try
+                {
+                    waitFor(oManager, "AD1I_4_20_mA_RawValue", "42.5");
+                    lock (device.State)
+                        device.State.HoldingRegisters[28673] = 16940;
+                    waitFor(oManager, "AD1I_4_20_mA_RawValue", "43");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                device.Stop();
+            }
+        }
+
+        [Fact]
         public void SRCInputsReachTheManagerAndAMalformedReplyIsLoggedAndSkipped()
         {
             var device = new Devices.SRC.SRCDevice(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.SRC.SRCState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SRC", "state.json"))));
