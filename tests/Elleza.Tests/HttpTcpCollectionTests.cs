@@ -280,7 +280,7 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void SRCEAnalogInputReachesTheManagerWhileTheModeSwitchIsOnRun()
+        public void SRCEAnalogInputReachesTheManagerWhileTheModeSwitchIsOnRunAndAChangeIsReported()
         {
             var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());
             // RunMode (61450) and AD1's raw value (28673, a float over two registers: 42.5) at their wire addresses.
@@ -292,13 +292,14 @@ namespace Elleza.Tests
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.SRCE.SRCEManager("Loom 9", Guid.NewGuid().ToString(), "69"), VPLCCommunicationProvider.SRCE,
                     "[SRCE.AD1I_4_20_mA_RawValue] > 40", null, "host", "127.0.0.1", "port", nPort.ToString());
-                start(oManager);
+                var changed = start(oManager);
                 try
                 {
                     waitFor(oManager, "AD1I_4_20_mA_RawValue", "42.5");
                     lock (device.State)
                         device.State.HoldingRegisters[28673] = 16940;
-                    waitFor(oManager, "AD1I_4_20_mA_RawValue", "43");
+                    waitForChange(changed, "ad1i_4_20_ma_rawvalue");
+                    Assert.Equal("43", value(oManager, "AD1I_4_20_mA_RawValue"));
                 }
                 finally
                 {
