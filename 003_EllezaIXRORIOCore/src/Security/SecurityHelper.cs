@@ -255,12 +255,19 @@ namespace Elleza.IXRORIO.Security
 
         private static void addCertificate(Dictionary<string, byte[]> p_dicSettings, string p_sProductName, string p_sPassword, bool p_b256)
         {
-            using (var rsa = new RSACryptoServiceProvider(2048))
+            byte[] pfx, raw;
+            do
             {
-                var cert = createSelfSigned(rsa, "CN=" + p_sProductName, p_b256).CopyWithPrivateKey(rsa);
-                p_dicSettings.Add((p_b256 ? SettingName.ClientPfx256 : SettingName.ClientPfx).ToString(), cert.Export(X509ContentType.Pkcs12, p_sPassword));
-                p_dicSettings.Add((p_b256 ? SettingName.ClientCert256 : SettingName.ClientCert).ToString(), cert.RawData);
-            }
+                using (var rsa = new RSACryptoServiceProvider(2048))
+                {
+                    var cert = createSelfSigned(rsa, "CN=" + p_sProductName, p_b256).CopyWithPrivateKey(rsa);
+                    pfx = cert.Export(X509ContentType.Pkcs12, p_sPassword);
+                    raw = cert.RawData;
+                }
+            // Now and then (about one key in a hundred) Mono writes a PKCS#12 whose key it cannot read back: that pair is made again.
+            } while (!new X509Certificate2(pfx, p_sPassword, X509KeyStorageFlags.Exportable).HasPrivateKey);
+            p_dicSettings.Add((p_b256 ? SettingName.ClientPfx256 : SettingName.ClientPfx).ToString(), pfx);
+            p_dicSettings.Add((p_b256 ? SettingName.ClientCert256 : SettingName.ClientCert).ToString(), raw);
         }
 
         /// <summary>
