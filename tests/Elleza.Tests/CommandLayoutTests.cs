@@ -26,7 +26,7 @@ namespace Elleza.Tests
         public void GeneralSettingRowGivesTheMTConnectManagerItsHostPortAndMap()
         {
             var agent = new Devices.MTConnect.MTConnectAgent(JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
-            int nPort = HttpTcpCollectionTests.FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
             {

@@ -38,7 +38,7 @@ namespace Elleza.Tests
             }
         }
 
-        private static readonly int g_nDciPort = freePort();
+        private static readonly int g_nDciPort = DxServiceRestFixture.FreePort();
         private static readonly ProtocolHelper g_helper = new ProtocolHelper();
 
         public DciServerTests(DciCommand p_oCommand)
@@ -73,7 +73,7 @@ namespace Elleza.Tests
             p_oCommand.Agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "d1", Name = "VMC1", DataItems = {
                 new DataItem { Id = "program", Type = "PROGRAM", Component = "Path", Value = "O1234" },
                 new DataItem { Id = "execution", Type = "EXECUTION", Component = "Path", Value = "ACTIVE" } } } } });
-            var nAgentPort = freePort();
+            var nAgentPort = DxServiceRestFixture.FreePort();
             p_oCommand.Agent.Start(nAgentPort);
 
             var source = new CCommObjectWDC { Provider = VPLCCommunicationProvider.DCI, ProviderRole = VPLCCommunicationProviderRole.Source, PollRate = 500 };
@@ -145,15 +145,6 @@ namespace Elleza.Tests
                 Assert.Contains("NoSuchType", Assert.IsAssignableFrom<Error>(read(client)).Message);
                 Assert.IsAssignableFrom<Ping>(read(client));
             }
-        }
-
-        private static int freePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
         }
 
         // The listener opens on the server's 5 s licence tick.

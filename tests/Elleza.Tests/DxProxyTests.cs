@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Text;
@@ -25,7 +24,7 @@ namespace Elleza.Tests
     public class DxProxyFixture : IDisposable
     {
         public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DxProxyTests-" + Guid.NewGuid().ToString("N"))).FullName;
-        public readonly int RestPort = freePort();
+        public readonly int RestPort = DxServiceRestFixture.FreePort();
         public readonly string SsdpId = Guid.NewGuid().ToString();
         public readonly string Url;
         public ServiceHost Rest;
@@ -33,14 +32,13 @@ namespace Elleza.Tests
 
         public DxProxyFixture()
         {
-            foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory).Where(f => f.EndsWith(".dll") || f.EndsWith(".exe") || f.EndsWith(".config")))
-                File.Copy(sFile, Path.Combine(Dir, Path.GetFileName(sFile)));
-            var nHttpPort = freePort();
+            DxServiceProcess.CopyBuild(Dir);
+            var nHttpPort = DxServiceRestFixture.FreePort();
             Url = "http://localhost:" + nHttpPort + "/Elleza.DX.DxProxyService/";
             File.WriteAllText(Path.Combine(Dir, "UserConfiguration.xml"),
                 "<UserConfiguration><AccountNumber>1001</AccountNumber><AccountPassword>acct-pass</AccountPassword><AppUserName>dx</AppUserName><AppPassword>dx-pass</AppPassword>" +
                 "<WCFRestServiceURL>http://127.0.0.1:" + RestPort + "/</WCFRestServiceURL><SSDPIdentifier>" + SsdpId + "</SSDPIdentifier><BatchRecordsCount>100</BatchRecordsCount>" +
-                "<MaxRetries>5</MaxRetries><HTTPServerPort>" + nHttpPort + "</HTTPServerPort><DCIPort>" + freePort() + "</DCIPort></UserConfiguration>");
+                "<MaxRetries>5</MaxRetries><HTTPServerPort>" + nHttpPort + "</HTTPServerPort><DCIPort>" + DxServiceRestFixture.FreePort() + "</DCIPort></UserConfiguration>");
 
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json")));
             data["DxService"] = new JArray(new JObject { ["DxServiceId"] = 1, ["DxServiceHostName"] = Dns.GetHostName() });
@@ -53,26 +51,13 @@ namespace Elleza.Tests
             File.WriteAllText(Path.Combine(Dir, "rest.json"), data.ToString());
             Rest = RestServer.Program.Start(RestPort, Path.Combine(Dir, "rest.json"));
 
-            var sMonoService = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "mono-service.exe");
-            var oStart = new ProcessStartInfo("mono", sMonoService + " -l:" + Path.Combine(Dir, "dx.lock") + " -d:" + Dir +
-                " \"-n:DataXchange IXRORIO\" " + Path.Combine(Dir, "Elleza.IXRORIO.Service.DXService.exe")) { UseShellExecute = false };
-            oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
-            m_oService = Process.Start(oStart);
+            m_oService = DxServiceProcess.Start(Dir);
             // The proxy host opens after the first table sync.
             if (!SpinWait.SpinUntil(() => { try { return Call("DxStatus/") == "true"; } catch (WebException) { Thread.Sleep(500); return false; } }, 90000))
             {
                 Dispose();
                 throw new TimeoutException("The DX proxy did not open.");
             }
-        }
-
-        private static int freePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
         }
 
         // GET without a body, else POST of the body with the content type given.
@@ -95,12 +80,7 @@ namespace Elleza.Tests
 
         public void Dispose()
         {
-            if (!m_oService.HasExited)
-            {
-                Process.Start("kill", m_oService.Id.ToString()).WaitForExit();
-                if (!m_oService.WaitForExit(20000))
-                    m_oService.Kill();
-            }
+            DxServiceProcess.Stop(m_oService);
             Rest.Abort();
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }

@@ -39,6 +39,16 @@ namespace Elleza.Tests
         private readonly ServiceHost m_host;
         private readonly string m_sSavedConfiguration = File.Exists(UserConfiguration.FilePath) ? File.ReadAllText(UserConfiguration.FilePath) : null;
 
+        // A port nobody listens on at this moment, on 127.0.0.1.
+        internal static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
+        }
+
         protected DxServiceRestFixture()
         {
             // The stand-in's data, with this host's DX service as the one its machines belong to.
@@ -50,10 +60,7 @@ namespace Elleza.Tests
             }
             File.WriteAllText(g_sDataFile, data.ToString());
             useDatabase("SQLLiteDB", g_sDatabase);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var nPort = FreePort();
             m_host = RestServer.Program.Start(nPort, g_sDataFile);
 
             UserConfiguration.Current.AccountNumber = "1001";

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -13,40 +12,22 @@ namespace Elleza.Tests
     public class DxServiceStartTests : IDisposable
     {
         private readonly string m_dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DxServiceStartTests-" + Guid.NewGuid().ToString("N"))).FullName;
-        private readonly int m_nHttpPort = freePort();
-        private readonly int m_nRestPort = freePort();
+        private readonly int m_nHttpPort = DxServiceRestFixture.FreePort();
+        private readonly int m_nRestPort = DxServiceRestFixture.FreePort();
         private Process m_oService;
 
         public DxServiceStartTests()
         {
-            foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-            {
-                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
-                    File.Copy(sFile, Path.Combine(m_dir, Path.GetFileName(sFile)));
-            }
+            DxServiceProcess.CopyBuild(m_dir);
             File.WriteAllText(Path.Combine(m_dir, "UserConfiguration.xml"),
                 "<UserConfiguration><WCFRestServiceURL>http://127.0.0.1:" + m_nRestPort + "/</WCFRestServiceURL>" +
                 "<SSDPIdentifier>" + Guid.NewGuid() + "</SSDPIdentifier><BatchRecordsCount>100</BatchRecordsCount><MaxRetries>5</MaxRetries>" +
-                "<HTTPServerPort>" + m_nHttpPort + "</HTTPServerPort><DCIPort>" + freePort() + "</DCIPort></UserConfiguration>");
-        }
-
-        private static int freePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
+                "<HTTPServerPort>" + m_nHttpPort + "</HTTPServerPort><DCIPort>" + DxServiceRestFixture.FreePort() + "</DCIPort></UserConfiguration>");
         }
 
         private void startService()
         {
-            // mono-service.exe itself: the mono-service shell wrapper splits a service name with a space.
-            var sMonoService = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "mono-service.exe");
-            var oStart = new ProcessStartInfo("mono", sMonoService + " -l:" + Path.Combine(m_dir, "dx.lock") + " -d:" + m_dir +
-                " \"-n:DataXchange IXRORIO\" " + Path.Combine(m_dir, "Elleza.IXRORIO.Service.DXService.exe")) { UseShellExecute = false };
-            oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
-            m_oService = Process.Start(oStart);
+            m_oService = DxServiceProcess.Start(m_dir);
         }
 
         // True once GET on the route gives an HTTP answer with a success status, within the seconds given.
@@ -98,13 +79,42 @@ namespace Elleza.Tests
 
         public void Dispose()
         {
-            if (m_oService != null && !m_oService.HasExited)
-            {
-                Process.Start("kill", m_oService.Id.ToString()).WaitForExit();
-                if (!m_oService.WaitForExit(20000))
-                    m_oService.Kill();
-            }
+            DxServiceProcess.Stop(m_oService);
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
+        }
+    }
+
+    // The DX service as the README starts it: a copy of its build in a folder of its own, run by mono-service.
+    internal static class DxServiceProcess
+    {
+        internal static void CopyBuild(string p_sDir)
+        {
+            foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+            {
+                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
+                    File.Copy(sFile, Path.Combine(p_sDir, Path.GetFileName(sFile)));
+            }
+        }
+
+        internal static Process Start(string p_sDir)
+        {
+            // mono-service.exe itself: the mono-service shell wrapper splits a service name with a space.
+            var sMonoService = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "mono-service.exe");
+            var oStart = new ProcessStartInfo("mono", sMonoService + " -l:" + Path.Combine(p_sDir, "dx.lock") + " -d:" + p_sDir +
+                " \"-n:DataXchange IXRORIO\" " + Path.Combine(p_sDir, "Elleza.IXRORIO.Service.DXService.exe")) { UseShellExecute = false };
+            oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(oStart);
+        }
+
+        // SIGTERM (mono-service stops the service), then a kill if it has not ended within 20 s.
+        internal static void Stop(Process p_oService)
+        {
+            if (p_oService != null && !p_oService.HasExited)
+            {
+                Process.Start("kill", p_oService.Id.ToString()).WaitForExit();
+                if (!p_oService.WaitForExit(20000))
+                    p_oService.Kill();
+            }
         }
     }
 }

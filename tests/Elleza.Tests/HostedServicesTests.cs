@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -31,8 +30,8 @@ namespace Elleza.Tests
     public class HostedServicesFixture : IDisposable
     {
         public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "HostedServicesTests-" + Guid.NewGuid().ToString("N"))).FullName;
-        public readonly int HttpPort = freePort();
-        public readonly int AgentPort = freePort();
+        public readonly int HttpPort = DxServiceRestFixture.FreePort();
+        public readonly int AgentPort = DxServiceRestFixture.FreePort();
         public readonly string SSDPIdentifier = Guid.NewGuid().ToString();
         public readonly MTConnectAgent Agent;
         private readonly ServiceHost m_oRest;
@@ -42,18 +41,14 @@ namespace Elleza.Tests
         {
             // Duplex polling holds connections open (the limit counts from a host's first request).
             ServicePointManager.DefaultConnectionLimit = 20;
-            foreach (var sFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-            {
-                if (sFile.EndsWith(".dll") || sFile.EndsWith(".exe") || sFile.EndsWith(".config"))
-                    File.Copy(sFile, Path.Combine(Dir, Path.GetFileName(sFile)));
-            }
+            DxServiceProcess.CopyBuild(Dir);
             Directory.CreateDirectory(Path.Combine(Dir, "ConfigFiles", "Expressions"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfigFiles", "Expressions", "CustomExpressions.xsd"), Path.Combine(Dir, "ConfigFiles", "Expressions", "CustomExpressions.xsd"));
-            var nRestPort = freePort();
+            var nRestPort = DxServiceRestFixture.FreePort();
             File.WriteAllText(Path.Combine(Dir, "UserConfiguration.xml"),
                 "<UserConfiguration><AccountNumber>1001</AccountNumber><AccountPassword>acct-pass</AccountPassword><AppUserName>dx</AppUserName><AppPassword>dx-pass</AppPassword>" +
                 "<WCFRestServiceURL>http://127.0.0.1:" + nRestPort + "/</WCFRestServiceURL><SSDPIdentifier>" + SSDPIdentifier + "</SSDPIdentifier>" +
-                "<BatchRecordsCount>100</BatchRecordsCount><MaxRetries>5</MaxRetries><HTTPServerPort>" + HttpPort + "</HTTPServerPort><DCIPort>" + freePort() + "</DCIPort>" +
+                "<BatchRecordsCount>100</BatchRecordsCount><MaxRetries>5</MaxRetries><HTTPServerPort>" + HttpPort + "</HTTPServerPort><DCIPort>" + DxServiceRestFixture.FreePort() + "</DCIPort>" +
                 "<ServiceRetriesDelayInMinutes>0</ServiceRetriesDelayInMinutes><ServiceRetriesDelayInSeconds>30</ServiceRetriesDelayInSeconds><ChangeEndian>false</ChangeEndian></UserConfiguration>");
 
             // This host's DX service runs equipment 1 and 2, whose command configurations the layout is read from.
@@ -68,26 +63,12 @@ namespace Elleza.Tests
                 new DataItem { Id = "partcount", Type = "PART_COUNT", Component = "Controller", Value = "0" } } } } });
             Agent.Start(AgentPort);
 
-            // mono-service.exe itself: the mono-service shell wrapper splits a service name with a space.
-            var sMonoService = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "mono-service.exe");
-            var oStart = new ProcessStartInfo("mono", sMonoService + " -l:" + Path.Combine(Dir, "dx.lock") + " -d:" + Dir +
-                " \"-n:DataXchange IXRORIO\" " + Path.Combine(Dir, "Elleza.IXRORIO.Service.DXService.exe")) { UseShellExecute = false };
-            oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
-            m_oService = Process.Start(oStart);
+            m_oService = DxServiceProcess.Start(Dir);
             // The full services (the MTConnect proxy among them) open once the REST gate is passed.
             SpinWait.SpinUntil(() => Get("Elleza.DX.DxProxyService/DxStatus/") != null, 90000);
             // Then the command layout is read (the service's automatic start).
             var oComposite = Channel<IComposite>("Elleza.DX.CCompositeService");
             SpinWait.SpinUntil(() => oComposite.GetAllCommandStatuses().Any(), 20000);
-        }
-
-        private static int freePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
         }
 
         public string Url(string p_sRoute)
@@ -118,12 +99,7 @@ namespace Elleza.Tests
 
         public void Dispose()
         {
-            if (m_oService != null && !m_oService.HasExited)
-            {
-                Process.Start("kill", m_oService.Id.ToString()).WaitForExit();
-                if (!m_oService.WaitForExit(20000))
-                    m_oService.Kill();
-            }
+            DxServiceProcess.Stop(m_oService);
             Agent.Stop();
             m_oRest.Abort();
             try { Directory.Delete(Dir, true); } catch (IOException) { }

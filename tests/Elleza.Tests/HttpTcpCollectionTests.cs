@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
@@ -16,15 +15,6 @@ namespace Elleza.Tests
     // them, against the device stand-ins in stubs/Devices on 127.0.0.1.
     public class HttpTcpCollectionTests : DxServiceRestFixture
     {
-        internal static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return nPort;
-        }
-
         // CreateSource as CCommandManager calls it, with the settings of the EquipmentCommunicationSetting rows.
         private static ACommObjectManager create(ACommObjectManager p_oManager, VPLCCommunicationProvider p_enumProvider, string p_sFormula, HashSet<CMapWDC> p_maps, params string[] p_settings)
         {
@@ -87,7 +77,7 @@ namespace Elleza.Tests
         public void MTConnectValuesReachTheManagerAndAChangeIsReported()
         {
             var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
             {
@@ -120,7 +110,7 @@ namespace Elleza.Tests
         [Fact]
         public void UnreachableHttpDevicesMarkTheConnectionFailed()
         {
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.MTConnect.ToString(), MappingsList = {
                 new CStringDictionaryWDC("part_count", "http://{0}:{1}/current?path=//Device[@id=\"{2}\"]//DataItem[@type=\"PART_COUNT\"]") } } };
             var mtc = create(new CMTConnectManager("Mill 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.MTC, "[MTC.part_count] > 3", maps,
@@ -140,7 +130,7 @@ namespace Elleza.Tests
         public void HaasNGCValuesAndAlarmsReachTheManagerAndAChangeIsReported()
         {
             var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
             {
@@ -175,7 +165,7 @@ namespace Elleza.Tests
             // The manager reads each TMAC item from the attribute Device_XElement of the one child of the event named after it.
             var tmchyd = new Devices.MTConnect.DataItem { Id = "t1", Name = "tmchyd", Type = "TOOL_MONITOR", Entries = { new Devices.MTConnect.Entry { Name = "Value", Attributes = { { "Device_XElement", "5" } } } } };
             var agent = new Devices.MTConnect.MTConnectAgent(new Devices.MTConnect.AgentState { Devices = { new Devices.MTConnect.Device { Id = "tm", Name = "TMAC1", DataItems = { tmchyd } } } });
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
             {
@@ -207,7 +197,7 @@ namespace Elleza.Tests
         public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
         {
             var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             gateway.Start(nPort);
             try
             {
@@ -239,7 +229,7 @@ namespace Elleza.Tests
             var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());
             device.State.HoldingRegisters[0] = 1234;
             device.State.Coils[3] = true;
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             device.Start(nPort);
             try
             {
@@ -286,7 +276,7 @@ namespace Elleza.Tests
             // RunMode (61450) and AD1's raw value (28673, a float over two registers: 42.5) at their wire addresses.
             device.State.DiscreteInputs[61449] = true;
             device.State.HoldingRegisters[28673] = 16938;
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             device.Start(nPort);
             try
             {
@@ -316,7 +306,7 @@ namespace Elleza.Tests
         public void SRCInputsReachTheManagerAndAMalformedReplyIsLoggedAndSkipped()
         {
             var device = new Devices.SRC.SRCDevice(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.SRC.SRCState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SRC", "state.json"))));
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             device.Start(nPort);
             try
             {
@@ -381,7 +371,7 @@ namespace Elleza.Tests
         [Fact]
         public void DataListenerTCPLinesReachTheManagerAndAChangeIsReported()
         {
-            int nPort = FreePort();
+            int nPort = DxServiceRestFixture.FreePort();
             var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerTCPManager("Scale 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.ListenerTCP,
                 "[ListenerTCP.tcp_data] > 0", "Scale 1", null, "host", "127.0.0.1", "port", nPort.ToString(), "name", "Scale 1", "terminationstring", "\r\n");
             var changed = start(oManager);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -39,10 +38,7 @@ namespace Elleza.Tests
         [Fact]
         public void LoginAnswersTheDataFileAccountWithoutLicence()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var nPort = DxServiceRestFixture.FreePort();
             var sDataFile = Path.Combine(Path.GetTempPath(), "RestServerTests.json");
             File.WriteAllText(sDataFile, "{ \"LoginResponse\": [ { \"AccountNumber\": \"1001\", \"AccountPassword\": \"pw\", \"UserID\": 9, \"AccountID\": 4, " +
                 "\"ConnectionString\": \"Data Source=tenant4\", \"License\": \"not-to-be-issued\" } ] }");
