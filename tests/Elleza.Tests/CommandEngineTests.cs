@@ -57,6 +57,17 @@ namespace Elleza.Tests
             return oCommand;
         }
 
+        // The command's source and target joined by its expressions as CCommandManager joins them, past the licence gate.
+        private static CExpressionManager expressions(CVPLCCommandWDC p_oCommand, ACommObjectManager p_oSource, ACommObjectManager p_oTarget)
+        {
+            p_oSource.CreateSource(p_oCommand.CommObjectList[0], p_oCommand.ExpressionList, new Dictionary<string, string>());
+            p_oTarget.CreateTarget(p_oCommand.CommObjectList[1]);
+            return new CExpressionManager(p_oCommand.ExpressionList, new List<ACommObjectManager> { p_oSource }, new List<ACommObjectManager> { p_oTarget }, p_oCommand.Name, p_oCommand.GUID)
+            {
+                EquipmentLicense = LicenseType.HistoryAndDataStorage
+            };
+        }
+
         [Fact]
         public void MachineStartIsRefusedWithoutEquipmentLicence()
         {
@@ -75,13 +86,8 @@ namespace Elleza.Tests
             var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[PCSDB.current_timestamp] <> |''| && (1 + 2) * 2 >= 6", TrueReturn = "[PCSDB.send_start_cycle]" };
             var oCommand = command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.PCSDB, oExpression);
             var oSource = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
-            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
             var oTarget = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
-            oTarget.CreateTarget(oCommand.CommObjectList[1]);
-            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
-            {
-                EquipmentLicense = LicenseType.HistoryAndDataStorage
-            };
+            var oExpressions = expressions(oCommand, oSource, oTarget);
 
             oExpressions.Start();
             oSource.Start();
@@ -103,13 +109,8 @@ namespace Elleza.Tests
             var oExpression = new CExpressionWDC(false) { ExpressionName = "entry", DataListenerName = "Data Entry", Formula = "[Listener.data] == |'START42'|", TrueReturn = "[PCSDB.send_start_cycle]" };
             var oCommand = command(VPLCCommunicationProvider.DataEntry, VPLCCommunicationProvider.PCSDB, oExpression);
             var oSource = new DataEntryManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
-            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
             var oTarget = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
-            oTarget.CreateTarget(oCommand.CommObjectList[1]);
-            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
-            {
-                EquipmentLicense = LicenseType.HistoryAndDataStorage
-            };
+            var oExpressions = expressions(oCommand, oSource, oTarget);
             oExpressions.Start();
             try
             {
@@ -170,13 +171,8 @@ namespace Elleza.Tests
             var oExpression = new CExpressionWDC(false) { ExpressionName = "alarm", Formula = "[PCSDB.current_timestamp] <> |''|", MessagingTemplateName = "Alarm", MessagingTemplateAliasName = "shift lead" };
             var oCommand = command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.EmailTarget, oExpression);
             var oSource = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
-            oSource.CreateSource(oCommand.CommObjectList[0], oCommand.ExpressionList, new Dictionary<string, string>());
             var oTarget = new MessagingTargetManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID, VPLCCommunicationProvider.EmailTarget);
-            oTarget.CreateTarget(oCommand.CommObjectList[1]);
-            var oExpressions = new CExpressionManager(oCommand.ExpressionList, new List<ACommObjectManager> { oSource }, new List<ACommObjectManager> { oTarget }, oCommand.Name, oCommand.GUID)
-            {
-                EquipmentLicense = LicenseType.HistoryAndDataStorage
-            };
+            var oExpressions = expressions(oCommand, oSource, oTarget);
             oExpressions.Start();
             // Handlers run in the order they were added: this one after the expression's.
             int nChanges = 0;
