@@ -6,7 +6,7 @@ dotnet build Elleza.slnx -c Debug -v:q -nologo -clp:NoSummary
 cd tests/Elleza.Tests/bin
 log=$(mktemp)
 set +e
-MONO_IOMAP=all mono xunit.console.exe Elleza.Tests.dll -noshadow -parallel none "$@" | tee "$log"
+LD_PRELOAD="$PWD/libSerialModemLines.so" MONO_IOMAP=all mono xunit.console.exe Elleza.Tests.dll -noshadow -parallel none "$@" | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E 'Total: [0-9]+' "$log" | tail -1)

@@ -393,18 +393,40 @@ namespace Elleza.Tests
         [Fact]
         public void DataListenerSerialLineReachesTheListenerVariable()
         {
-            // Mono's SerialPort opens no pseudo-terminal (its modem-signal ioctls fail) and never raises DataReceived, so
-            // the line is handed to the manager where its DataReceived handler hands it on.
-            var oManager = (Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager)create(new Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager("Gauge 1", Guid.NewGuid().ToString()),
-                VPLCCommunicationProvider.ListenerSerial, "[Listener.tcp_data] > 0", "Gauge 1", null, "portname", "/dev/ttyS9", "name", "Gauge 1", "terminationstring", "\r\n");
-            var changed = new List<string>();
-            oManager.ProviderVariablesChanged += (s, e) => changed.AddRange(e.Variables.Variables.Select(v => v.VariableName));
-            oManager.AssignValueToVariable("7.5,mm");
-            oManager.AssignValueToVariable("7.6,mm");
-
-            Assert.Equal("7.6", value(oManager, "tcp_data"));
-            Assert.Equal("mm", oManager.m_lstLockedData.Single().AdditionalData);
-            Assert.Contains("tcp_data", changed);
+            // A socat pty pair stands in for the port and its cable; the test runs with libSerialModemLines.so preloaded
+            // (build-and-test.sh), which keeps the modem lines a pty lacks.
+            string sDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString());
+            System.IO.Directory.CreateDirectory(sDir);
+            var socat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("socat", "-d -d pty,raw,echo=0,link=" + sDir + "/a pty,raw,echo=0,link=" + sDir + "/b") { UseShellExecute = false });
+            try
+            {
+                SpinWait.SpinUntil(() => System.IO.File.Exists(sDir + "/a") && System.IO.File.Exists(sDir + "/b"), 10000);
+                var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager("Gauge 1", Guid.NewGuid().ToString()),
+                    VPLCCommunicationProvider.ListenerSerial, "[Listener.tcp_data] > 0", "Gauge 1", null, "portname", sDir + "/a", "name", "Gauge 1", "terminationstring", "\r\n");
+                var changed = start(oManager);
+                try
+                {
+                    SpinWait.SpinUntil(() => oManager.ConnectionState == VPLCCommunicationState.Opened, 10000);
+                    using (var port = new System.IO.FileStream(sDir + "/b", System.IO.FileMode.Open, System.IO.FileAccess.Write))
+                    {
+                        var line = System.Text.Encoding.ASCII.GetBytes("12.5,lot7\r\n");
+                        port.Write(line, 0, line.Length);
+                    }
+                    waitFor(oManager, "tcp_data", "12.5");
+                    Assert.Equal("lot7", oManager.m_lstLockedData.Single().AdditionalData);
+                    waitForChange(changed, "tcp_data");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                socat.Kill();
+                socat.WaitForExit();
+                System.IO.Directory.Delete(sDir, true);
+            }
         }
     }
 }

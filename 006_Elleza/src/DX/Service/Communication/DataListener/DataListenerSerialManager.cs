@@ -432,6 +432,9 @@ namespace Elleza.DX.Service.Communication.DataListener
                 {
                     Open();
                     m_hThreadStarted.Set();
+                    // Mono's SerialPort never raises DataReceived, so under Mono the data waiting is read here each pass.
+                    if (Type.GetType("Mono.Runtime") != null && m_comPort.IsOpen && m_comPort.BytesToRead > 0)
+                        ReceiveData(m_comPort, null);
                 }
                 while (WaitHandle.WaitAny(arrWaitHandles, m_nTaskPace) != 0);
                 return;
