@@ -270,26 +270,34 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void SRCEAnalogInputReachesTheManagerWhileTheModeSwitchIsOnRunAndAChangeIsReported()
+        public void SRCEInputsReachTheManagerWhileTheModeSwitchIsOnRunAndAChangeIsReported()
         {
             var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());
-            // RunMode (61450) and AD1's raw value (28673, a float over two registers: 42.5) at their wire addresses.
+            // At their wire addresses: RunMode (61450), digital input 1 (0021, mode code 1 = HIGH), counter 1 (49153, two
+            // registers), AD1's value (28673, a float over two registers: 42.5) and its average (28753: 40).
             device.State.DiscreteInputs[61449] = true;
+            device.State.HoldingRegisters[20] = 1;
+            device.State.HoldingRegisters[49152] = 7;
+            device.State.HoldingRegisters[49153] = 1;
             device.State.HoldingRegisters[28673] = 16938;
+            device.State.HoldingRegisters[28753] = 16928;
             int nPort = DxServiceRestFixture.FreePort();
             device.Start(nPort);
             try
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.SRCE.SRCEManager("Loom 9", Guid.NewGuid().ToString(), "69"), VPLCCommunicationProvider.SRCE,
-                    "[SRCE.AD1I_4_20_mA_RawValue] > 40", null, "host", "127.0.0.1", "port", nPort.ToString());
+                    "[SRCE.AI_AD1] > [SRCE.AI_AD1_avg] && [SRCE.DI_1] == \"HIGH\" && [SRCE.counter_1] > 0", null, "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
                 {
-                    waitFor(oManager, "AD1I_4_20_mA_RawValue", "42.5");
+                    waitFor(oManager, "AI_AD1", "42.5");
+                    Assert.Equal("40", value(oManager, "AI_AD1_avg"));
+                    Assert.Equal("HIGH", value(oManager, "DI_1"));
+                    Assert.Equal("65543", value(oManager, "counter_1"));
                     lock (device.State)
                         device.State.HoldingRegisters[28673] = 16940;
-                    waitForChange(changed, "ad1i_4_20_ma_rawvalue");
-                    Assert.Equal("43", value(oManager, "AD1I_4_20_mA_RawValue"));
+                    waitForChange(changed, "ai_ad1");
+                    Assert.Equal("43", value(oManager, "AI_AD1"));
                 }
                 finally
                 {

@@ -184,6 +184,27 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             loadExtendedDigitalInputVariableInfos();
             loadExtendedAnalogInputVariableInfos();
 
+            // Beside each analog value (AI_AD1 ... ex_AI_CH4) the unit keeps its min, max, average
+            // and standard deviation (SRCEAddress AnalogInputAD1Min_Standard ...
+            // AnalogInputCH4StdDev_Extended), read and scaled like the value itself.
+            foreach (var valueInfo in m_variableInfos.Where(x => x.Variable.ToString().Contains("AI_")).ToList())
+            {
+                foreach (var statistic in new[] { "Min", "Max", "Avg", "StdDev" })
+                {
+                    var address = (SRCEAddress)Enum.Parse(typeof(SRCEAddress), "AnalogInput" + valueInfo.Variable.ToString().Split('_').Last() + statistic + (valueInfo.StandardOrExtended.Equals(STANDARD) ? "_Standard" : "_Extended"));
+                    m_variableInfos.Add(new SRCEVariableInfos
+                    {
+                        AnalogOrDigital = Constants.ANALOG,
+                        StandardOrExtended = valueInfo.StandardOrExtended,
+                        Variable = (SRCEVariable)Enum.Parse(typeof(SRCEVariable), valueInfo.Variable + "_" + statistic.ToLower()),
+                        InputName = valueInfo.InputName,
+                        Address = address.GetDescription(),
+                        ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
+                        DataType = ModbusDataType.Float
+                    });
+                }
+            }
+
             // CustVars is always non-null after this branch, either as loaded from the database or
             // as an empty list.
             if (Settings.SRCEAnalogCustomVariableSettings.Count > 0 || Settings.SRCEDigitalCustomVariableSettings.Count > 0)
@@ -243,12 +264,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input1,
+                Variable = SRCEVariable.DI_1,
                 InputName = "1",
                 Address = SRCEAddress.DigitalInput1_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -256,12 +277,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input1Counter,
+                Variable = SRCEVariable.counter_1,
                 InputName = "1",
                 Address = SRCEAddress.Counter1_Standard.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction1_Standard.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer1_Standard.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -269,12 +290,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input2,
+                Variable = SRCEVariable.DI_2,
                 InputName = "2",
                 Address = SRCEAddress.DigitalInput2_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -282,12 +303,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input2Counter,
+                Variable = SRCEVariable.counter_2,
                 InputName = "2",
                 Address = SRCEAddress.Counter2_Standard.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction2_Standard.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer2_Standard.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -295,12 +316,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input3,
+                Variable = SRCEVariable.DI_3,
                 InputName = "3",
                 Address = SRCEAddress.DigitalInput3_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -308,12 +329,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input3Counter,
+                Variable = SRCEVariable.counter_3,
                 InputName = "3",
                 Address = SRCEAddress.Counter3_Standard.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction3_Standard.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer3_Standard.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -321,12 +342,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input4,
+                Variable = SRCEVariable.DI_4,
                 InputName = "4",
                 Address = SRCEAddress.DigitalInput4_Standard.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -334,12 +355,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.Input4Counter,
+                Variable = SRCEVariable.counter_4,
                 InputName = "4",
                 Address = SRCEAddress.Counter4_Standard.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction4_Standard.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer4_Standard.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
         }
@@ -350,7 +371,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.AD1I_4_20_mA_RawValue,
+                Variable = SRCEVariable.AI_AD1,
                 InputName = "AD1I 4 - 20 mA",
                 Address = SRCEAddress.AnalogInputAD1_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -405,7 +426,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.AD2I_4_20_mA_RawValue,
+                Variable = SRCEVariable.AI_AD2,
                 InputName = "AD2I 4 - 20 mA",
                 Address = SRCEAddress.AnalogInputAD2_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -460,7 +481,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.AD3I_0_20_mA_RawValue,
+                Variable = SRCEVariable.AI_AD3,
                 InputName = "AD3I 0 - 20 mA",
                 Address = SRCEAddress.AnalogInputAD3_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -515,7 +536,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = STANDARD,
-                Variable = SRCEVariable.AD4I_0_20_mA_RawValue,
+                Variable = SRCEVariable.AI_AD4,
                 InputName = "AD4I 0 - 20 mA",
                 Address = SRCEAddress.AnalogInputAD4_Standard.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -573,27 +594,27 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input5,
+                Variable = SRCEVariable.ex_DI_1,
                 InputName = "1",
                 Address = SRCEAddress.DigitalInput1_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
-            // The extended counters are numbered 13 to 20 but are paired with the startup
-            // addresses of inputs 5 to 12 and with the InputNames "1" to "8".
+            // The extended counters ex_counter_1 to ex_counter_8 are paired with the startup
+            // addresses of the extended inputs 1 to 8 and with the InputNames "1" to "8".
             m_variableInfos.Add(new SRCEVariableInfos
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input13Counter,
+                Variable = SRCEVariable.ex_counter_1,
                 InputName = "1",
                 Address = SRCEAddress.Counter1_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction1_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer1_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -601,12 +622,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input6,
+                Variable = SRCEVariable.ex_DI_2,
                 InputName = "2",
                 Address = SRCEAddress.DigitalInput2_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -614,12 +635,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input14Counter,
+                Variable = SRCEVariable.ex_counter_2,
                 InputName = "2",
                 Address = SRCEAddress.Counter2_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction2_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer2_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -627,12 +648,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input7,
+                Variable = SRCEVariable.ex_DI_3,
                 InputName = "3",
                 Address = SRCEAddress.DigitalInput3_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -640,12 +661,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input15Counter,
+                Variable = SRCEVariable.ex_counter_3,
                 InputName = "3",
                 Address = SRCEAddress.Counter3_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction3_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer3_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -653,12 +674,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input8,
+                Variable = SRCEVariable.ex_DI_4,
                 InputName = "4",
                 Address = SRCEAddress.DigitalInput4_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -666,12 +687,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input16Counter,
+                Variable = SRCEVariable.ex_counter_4,
                 InputName = "4",
                 Address = SRCEAddress.Counter4_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction4_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer4_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -679,12 +700,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input9,
+                Variable = SRCEVariable.ex_DI_5,
                 InputName = "5",
                 Address = SRCEAddress.DigitalInput5_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -692,12 +713,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input17Counter,
+                Variable = SRCEVariable.ex_counter_5,
                 InputName = "5",
                 Address = SRCEAddress.Counter5_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction5_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer5_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -705,12 +726,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input10,
+                Variable = SRCEVariable.ex_DI_6,
                 InputName = "6",
                 Address = SRCEAddress.DigitalInput6_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -718,12 +739,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input18Counter,
+                Variable = SRCEVariable.ex_counter_6,
                 InputName = "6",
                 Address = SRCEAddress.Counter6_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction6_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer6_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -731,12 +752,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input11,
+                Variable = SRCEVariable.ex_DI_7,
                 InputName = "7",
                 Address = SRCEAddress.DigitalInput7_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -744,12 +765,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input19Counter,
+                Variable = SRCEVariable.ex_counter_7,
                 InputName = "7",
                 Address = SRCEAddress.Counter7_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction7_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer7_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -757,12 +778,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input12,
+                Variable = SRCEVariable.ex_DI_8,
                 InputName = "8",
                 Address = SRCEAddress.DigitalInput8_Extended.GetDescription(),
                 StartupFunctionAddress = string.Empty,
                 StartupAlternatingTimerAddress = string.Empty,
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
 
@@ -770,12 +791,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.DIGITAL,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.Input20Counter,
+                Variable = SRCEVariable.ex_counter_8,
                 InputName = "8",
                 Address = SRCEAddress.Counter8_Extended.GetDescription(),
                 StartupFunctionAddress = SRCEAddress.GetAndSetFunction8_Extended.GetDescription(),
                 StartupAlternatingTimerAddress = SRCEAddress.GetAndSetAlternatingTimer8_Extended.GetDescription(),
-                ReadFunctionType = ReadFunctionTypes.ReadDiscreteInputs,
+                ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
                 DataType = ModbusDataType.Int
             });
         }
@@ -786,7 +807,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.CH1_RawValue,
+                Variable = SRCEVariable.ex_AI_CH1,
                 InputName = "CH1",
                 Address = SRCEAddress.AnalogInputCH1_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -841,7 +862,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.CH2_RawValue,
+                Variable = SRCEVariable.ex_AI_CH2,
                 InputName = "CH2",
                 Address = SRCEAddress.AnalogInputCH2_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -896,7 +917,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.CH3_RawValue,
+                Variable = SRCEVariable.ex_AI_CH3,
                 InputName = "CH3",
                 Address = SRCEAddress.AnalogInputCH3_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
@@ -951,7 +972,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             {
                 AnalogOrDigital = Constants.ANALOG,
                 StandardOrExtended = EXTENDED,
-                Variable = SRCEVariable.CH4_RawValue,
+                Variable = SRCEVariable.ex_AI_CH4,
                 InputName = "CH4",
                 Address = SRCEAddress.AnalogInputCH4_Extended.GetDescription(),
                 ReadFunctionType = ReadFunctionTypes.ReadHoldingRegisters,
