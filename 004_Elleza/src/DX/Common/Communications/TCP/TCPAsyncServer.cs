@@ -383,8 +383,17 @@ namespace Elleza.DX.Common.Communications.TCP
             }
             else
             {
-                // If nBytesRead == 0, the client disconnected gracefully: its settings go with it
-                OnClientRemoved(oState.Client);
+                // If nBytesRead == 0, the client disconnected gracefully: its settings go with it.
+                // A handler's failure (a reset socket has no remote end point) is logged, as in
+                // StopListening, rather than ending the process from this pool thread.
+                try
+                {
+                    OnClientRemoved(oState.Client);
+                }
+                catch (Exception ex)
+                {
+                    DXLogger.Debug(ex.StackTrace);
+                }
                 oState.Stream.Close();
             }
         }
