@@ -1385,6 +1385,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                     case SRCEVariable.Input4_ChangeMode_InputMode:
                     case SRCEVariable.Input4_ChangeMode_FeedbackForced:
                         return p_oVariable.GetSendFormat();
+                    case SRCEVariable.connect_time:
+                    case SRCEVariable.connected_time:
+                        return CheckConnectivityVariables(p_oVariable);
                     default:
                         // If an enum variable has no entry in m_variableInfos, an empty string is
                         // returned and nothing is logged.
