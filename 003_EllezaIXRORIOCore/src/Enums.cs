@@ -1088,8 +1088,7 @@ namespace Elleza.IXRORIO.Core
         Part = 1,
         User = 2,
         WorkOrder = 3,
-        PG = 4,
-        ACQ = 5
+        PG = 4
     }
     public enum KeyValueCardType
     {

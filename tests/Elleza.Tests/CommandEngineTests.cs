@@ -216,7 +216,7 @@ namespace Elleza.Tests
             var oTarget = new PCSDBManager("Mill 1", Guid.NewGuid().ToString(), EQUIPMENT_ID);
             oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.PCSDB, ProviderRole = VPLCCommunicationProviderRole.Target });
 
-            foreach (string sSend in new[] { "[PCSDB.send_unplanned_DT_start]", "[PCSDB.send_part_start]{A-100}", "[PCSDB.send_add_good_part]{3}", "[PCSDB.send_wo_start]{WO-1,10}" })
+            foreach (string sSend in new[] { "[PCSDB.send_unplanned_DT_start]", "[PCSDB.send_part_start]{A-100}", "[PCSDB.send_add_good_part]{3}", "[PCSDB.send_wo_start]{WO-1,10}", "[PCSDB.send_program_number_end]{O100}" })
             {
                 int nQueued = queued("UploadQueue");
                 oTarget.Send(sSend);

@@ -866,13 +866,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.prev_current_part_number_time:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_part_number_time" + m_equipmentID.ToString());
                         break;
-                    case PCSDBVariable.ACQ_START:
-                        p_sReturnValue = ItemsDB.GetItemStartIdentifier(ItemTypes.ACQ);
-                        break;
-                    case PCSDBVariable.ACQ_END:
-                        p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.ACQ);
-                        break;
                     case PCSDBVariable.UI_user_start:
+                        p_sReturnValue = ItemsDB.GetItemStartIdentifier(ItemTypes.User);
+                        break;
+                    case PCSDBVariable.UI_user_end:
+                        p_sReturnValue = ItemsDB.GetItemEndIdentifier(ItemTypes.User);
+                        break;
+                    case PCSDBVariable.current_logged_on_user:
                         p_sReturnValue = UserDB.GetActiveUserByEquipmentId(m_equipmentID).userName;
                         break;
                     case PCSDBVariable.user_logged_on_time:
@@ -1125,8 +1125,8 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     case PCSDBVariable.send_odi_flash:
                     case PCSDBVariable.send_program_number_start:
                     case PCSDBVariable.send_program_start_historical:
-                    case PCSDBVariable.SET_PROGRAM_NUMBER_READ_ONLY:
-                    case PCSDBVariable.SET_PROGRAM_HISTORICAL_READ_ONLY:
+                    case PCSDBVariable.send_program_number_end:
+                    case PCSDBVariable.send_program_end_historical:
                         p_sReturnValue = variable.GetSendFormat();
                         break;
                     #endregion
@@ -2027,12 +2027,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
                     case PCSDBVariable.send_program_number_start:
-                    case PCSDBVariable.SET_PROGRAM_NUMBER_READ_ONLY:
+                    case PCSDBVariable.send_program_number_end:
                         if (parameters.Count() == 1)
                         {
-                            // SET_PROGRAM_NUMBER passes 1 and the READ_ONLY variant passes 0 as
-                            // the third argument, so the flag is inverted relative to the variant
-                            // names.
+                            // The third argument is the status action: 1 (Start) for the start,
+                            // 0 (End) for the end, which clears the active program number.
                             var readOnly = (send == PCSDBVariable.send_program_number_start) ? 1 : 0;
                             EquipmentDB.SetSendCurrentProgramNumber(m_equipmentID, parameters[0], readOnly);
                         }
@@ -2042,7 +2041,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         }
                         break;
                     case PCSDBVariable.send_program_start_historical:
-                    case PCSDBVariable.SET_PROGRAM_HISTORICAL_READ_ONLY:
+                    case PCSDBVariable.send_program_end_historical:
                         if (parameters.Count() == 2)
                         {
                             var readOnly = (send == PCSDBVariable.send_program_start_historical) ? 1 : 0;
@@ -2829,10 +2828,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
                             break;
                         case PCSDBVariable.send_user_start:
-                            prIdent = ItemsDB.GetItemStartIdentifier(ItemTypes.ACQ);
+                            prIdent = ItemsDB.GetItemStartIdentifier(ItemTypes.User);
                             break;
                         case PCSDBVariable.send_user_end:
-                            prIdent = ItemsDB.GetItemEndIdentifier(ItemTypes.ACQ);
+                            prIdent = ItemsDB.GetItemEndIdentifier(ItemTypes.User);
                             break;
                         case PCSDBVariable.send_wo_start:
                             prIdent = itemsDB.GetItemStartIdentifier(ItemTypes.Part);
