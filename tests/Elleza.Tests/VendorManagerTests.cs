@@ -93,20 +93,20 @@ namespace Elleza.Tests
         public void OpcUaNodesReachTheMappedVariablesAndAChangeNotifies()
         {
             var sUrl = opcServer();
-            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 1200);
+            InProcessServers.SetValue(sUrl, "ns=2;s=PartCount", 1200);
             // The server's certificate is not trusted yet: the first connection is refused, the certificate helper
             // trusts it (through the REST server into the local store) and the next poll connects.
             var sCertificate = Convert.ToBase64String(SecurityHelper.CreateCertSettings("Server", "", true)["ClientCert256"]);
             var oMap = new CMapWDC { Key = Mappings.OPCUA.ToString() };
-            oMap.MappingsList.Add(new CStringDictionaryWDC("spindle_speed", "ns=2;s=Spindle"));
+            oMap.MappingsList.Add(new CStringDictionaryWDC("part_count", "ns=2;s=PartCount"));
             var changed = start(new COPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.OPCUA,
-                opcSettings(sUrl).Append(new CStringDictionaryWDC("servercertificate", sCertificate)).ToArray(), new[] { oMap }, "[OPCUA.spindle_speed]");
+                opcSettings(sUrl).Append(new CStringDictionaryWDC("servercertificate", sCertificate)).ToArray(), new[] { oMap }, "[OPCUA.part_count]");
 
-            Assert.True(SpinWait.SpinUntil(() => value("[OPCUA.spindle_speed]") == "1200", 10000));
+            Assert.True(SpinWait.SpinUntil(() => value("[OPCUA.part_count]") == "1200", 10000));
             Assert.Equal(sCertificate, Convert.ToBase64String(new SecurityDB().GetCertificateStore().Single().certificate));
-            InProcessServers.SetValue(sUrl, "ns=2;s=Spindle", 900);
+            InProcessServers.SetValue(sUrl, "ns=2;s=PartCount", 900);
             Assert.True(changed.WaitOne(10000));
-            Assert.Equal("900", value("[OPCUA.spindle_speed]"));
+            Assert.Equal("900", value("[OPCUA.part_count]"));
         }
 
         [Fact]
@@ -135,7 +135,7 @@ namespace Elleza.Tests
             m_oManager = oManager;
             oManager.LoadConnectionSettings(opcSettings("opc.tcp://127.0.0.1:1/nobody").ToList());
 
-            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[OPCUA.spindle_speed]"), 1000));
+            Assert.Equal("", oManager.RequestValue(new CVPLCVariable("[OPCUA.part_count]"), 1000));
             Assert.True(oManager.ConnectionFail);
             Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
         }
