@@ -133,6 +133,8 @@ namespace Elleza.Tests
             Assert.Contains("<BatchRecordsCount>250</BatchRecordsCount>", File.ReadAllText(Path.Combine(m_oFixture.Dir, "UserConfiguration.xml")));
             // The proxy settings match the service's configuration: no restart is asked for.
             Assert.False(oConfig.RestartService(true));
+            // A variable catalogue, as the config tool fetches it.
+            Assert.Contains(oConfig.GetSiemensVariables(), v => v.VariableName == "mode_selection");
 
             Assert.True(oConfig.SaveCustomExpressions(new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "Door", Formula = "1 = 1",
                 TrueReturn = "", TrueTarget = "", GroupName = "", ParentGroupName = "", Summary = "", MessagingTemplateAliasName = "" } }));

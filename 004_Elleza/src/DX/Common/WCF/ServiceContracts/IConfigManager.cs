@@ -78,6 +78,15 @@ namespace Elleza.DX.Common.WCF.ServiceContracts
         List<CVPLCVariable> GetMazakVariables();
 
         [OperationContract]
+        List<CVPLCVariable> GetHeidenhainVariables();
+
+        [OperationContract]
+        List<CVPLCVariable> GetSiemensVariables();
+
+        [OperationContract]
+        List<CVPLCVariable> GetVericutVariables();
+
+        [OperationContract]
         bool PingService();
 
         /// <summary>
