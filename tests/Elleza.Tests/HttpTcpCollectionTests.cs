@@ -198,17 +198,20 @@ namespace Elleza.Tests
         {
             var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));
             int nPort = DxServiceRestFixture.FreePort();
+            gateway.Set("Machine_Operation_Mode", new Dictionary<string, string> { { "1", "MDI" } });
             gateway.Start(nPort);
             try
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
-                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\"", null,
+                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\" && [OkumaTHINC.mode_selection] == [OkumaTHINC.MDI]", null,
                     "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
                 {
                     waitFor(oManager, "part_count_1", "42");
                     waitFor(oManager, "program_number", "O1000");
+                    waitFor(oManager, "mode_selection", "1");
+                    waitFor(oManager, "MDI", "1");
                     gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
                     waitForChange(changed, "part_count_1");
                 }

@@ -33,14 +33,16 @@ namespace Elleza.Tests
         {
             Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
             File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\n" +
-                "rdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\nrdpmcrng.0.10.cdata=4\n");
+                "rdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\nrdmacro.501.mcr_val=7\nrdpmcrng.0.10.cdata=4\nstatinfo.aut=1\n");
             var changed = start(new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000), VPLCCommunicationProvider.Focas, settings(), null,
-                "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}", "[Focas.pmc_address_bit_value]{G0010,0}");
+                "[Focas.macro_variable]{500}", "[Focas.macro_variable]{501}", "[Focas.pmc_address_bit_value]{G0010,0}", "[Focas.mode_selection] == [Focas.MEM]");
 
             // The first poll fills the variables, in turn, without a change.
-            Assert.True(SpinWait.SpinUntil(() => value("[Focas.pmc_address_bit_value]{G0010,0}") == "0", 10000));
+            Assert.True(SpinWait.SpinUntil(() => value("[Focas.MEM]") == "1", 10000));
+            Assert.Equal("0", value("[Focas.pmc_address_bit_value]{G0010,0}"));
             Assert.Equal("12.34", value("[Focas.macro_variable]{500}"));
             Assert.Equal("7", value("[Focas.macro_variable]{501}"));
+            Assert.Equal("1", value("[Focas.mode_selection]"));
 
             m_oManager.Send("[Focas.send_macro_variable]{501,42,0}");
             m_oManager.Send("[Focas.send_on_bit]{G0010,0}");

@@ -359,6 +359,15 @@ namespace Elleza.DX.Service.Communication.Focas
                     return IDLE.ToString();
                 case FocasVariable.CYCLING:
                     return CYCLING.ToString();
+                // The mode constants are the aut codes mode_selection reads (CFocusWrapper.GetMappedControllerMode).
+                case FocasVariable.MDI:
+                    return "0";
+                case FocasVariable.MEM:
+                    return "1";
+                case FocasVariable.EDIT:
+                    return "3";
+                case FocasVariable.JOG:
+                    return "5";
                 case FocasVariable.CoolantBitOff:
                     return "0";
                 case FocasVariable.CoolantBitOn:

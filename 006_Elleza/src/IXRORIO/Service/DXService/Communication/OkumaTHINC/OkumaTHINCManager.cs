@@ -147,6 +147,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                 case OkumaVariable.ReadMacroVariableSingleStatusCurrentCycleTime:
                     return "2";
 
+                // The mode constants are the codes mode_selection reads (OkumaTHINCWrapper.GetModeSelection).
+                case OkumaVariable.AUTO:
+                    return "0";
+                case OkumaVariable.MDI:
+                    return "1";
+                case OkumaVariable.MANUAL:
+                    return "3";
+
                     //Set Single Macro Variable same as read but value may vary
                     //Not used in poll, but getting here for completeness
                 case OkumaVariable.send_macro_variable:
