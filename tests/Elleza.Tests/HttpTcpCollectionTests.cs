@@ -286,12 +286,13 @@ namespace Elleza.Tests
             try
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.SRCE.SRCEManager("Loom 9", Guid.NewGuid().ToString(), "69"), VPLCCommunicationProvider.SRCE,
-                    "[SRCE.AI_AD1] > [SRCE.AI_AD1_avg] && [SRCE.DI_1] == \"HIGH\" && [SRCE.counter_1] > 0 && [SRCE.connected_time] >= 0", null, "host", "127.0.0.1", "port", nPort.ToString());
+                    "[SRCE.AI_AD1] > [SRCE.AI_AD1_avg] && [SRCE.DI_1] == [SRCE.HIGH] && [SRCE.counter_1] > 0 && [SRCE.connected_time] >= 0", null, "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
                 {
                     waitFor(oManager, "AI_AD1", "42.5");
                     Assert.Equal("40", value(oManager, "AI_AD1_avg"));
+                    Assert.Equal(value(oManager, "HIGH"), value(oManager, "DI_1"));
                     Assert.Equal("HIGH", value(oManager, "DI_1"));
                     Assert.Equal("65543", value(oManager, "counter_1"));
                     Assert.NotEqual("", value(oManager, "connected_time"));

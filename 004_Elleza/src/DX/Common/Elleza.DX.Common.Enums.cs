@@ -617,9 +617,6 @@ namespace Elleza.DX.Common
         Input4_ChangeMode_DirectionForced,
         Input4_ChangeMode_FeedbackForced,
         Input4_ChangeMode_InputMode,
-        Status_Alternating,
-        Status_High,
-        Status_Low,
         Status_Running
 
     }

@@ -1365,12 +1365,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
                 {
                     // The status and change-mode variables are answered locally without touching
                     // the unit. The change-mode variables echo back their send format.
-                    case SRCEVariable.Status_Alternating:
+                    case SRCEVariable.ALTERNATING:
                         return Constants.ALTERNATING;
-                    case SRCEVariable.Status_High:
+                    case SRCEVariable.HIGH:
                     case SRCEVariable.Status_Running:
                         return Constants.HIGH;
-                    case SRCEVariable.Status_Low:
+                    case SRCEVariable.LOW:
                         return Constants.LOW;
                     case SRCEVariable.Input1_ChangeMode_DirectionForced:
                     case SRCEVariable.Input1_ChangeMode_InputMode:
