@@ -198,17 +198,20 @@ namespace Elleza.Tests
         {
             var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));
             int nPort = DxServiceRestFixture.FreePort();
+            gateway.Set("Machine_Operation_Mode", new Dictionary<string, string> { { "1", "MDI" } });
             gateway.Start(nPort);
             try
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
-                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\"", null,
+                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\" && [OkumaTHINC.mode_selection] == [OkumaTHINC.MDI]", null,
                     "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
                 {
                     waitFor(oManager, "part_count_1", "42");
                     waitFor(oManager, "program_number", "O1000");
+                    waitFor(oManager, "mode_selection", "1");
+                    waitFor(oManager, "MDI", "1");
                     gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
                     waitForChange(changed, "part_count_1");
                 }
@@ -286,12 +289,13 @@ namespace Elleza.Tests
             try
             {
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.SRCE.SRCEManager("Loom 9", Guid.NewGuid().ToString(), "69"), VPLCCommunicationProvider.SRCE,
-                    "[SRCE.AI_AD1] > [SRCE.AI_AD1_avg] && [SRCE.DI_1] == \"HIGH\" && [SRCE.counter_1] > 0 && [SRCE.connected_time] >= 0", null, "host", "127.0.0.1", "port", nPort.ToString());
+                    "[SRCE.AI_AD1] > [SRCE.AI_AD1_avg] && [SRCE.DI_1] == [SRCE.HIGH] && [SRCE.counter_1] > 0 && [SRCE.connected_time] >= 0", null, "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
                 {
                     waitFor(oManager, "AI_AD1", "42.5");
                     Assert.Equal("40", value(oManager, "AI_AD1_avg"));
+                    Assert.Equal(value(oManager, "HIGH"), value(oManager, "DI_1"));
                     Assert.Equal("HIGH", value(oManager, "DI_1"));
                     Assert.Equal("65543", value(oManager, "counter_1"));
                     Assert.NotEqual("", value(oManager, "connected_time"));
