@@ -118,11 +118,14 @@ namespace Elleza.Tests
             InProcessServers.SetValue(sUrl, "ns=2;s=/Nck/Configuration/numChannels", 1);
             InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/ProgramPointer/progName[u1]", "PART1.MPF");
             InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 100.0);
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Bag/State/opMode[u1]", 2);
             var changed = start(new SiemensOPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.SiemensOPCUA, opcSettings(sUrl), null,
-                "[SiemensOPCUA.feedrate_override]", "[SiemensOPCUA.program_filename]");
+                "[SiemensOPCUA.mode_selection] == [SiemensOPCUA.AUTO]", "[SiemensOPCUA.feedrate_override]", "[SiemensOPCUA.program_filename]");
 
             Assert.True(SpinWait.SpinUntil(() => value("[SiemensOPCUA.program_filename]") == "PART1.MPF", 10000));
             Assert.Equal("100", value("[SiemensOPCUA.feedrate_override]"));
+            Assert.Equal(value("[SiemensOPCUA.AUTO]"), value("[SiemensOPCUA.mode_selection]"));
+            Assert.Equal("Automatic", value("[SiemensOPCUA.AUTO]"));
             InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 80.0);
             Assert.True(changed.WaitOne(10000));
             Assert.Equal("80", value("[SiemensOPCUA.feedrate_override]"));

@@ -220,6 +220,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
                     return "2";
                 case SiemensVariable.IsOpcUARunning:
                     return "1";
+                // The mode constants are the texts mode_selection reads (opMode 0, 1, 2).
+                case SiemensVariable.JOG:
+                    return m_oBroker.GetMappedControllerMode("0");
+                case SiemensVariable.MDI:
+                    return m_oBroker.GetMappedControllerMode("1");
+                case SiemensVariable.AUTO:
+                    return m_oBroker.GetMappedControllerMode("2");
                 default:
                     {
                         // read the value
