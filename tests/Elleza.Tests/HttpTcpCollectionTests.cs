@@ -340,6 +340,10 @@ namespace Elleza.Tests
                     device.Set("X001", "L");
                     waitFor(oManager, "x001", "L");
                     waitForChange(changed, "x001");
+                    // An offered output (SRC Output Y001 Continuous) is written to the device.
+                    oManager.Send("[SRC.CY001]{H}");
+                    Assert.True(SpinWait.SpinUntil(() => { lock (device.State) return device.State.Written.ContainsKey("CY001"); }, 10000));
+                    Assert.Equal("H", device.State.Written["CY001"]);
                 }
                 finally
                 {
@@ -357,8 +361,8 @@ namespace Elleza.Tests
         {
             // The loom connects to the Dornier servers' fixed ports (12200 and 12201) on this machine.
             var loom = new Devices.Dornier.DornierLoom(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Dornier.LoomState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dornier", "state.json"))));
-            var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.Dornier,
-                "[Dornier.loom_speed] > 0 && [Dornier.cycle_status] == 1", null, "host", "127.0.0.1", "machinenumber", "7");
+            var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.DWM,
+                "[DWM.loom_speed] > 0 && [DWM.cycle_status] == 1", null, "host", "127.0.0.1", "machinenumber", "7");
             var changed = start(oManager);
             try
             {
@@ -411,7 +415,7 @@ namespace Elleza.Tests
             {
                 SpinWait.SpinUntil(() => System.IO.File.Exists(sDir + "/a") && System.IO.File.Exists(sDir + "/b"), 10000);
                 var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerSerialManager("Gauge 1", Guid.NewGuid().ToString()),
-                    VPLCCommunicationProvider.ListenerSerial, "[Listener.tcp_data] > 0", "Gauge 1", null, "portname", sDir + "/a", "name", "Gauge 1", "terminationstring", "\r\n");
+                    VPLCCommunicationProvider.ListenerSerial, "[Listener.data] > 0", "Gauge 1", null, "portname", sDir + "/a", "name", "Gauge 1", "terminationstring", "\r\n");
                 var changed = start(oManager);
                 try
                 {
@@ -421,9 +425,9 @@ namespace Elleza.Tests
                         var line = System.Text.Encoding.ASCII.GetBytes("12.5,lot7\r\n");
                         port.Write(line, 0, line.Length);
                     }
-                    waitFor(oManager, "tcp_data", "12.5");
+                    waitFor(oManager, "data", "12.5");
                     Assert.Equal("lot7", oManager.m_lstLockedData.Single().AdditionalData);
-                    waitForChange(changed, "tcp_data");
+                    waitForChange(changed, "data");
                 }
                 finally
                 {

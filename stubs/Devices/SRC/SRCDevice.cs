@@ -1,5 +1,5 @@
 // Stand-in for an SRC TCP device: on "sendNow|" it answers its fields ("X001:H", ... "AI01:12.0", "X101:L")
-// joined by '|', followed by CR LF; other '|'-ended commands such as "DiagSupplyAir:H|" or "Status:0012|"
+// joined by '|', followed by CR LF; other '|'-ended commands such as "CY001:H|" or "PY001:0012|"
 // are kept in Written (name -> value).
 using System.Collections.Generic;
 using System.Net.Sockets;

@@ -48,7 +48,6 @@ namespace Elleza.DX.Common
         SiemensOPCUA = 30,
         Vericut,
         Mazak,
-        Dornier,
     }
 
     /// <summary>
@@ -399,19 +398,7 @@ namespace Elleza.DX.Common
         integer,
         prev_integer,
         connected_time,
-        prev_connected_time,
-        DiagSupplyOOR,
-        DiagHighSupplySpeed,
-        DiagLowSupplySpeed,
-        DiagHighSupplyOffset,
-        DiagLowSupplyOffset,
-        DiagSupplyAir,
-        SRCInhibit,
-        SRCResumed,
-        SRCFault,
-        SRCResumedFault,
-        SRCCableFault,
-        Status
+        prev_connected_time
     }
 
     /// <summary>

@@ -247,7 +247,7 @@ namespace Elleza.DX.Service.Communication
                             case VPLCCommunicationProvider.Focas:
                                 oCommObjectMgr = new CFocasManager(m_sCommandName, m_sCommandGuid, m_nConnectionTimeout);
                                 break;
-                            case VPLCCommunicationProvider.Dornier:
+                            case VPLCCommunicationProvider.DWM:
                                 // The endian setting is read when the manager is created and is
                                 // read again only when managers are rebuilt.
                                 oCommObjectMgr = new DornierManager(m_sCommandName, m_sCommandGuid, m_equipmentID, Elleza.IXRORIO.Service.DXCommon.UserConfiguration.Current.ChangeEndian);

@@ -45,7 +45,7 @@ namespace Elleza.DX.Service.Communication.DataListener
         {
             get
             {
-                return typeof(ListenerTCPVariable);
+                return typeof(DataListenerVariable);
             }
         }
         /// <summary>
@@ -352,7 +352,7 @@ namespace Elleza.DX.Service.Communication.DataListener
             {
                 // Only ListenerSerial.data variables whose listener name equals this manager's
                 // name, ignoring case and surrounding spaces, receive the value.
-                if (lockedVariable.GetVariable() == "ListenerSerial.tcp_data"
+                if (lockedVariable.GetVariable() == "ListenerSerial.data"
                     && lockedVariable.DataListenerName.Trim().Equals(m_name.Trim(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     lock (m_lstLockedData)

@@ -418,18 +418,18 @@ namespace Elleza.DX.Service.Communication.SRC
                         query = LATCHLOW;
                         break;
                     }
-                case SRCVariable.DiagSupplyOOR:
-                case SRCVariable.DiagHighSupplySpeed:
-                case SRCVariable.DiagLowSupplySpeed:
-                case SRCVariable.DiagHighSupplyOffset:
-                case SRCVariable.DiagLowSupplyOffset:
-                case SRCVariable.DiagSupplyAir:
-                case SRCVariable.SRCInhibit:
-                case SRCVariable.SRCResumed:
-                case SRCVariable.SRCFault:
-                case SRCVariable.SRCResumedFault:
-                case SRCVariable.SRCCableFault:
-                case SRCVariable.Status:
+                case SRCVariable.CY001:
+                case SRCVariable.CY002:
+                case SRCVariable.CY003:
+                case SRCVariable.CY004:
+                case SRCVariable.CY005:
+                case SRCVariable.CY006:
+                case SRCVariable.PY001:
+                case SRCVariable.PY002:
+                case SRCVariable.PY003:
+                case SRCVariable.PY004:
+                case SRCVariable.PY005:
+                case SRCVariable.PY006:
                     {
                         query = p_oVariable.GetSendFormat();
                         break;
@@ -497,12 +497,12 @@ namespace Elleza.DX.Service.Communication.SRC
 
             switch (srcVariable)
             {
-                case SRCVariable.DiagSupplyOOR:
-                case SRCVariable.DiagHighSupplySpeed:
-                case SRCVariable.DiagLowSupplySpeed:
-                case SRCVariable.DiagHighSupplyOffset:
-                case SRCVariable.DiagLowSupplyOffset:
-                case SRCVariable.DiagSupplyAir:
+                case SRCVariable.CY001:
+                case SRCVariable.CY002:
+                case SRCVariable.CY003:
+                case SRCVariable.CY004:
+                case SRCVariable.CY005:
+                case SRCVariable.CY006:
                     {
                         if (arrayparameters.Count <= 0)
                         {
@@ -511,22 +511,22 @@ namespace Elleza.DX.Service.Communication.SRC
 
                         var arrayparam = arrayparameters[0];
                         // Any parameter containing "h" (case-insensitive) sends the high state.
-                        // Everything else sends the low state, e.g. "DiagSupplyAir:L|".
+                        // Everything else sends the low state, e.g. "CY001:L|".
                         SendDataToTCPSocket(arrayparam.ToLower().Contains("h") ? srcVariable + ":H|" : srcVariable + ":L|");
                         break;
                     }
-                case SRCVariable.SRCInhibit:
-                case SRCVariable.SRCResumed:
-                case SRCVariable.SRCFault:
-                case SRCVariable.SRCResumedFault:
-                case SRCVariable.SRCCableFault:
-                case SRCVariable.Status:
+                case SRCVariable.PY001:
+                case SRCVariable.PY002:
+                case SRCVariable.PY003:
+                case SRCVariable.PY004:
+                case SRCVariable.PY005:
+                case SRCVariable.PY006:
                     {
                         if (arrayparameters.Count <= 0)
                             throw new CParameterException("Variable for Pulse signal contains invalid Value");
                         // A pulse value must parse as an int and be at most 4 characters long. The
                         // sign is dropped and the result is zero-padded to 4 digits, e.g. "-12"
-                        // becomes "0012" and is sent as "Status:0012|".
+                        // becomes "0012" and is sent as "PY001:0012|".
                         if ((int.TryParse(arrayparameters[0], out int parseResult) &
                             (arrayparameters[0].Length < 5)))
                         {

@@ -47,7 +47,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Dornier
         {
             get
             {
-                return VPLCCommunicationProvider.Dornier;
+                return VPLCCommunicationProvider.DWM;
             }
         }
 
