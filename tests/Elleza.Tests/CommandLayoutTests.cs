@@ -10,7 +10,6 @@ using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Core.DataContracts.Generic;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXDB;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -25,7 +24,7 @@ namespace Elleza.Tests
         [Fact]
         public void GeneralSettingRowGivesTheMTConnectManagerItsHostPortAndMap()
         {
-            var agent = new Devices.MTConnect.MTConnectAgent(JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
+            var agent = new Devices.MTConnect.MTConnectAgent(Devices.StateFile.Load<Devices.MTConnect.AgentState>(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json")));
             int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try

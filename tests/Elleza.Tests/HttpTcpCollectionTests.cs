@@ -76,7 +76,7 @@ namespace Elleza.Tests
         [Fact]
         public void MTConnectValuesReachTheManagerAndAChangeIsReported()
         {
-            var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
+            var agent = new Devices.MTConnect.MTConnectAgent(Devices.StateFile.Load<Devices.MTConnect.AgentState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json")));
             int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
@@ -129,7 +129,7 @@ namespace Elleza.Tests
         [Fact]
         public void HaasNGCValuesAndAlarmsReachTheManagerAndAChangeIsReported()
         {
-            var agent = new Devices.MTConnect.MTConnectAgent(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.MTConnect.AgentState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json"))));
+            var agent = new Devices.MTConnect.MTConnectAgent(Devices.StateFile.Load<Devices.MTConnect.AgentState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json")));
             int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
@@ -196,7 +196,7 @@ namespace Elleza.Tests
         [Fact]
         public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
         {
-            var gateway = new Devices.Okuma.OkumaGateway(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Okuma.GatewayState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json"))));
+            var gateway = new Devices.Okuma.OkumaGateway(Devices.StateFile.Load<Devices.Okuma.GatewayState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json")));
             int nPort = DxServiceRestFixture.FreePort();
             gateway.Set("Machine_Operation_Mode", new Dictionary<string, string> { { "1", "MDI" } });
             gateway.Start(nPort);
@@ -318,7 +318,7 @@ namespace Elleza.Tests
         [Fact]
         public void SRCInputsReachTheManagerAndAMalformedReplyIsLoggedAndSkipped()
         {
-            var device = new Devices.SRC.SRCDevice(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.SRC.SRCState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SRC", "state.json"))));
+            var device = new Devices.SRC.SRCDevice(Devices.StateFile.Load<Devices.SRC.SRCState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SRC", "state.json")));
             int nPort = DxServiceRestFixture.FreePort();
             device.Start(nPort);
             try
@@ -364,7 +364,7 @@ namespace Elleza.Tests
         public void DornierTelegramsReachTheManagerAndAChangeIsReported()
         {
             // The loom connects to the Dornier servers' fixed ports (12200 and 12201) on this machine.
-            var loom = new Devices.Dornier.DornierLoom(Newtonsoft.Json.JsonConvert.DeserializeObject<Devices.Dornier.LoomState>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dornier", "state.json"))));
+            var loom = new Devices.Dornier.DornierLoom(Devices.StateFile.Load<Devices.Dornier.LoomState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dornier", "state.json")));
             var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.DWM,
                 "[DWM.loom_speed] > 0 && [DWM.cycle_status] == 1", null, "host", "127.0.0.1", "machinenumber", "7");
             var changed = start(oManager);
