@@ -261,7 +261,8 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         #endregion
 
         /// <summary>
-        /// The return value is the connection state after the connect request. Both type strings
+        /// The return value is the connection state after the connect request, which the callers
+        /// (HeidenhainWrapper.Connect, and through it the managers' Open) take as the outcome. Both type strings
         /// are parsed by enum member name with Enum.Parse, which is case-sensitive here. An unknown
         /// name throws ArgumentException and a null one throws ArgumentNullException, before
         /// anything is configured.
