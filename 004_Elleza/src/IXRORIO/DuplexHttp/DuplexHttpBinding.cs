@@ -51,7 +51,7 @@ namespace Elleza.IXRORIO.DuplexHttp
             BindingElement oSession = Session == SessionType.ReliableSession
                 ? (BindingElement)new ReliableSessionBindingElement(true) { InactivityTimeout = SessionTimeout }
                 : new HttpSessionBindingElement { InactivityTimeout = SessionTimeout };
-            return new BindingElementCollection { oPolling, oSession, new TextMessageEncodingBindingElement(), new HttpTransportBindingElement { HostNameComparisonMode = System.ServiceModel.HostNameComparisonMode.Exact } };
+            return new BindingElementCollection { oPolling, oSession, new TextMessageEncodingBindingElement(), new HttpTransportBindingElement() };
         }
     }
 }

@@ -228,7 +228,6 @@ namespace Elleza.DX.Service
             endpoint.AutomaticFormatSelectionEnabled = true;
             endpoint.MaxReceivedMessageSize = 2147483647;
             endpoint.CrossDomainScriptAccessEnabled = true;
-            endpoint.HostNameComparisonMode = HostNameComparisonMode.Exact;
             endpoint.Behaviors.Add(new EnableCrossOriginResourceSharingBehavior());
             endpoint.Behaviors.Add(new MonoWebServer());
             var svcHost = new WebServiceHost(p_concreteClass);
@@ -266,8 +265,7 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IComposite",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0),
-                HostNameComparisonMode = HostNameComparisonMode.Exact
+                SendTimeout = new TimeSpan(0, 25, 0)
             };
             wsbinding3.Security.Mode = BasicHttpSecurityMode.None;
             var compositeHost = new CServiceHost<CCompositeService>(baseAddress)
@@ -286,8 +284,7 @@ namespace Elleza.DX.Service
             {
                 Name = "wsHttpBinding_IConfigManager",
                 MaxReceivedMessageSize = int.MaxValue,
-                SendTimeout = new TimeSpan(0, 25, 0),
-                HostNameComparisonMode = HostNameComparisonMode.Exact
+                SendTimeout = new TimeSpan(0, 25, 0)
             };
             wsbinding4.Security.Mode = BasicHttpSecurityMode.None;
             var configHost = new CServiceHost<CConfigManagerService>(baseAddress)

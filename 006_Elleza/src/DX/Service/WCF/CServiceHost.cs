@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 
 namespace Elleza.DX.Service.WCF
@@ -40,10 +39,7 @@ namespace Elleza.DX.Service.WCF
 
                 if (!Description.Endpoints.Any(e => e.Contract.ContractType == typeof(IMetadataExchange)))
                 {
-                    // Mono's WSHttpBinding does not hand its HostNameComparisonMode on: Exact keeps the port on the host named.
-                    var oMex = new CustomBinding(MetadataExchangeBindings.CreateMexHttpBinding());
-                    oMex.Elements.Find<HttpTransportBindingElement>().HostNameComparisonMode = HostNameComparisonMode.Exact;
-                    AddServiceEndpoint(typeof(IMetadataExchange), oMex, "mex");
+                    AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexHttpBinding(), "mex");
                 }
             }
         }

@@ -146,9 +146,9 @@ namespace Elleza.DX.Common.Communications.TCP
 
         private void listenForClients()
         {
-            // Binds on this machine only. If Start fails here, the loop tries Start again on
+            // Binds on every local interface. If Start fails here, the loop tries Start again on
             // each pass.
-            m_oListener = new EllezaTCPListener(IPAddress.Loopback, Port);
+            m_oListener = new EllezaTCPListener(IPAddress.Any, Port);
 
             try
             {

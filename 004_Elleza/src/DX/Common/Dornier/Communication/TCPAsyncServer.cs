@@ -148,7 +148,7 @@ namespace Elleza.DX.Common.Dornier.Communication
         /// </summary>  
         private void ListenForClients()
         {
-            m_oListener = new EllezaTCPListener(IPAddress.Loopback, this.m_nPort);
+            m_oListener = new EllezaTCPListener(IPAddress.Any, this.m_nPort);
 
             try
             {

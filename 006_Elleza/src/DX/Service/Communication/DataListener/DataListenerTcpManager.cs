@@ -100,10 +100,10 @@ namespace Elleza.DX.Service.Communication.DataListener
 
 			try
 			{
-				// An empty host binds this machine only; a non-empty host must be a literal IP
+				// An empty host binds every local interface; a non-empty host must be a literal IP
 				// address, since IPAddress.Parse does no name lookup.
 				if (string.IsNullOrEmpty(m_host))
-					m_server = new TcpListener(IPAddress.Loopback, m_port);
+					m_server = new TcpListener(IPAddress.Any, m_port);
 				else
 					m_server = new TcpListener(IPAddress.Parse(m_host), m_port);
 				m_server.Start();
