@@ -164,17 +164,19 @@ namespace Elleza.Tests
         {
             // The manager reads each TMAC item from the attribute Device_XElement of the one child of the event named after it.
             var tmchyd = new Devices.MTConnect.DataItem { Id = "t1", Name = "tmchyd", Type = "TOOL_MONITOR", Entries = { new Devices.MTConnect.Entry { Name = "Value", Attributes = { { "Device_XElement", "5" } } } } };
-            var agent = new Devices.MTConnect.MTConnectAgent(new Devices.MTConnect.AgentState { Devices = { new Devices.MTConnect.Device { Id = "tm", Name = "TMAC1", DataItems = { tmchyd } } } });
+            var status = new Devices.MTConnect.DataItem { Id = "t0", Name = "Machine_status", Type = "TOOL_MONITOR", Entries = { new Devices.MTConnect.Entry { Name = "Value", Attributes = { { "Device_XElement", "HIGH" } } } } };
+            var agent = new Devices.MTConnect.MTConnectAgent(new Devices.MTConnect.AgentState { Devices = { new Devices.MTConnect.Device { Id = "tm", Name = "TMAC1", DataItems = { status, tmchyd } } } });
             int nPort = DxServiceRestFixture.FreePort();
             agent.Start(nPort);
             try
             {
-                var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.Caron_TMAC.ToString(), MappingsList = { new CStringDictionaryWDC("tmchyd", "@name='tmchyd'") } } };
+                var maps = new HashSet<CMapWDC> { new CMapWDC { Key = Mappings.Caron_TMAC.ToString(), MappingsList = { new CStringDictionaryWDC("Machine_status", "@name='Machine_status'"), new CStringDictionaryWDC("tmchyd", "@name='tmchyd'") } } };
                 var oManager = create(new CTMACManager("Mill 3", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.TMAC,
-                    "[TMAC.tmchyd] > 0 && [TMAC.connect_time] != \"\"", maps, "host", "127.0.0.1", "port", nPort.ToString(), "devicename", "TMAC1");
+                    "[TMAC.Machine_status] == \"HIGH\" && [TMAC.tmchyd] > 0 && [TMAC.connect_time] != \"\"", maps, "host", "127.0.0.1", "port", nPort.ToString(), "devicename", "TMAC1");
                 var changed = start(oManager);
                 try
                 {
+                    waitFor(oManager, "Machine_status", "HIGH");
                     waitFor(oManager, "tmchyd", "5");
                     Assert.NotEmpty(value(oManager, "connect_time"));
                     lock (agent.State)

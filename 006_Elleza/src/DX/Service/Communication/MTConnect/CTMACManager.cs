@@ -271,8 +271,6 @@ namespace Elleza.DX.Service.Communication.MTConnect
                             {
                                 try
                                 {
-                                    // The key is lowercased before the lookup, so a lookup can
-                                    // only find dictionary keys that were stored in lower case.
                                     returnResult = getTMACDictionaryValue(cmd.Key.ToLower());
                                     break;
                                 }
@@ -366,7 +364,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
 
             // A new dictionary replaces the cache, so values from an earlier poll do not mix with
             // this response.
-            m_tmacVariableValues = new Dictionary<string, string>();
+            m_tmacVariableValues = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
             CMTConnectUtil mtConnectUtil = new CMTConnectUtil();
 
