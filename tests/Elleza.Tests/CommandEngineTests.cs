@@ -9,6 +9,7 @@ using Elleza.DX.Common.WCF.DataContracts;
 using Elleza.DX.Service.Communication;
 using Elleza.DX.Service.Communication.DataEntry;
 using Elleza.DX.Service.Communication.Messaging;
+using Elleza.DX.Service.Communication.MTConnect;
 using Elleza.DX.Service.Communication.PCSDB;
 using Elleza.IXRORIO.Core.DataContracts.Tenants;
 using Elleza.IXRORIO.Service.DXService.Communication.Script;
@@ -83,9 +84,15 @@ namespace Elleza.Tests
         [Fact]
         public void SourceVariableChangeDrivesAnExpressionThatWritesTheTarget()
         {
-            var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[PCSDB.current_timestamp] <> |''| && (1 + 2) * 2 >= 6", TrueReturn = "[PCSDB.send_start_cycle]" };
-            var oCommand = command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.PCSDB, oExpression);
-            var oSource = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
+            var agent = new Devices.MTConnect.MTConnectAgent(Devices.StateFile.Load<Devices.MTConnect.AgentState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json")));
+            int nPort = FreePort();
+            agent.Start(nPort);
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[MTC.part_count] > 20 && (1 + 2) * 2 >= 6", TrueReturn = "[PCSDB.send_start_cycle]" };
+            var oCommand = command(VPLCCommunicationProvider.MTC, VPLCCommunicationProvider.PCSDB, oExpression,
+                new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", nPort.ToString()), new CStringDictionaryWDC("deviceid", "d1"), new CStringDictionaryWDC("devicename", "VMC1"));
+            oCommand.CommObjectList[0].MapHashSet.Add(new CMapWDC { Key = Mappings.MTConnect.ToString(), MappingsList = {
+                new CStringDictionaryWDC("part_count", "http://{0}:{1}/current?path=//Device[@id=\"{2}\"]//DataItem[@type=\"PART_COUNT\"]") } });
+            var oSource = new CMTConnectManager(oCommand.Name, oCommand.GUID, 2000);
             var oTarget = new PCSDBManager(oCommand.Name, oCommand.GUID, EQUIPMENT_ID);
             var oExpressions = expressions(oCommand, oSource, oTarget);
 
@@ -93,13 +100,19 @@ namespace Elleza.Tests
             oSource.Start();
             try
             {
-                // current_timestamp changes at every poll; its first change evaluates the expression.
+                // The first value read (17) raises no change; 17 -> 25 raises part_count, the next poll prev_part_count,
+                // which the expression does not name: one change, one target event.
+                Assert.True(SpinWait.SpinUntil(() => oSource.m_lstLockedData.Single().CurrentValue == "17", 10000));
+                agent.Set("partcount", "25");
                 Assert.True(SpinWait.SpinUntil(() => queued("UploadQueue") > 0, 10000));
+                Thread.Sleep(1500);
+                Assert.Equal(1, queued("UploadQueue"));
             }
             finally
             {
                 oSource.Stop();
                 oExpressions.Stop();
+                agent.Stop();
             }
             Assert.Contains("EquipmentStatus", new UploadQueueDB().GetAllPendingRequests(10).First().message);
         }

@@ -207,8 +207,7 @@ namespace Elleza.DX.Service.Communication
 
         private static string formatName(string p_sName)
         {
-            string sName = (p_sName ?? string.Empty).Trim().ToLower();
-            return sName.StartsWith(CVPLCVariable.PREVIOUS_PREFIX) ? sName.Substring(CVPLCVariable.PREVIOUS_PREFIX.Length) : sName;
+            return (p_sName ?? string.Empty).Trim().ToLower();
         }
     }
 }
