@@ -346,8 +346,13 @@ namespace Elleza.Tests
                     device.Set("X001", "L");
                     waitFor(oManager, "x001", "L");
                     waitForChange(changed, "x001");
-                    // An offered output (SRC Output Y001 Continuous) is written to the device.
-                    oManager.Send("[SRC.CY001]{H}");
+                    // An offered output (SRC Output Y001 Continuous) is written to the device through the command's target manager.
+                    using (var oTarget = new Elleza.DX.Service.Communication.SRC.SRCTCPManager("Mill 2", Guid.NewGuid().ToString(), "62"))
+                    {
+                        oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.SRC, ProviderRole = VPLCCommunicationProviderRole.Target, KeepOpen = oTarget.KeepOpen,
+                            ConnectionSettings = new[] { new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", nPort.ToString()) } });
+                        oTarget.Send("[SRC.CY001]{H}");
+                    }
                     Assert.True(SpinWait.SpinUntil(() => { lock (device.State) return device.State.Written.ContainsKey("CY001"); }, 10000));
                     Assert.Equal("H", device.State.Written["CY001"]);
                 }

@@ -44,8 +44,13 @@ namespace Elleza.Tests
             Assert.Equal("7", value("[Focas.macro_variable]{501}"));
             Assert.Equal("1", value("[Focas.mode_selection]"));
 
-            m_oManager.Send("[Focas.send_macro_variable]{501,42,0}");
-            m_oManager.Send("[Focas.send_on_bit]{G0010,0}");
+            // The program writes through the command's target manager, not through the polling source.
+            using (var oTarget = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000))
+            {
+                oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.Focas, ProviderRole = VPLCCommunicationProviderRole.Target, KeepOpen = oTarget.KeepOpen, ConnectionSettings = settings() });
+                oTarget.Send("[Focas.send_macro_variable]{501,42,0}");
+                oTarget.Send("[Focas.send_on_bit]{G0010,0}");
+            }
             Assert.True(changed.WaitOne(10000));
             Assert.True(SpinWait.SpinUntil(() => value("[Focas.pmc_address_bit_value]{G0010,0}") == "1", 10000));
             Assert.Equal("42", value("[Focas.macro_variable]{501}"));
