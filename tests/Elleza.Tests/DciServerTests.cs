@@ -93,13 +93,12 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void ClientAuthenticatesAndReadsVersionsAndMachines()
+        public void ClientAuthenticatesAndReadsMachines()
         {
             using (var client = connect())
             {
                 var status = Assert.IsAssignableFrom<StatusResponseAuthenticate>(ask(client, new AuthenticateFactory("1.0").Create(SecurityHelper.Encrypt("dx#dx-pass"))));
                 Assert.Equal(ADCIMessage.MessageResponseStatus.Success, status.Result);
-                Assert.Contains("1.3", Assert.IsAssignableFrom<ProtocolVersions>(ask(client, new ProtocolVersionsFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Versions);
                 Assert.Equal("Mill 1", Assert.IsAssignableFrom<SupportedMachines>(ask(client, new SupportedMachinesFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Machines.Single().Name);
             }
         }
@@ -118,7 +117,7 @@ namespace Elleza.Tests
             }
         }
 
-        // No licence is issued here, so the licensed kinds (streamed data, playback, key events) show the gate refusing.
+        // No licence is issued here, so the licensed kinds (streamed data, playback, key events, protocol versions) show the gate refusing.
         [Fact]
         public void SubscriptionsAndKeyEventsMeetTheLicenceGate()
         {
@@ -129,6 +128,8 @@ namespace Elleza.Tests
                 Assert.Equal("Equipment Mill 1 is not licensed for the ProgramData feature!", Assert.IsAssignableFrom<Error>(ask(client, update)).Message);
                 var keyEvents = new KeyEventListRequestFactory("1.3").Create(1, "Mill 1", new Dictionary<string, IEnumerable<string>> { { "StartDateTime", new[] { "2026-01-01" } } });
                 Assert.Contains("not licensed for the Playback", Assert.IsAssignableFrom<Error>(ask(client, keyEvents, "1.3")).Message);
+                // Protocol versions names the DCI feature and no machine (id 0), which has no licensed features.
+                Assert.Contains("not licensed for the DCI feature", Assert.IsAssignableFrom<Error>(ask(client, new ProtocolVersionsFactory("1.0").Create(ADCIMessage.MessageIntent.Request))).Message);
             }
         }
 

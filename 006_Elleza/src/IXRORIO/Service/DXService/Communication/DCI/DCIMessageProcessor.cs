@@ -50,9 +50,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			}
 			// A request that names a license feature is rejected unless at least one of the
 			// machine's licensed features is a flag contained in the requested feature value. An
-			// empty feature list from the broker therefore rejects it. A request for no machine (id 0)
-			// has no equipment licence to check.
-			if (p_request.LicenseFeature != 0 && equipmentFeatures != null && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
+			// empty feature list from the broker therefore rejects it, and so does a request for no
+			// machine (id 0), which has no licensed features.
+			if (p_request.LicenseFeature != 0 && (equipmentFeatures == null || !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x))))
 			{
 				// Without a server error process there is nothing to build an error reply with, so
 				// the caller receives null instead.
