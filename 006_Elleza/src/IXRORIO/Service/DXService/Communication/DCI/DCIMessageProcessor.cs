@@ -72,17 +72,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				return errorProcess.ProcessError(p_request, "This request requires authentication!", p_version);
 			}
-			// In mock mode the mock strategy answers every request, whether or not a real
-			// strategy claims it.
-			if (blnMock && mockStrategy != null)
-			{
-				process = mockStrategy;
-			}
 			// A request that no process claims is returned unchanged, and it is not queued for
 			// upload.
 			if (process == null)
 			{
 				return p_request;
+			}
+			// In mock mode the mock strategy replaces whichever process claimed the request.
+			// HandlesRequest is still asked first, so an unclaimed request is echoed back even in
+			// mock mode.
+			if (blnMock && mockStrategy != null)
+			{
+				process = mockStrategy;
 			}
 			process.Open();
 			// The upload is queued on a worker thread and is not awaited, so the reply does not
