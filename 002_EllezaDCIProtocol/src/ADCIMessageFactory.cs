@@ -10,7 +10,8 @@ namespace Elleza.DCI.Protocol
     public static class ADCIMessageFactory
     {
         /// <summary>
-        /// Returns null when the type matches no case. The version string is checked by each factory's constructor, so an
+        /// Returns null when the type matches no case, and for PlaybackStop with any intent other
+        /// than Notification. The version string is checked by each factory's constructor, so an
         /// unknown version throws before any JSON is read.
         /// </summary>
         public static ADCIMessage CreateMessageFromTypeAndIntent(ADCIMessage.MessageType p_type, ADCIMessage.MessageIntent p_intent, string p_json, string p_version)
@@ -110,8 +111,13 @@ namespace Elleza.DCI.Protocol
                         msg = new PlaybackBufferedFactory(p_version).Deserialize(p_json);
                     }
                     break;
+                // Only the Notification intent is handled. Any other intent leaves msg null and
+                // the caller receives null.
                 case ADCIMessage.MessageType.PlaybackStop:
-                    msg = new PlaybackStopRequestFactory(p_version).Deserialize(p_json);
+                    if (p_intent == ADCIMessage.MessageIntent.Notification)
+                    {
+                        msg = new PlaybackStopRequestFactory(p_version).Deserialize(p_json);
+                    }
                     break;
                 case ADCIMessage.MessageType.ProgramUpload:
                     if (p_intent == ADCIMessage.MessageIntent.Request)

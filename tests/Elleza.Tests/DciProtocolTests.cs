@@ -32,7 +32,6 @@ namespace Elleza.Tests
         public void StoredPlaybackStopRequestIsReadByTheConverter()
         {
             var stop = new PlaybackStopRequestFactory("1.3").Create(7, "Mill", "a1");
-            stop.MsgIntent = ADCIMessage.MessageIntent.Request;
 
             var read = JsonConvert.DeserializeObject<ADCIMessage>(JsonConvert.SerializeObject(stop), new ADCIMessageConverter());
 
