@@ -50,9 +50,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			}
 			// A request that names a license feature is rejected unless at least one of the
 			// machine's licensed features is a flag contained in the requested feature value. An
-			// empty feature list from the broker therefore rejects it. A request for no machine (id 0)
-			// has no equipment licence to check.
-			if (p_request.LicenseFeature != 0 && equipmentFeatures != null && !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x)))
+			// empty feature list from the broker therefore rejects it, and so does a request for no
+			// machine (id 0), which has no licensed features.
+			if (p_request.LicenseFeature != 0 && (equipmentFeatures == null || !equipmentFeatures.Any(x => p_request.LicenseFeature.HasFlag(x))))
 			{
 				// Without a server error process there is nothing to build an error reply with, so
 				// the caller receives null instead.
@@ -72,17 +72,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				return errorProcess.ProcessError(p_request, "This request requires authentication!", p_version);
 			}
-			// In mock mode the mock strategy answers every request, whether or not a real
-			// strategy claims it.
-			if (blnMock && mockStrategy != null)
-			{
-				process = mockStrategy;
-			}
 			// A request that no process claims is returned unchanged, and it is not queued for
 			// upload.
 			if (process == null)
 			{
 				return p_request;
+			}
+			// In mock mode the mock strategy replaces whichever process claimed the request.
+			// HandlesRequest is still asked first, so an unclaimed request is echoed back even in
+			// mock mode.
+			if (blnMock && mockStrategy != null)
+			{
+				process = mockStrategy;
 			}
 			process.Open();
 			// The upload is queued on a worker thread and is not awaited, so the reply does not
