@@ -7,7 +7,6 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         Email,
-        MicrosoftTeams,
-        Sms
+        MicrosoftTeams
     }
 }

@@ -11,7 +11,6 @@ namespace Elleza.IXRORIO.Core
         QualityTarget,
         OeeMethodId,
         OeeTarget,
-        EfficiencyTarget,
-        MetricTargetPercent
+        EfficiencyTarget
     }
 }

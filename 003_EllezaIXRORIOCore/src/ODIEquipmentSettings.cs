@@ -8,7 +8,6 @@ namespace Elleza.IXRORIO.Core
         ODIUnknownDtTimeFrame = 1,
         ODIUnknownDtExludeLessThan = 2,
         ODINoteHistoryTimeFrame = 3,
-        EfficiencyTarget = 4,
-        NoteAutoExpiryAfterInHours = 5
+        EfficiencyTarget = 4
     }
 }

@@ -7,9 +7,6 @@ namespace Elleza.IXRORIO.Core
     {
         None = 0,
         WorkOrder = 1,
-        WorkOrderOperation = 2,
-        OperationExists = 3,
-        OperationNotExists = 4,
-        WorkOrderNotExists = 5
+        WorkOrderOperation = 2
     }
 }
