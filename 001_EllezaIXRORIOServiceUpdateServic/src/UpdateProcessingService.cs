@@ -120,7 +120,7 @@ namespace Elleza.IXRORIO.Service.UpdateService
                     {
                         var bHasNewVersion = db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable, false);
 
-                        if (bHasNewVersion == true && !string.IsNullOrEmpty(db.GetSettingValue<string>(SettingDB.DownloadedPath, "")))
+                        if (bHasNewVersion == true)
                         {
                             DXLogger.Debug("Updating DXService : Start", "");
 

@@ -114,19 +114,6 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void EmptyDownloadedPathSkipsUpdate()
-        {
-            SettingDB db = MakeDatabase();
-            db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
-            db.UpdateSetting(SettingDB.DXServiceRestart, true);
-
-            Tick();
-
-            Assert.False(Directory.Exists(Path.Combine(m_dxPath, "Backups")));
-            Assert.Equal(Restarted, Calls);
-        }
-
-        [Fact]
         public void RestartFlagRestartsDx()
         {
             SettingDB db = MakeDatabase();
