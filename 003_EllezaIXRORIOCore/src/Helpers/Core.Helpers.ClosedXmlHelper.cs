@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using XLCellValues = ClosedXML.Excel.XLDataType;
 
 namespace Elleza.IXRORIO.Core.Helpers
 {
@@ -13,19 +14,6 @@ namespace Elleza.IXRORIO.Core.Helpers
     {
         private XLWorkbook m_oWorkbook;
         private IXLWorksheet m_oWorksheet;
-
-        /// <summary>
-        /// ClosedXML 0.100+ has no DataType setter: a text value is parsed into the type instead.
-        /// </summary>
-        private static void setDataType(IXLCell p_cell, XLDataType p_dataType)
-        {
-            if (p_cell.DataType != XLDataType.Text)
-                return;
-            if (p_dataType == XLDataType.Number && double.TryParse(p_cell.GetText(), out double number))
-                p_cell.Value = number;
-            else if (p_dataType == XLDataType.DateTime && DateTime.TryParse(p_cell.GetText(), out DateTime date))
-                p_cell.Value = date;
-        }
 
         /// <summary>
         /// A new workbook gets the sheets "Data" and "Filters" by default; pass false to start with
@@ -174,7 +162,7 @@ namespace Elleza.IXRORIO.Core.Helpers
                 // The leading apostrophe and the Text data type together keep values such as
                 // "0012" or "1/2" from being read as numbers or dates.
                 m_oWorksheet.Cell(p_sCell).Value = "'" + p_sValue;
-                setDataType(m_oWorksheet.Cell(p_sCell), XLDataType.Text);
+                m_oWorksheet.Cell(p_sCell).DataType = XLCellValues.Text;
             }
             else
             {
@@ -190,7 +178,7 @@ namespace Elleza.IXRORIO.Core.Helpers
             if (m_oWorksheet != null)
             {
                 m_oWorksheet.Cell(p_nRow, p_nColumn).Value = "'" + p_sValue;
-                setDataType(m_oWorksheet.Cell(p_nRow, p_nColumn), XLDataType.Text);
+                m_oWorksheet.Cell(p_nRow, p_nColumn).DataType = XLCellValues.Text;
             }
             else
             {
@@ -201,16 +189,17 @@ namespace Elleza.IXRORIO.Core.Helpers
         ///<summary>
         /// Set value of Cell indentified by Excel Cell Reference (eg. "A2")
         /// </summary>
-        public void SetCellValueFormat(string p_sCell, string p_sValue, XLDataType? p_dataType = null)
+        public void SetCellValueFormat(string p_sCell, string p_sValue, XLCellValues? p_dataType = null)
         {
             if (m_oWorksheet != null)
             {
                 m_oWorksheet.Cell(p_sCell).Value = p_sValue;
 
-                // Without a data type the cell keeps the string as text.
+                // Without a data type the cell keeps whatever type ClosedXML infers from the
+                // string.
                 if (p_dataType != null)
                 {
-                    setDataType(m_oWorksheet.Cell(p_sCell), p_dataType.GetValueOrDefault());
+                    m_oWorksheet.Cell(p_sCell).DataType = p_dataType.GetValueOrDefault();
                 }
             }
             else
@@ -219,7 +208,7 @@ namespace Elleza.IXRORIO.Core.Helpers
             }
         }
 
-        public void SetCellValue(int p_nColumn, int p_nRow, string p_sValue, XLDataType? p_dataType = null)
+        public void SetCellValue(int p_nColumn, int p_nRow, string p_sValue, XLCellValues? p_dataType = null)
         {
             if (m_oWorksheet != null)
             {
@@ -227,7 +216,7 @@ namespace Elleza.IXRORIO.Core.Helpers
 
                 if (p_dataType != null)
                 {
-                    setDataType(m_oWorksheet.Cell(p_nRow, p_nColumn), p_dataType.GetValueOrDefault());
+                    m_oWorksheet.Cell(p_nRow, p_nColumn).DataType = p_dataType.GetValueOrDefault();
                 }
             }
             else
@@ -408,7 +397,7 @@ namespace Elleza.IXRORIO.Core.Helpers
         {
             if (m_oWorksheet != null)
             {
-                setDataType(m_oWorksheet.Cell(p_sCell), XLDataType.DateTime);
+                m_oWorksheet.Cell(p_sCell).DataType = XLCellValues.DateTime;
                 m_oWorksheet.Cell(p_sCell).Style.DateFormat.Format = p_datetimeFormatMask;
             }
             else
@@ -423,7 +412,7 @@ namespace Elleza.IXRORIO.Core.Helpers
             {
                 // Align to right
                 m_oWorksheet.Cell(p_sCell).Style.Alignment.SetHorizontal(XLAlignmentHorizontalValues.Right);
-                setDataType(m_oWorksheet.Cell(p_sCell), XLDataType.Number);
+                m_oWorksheet.Cell(p_sCell).DataType = XLCellValues.Number;
                 m_oWorksheet.Cell(p_sCell).Style.NumberFormat.Format = p_numericFormatMask;
             }
             else
