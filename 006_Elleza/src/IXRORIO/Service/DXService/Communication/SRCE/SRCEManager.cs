@@ -75,8 +75,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SRCE
             int.TryParse(p_equipmentId, out m_equipmentId);
 
             Role = VPLCCommunicationProviderRole.Source;
-            // Settings are fetched under the provider role, even though Role is set to external
-            // just above.
             var list = m_communicationDB.GetEquipmentCommunicationSettings((VPLCCommunicationProviderRole.Source).ToString(), CommunicationProvider.ToString(), m_equipmentId);
             if (list != null && list.Count > 0)
             {
