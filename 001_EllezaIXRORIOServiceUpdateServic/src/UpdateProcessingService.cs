@@ -99,8 +99,13 @@ namespace Elleza.IXRORIO.Service.UpdateService
 
                             g_counter = 0;
                             DXLogger.Debug("Updating DXService: HasSqliteError Replace Update Files - Start", "");
-                            this.ReplaceUpdateFiles(extractedFilesPath, m_dxServicePath);
+                            bool bUpdateSucceeded = this.ReplaceUpdateFiles(extractedFilesPath, m_dxServicePath);
                             DXLogger.Debug("Updating DXService: HasSqliteError Replace Update Files - End", "");
+
+                            if (bUpdateSucceeded)
+                            {
+                                this.updateSettingToFile(dicSettings, SettingDB.DownloadedPath, "");
+                            }
 
                             DXLogger.Debug("Updating DXService: HasSqliteError Start The Service After Update - Start", "");
                             this.StartTheServiceAferUpdate();
@@ -186,6 +191,15 @@ namespace Elleza.IXRORIO.Service.UpdateService
                 if (b_updatingDxServiceInProgress)
                 {
                     b_updatingDxServiceInProgress = false;
+
+                    try
+                    {
+                        this.StartTheServiceAferUpdate();
+                    }
+                    catch (Exception startEx)
+                    {
+                        DXLogger.Exception(startEx, "");
+                    }
                 }
             }
         }
@@ -250,6 +264,7 @@ namespace Elleza.IXRORIO.Service.UpdateService
             catch (Exception ex)
             {
                 DXLogger.Exception(ex, "");
+                throw;
             }
 
             return extractedFilesPath;
@@ -392,6 +407,7 @@ namespace Elleza.IXRORIO.Service.UpdateService
             catch (Exception ex)
             {
                 DXLogger.Exception(ex, "");
+                throw;
             }
 
             return extractedFilesPath;
@@ -535,7 +551,10 @@ namespace Elleza.IXRORIO.Service.UpdateService
                 {
                     DirectoryInfo nextTargetSubDir =
                         target.CreateSubdirectory(diSourceSubDir.Name);
-                    ReplaceAllFiles(diSourceSubDir, nextTargetSubDir);
+                    if (!ReplaceAllFiles(diSourceSubDir, nextTargetSubDir))
+                    {
+                        return false;
+                    }
                 }
 
                 return true;
