@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message
 {
-    [JsonObject(MemberSerialization.OptIn, ItemRequired = Required.Always)]
+    [JsonObject(MemberSerialization.OptIn)]
     public class DataSubscriptionsUpdate : v1_0_0_0.Message.DataSubscriptionsUpdate, IDCIMessageProperties
     {
         #region Properties
