@@ -10,7 +10,7 @@ namespace Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path
     /// Variables replaces MacroVariables and SystemVariables; the old members return null and throw
     /// when set.
     /// </summary>
-    [JsonObject(MemberSerialization.OptIn, ItemRequired = Required.Always)]
+    [JsonObject(MemberSerialization.OptIn)]
     public class DataSubscriptionsPath : Versions.v1_0_0_0.Message.Path.DataSubscriptionsPath
     {
 
