@@ -46,9 +46,9 @@ namespace Elleza.IXRORIO.Core
 
         public CaronFileNameParser(string p_sFileName)
         {
-            // The split is capped at four parts, so a fifth segment stays inside Date, e.g.
-            // "M;;1;;J;;D;;F" gives Date "D;;F".
-            m_oArraySegments = Path.GetFileNameWithoutExtension(p_sFileName).Split(new string[] { ";;" }, 4, System.StringSplitOptions.None);
+            // The split is capped at five parts, so anything after the fifth separator stays inside the filter, e.g.
+            // "M;;1;;J;;D;;F" gives Date "D".
+            m_oArraySegments = Path.GetFileNameWithoutExtension(p_sFileName).Split(new string[] { ";;" }, 5, System.StringSplitOptions.None);
         }
     }
 }
