@@ -110,6 +110,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
             if (p_dicToUpdate.ContainsKey(p_sKey))
             {
                 HashSet<string> hs = p_dicToUpdate[p_sKey];
+                if (ReferenceEquals(hs, p_hsValues)) return;
                 // Refills the existing set in place rather than replacing it, so any reference
                 // already held to that set sees the new values.
                 hs.Clear();
