@@ -80,8 +80,8 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
             // compares equal is removed.
             foreach (CTreeNode node in m_lstChildren)
             {
-                // A child created without a payload has a null node here and would throw.
-                if (node.node.CompareTo(p_oChild) == 0)
+                // A child created without a payload has a null node here and is skipped.
+                if (node.node != null && node.node.CompareTo(p_oChild) == 0)
                 {
                     m_lstChildren.Remove(node);
                     break;
@@ -184,14 +184,14 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         {
             // The payload is copied through Copy; a payload whose Copy result is not an
             // ISerializedContainer becomes null here. IsLeaf is not copied.
-            p_oNodeTo.node = p_oNodes.node.Copy() as ISerializedContainer;
+            p_oNodeTo.node = p_oNodes.node != null ? p_oNodes.node.Copy() as ISerializedContainer : null;
 
             foreach (CTreeNode node in p_oNodes.Children)
             {
                 CTreeNode nodeToAdd = new CTreeNode();
                 // This payload copy is overwritten by the recursive call on the next line, which
                 // copies it again.
-                nodeToAdd.node = node.node.Copy() as ISerializedContainer;
+                nodeToAdd.node = node.node != null ? node.node.Copy() as ISerializedContainer : null;
                 
                 this.makeDeepCopy(nodeToAdd, node);
 
