@@ -37,11 +37,13 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
                 b.Overwrite == Overwrite);
         }
         /// <summary>
-        /// Hashes the same three fields that Equals compares. None of them may be null.
+        /// Hashes the same three fields that Equals compares. Any of them may be null.
         /// </summary>
         public override int GetHashCode()
         {
-            return PartNumber.GetHashCode() ^ Description.GetHashCode() ^ Overwrite.GetHashCode();
+            return (PartNumber == null ? 0 : PartNumber.GetHashCode())
+                ^ (Description == null ? 0 : Description.GetHashCode())
+                ^ (Overwrite == null ? 0 : Overwrite.GetHashCode());
         }
     }
 }
