@@ -196,7 +196,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.DynamicallyInclude
                 List<int> currentUserReportGroups = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.UserReportGroups.Where(x => currentReportGroupIds.Contains(x.ReportGroupId)).Select(x => x.ReportGroupId).ToList();
                 // Under report grouping, new equipment can only come from the selected groups.
                 // Other active equipment is not appended.
-                List<int> reportEquipmentIds = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.ReportGroupEquipment.Where(x => currentUserReportGroups.Contains(x.ReportGroupId) && activeEquipmentList.Contains(x.EquipmentId)).Select(x => x.EquipmentId).ToList();
+                List<int> reportEquipmentIds = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.ReportGroupEquipment.Where(x => currentUserReportGroups.Contains(x.ReportGroupId) && activeEquipmentList.Contains(x.EquipmentId)).Select(x => x.EquipmentId).Distinct().ToList();
 
                 filteredEquipmentList = SortAndAddNewElements(p_dynamicallyIncludeElementsFactory.DynamicallyIncludeEquipmentElements.DynamicallyIncludeEquipment, filteredEquipmentList, reportEquipmentIds);
             }
@@ -204,7 +204,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.DynamicallyInclude
             {
                 List<int> currentReportGroupIds = StringHelper.ConvertCommaSeparatedToListInt(p_dynamicallyIncludeElementsFactory.DynamicallyIncludeEquipmentElements.ReportGroupList);
                 List<int> currentUserReportGroups = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.CompanyReportGroups.Where(x => currentReportGroupIds.Contains(x.ReportGroupId)).Select(x => x.ReportGroupId).ToList();
-                List<int> reportEquipmentIds = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.ReportGroupEquipment.Where(x => currentUserReportGroups.Contains(x.ReportGroupId) && activeEquipmentList.Contains(x.EquipmentId)).Select(x => x.EquipmentId).ToList();
+                List<int> reportEquipmentIds = p_dynamicallyIncludeElementsFactory.DynamicallyIncludeDBElements.ReportGroupEquipment.Where(x => currentUserReportGroups.Contains(x.ReportGroupId) && activeEquipmentList.Contains(x.EquipmentId)).Select(x => x.EquipmentId).Distinct().ToList();
 
                 filteredEquipmentList = SortAndAddNewElements(p_dynamicallyIncludeElementsFactory.DynamicallyIncludeEquipmentElements.DynamicallyIncludeEquipment, filteredEquipmentList, reportEquipmentIds);
             }
