@@ -62,9 +62,13 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.EquipmentCards
             CardSection currentCardSection = pDefaultSettings.CardSections.FirstOrDefault(x => x.EquipmentCardSection.ToUpperInvariant().Equals(this.EquipmentCardSection.ToUpperInvariant().ToString()));
             if (currentCardSection != null)
             {
-                // Unlike the current-data card, this card does not create a missing CardTimeFrame
-                // first. A saved section with a null time frame goes straight to the defaults
+                // Like the current-data card, this card creates a missing CardTimeFrame
+                // first. A saved section with a null time frame gets a new one before the defaults
                 // call.
+                if (currentCardSection.CardTimeFrame == null)
+                {
+                    currentCardSection.CardTimeFrame = new CardTimeFrame();
+                }
                 defaultCardTimeFrame.ApplyDefaultsToCard(currentCardSection.CardTimeFrame);
 
                 // The saved Options list is not null-checked here, and no saved keys are filtered
