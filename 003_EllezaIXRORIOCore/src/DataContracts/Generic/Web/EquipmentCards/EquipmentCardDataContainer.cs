@@ -201,6 +201,12 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.EquipmentCards
                 case EquipmentCardDataContainerType.PartsPerHourData:
                     data = PartsPerHourData == null ? null : PartsPerHourData.DeepClone();
                     break;
+                case EquipmentCardDataContainerType.WorkOrderData:
+                    data = WorkOrderOperationData == null ? null : WorkOrderOperationData.DeepClone();
+                    break;
+                case EquipmentCardDataContainerType.TimelineData:
+                    data = TimelineData == null ? null : TimelineData.DeepClone();
+                    break;
 
                 case EquipmentCardDataContainerType.ShiftHistoryData:
                     data = ShiftHistoryWebData == null ? null : ShiftHistoryWebData.DeepClone();
