@@ -19,13 +19,14 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web.QuickSelectIntervalWeb
         public bool AdjustStopTime { get; set; }
 
         /// <summary>
-        /// When the settings are null or ClientTimeZone is empty, CurrentDateTime stays at
-        /// default(DateTime) rather than p_dtNow, so every preset then counts from that value.
+        /// When the settings are null or ClientTimeZone is empty, CurrentDateTime is p_dtNow
+        /// unconverted, so every preset then counts from that value.
         /// </summary>
         public AQuickSelectInterval(DefaultWebTimeFrameSectionSettings p_timeframeSection, DateTime p_dtNow,bool p_adjustStopTimes)
         {
             this.AdjustStopTime = p_adjustStopTimes;
             this.TimeframeSection = p_timeframeSection;
+            this.CurrentDateTime = p_dtNow;
             if (p_timeframeSection != null)
             {
                 if (!string.IsNullOrEmpty(p_timeframeSection.ClientTimeZone))
