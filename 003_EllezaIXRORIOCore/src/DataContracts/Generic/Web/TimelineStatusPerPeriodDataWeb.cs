@@ -135,9 +135,9 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web
         /// <param name="pColor">Integer value of a color</param>
         public string GetColor(int pColor)
         {
-            // Hex has no zero padding, so 255 gives "#FF" and 0x00FF00 gives "#FF00", not
-            // "#00FF00"; the result is not always a six-digit RGB code.
-            string colorText = "#" + pColor.ToString("X");
+            // Hex is zero padded to six digits, so 255 gives "#0000FF" and 0x00FF00 gives
+            // "#00FF00".
+            string colorText = "#" + pColor.ToString("X6");
             // FromHtml can throw on text it does not accept, such as a negative value that formats
             // as eight hex digits.
             System.Drawing.Color ret = System.Drawing.ColorTranslator.FromHtml(colorText);
