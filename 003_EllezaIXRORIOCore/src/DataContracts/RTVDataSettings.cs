@@ -56,15 +56,15 @@ namespace Elleza.IXRORIO.Core.DataContracts
         public int ViewTypeId { get; set; }
         
         /// <summary>
-        /// The getter throws when ViewOptionsData is null, as on a panel built in code before it is
-        /// set.
+        /// The getter writes an empty list when ViewOptionsData is null, as on a panel built in code
+        /// before it is set.
         /// </summary>
         [DataMember(Order = 5)]
         public string SerializableViewOptionsData
         {
             get
             {
-                return DictionaryToDataItemList(ViewOptionsData).ToXml();
+                return DictionaryToDataItemList(ViewOptionsData ?? new Dictionary<string, string>()).ToXml();
             }
             set
             {
