@@ -243,9 +243,9 @@ namespace Elleza.IXRORIO.Core
             {
                 if (p_bHasTimezone)
                 {
-                    // AtStrictly throws for a local time that is skipped or repeated at a DST
-                    // transition in that zone.
-                    zdt = p_oDTZ.AtStrictly(LocalDateTime.FromDateTime(p_dt));
+                    // AtLeniently resolves a local time that is skipped or repeated at a DST
+                    // transition in that zone instead of throwing.
+                    zdt = p_oDTZ.AtLeniently(LocalDateTime.FromDateTime(p_dt));
                 }
                 else
                 {
