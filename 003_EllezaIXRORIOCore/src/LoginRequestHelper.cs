@@ -60,7 +60,7 @@ namespace Elleza.IXRORIO.Core
          }
 
          var loopbackFix = Dns.GetHostEntry( Dns.GetHostName() );
-         var sLoogbackFix = loopbackFix.AddressList[ 1 ].ToString();
+         var sLoogbackFix = loopbackFix.AddressList[ loopbackFix.AddressList.Length > 1 ? 1 : 0 ].ToString();
 
          if ( !sLoogbackFix.Equals( IPV6_LOOPBACK ) )
          {
@@ -111,7 +111,7 @@ namespace Elleza.IXRORIO.Core
                 sUsagePlatForm = $"Windows Phone {GetMobileVersion( sUserAgent, "Windows Phone" )}";
             }
 
-            if ( sUserAgent.Contains( "Mac OS" ) )
+            if ( sUserAgent.Contains( "Mac OS" ) && !sUserAgent.Contains( "like Mac OS X" ) )
             {
                 sUsagePlatForm = "Mac OS";
             }
