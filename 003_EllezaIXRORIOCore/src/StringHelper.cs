@@ -251,7 +251,7 @@ public static class StringHelper {
 
     int v_targetLength = p_target.Length;
     List<string> v_list = [
-      p_source.Substring(0, v_targetLength),
+      p_source.Substring(0, Math.Min(v_targetLength, p_source.Length)),
       p_target
     ];
     // List.Sort on strings uses the current culture's comparison, not ordinal order.
