@@ -198,7 +198,7 @@ namespace Elleza.IXRORIO.Core
                     if (pReportWebFilter.EquipmentSection != null)
                     {
                         if (pReportWebFilter.EquipmentSection.DisplayGrouping != GroupingUserGroups.None.ToString() &&
-                        pReportWebFilter.EquipmentSection.DisplayGrouping != GroupingEquipment.EquipmentUserUserGroup.ToString())
+                        pReportWebFilter.EquipmentSection.DisplayGrouping != GroupingUserGroups.EquipmentEquipmentGroup.ToString())
                         {
                             pReportWebFilter.EquipmentSection.DisplayGrouping = GroupingUserGroups.None.ToString();
                         }
