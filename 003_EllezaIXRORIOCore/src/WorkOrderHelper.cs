@@ -807,10 +807,9 @@ namespace Elleza.IXRORIO.Core
                         if (wooEventItem.StatusId != (int)StatusList.Inactive && wooEventItem.StatusId != (int)StatusList.Closed)
                         {
 
-                            // oldStatusAction is never updated, so every active-type event with a
-                            // non-zero status restarts a period. The open period is dropped
-                            // without being added.
-                            if (oldStatusAction != wooEventItem.StatusId)
+                            // A new period starts only when none is open, so further active-type
+                            // events keep the open period running.
+                            if (newItemPerPeriodData == null)
                             {
                                 newItemPerPeriodData = new PerPeriodData
                                 {
