@@ -61,7 +61,7 @@ namespace Elleza.DX.Common
         private static volatile AlertsPublisher g_instance;
 
        
-        private readonly CancellationTokenSource m_oCancelAlerts;
+        private CancellationTokenSource m_oCancelAlerts;
         private readonly BlockingCollection<AlertParam> m_colAlertParams;
         private readonly BlockingCollection<CommandStateParam> m_colCommandStateParams;
         private Thread m_tAlertParams;
@@ -97,8 +97,8 @@ namespace Elleza.DX.Common
 
         public static void Stop()
         {
-            // Cancelling ends both consumer loops. The token source is never replaced, so after
-            // Stop a later Start creates threads that exit at once.
+            // Cancelling ends both consumer loops. A later Start replaces the cancelled token
+            // source so the new threads keep running.
             Instance.m_oCancelAlerts.Cancel();
         }
 
@@ -108,6 +108,8 @@ namespace Elleza.DX.Common
             // failures are ignored.
             killThread(m_tAlertParams);
             killThread(m_tCommandStateParams);
+            if (m_oCancelAlerts.IsCancellationRequested)
+                m_oCancelAlerts = new CancellationTokenSource();
             try
             {
 
@@ -275,8 +277,8 @@ namespace Elleza.DX.Common
         }
 
         /// <summary>
-        /// Unlike alerts, a subscriber exception here is not caught, so it ends the command-state
-        /// consumer thread.
+        /// As with alerts, a subscriber exception here is logged and the command-state
+        /// consumer thread keeps running.
         /// </summary>
         private void OnCommandStateChanged(object param)
         {
@@ -289,7 +291,14 @@ namespace Elleza.DX.Common
             }
             if (alertPostedDelegate != null && msgParam != null)
             {
-                alertPostedDelegate(msgParam.GUID, msgParam.State);
+                try
+                {
+                    alertPostedDelegate(msgParam.GUID, msgParam.State);
+                }
+                catch (Exception ex)
+                {
+                    DXLogger.Exception(ex, "");
+                }
             }     
         }
     }
