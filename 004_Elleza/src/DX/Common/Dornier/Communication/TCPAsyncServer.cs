@@ -227,19 +227,26 @@ namespace Elleza.DX.Common.Dornier.Communication
 
             this.addClient(oNewClient);
 
-            NetworkStream stream = oNewClient.GetStream();
-
-            ITCPState state = m_stateFactory.CreateTCPState(SupportedProtocol.Dornier, m_changeEndian);
-            state.Stream = stream;
-            // One receive buffer per connection of BufferSize bytes; the read callback refills the
-            // same buffer on each read.
-            state.Buffer = new byte[state.BufferSize];
-            state.Client = oNewClient;
-
-            if (stream.CanRead)
+            try
             {
-                stream.BeginRead(state.Buffer, 0, state.Buffer.Length,
-                    new AsyncCallback(this.StreamAcceptReadCallback), state);
+                NetworkStream stream = oNewClient.GetStream();
+
+                ITCPState state = m_stateFactory.CreateTCPState(SupportedProtocol.Dornier, m_changeEndian);
+                state.Stream = stream;
+                // One receive buffer per connection of BufferSize bytes; the read callback refills the
+                // same buffer on each read.
+                state.Buffer = new byte[state.BufferSize];
+                state.Client = oNewClient;
+
+                if (stream.CanRead)
+                {
+                    stream.BeginRead(state.Buffer, 0, state.Buffer.Length,
+                        new AsyncCallback(this.StreamAcceptReadCallback), state);
+                }
+            }
+            catch (Exception e)
+            {
+                DXLogger.Error(e.Message, "legacyscx_148_");
             }
         }
 
@@ -349,10 +356,10 @@ namespace Elleza.DX.Common.Dornier.Communication
             // loop until all bytes read
             int i = 0;
             int firstMsgLength = 0;
-            // BytesProcessed becomes non-zero only when readCompleted finishes a message, and the
-            // loop stops once it reaches the first message's length.
+            // BytesProcessed becomes non-zero only when readCompleted finishes a message; the
+            // loop runs until every byte of this read is consumed.
             p_state.BytesProcessed = 0; // reset byte counter s.t. we "can read" eventually.
-            while (i != p_nNumberOfBytesRead && (p_state.BytesProcessed == 0 || p_state.BytesProcessed < firstMsgLength))
+            while (i != p_nNumberOfBytesRead)
             {
                 int nRemainingBytes = p_nNumberOfBytesRead - i;
                 if (p_state.BufData != null)
@@ -377,28 +384,32 @@ namespace Elleza.DX.Common.Dornier.Communication
                     int nBytes = Math.Min(
                         p_state.MessageLengthBufStartIndex + p_state.MessageLengthBuf.Length - p_state.BytesReceived,
                         nRemainingBytes);
-                    i += nBytes;
+                    int nSkip = Math.Max(0, p_state.MessageLengthBufStartIndex - p_state.BytesReceived);
+                    // Where the telegram starts in this read; negative when it started in an earlier read.
+                    int nMessageStart = i - p_state.BytesReceived;
 
-                    if (i >= p_state.MessageLengthBufStartIndex + p_state.MessageLengthBuf.Length)
+                    if (nBytes > nSkip)
                     {
-                        Array.Copy(p_state.Buffer,
-                            p_state.MessageLengthBufStartIndex, p_state.MessageLengthBuf,
-                            p_state.BytesReceived, Math.Min(p_state.MessageLengthBuf.Length, nBytes));
-                        // Resets the index to the start of the buffer once the prefix is complete.
-                        i = 0;
+                        Array.Copy(p_state.Buffer, i + nSkip, p_state.MessageLengthBuf,
+                            p_state.BytesReceived + nSkip - p_state.MessageLengthBufStartIndex, nBytes - nSkip);
                     }
+                    i += nBytes;
                     
                     this.readCompleted(p_state, nBytes);
 
                     if (p_state.BufData != null)
                     {
                         firstMsgLength = p_state.BufData.Length;
+                        // The length counts the whole telegram, header included, so the copy starts
+                        // again where the telegram starts; bytes of it from an earlier read stay 0.
+                        i = Math.Max(nMessageStart, 0);
+                        p_state.BytesReceived = Math.Max(-nMessageStart, 0);
                     }
                 }
             }
 
-            // Reached when the loop stops with unconsumed bytes, such as a second message in the
-            // same read; the whole buffer is dumped to the debug log.
+            // Reached when the loop stops with unconsumed bytes; the whole buffer is dumped to the
+            // debug log.
             if (i != p_nNumberOfBytesRead)
             {
                 string sBuffer = "";
