@@ -214,13 +214,13 @@ namespace Elleza.DX.Common.Focas
                 for (short i = 1; i <= maxPath; i++)
                 {
                     m_wrapper.SetPath(i);
-                    // getDowntimeCode returns "NONE" rather than an empty string, so this check is
-                    // never false for a path that was read.
-                    if (!string.IsNullOrWhiteSpace(getDowntimeCode())) return true.ToString();
+                    // getDowntimeCode returns "NONE" rather than an empty string, so that value
+                    // counts as no code for a path that was read.
+                    if (getDowntimeCode() != "NONE") return true.ToString();
                 }
                 return false.ToString();
             }
-            if (!string.IsNullOrWhiteSpace(getDowntimeCode())) return true.ToString();
+            if (getDowntimeCode() != "NONE") return true.ToString();
             return false.ToString();
         }
 
