@@ -127,7 +127,7 @@ namespace Elleza.DX.Common.Focas
 			}
 			else if (p_enumReturnCode.ToString().Equals(Focas1.focas_ret.EW_BUSY.ToString()))
 			{ 
-				sbReturn.Append("OK. "); 
+				sbReturn.Append("ERROR - Wait until the CNC processing completes, or retry. "); 
 			}
 			else if (p_enumReturnCode.ToString().Equals(Focas1.focas_ret.DNC_OPENERR.ToString()))
 			{ 
