@@ -163,20 +163,21 @@ namespace Elleza.DX.Common.Logging
         public string GetEquipmentLoggerName(string pEquipmentName, EquipmentAppenderType pType)
         {
             //Check the log settings and if not present or the requested settings are not enabled then abort the logging.
-            if (mEquipmentLogSettings.ContainsKey(pEquipmentName))
+            DxServiceLogSetting theSetting;
+            if (mEquipmentLogSettings.TryGetValue(pEquipmentName, out theSetting))
             {
                 // A setting value of 1 enables a category; any other value disables it.
                 int enabled = 1;
 
                 switch (pType)
                 {
-                    case EquipmentAppenderType.Polling: enabled = mEquipmentLogSettings[pEquipmentName].Polling; break;
-                    case EquipmentAppenderType.Expression: enabled = mEquipmentLogSettings[pEquipmentName].Expression; break;
-                    case EquipmentAppenderType.DCI: enabled = mEquipmentLogSettings[pEquipmentName].DCI; break;
-                    case EquipmentAppenderType.Verbose: enabled = mEquipmentLogSettings[pEquipmentName].Verbose; break;
-                    case EquipmentAppenderType.Error: enabled = mEquipmentLogSettings[pEquipmentName].Error; break;
-                    case EquipmentAppenderType.Message: enabled = mEquipmentLogSettings[pEquipmentName].Messaging; break;
-                    case EquipmentAppenderType.Info: enabled = mEquipmentLogSettings[pEquipmentName].Info; break;
+                    case EquipmentAppenderType.Polling: enabled = theSetting.Polling; break;
+                    case EquipmentAppenderType.Expression: enabled = theSetting.Expression; break;
+                    case EquipmentAppenderType.DCI: enabled = theSetting.DCI; break;
+                    case EquipmentAppenderType.Verbose: enabled = theSetting.Verbose; break;
+                    case EquipmentAppenderType.Error: enabled = theSetting.Error; break;
+                    case EquipmentAppenderType.Message: enabled = theSetting.Messaging; break;
+                    case EquipmentAppenderType.Info: enabled = theSetting.Info; break;
                     default: enabled = 0; break;
                 }
 
