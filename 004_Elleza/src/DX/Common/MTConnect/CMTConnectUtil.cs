@@ -281,8 +281,8 @@ namespace Elleza.DX.Common.MTConnect
                 else
                 {
                     // Compares names case-insensitively. An event child without a "name" attribute
-                    // throws a NullReferenceException here.
-                    nodesEvent = p_oDoc.Descendants(name).Elements().Where(s => s.Attribute("name").Value.ToString().ToLowerInvariant().Equals(p_sDataItemName.ToLowerInvariant()));
+                    // is skipped.
+                    nodesEvent = p_oDoc.Descendants(name).Elements().Where(s => s.Attribute("name") != null && s.Attribute("name").Value.ToString().ToLowerInvariant().Equals(p_sDataItemName.ToLowerInvariant()));
                 }
 
                 // When filtered by name, this counts children of the matched event elements rather
