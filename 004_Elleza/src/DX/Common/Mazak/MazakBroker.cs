@@ -94,9 +94,9 @@ namespace Elleza.DX.Common.Mazak
                 case MazakVariable.alarm_detail:
                 case MazakVariable.alarm_status:
                 case MazakVariable.alarms:
-                    // Warnings are filtered out here, so every later alarm case sees only real
-                    // alarms; alarm_status can therefore never report "2".
-                    _oAlarms = m_wrapper.GetAlarm().Where(x => x.IsWarning == false);
+                    // Warnings are filtered out here except for alarm_status, so the other alarm
+                    // cases see only real alarms while alarm_status can still report "2".
+                    _oAlarms = m_wrapper.GetAlarm().Where(x => p_enumMazak == MazakVariable.alarm_status || x.IsWarning == false);
                     break;
 
                 case MazakVariable.cycle_status:
