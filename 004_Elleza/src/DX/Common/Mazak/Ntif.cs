@@ -300,8 +300,8 @@ namespace Elleza.DX.Common.Mazak
 		public struct MAZ_LMAINTE
 		{
 			/// <summary>コメント</summary>
-			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
-			public string[] lpszComment;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+			public string lpszComment;
 			/// <summary>アライメント合わせ用</summary>
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 4)]
 			public string dummy;
