@@ -487,11 +487,11 @@ namespace Elleza.DX.Common.OkumaTHINC
                 {
                     KeyValuePair<T, U> item = dict.FirstOrDefault((KeyValuePair<T, U> x) => x.Key.Equals(p_tKey));
                     U val = item.Value;
-                    return val?.ToString();
+                    return val?.ToString() ?? p_sDefaultValue;
                 }
                 KeyValuePair<T, U> item2 = dict.FirstOrDefault();
                 U val2 = item2.Value;
-                return val2?.ToString();
+                return val2?.ToString() ?? p_sDefaultValue;
             }
             if (itemValue == null || string.IsNullOrEmpty(itemValue.ToString()))
             {
