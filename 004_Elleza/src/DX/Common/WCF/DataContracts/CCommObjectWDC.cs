@@ -258,6 +258,11 @@ namespace Elleza.DX.Common.WCF.DataContracts
                 return true;
             }
 
+            if (this.ConnectionDictList.Count != p_oCommObj.ConnectionDictList.Count || this.MapHashSet.Count != p_oCommObj.MapHashSet.Count)
+            {
+                return true;
+            }
+
             bool bEqual = true;
             foreach (CStringDictionaryWDC connDictSourceObj in p_oCommObj.ConnectionDictList)
             {
@@ -449,8 +454,13 @@ namespace Elleza.DX.Common.WCF.DataContracts
                 return false;
             }
 
+            if (this.ConnectionDictList.Count != p_oCommObj.ConnectionDictList.Count || this.MapHashSet.Count != p_oCommObj.MapHashSet.Count)
+            {
+                return false;
+            }
+
             //check that each connection key/value is the same
-            bool bEqual = false;
+            bool bEqual = true;
             foreach(CStringDictionaryWDC dsKey in this.ConnectionDictList)
             {
                 bEqual = false;
