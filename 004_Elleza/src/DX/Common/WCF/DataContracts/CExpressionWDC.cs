@@ -486,7 +486,7 @@ namespace Elleza.DX.Common.WCF.DataContracts
         {
             IEnumerable<VPLCCommunicationProvider> requiredProviders = getRequiredExpressionProviders();
 
-            bool hasSource = false;
+            bool hasSource = true;
             VPLCCommunicationProvider providerMissing = VPLCCommunicationProvider.NONE;
 
 
@@ -646,7 +646,7 @@ namespace Elleza.DX.Common.WCF.DataContracts
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (m_sExpressionName == null ? 0 : m_sExpressionName.GetHashCode()) ^ m_bIsGlobal.GetHashCode();
         }
     }
 }
