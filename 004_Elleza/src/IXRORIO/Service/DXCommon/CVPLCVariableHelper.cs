@@ -622,12 +622,12 @@ namespace Elleza.IXRORIO.Service.DXCommon
                     case PCSDBVariable.user_logged_on_time:
                         COMMVariableDisplayNameValue = "Current Logged on User Time";
                         COMMDescriptionDisplayNameValue = "Returns the amount of time the current user has been logged on";
-                        VarriableTypeValue = CVPLCVariable.VariableType.Target;
+                        VarriableTypeValue = CVPLCVariable.VariableType.Source;
                         break;
                     case PCSDBVariable.prev_user_logged_on_time:
                         COMMVariableDisplayNameValue = "Current Logged on User Time (Previous)";
                         COMMDescriptionDisplayNameValue = "Returns the amount of time the current user was previously logged on";
-                        VarriableTypeValue = CVPLCVariable.VariableType.Target;
+                        VarriableTypeValue = CVPLCVariable.VariableType.Source;
                         break;
                     case PCSDBVariable.pph_plan:
                         COMMVariableDisplayNameValue = "Parts Per Hour Plan";
