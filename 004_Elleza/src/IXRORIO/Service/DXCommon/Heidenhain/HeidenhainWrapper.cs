@@ -151,7 +151,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
             }
             catch (System.AccessViolationException accessViolationException)
             {
-                handleCorruptStateException(accessViolationException, "Disconnect");
+                DXLogger.Equipment("ArgumentException Error in Disconnect(). " + accessViolationException.Message, m_sParentName, LogHelper.EquipmentAppenderType.Error, m_sParentGuid, "");
             }
             catch (System.Runtime.InteropServices.COMException comException)
             {
@@ -340,9 +340,8 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
                 {
                     // A supplied name is returned without asking the machine, but only while
                     // connected; otherwise the result is empty. With an empty execution-point
-                    // list, FirstOrDefault yields null, the ProgramName access throws, and the
-                    // error is rethrown wrapped.
-                    sResult = string.IsNullOrWhiteSpace(p_sProgramName) ? GetExecutionPoint().FirstOrDefault().ProgramName : p_sProgramName;
+                    // list the result is also empty.
+                    sResult = string.IsNullOrWhiteSpace(p_sProgramName) ? (GetExecutionPoint().FirstOrDefault()?.ProgramName ?? string.Empty) : p_sProgramName;
                 }
             }
             catch (System.AccessViolationException accessViolationException)
@@ -750,6 +749,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain
                 try
                 {
                     iNumberOfSpindles = m_oMachine.ReadNumberOfSpindles(p_iPath);
+                    m_iNumberOfSpindles = iNumberOfSpindles;
                 }
                 catch (System.AccessViolationException accessViolationException)
                 {
