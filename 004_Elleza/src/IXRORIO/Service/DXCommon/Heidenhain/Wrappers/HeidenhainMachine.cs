@@ -242,15 +242,18 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
             }
 
             // The connection wrapper holds the root object cast to IJHConnection3, which is the
-            // same runtime callable wrapper as _object. It is released here, before the root.
+            // same runtime callable wrapper as _object. When it releases it here, the root is not
+            // released a second time.
+            bool bRootReleased = false;
             if (_objectConnection != null)
             {
+                bRootReleased = _objectConnection.ComObject != null;
                 _objectConnection.Dispose(false);
                 _objectConnection = null;
             }
             if (_object != null)
             {
-                if (_object != null)
+                if (_object != null && !bRootReleased)
                 {
                     Marshal.ReleaseComObject(_object);
                 }
@@ -297,6 +300,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
             if (!MachineIsConnected)
             {
                 Disconnect();
+                return false;
             }
 
             // The data access, configuration and automatic wrappers are each obtained through
@@ -322,9 +326,9 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         {
             try
             {
-                _objectConfiguration.Dispose(false);
-                _objectAutomatic.Dispose(false);
-                _objectDataAccess.Dispose(false);
+                if (_objectConfiguration != null) _objectConfiguration.Dispose(false);
+                if (_objectAutomatic != null) _objectAutomatic.Dispose(false);
+                if (_objectDataAccess != null) _objectDataAccess.Dispose(false);
                 if (_object != null)
                 {
                     _object.Disconnect();
@@ -1549,6 +1553,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
                                         {
                                             Marshal.ReleaseComObject(objectDataEntryPropData);
                                         }
+                                        objectDataEntryPropData = null;
                                     }
                                 }
                                 catch (Exception)
