@@ -37,17 +37,17 @@ namespace Elleza.IXRORIO.Service.DXCommon.Modbus.Data
         }
 
         /// <summary>
-        /// The result is a sum of the field comparisons, so opposite-signed parts can cancel to 0
-        /// even when the objects differ. WriteFunction and IntRegisterValue are not compared.
+        /// The fields are compared in order, and the first one that differs decides the result.
+        /// WriteFunction and IntRegisterValue are not compared.
         /// </summary>
         public int CompareTo(ModbusTCPFunction p_oOther)
         {
-            return
-                Address.CompareTo(p_oOther.Address) +
-                ReadFunction.CompareTo(p_oOther.ReadFunction) +
-                CoilValue.CompareTo(p_oOther.CoilValue) +
-                DiscreteInputValue.CompareTo(p_oOther.DiscreteInputValue) +
-                RegisterValue.CompareTo(p_oOther.RegisterValue);
+            int iResult = Address.CompareTo(p_oOther.Address);
+            if (iResult == 0) iResult = ReadFunction.CompareTo(p_oOther.ReadFunction);
+            if (iResult == 0) iResult = CoilValue.CompareTo(p_oOther.CoilValue);
+            if (iResult == 0) iResult = DiscreteInputValue.CompareTo(p_oOther.DiscreteInputValue);
+            if (iResult == 0) iResult = RegisterValue.CompareTo(p_oOther.RegisterValue);
+            return iResult;
         }
 
         /// <summary>
