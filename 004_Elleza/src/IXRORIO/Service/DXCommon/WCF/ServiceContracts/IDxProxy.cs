@@ -263,8 +263,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.WCF.ServiceContracts
         DeviceEquipmentAssignmentData GetDeviceEquipmentLogin(string userId, string MACAddress);
 
         /// <summary>
-        /// This is the only group here marked OperationContract, along with the operations that
-        /// follow.
+        /// The id comes from the URL and the body is sent bare.
         /// </summary>
         [OperationContract]
         [WebInvoke(UriTemplate = "/SamplePost/{id}", Method = "POST", RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.Bare)]
