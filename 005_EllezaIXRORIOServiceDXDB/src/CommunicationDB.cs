@@ -110,9 +110,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                             connection.Execute(commandText, item, transaction);
                         }
                     }
-                    // The removal pass runs only when the local and incoming counts differ. When
-                    // the counts are equal, no local row is deleted here.
-                    if (tenantDBCommunicationList.Count != dxCommunicationList.Count)
+                    // The removal pass runs whenever local rows exist, whether or not the local
+                    // and incoming counts differ.
+                    if (tenantDBCommunicationList.Count != 0)
                     {
                         foreach (Entities.Communication item in tenantDBCommunicationList)
                         {
@@ -168,8 +168,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                             connection.Execute(commandText, item, transaction);
                         }
                     }
-                    // The stale-row removal is skipped when both lists have the same count.
-                    if (tenantDBEquipmentCommunicationList.Count != dxEquipmentCommunicationList.Count)
+                    // The stale-row removal runs whenever local rows exist.
+                    if (tenantDBEquipmentCommunicationList.Count != 0)
                     {
                         foreach (Entities.EquipmentCommunication item in tenantDBEquipmentCommunicationList)
                         {
@@ -223,9 +223,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                             connection.Execute(commandText, item, transaction);
                         }
                     }
-                    // Settings are removed only when the counts differ and the id no longer
-                    // appears in the incoming list.
-                    if (tenantDBEquipmentCommunicationSettingList.Count != dxEquipmentCommunicationSettingList.Count)
+                    // Settings are removed only when the id no longer appears in the incoming
+                    // list.
+                    if (tenantDBEquipmentCommunicationSettingList.Count != 0)
                     {
                         foreach (Entities.EquipmentCommunicationSetting item in tenantDBEquipmentCommunicationSettingList)
                         {
