@@ -99,9 +99,9 @@ namespace Elleza.IXRORIO.Service.DXDB
 						}
 					}
 
-					// The removal pass only runs when counts differ, so if the central list swaps
-					// one id for another while keeping the same count, the old row stays.
-					if (existList.Count != dxCustomCommandist.Count)
+					// The removal pass checks every existing row, so if the central list swaps
+					// one id for another while keeping the same count, the old row is deleted.
+					if (existList.Count > 0)
 					{
 						foreach (CustomCommand CustomCommand in existList)
 						{
@@ -162,9 +162,9 @@ namespace Elleza.IXRORIO.Service.DXDB
 						}
 					}
 
-					// Removal is skipped when counts match, so a same-size list with different
-					// keys keeps stale rows.
-					if (existList.Count != dxCurrentCustomCommandist.Count)
+					// Removal checks every existing row, so a same-size list with different
+					// keys does not keep stale rows.
+					if (existList.Count > 0)
 					{
 						foreach (CurrentCustomCommand currentCustomCommand in existList)
 						{
@@ -225,7 +225,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 						}
 					}
 
-					if (existList.Count != dxCustomCommandAssignmentList.Count)
+					if (existList.Count > 0)
 					{
 						foreach (CustomCommandAssignment CustomCommandAssignment in existList)
 						{
