@@ -64,9 +64,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 transaction);
                         }
 
-                    // The removal pass is skipped when both counts are equal. An equal count
-                    // paired with different ids therefore leaves the stale rows in place.
-                    if (entityList.Count != dxList.Count)
+                    // The removal pass deletes every stored row whose id is not in dxList; it is
+                    // skipped only when the table was empty before the sync.
+                    if (entityList.Count > 0)
                         foreach (var dxComponent in entityList)
                             if (!dxList.Exists(t => t.TMACFieldId == dxComponent.TMACFieldId))
                             {
@@ -124,9 +124,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 transaction);
                         }
 
-                    // The count check works as in SyncTMACFields. Stale pairs are only removed
-                    // when the row counts differ.
-                    if (entityList.Count != dxList.Count)
+                    // The removal pass works as in SyncTMACFields. Every stored pair that is not
+                    // in dxList is removed.
+                    if (entityList.Count > 0)
                         foreach (var dxComponent in entityList)
                             if (!dxList.Exists(t =>
                                 t.TMACFieldId == dxComponent.TMACFieldId && t.equipmentId == dxComponent.equipmentId))
