@@ -60,6 +60,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                             EquipmentId = (int)oEventResult.equipmentId,
                             Timestamp = oEventResult.timeStamp
                         };
+                        Enum.TryParse((string)oEventResult.precheckType, out Elleza.IXRORIO.Core.DCIPrecheckType ePrecheckType);
+                        oPrecheckEvent.PrecheckType = ePrecheckType;
 
                         var strSQLValues = "SELECT * FROM " + "[DCIPrecheckValue]" + " WHERE " + "[dciPrecheckEventId]" + " = @dciPrecheckEventId";
                         // The dynamic id is cast to long so the parameter has a concrete type.
