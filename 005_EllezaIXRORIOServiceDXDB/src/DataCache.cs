@@ -22,6 +22,11 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// call any method here that takes it again, or it throws LockRecursionException.
         /// </summary>
         static ReaderWriterLockSlim m_oCacheLock = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
+        /// <summary>
+        /// Held across each read-change-write of a cached list below, so two updates running at
+        /// the same time cannot each write back a list missing the other's change.
+        /// </summary>
+        private static readonly object m_oItemLock = new object();
 
         /// <summary>
         /// Each member's name is used as its cache key, so renaming a member orphans the stored
@@ -194,6 +199,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <param name="p_item">item to update</param>
         public static void UpdateItem<T>(CachedType p_enumListType, T p_item)
         {
+            lock (m_oItemLock)
             switch (p_enumListType)
             {
                 case CachedType.CurrentConnectivityEventList:
@@ -247,6 +253,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// <param name="p_item"></param>
         public static void AddItem<T>(CachedType p_enumListType, T p_item)
         {
+            lock (m_oItemLock)
             switch (p_enumListType)
             {
                 case CachedType.CurrentConnectivityEventList:
@@ -306,9 +313,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                 lstObjectCache.Add(p_o);
             }
 
-            // This is a read-copy-write sequence. The read and the write each take the lock, but
-            // the space between them does not, so two updates running at the same time can each
-            // write back a list missing the other's change.
+            // This is a read-copy-write sequence. AddItem runs it under m_oItemLock, so two
+            // updates running at the same time cannot each write back a list missing the other's
+            // change.
             UpdateList(CachedType.UnknownDowntimeCachedList, lstObjectCache);
         }
         /// <summary>
@@ -960,6 +967,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// </summary>
         public static void ResetRemoveCurrentEquipmentPartCount(CurrentEquipmentPart p_o)
         {
+            lock (m_oItemLock)
             if (p_o.currentlyActive == 1)
             {
                 resetCurrentEquipmentPartCount(p_o);
@@ -1062,6 +1070,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                 return;
             }
 
+            lock (m_oItemLock)
+            {
             List<CurrentEquipmentPartCount> lstObjectCache = GetList<CurrentEquipmentPartCount>(CachedType.CurrentPartCount);
 
             if (lstObjectCache == null)
@@ -1073,6 +1083,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             lstObjectCache.RemoveAll(x => x.equipmentId == p_o.equipmentId);
 
             UpdateList(CachedType.CurrentPartCount, lstObjectCache);
+            }
         }
 
         /// <summary>
@@ -1086,6 +1097,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                 return;
             }
 
+            lock (m_oItemLock)
+            {
             List<CurrentEquipmentPartCount> lstObjectCache = GetList<CurrentEquipmentPartCount>(CachedType.CurrentPartCount);
 
             if (lstObjectCache == null)
@@ -1097,6 +1110,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             lstObjectCache.RemoveAll(x => x.equipmentId == p_o.equipmentId && x.partNumber == p_o.partNumber && x.partCountId == p_o.partCountId);
 
             UpdateList(CachedType.CurrentPartCount, lstObjectCache);
+            }
         }
 
         /// <summary>
@@ -1110,6 +1124,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                 return;
             }
 
+            lock (m_oItemLock)
+            {
             List<Device_Equipment> lstObjectCache = GetList<Device_Equipment>(CachedType.DeviceEquipment);
 
             if (lstObjectCache == null)
@@ -1121,6 +1137,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             lstObjectCache.RemoveAll(x => x.MACAddress == p_macAddress);
 
             UpdateList(CachedType.DeviceEquipment, lstObjectCache);
+            }
         }
 
         /// <summary>
