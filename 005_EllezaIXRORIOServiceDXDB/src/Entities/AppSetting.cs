@@ -29,11 +29,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when appSetting or appSettingValue is null, so a
-            // setting with a null value cannot be hashed.
+            // A null appSetting or appSettingValue contributes zero to the hash, so a
+            // setting with a null value can still be hashed.
             return appSettingId.GetHashCode() ^
-                   appSetting.GetHashCode() ^
-                   appSettingValue.GetHashCode();
+                   (appSetting?.GetHashCode() ?? 0) ^
+                   (appSettingValue?.GetHashCode() ?? 0);
         }
     }
 }
