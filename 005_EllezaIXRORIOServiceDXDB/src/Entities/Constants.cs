@@ -34,13 +34,12 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Every string field is dereferenced here, so hashing a record with a null name,
-            // display name, value or description throws NullReferenceException, while Equals
-            // treats two nulls as equal.
-            return (constantName.GetHashCode() ^
-                   constantDisplayName.GetHashCode() ^
-                   constantValue.GetHashCode() ^
-                   constantDescription.GetHashCode() ^
+            // A null name, display name, value or description hashes as zero, in line with
+            // Equals, which treats two nulls as equal.
+            return ((constantName == null ? 0 : constantName.GetHashCode()) ^
+                   (constantDisplayName == null ? 0 : constantDisplayName.GetHashCode()) ^
+                   (constantValue == null ? 0 : constantValue.GetHashCode()) ^
+                   (constantDescription == null ? 0 : constantDescription.GetHashCode()) ^
                    statusId.GetHashCode() );
         }
 
