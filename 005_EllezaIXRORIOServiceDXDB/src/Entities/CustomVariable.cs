@@ -35,9 +35,9 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when the name or the description is null.
-            return customVariableName.GetHashCode() ^
-                   customVariableDescription.GetHashCode() ^
+            // A null name or description contributes zero to the hash.
+            return (customVariableName?.GetHashCode() ?? 0) ^
+                   (customVariableDescription?.GetHashCode() ?? 0) ^
                    customVariableTypeId.GetHashCode() ^
                    statusid.GetHashCode();
         }
