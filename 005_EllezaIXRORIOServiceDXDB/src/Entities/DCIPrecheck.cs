@@ -39,13 +39,13 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null associatedId throws NullReferenceException here, although Equals accepts two
+            // A null associatedId hashes as 0, consistent with Equals, which accepts two
             // null associatedIds as equal.
             return this.dciPrecheckEventId.GetHashCode() ^
                 this.equipmentHistId.GetHashCode() ^
                 this.timeStamp.GetHashCode() ^
                 this.clientGuid.GetHashCode() ^
-                this.associatedId.GetHashCode();
+                (this.associatedId?.GetHashCode() ?? 0);
         }
 
         public override string ToString()
@@ -89,12 +89,12 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // If name or value is null this throws NullReferenceException, unlike Equals, which
+            // A null name or value hashes as 0, consistent with Equals, which
             // handles null with ==.
             return this.dciPrecheckValueId.GetHashCode() ^
                 this.dciPrecheckEventId.GetHashCode() ^
-                this.name.GetHashCode() ^
-                this.value.GetHashCode();
+                (this.name?.GetHashCode() ?? 0) ^
+                (this.value?.GetHashCode() ?? 0);
         }
 
         public override string ToString()
