@@ -52,7 +52,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
 		public override int GetHashCode()
 		{
-			return equipmentId.GetHashCode() ^ workOrderNumber.GetHashCode() ^ operation.GetHashCode() ^ partCountPerCycle.GetHashCode() ^ goodParts.GetHashCode() ^ scrapParts.GetHashCode() ^ goodPartsNew.GetHashCode() ^ scrapPartsNew.GetHashCode() ^ startTime.GetHashCode() ^ lastStartTime.GetHashCode() ^ finishTime.GetHashCode() ^ projectedFinishTime.GetHashCode() ^ lastConfirmedTime.GetHashCode() ^ ordinal.GetHashCode() ^ statusId.GetHashCode() ^ idealOperationTime.GetHashCode() ^ operationTimeSourceId.GetHashCode() ^ isProjectedFinishCalculated.GetHashCode();
+			return equipmentId.GetHashCode() ^ (workOrderNumber?.GetHashCode() ?? 0) ^ (operation?.GetHashCode() ?? 0) ^ partCountPerCycle.GetHashCode() ^ goodParts.GetHashCode() ^ scrapParts.GetHashCode() ^ goodPartsNew.GetHashCode() ^ scrapPartsNew.GetHashCode() ^ startTime.GetHashCode() ^ lastStartTime.GetHashCode() ^ finishTime.GetHashCode() ^ projectedFinishTime.GetHashCode() ^ lastConfirmedTime.GetHashCode() ^ ordinal.GetHashCode() ^ statusId.GetHashCode() ^ idealOperationTime.GetHashCode() ^ operationTimeSourceId.GetHashCode() ^ isProjectedFinishCalculated.GetHashCode();
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
         }
         public override int GetHashCode()
         {
-            return (((workOrderNumber.GetHashCode() ^ workOrderDescription.GetHashCode()) ^ partNumber.GetHashCode()) ^ startTime.GetHashCode()) ^ dueDate.GetHashCode() ^ buildQuantity.GetHashCode() ^ statusId.GetHashCode();
+            return ((((workOrderNumber?.GetHashCode() ?? 0) ^ (workOrderDescription?.GetHashCode() ?? 0)) ^ (partNumber?.GetHashCode() ?? 0)) ^ startTime.GetHashCode()) ^ dueDate.GetHashCode() ^ buildQuantity.GetHashCode() ^ statusId.GetHashCode();
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return userId.GetHashCode() ^ userTypeId.GetHashCode() ^ userName.GetHashCode() ^ userFirstName.GetHashCode() ^ userLastName.GetHashCode() ^ userPassword.GetHashCode() ^ plantId.GetHashCode() ^ companyEmail.GetHashCode() ^ externalEmail.GetHashCode() ^ mobilePhone.GetHashCode() ^ translationId.GetHashCode() ^ statusId.GetHashCode() ^ isTempPassword.GetHashCode();
+            return userId.GetHashCode() ^ userTypeId.GetHashCode() ^ (userName?.GetHashCode() ?? 0) ^ (userFirstName?.GetHashCode() ?? 0) ^ (userLastName?.GetHashCode() ?? 0) ^ (userPassword?.GetHashCode() ?? 0) ^ plantId.GetHashCode() ^ (companyEmail?.GetHashCode() ?? 0) ^ (externalEmail?.GetHashCode() ?? 0) ^ (mobilePhone?.GetHashCode() ?? 0) ^ translationId.GetHashCode() ^ statusId.GetHashCode() ^ isTempPassword.GetHashCode();
         }
 
         public override string ToString()
@@ -303,7 +303,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return (((equipmentCommunicationSettingId.GetHashCode() ^ equipmentCommunicationId.GetHashCode()) ^ settingName.GetHashCode()) ^ settingValue.GetHashCode());
+            return (((equipmentCommunicationSettingId.GetHashCode() ^ equipmentCommunicationId.GetHashCode()) ^ (settingName?.GetHashCode() ?? 0)) ^ (settingValue?.GetHashCode() ?? 0));
         }
     }
     [Dapper.Table("EquipmentCommunication")]
@@ -384,7 +384,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return equipmentId.GetHashCode() ^ partNumber.GetHashCode() ^ partCountId.GetHashCode() ^ quantity.GetHashCode() ^ quantity.GetHashCode() ^ shiftId.GetHashCode() ^ notes.GetHashCode() ^ lastTimeStamp.GetHashCode();
+            return equipmentId.GetHashCode() ^ (partNumber?.GetHashCode() ?? 0) ^ partCountId.GetHashCode() ^ quantity.GetHashCode() ^ quantity.GetHashCode() ^ shiftId.GetHashCode() ^ (notes?.GetHashCode() ?? 0) ^ lastTimeStamp.GetHashCode();
         }
 
         public object Clone()
@@ -419,7 +419,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
 		public override int GetHashCode()
 		{
-			return customCommandId.GetHashCode() ^ commandIdentifier.GetHashCode() ^ commandDescription.GetHashCode();
+			return customCommandId.GetHashCode() ^ (commandIdentifier?.GetHashCode() ?? 0) ^ (commandDescription?.GetHashCode() ?? 0);
 		}
 	}
 	[Dapper.Table("CustomCommandAssignment")]
@@ -539,7 +539,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
        }
        public override int GetHashCode()
        {
-           return (((equipmentProcessId ^ processName.GetHashCode()) ^ equipmentId.GetHashCode()));
+           return (((equipmentProcessId ^ (processName?.GetHashCode() ?? 0)) ^ equipmentId.GetHashCode()));
        }
 
        public override string ToString()
@@ -679,7 +679,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return communicationId.GetHashCode() ^ communicationRole.GetHashCode() ^ communicationType.GetHashCode();
+            return communicationId.GetHashCode() ^ (communicationRole?.GetHashCode() ?? 0) ^ (communicationType?.GetHashCode() ?? 0);
         }
     }
     [Dapper.Table("PartCount")]
@@ -715,7 +715,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
 		public override int GetHashCode()
 		{
-			return partCountId.GetHashCode() ^ partCountTypeId.GetHashCode() ^ partCountIdentifier.GetHashCode() ^ partCountDescription.GetHashCode() ^ partCountDescription.GetHashCode() ^ partCountColor.GetHashCode() ^ parentPartCountId.GetHashCode();
+			return partCountId.GetHashCode() ^ partCountTypeId.GetHashCode() ^ (partCountIdentifier?.GetHashCode() ?? 0) ^ (partCountDescription?.GetHashCode() ?? 0) ^ (partCountDescription?.GetHashCode() ?? 0) ^ partCountColor.GetHashCode() ^ parentPartCountId.GetHashCode();
 		}
 
 		public object Clone()
@@ -819,7 +819,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return partCountGroupId.GetHashCode() ^ partCountGroupName.GetHashCode();
+            return partCountGroupId.GetHashCode() ^ (partCountGroupName?.GetHashCode() ?? 0);
         }
     }
     [Dapper.Table("PartCountGroupAssignment")]
@@ -914,7 +914,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return (((itemFormatId.GetHashCode() ^ itemFormat.GetHashCode()) ^ itemType.GetHashCode()) ^ autoAdd.GetHashCode() ^ description.GetHashCode());
+            return (((itemFormatId.GetHashCode() ^ (itemFormat?.GetHashCode() ?? 0)) ^ itemType.GetHashCode()) ^ autoAdd.GetHashCode() ^ (description?.GetHashCode() ?? 0));
 
         }
 
@@ -948,7 +948,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 		}
         public override int GetHashCode()
         {
-            return (((itemIdentifierId.GetHashCode() ^ itemType.GetHashCode()) ^ identifierStart.GetHashCode()) ^ identifierEnd.GetHashCode());
+            return (((itemIdentifierId.GetHashCode() ^ itemType.GetHashCode()) ^ (identifierStart?.GetHashCode() ?? 0)) ^ (identifierEnd?.GetHashCode() ?? 0));
         }
 
     }
@@ -982,7 +982,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            return TMACFieldId.GetHashCode() ^ equipmentId.GetHashCode() ^ value.GetHashCode() & timeStamp.GetHashCode();
+            return TMACFieldId.GetHashCode() ^ equipmentId.GetHashCode() ^ (value?.GetHashCode() ?? 0) & timeStamp.GetHashCode();
         }
     }
 
