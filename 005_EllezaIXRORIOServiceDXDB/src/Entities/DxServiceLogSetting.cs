@@ -47,9 +47,9 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
         public override int GetHashCode()
         {
             // XOR of the int fields means two settings that swap equal values between, say, info
-            // and polling hash alike; hashing also throws if equipmentName or MTCHost is null.
+            // and polling hash alike; a null equipmentName or MTCHost adds 0.
             return (equipmentId.GetHashCode() ^
-                    equipmentName.GetHashCode() ^
+                    (equipmentName != null ? equipmentName.GetHashCode() : 0) ^
                     expression.GetHashCode() ^
                     info.GetHashCode() ^
                     polling.GetHashCode() ^
@@ -58,7 +58,7 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
                     error.GetHashCode() ^
                     verbose.GetHashCode() ^
                     requestLogs.GetHashCode() ^
-                    MTCHost.GetHashCode() ^ 
+                    (MTCHost != null ? MTCHost.GetHashCode() : 0) ^ 
                     requestMTCFiles.GetHashCode());
         }
 
