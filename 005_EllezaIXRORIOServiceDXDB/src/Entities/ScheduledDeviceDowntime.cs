@@ -66,12 +66,12 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // description is dereferenced, so a downtime without a description throws
-            // NullReferenceException when hashed.
+            // A downtime without a description contributes zero for the description
+            // when hashed.
             return (scheduledDowntimeId.GetHashCode() ^ equipmentStatusId.GetHashCode() ^
                     startTime.GetHashCode() ^
                     endTime.GetHashCode() ^
-                    description.GetHashCode());
+                    (description == null ? 0 : description.GetHashCode()));
         }
 
         public override string ToString()
