@@ -17,18 +17,16 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override bool Equals(object obj)
         {
-            // The cast targets ShiftHour, not ShiftHourHelper. As a result, comparing two
-            // ShiftHourHelper objects always returns false, and the comparison is not symmetric
-            // with ShiftHour.Equals.
-            var item = obj as ShiftHour;
+            // Only other ShiftHourHelper objects can be equal to this one.
+            var item = obj as ShiftHourHelper;
 
             if (item != null)
             {
-                return (item.shiftHourId == this.ShiftHourId
-                    && item.shiftId == this.ShiftId
-                    && item.weekDay_rsId == this.WeekDay_rsId
-                    && item.startTime == this.StartTime
-                    && item.stopTime == this.StopTime);
+                return (item.ShiftHourId == this.ShiftHourId
+                    && item.ShiftId == this.ShiftId
+                    && item.WeekDay_rsId == this.WeekDay_rsId
+                    && item.StartTime == this.StartTime
+                    && item.StopTime == this.StopTime);
             }
             return false;
         }
