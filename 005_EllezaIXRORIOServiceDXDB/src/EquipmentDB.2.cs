@@ -52,10 +52,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // Stale rows are searched for only when the counts differ. If the input swaps
-                    // one plant for another, the counts match and the old plant stays in the
-                    // table; for example, local {1,2} and input {1,3} leave plant 2 behind.
-                    if (PMsList.Count != dxPlantsList.Count)
+                    // Every local plant absent from the input is deleted, even when the counts
+                    // match; for example, local {1,2} and input {1,3} remove plant 2.
+                    if (PMsList.Count > 0)
                     {
                         foreach (var plant in PMsList)
                         {
@@ -235,7 +234,7 @@ namespace Elleza.IXRORIO.Service.DXDB
 
         /// <summary>
         /// Same upsert-then-prune scheme as SyncPlants, keyed on equipmentStatusTypeID. Rows are
-        /// compared with Equals, and stale rows are pruned only when the counts differ.
+        /// compared with Equals, and stale rows are pruned by key.
         /// </summary>
         public bool SyncEquipmentStatusTypes(List<EquipmentStatusType> dxEqStatusTypeList)
         {
@@ -272,9 +271,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // As with plants, an input that swaps ids while keeping the same count leaves
-                    // the stale local rows in place.
-                    if (EquipmentStatusTypeList.Count != dxEqStatusTypeList.Count)
+                    // As with plants, local rows whose ids are absent from the input are deleted.
+                    if (EquipmentStatusTypeList.Count > 0)
                     {
                         foreach (var equipment in EquipmentStatusTypeList)
                         {
@@ -348,8 +346,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // Pruning is skipped when the counts match, even if the ids differ.
-                    if (EquipmentStatusList.Count != dxEqStatusTypeList.Count)
+                    // Local statuses whose ids are absent from the input are deleted.
+                    if (EquipmentStatusList.Count > 0)
                     {
                         foreach (var equipment in EquipmentStatusList)
                         {
@@ -416,7 +414,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    if (EquipmentStatusGroupList.Count != dxEqStatusGroupList.Count)
+                    if (EquipmentStatusGroupList.Count > 0)
                     {
                         foreach (var equipmentStatusGroup in EquipmentStatusGroupList)
                         {
@@ -483,9 +481,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // A link that was replaced by another while the count stayed the same is not
-                    // pruned.
-                    if (equipmentStatusGroupEquipmentStatusList.Count != dxEquipmentStatusGroupEquipmentStatusList.Count)
+                    // Local links absent from the input are pruned, even when the counts match.
+                    if (equipmentStatusGroupEquipmentStatusList.Count > 0)
                     {
                         foreach (var equipmentStatusGroupEquipmentStatus in equipmentStatusGroupEquipmentStatusList)
                         {
