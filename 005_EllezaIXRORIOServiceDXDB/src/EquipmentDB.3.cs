@@ -89,6 +89,11 @@ namespace Elleza.IXRORIO.Service.DXDB
                     PartsDB partsDB = new PartsDB();
                     foreach (int eId in equipmentIds)
                     {
+                        if (GetEquipmentByID(eId) == null)
+                        {
+                            continue;
+                        }
+
                         // This reads the machine's start date in its plant's local time zone, so
                         // every group of counts is judged against that machine's own clock.
                         DateTime equipmentLocalPartUseStartDate = GetPartStartUseDateLocal(eId);
@@ -160,9 +165,9 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                     }
 
-                    // The pass that removes stored templates missing from the input list runs only
-                    // when the stored count and the input count differ.
-                    if (templates.Count != p_templates.Count)
+                    // The pass that removes stored templates missing from the input list runs
+                    // whenever any templates were stored.
+                    if (templates.Count > 0)
                     {
                         foreach (MessagingTemplate plant in templates)
                         {
@@ -246,9 +251,8 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                     }
 
-                    // Stale pairs are removed only when the stored count differs from the input
-                    // count.
-                    if (assignments.Count != dxEqStatusTypeList.Count)
+                    // Stored pairs missing from the input are removed, even when the counts match.
+                    if (assignments.Count > 0)
                     {
                         foreach (EquipmentStatusGroupAssignment equipmentStatusGroup in assignments)
                         {
