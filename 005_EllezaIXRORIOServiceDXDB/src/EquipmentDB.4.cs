@@ -608,7 +608,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     equipmentID = EquipmentID,
                     equipmentStatusTypeID = EquipmentHelper.GetEquipmentStatusTypeIdFromStatusId(equipmentStatusId, GetAllStatuses()),
                     equipmentStatusID = equipmentStatusId,
-                    currentlyActive = operationTypeId == (int)OperationType_DX.AddStatus || operationTypeId == (int)OperationType_DX.EndStatus ? 1 : verifyModifiedNeedsToBeActive(timeStamp),
+                    currentlyActive = operationTypeId == (int)OperationType_DX.AddStatus || operationTypeId == (int)OperationType_DX.EndStatus ? 1 : verifyModifiedNeedsToBeActive(timeStamp, EquipmentID),
                     timeStamp = timeStamp,
                     operationTypeId = operationTypeId,
                     userId = userId
@@ -751,7 +751,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         }
         #endregion
 
-        private int verifyModifiedNeedsToBeActive(DateTime eventTime)
+        private int verifyModifiedNeedsToBeActive(DateTime eventTime, int p_equipmentId)
         {
             //new 9.1.0.
             //we need to prevent that a status is set as "active" when a modify is pointing to a date older than the current active one.
@@ -759,12 +759,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             var currentActiveStatus = 1;
             var allCurrentEquipmentStatuses = this.GetAllCurrentEquipmentStatuses();
 
-            allCurrentEquipmentStatuses = allCurrentEquipmentStatuses.OrderByDescending(x => x.timeStamp).ToList();
+            allCurrentEquipmentStatuses = allCurrentEquipmentStatuses.Where(x => x.equipmentID == p_equipmentId && x.currentlyActive == 1).OrderByDescending(x => x.timeStamp).ToList();
 
             if (allCurrentEquipmentStatuses.Count() > 0)
             {
-                // The comparison uses the newest status in the whole list, for any equipment. An
-                // event older than that entry is stored as not active (0).
+                // The comparison uses the newest active status of this equipment. An event older
+                // than that entry is stored as not active (0).
                 if (allCurrentEquipmentStatuses[0].timeStamp > eventTime)
                 {
                     currentActiveStatus = 0;
