@@ -364,7 +364,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     }
 
                     //delete any equipment not found in current list
-                    if (equips.Count != dxEquipmentProcesssList.Count)
+                    if (equips.Count > 0)
                     {
                         foreach (var equipmentProcess in equips)
                         {
