@@ -90,7 +90,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     // This is a full replace. An empty incoming list leaves the table empty after
                     // commit.
                     string sqlString = "DELETE FROM [Equipment_ShiftGroup] ; ";
-                    conn.Execute(sqlString, transaction);
+                    conn.Execute(sqlString, null, transaction);
 
                     foreach (Equipment_ShiftGroup shiftBreak in dxShiftBreaks)
                     {
@@ -125,7 +125,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 try
                 {
                     // Get current data from DB
-                    List<CustomVariable> dxVariables = conn.Query<CustomVariable>("Select * from [CustomVariable]").ToList();
+                    List<CustomVariable> dxVariables = conn.Query<CustomVariable>("Select * from [CustomVariable]", null, transaction).ToList();
 
                     // Update entries
                     foreach (CustomVariable variable in restVariables)
@@ -147,10 +147,10 @@ namespace Elleza.IXRORIO.Service.DXDB
                     }
 
                     // Remove items
-                    if (dxVariables.Count != restVariables.Count)
+                    if (dxVariables.Count > 0)
                     {
-                        // The removal pass only runs when the local and incoming counts differ. It
-                        // deletes local variables whose id is absent from the incoming list.
+                        // The removal pass deletes local variables whose id is absent from the
+                        // incoming list.
                         foreach (CustomVariable variable in dxVariables)
                         {
                             if (!restVariables.Exists(t => t.customVariableId == variable.customVariableId))
@@ -310,7 +310,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 {
                     //delete all
                     string sqlString = "DELETE FROM [CustomVariableCurrent]; ";
-                    conn.Execute(sqlString, transaction);
+                    conn.Execute(sqlString, null, transaction);
 
                     foreach (CustomVariableCurrent eq in customVariablesCurrent)
                     {
@@ -353,7 +353,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         sqlString = "UPDATE [Equipment] SET LicenseLevel = @licenseLevel, equipmentGroupId = @equipmentGroupId, equipmentName = @equipmentName, ";
                         sqlString = sqlString + "plantId = @plantId, activePartNumberID = @activePartNumberID, startup = @startup ";
                         sqlString = sqlString + "WHERE EquipmentID = @equipmentID ";
-                        conn.Execute(sqlString, equip);
+                        conn.Execute(sqlString, equip, transaction);
                     }
                 }
                 catch (Exception ex)
@@ -444,10 +444,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                     }
 
                     // Remove items
-                    if (localDBList.Count != dxEqList.Count)
+                    if (localDBList.Count > 0)
                     {
-                        // This pass only runs when the counts differ. Local equipment whose id is
-                        // missing from the incoming list is deleted.
+                        // Local equipment whose id is missing from the incoming list is deleted.
                         foreach (Equipment equipment in localDBList)
                         {
                             if (!dxEqList.Exists(t => t.equipmentID == equipment.equipmentID))
@@ -515,10 +514,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                     }
 
                     // Remove items
-                    if (localDBList.Count != dxEqList.Count)
+                    if (localDBList.Count > 0)
                     {
-                        // Local groups missing from the incoming list are deleted, but only when
-                        // the counts differ.
+                        // Local groups missing from the incoming list are deleted.
                         foreach (EquipmentGroup equipment in localDBList)
                         {
                             if (!dxEqList.Exists(t => t.equipmentGroupId == equipment.equipmentGroupId))
