@@ -99,8 +99,15 @@ namespace Elleza.IXRORIO.Service.DXDB
                 }
                 catch (Exception ex)
                 {
-                    transaction.Rollback();
                     DXLogger.Exception(ex);
+                    try
+                    {
+                        transaction.Rollback();
+                    }
+                    catch (Exception rollbackEx)
+                    {
+                        DXLogger.Exception(rollbackEx);
+                    }
                 }
             }
 
