@@ -154,10 +154,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // Stale rows can exist only when the counts differ. Received ids without a
-                    // local row raise the received count, so a stale row is still found whenever
-                    // the local count differs from the received count after netting those out.
-                    if (pwItemIdentifierList.Count != dxItemList.Count)
+                    // Stale rows are local rows whose id is absent from the received list; they
+                    // can exist even when the local and received counts are equal.
+                    if (pwItemIdentifierList.Any(p => !dxItemList.Exists(t => t.itemIdentifierId == p.itemIdentifierId)))
                     {
                         foreach (var itemIdentifier in pwItemIdentifierList)
                         {
@@ -211,7 +210,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    if (pwItemIdentifierList.Count != dxItemList.Count)
+                    if (pwItemIdentifierList.Any(p => !dxItemList.Exists(t => t.itemFormatId == p.itemFormatId)))
                     {
                         foreach (var itemIdentifier in pwItemIdentifierList)
                         {
