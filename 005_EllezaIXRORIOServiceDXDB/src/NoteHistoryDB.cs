@@ -192,9 +192,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // Only runs when the counts differ. If the counts match, a local row missing
-                    // from the list is not deleted.
-                    if(localEquSetting.Count != dxEqStatusTypeList.Count)
+                    // Any local row missing from the list is deleted.
+                    if(localEquSetting.Count > 0)
                     {
                         foreach(var item in localEquSetting)
                         {
@@ -338,9 +337,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                 activeWorkOrder = WorkOrderDB.GetActiveWorkOrderByEquipmentId(equipmentId);
             }
 
-            // setting must be non-null here or this throws. Expired notes are removed from the
+            // With no setting, a null value is passed. Expired notes are removed from the
             // cache only after the filtered result has been built, so that result is not affected.
-            List<NoteHistory> lstNoteHistoryData = NoteHistoryHelper.FilterNoteHistoryData(lstNoteHistoryAll, displayCurrentUser, activeUser, displayCurrentPartNumber, currentPart, displayCurrentWorkOrderNumber, activeWorkOrder, DateTime.Now, setting.SettingValue);
+            List<NoteHistory> lstNoteHistoryData = NoteHistoryHelper.FilterNoteHistoryData(lstNoteHistoryAll, displayCurrentUser, activeUser, displayCurrentPartNumber, currentPart, displayCurrentWorkOrderNumber, activeWorkOrder, DateTime.Now, setting != null ? setting.SettingValue : null);
             removeExpiredNotesFromCache(equipmentId);
 
             return lstNoteHistoryData;
