@@ -148,9 +148,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                             openConnection.Execute(insertSql, type, transaction, null, null);
                         }
                     }
-                    // The removal pass runs only when the local and server counts differ. When the
-                    // counts are equal, no local row is checked for removal.
-                    if (localList.Count != dxEqList.Count)
+                    // The removal pass runs whenever local rows exist, and each local row missing
+                    // from the server is deleted.
+                    if (localList.Count > 0)
                     {
                         foreach (PartCountType type in localList)
                         {
@@ -252,8 +252,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                             openConnection.Execute(insertSql, partCount, transaction, null, null);
                         }
                     }
-                    // The removal pass here is also skipped when the counts are equal.
-                    if (localList.Count != dxEqList.Count)
+                    // The removal pass here also runs whenever local rows exist.
+                    if (localList.Count > 0)
                     {
                         foreach (PartCount partCount in localList)
                         {
@@ -302,7 +302,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             openConnection.Execute(insertSql, partCountGroup, transaction, null, null);
                         }
                     }
-                    if (localList.Count != dxEntityList.Count)
+                    if (localList.Count > 0)
                     {
                         foreach (PartCountGroup partCountGroup in localList)
                         {
@@ -350,7 +350,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             openConnection.Execute(insertSql, group, transaction, null, null);
                         }
                     }
-                    if (localList.Count != dxEntityList.Count)
+                    if (localList.Count > 0)
                     {
                         foreach (PartCountGroup_PartCount group in localList)
                         {
@@ -398,7 +398,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             openConnection.Execute(insertSql, group, transaction, null, null);
                         }
                     }
-                    if (localList.Count != dxEntityList.Count)
+                    if (localList.Count > 0)
                     {
                         foreach (PartCountGroupAssignment group in localList)
                         {
@@ -735,11 +735,10 @@ namespace Elleza.IXRORIO.Service.DXDB
         public double GetCurrentPartNoTime(int equipmentID)
         {
             List<CurrentEquipmentPart> allCurrentEquipmentPart = this.EquipmentDB.GetAllCurrentEquipmentPart();
-            // When no active part exists, FirstOrDefault gives DateTime.MinValue. The value passed
-            // on is therefore never null, and the minutes are counted from that date.
-            DateTime? partStart = new DateTime?((from x in allCurrentEquipmentPart
-                                                 where x.equipmentID == equipmentID && x.currentlyActive == 1
-                                                 select x.timeStamp).FirstOrDefault<DateTime>());
+            // When no active part exists, FirstOrDefault gives null, and null is passed on.
+            DateTime? partStart = (from x in allCurrentEquipmentPart
+                                   where x.equipmentID == equipmentID && x.currentlyActive == 1
+                                   select (DateTime?)x.timeStamp).FirstOrDefault<DateTime?>();
             return TimeHelper.GetTotalMinutes(DateTime.Now, partStart);
         }
 
