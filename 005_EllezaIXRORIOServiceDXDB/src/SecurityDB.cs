@@ -114,7 +114,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
                     //check that each store certificate exists in the server certificate, else delete
-                    if (lstCompareCert.Count != p_lstCertificateStore.Count)
+                    if (lstCompareCert.Count > 0)
                     {
                         foreach (CertificateStore oCert in lstCompareCert)
                         {
