@@ -112,11 +112,11 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                     //delete extra user from from DXDB
                     //This will only delete existing User which are not there in Fetched user.
-                    if (lstUserUserGroupFromExistingDB.Count != dxUserUserGroupList.Count)
+                    if (lstUserUserGroupFromExistingDB.Count > 0)
                     {
                         foreach (var user in lstUserUserGroupFromExistingDB)
                         {
-                            if (!dxUserUserGroupList.Exists(t => t.Equals(user)))
+                            if (!dxUserUserGroupList.Exists(t => t.userUserGroupId == user.userUserGroupId))
                             {
                                 string deleteUserQuery = "DELETE FROM [User_UserGroup] where userUserGroupId=@userUserGroupId";
 
@@ -166,15 +166,14 @@ namespace Elleza.IXRORIO.Service.DXDB
 
                     //delete extra user from from DXDB
                     //This will only delete existing User which are not there in Fetched user.
-                    if (lstUserEquipmentFromExistingDB.Count != dxUserEquipmentList.Count)
+                    if (lstUserEquipmentFromExistingDB.Count > 0)
                     {
                         foreach (var ue in lstUserEquipmentFromExistingDB)
                         {
-                            if (!dxUserEquipmentList.Exists(t => t.Equals(ue)))
+                            if (!dxUserEquipmentList.Exists(t => t.userId == ue.userId && t.equipmentId == ue.equipmentId && t.reasonType == ue.reasonType))
                             {
-                                // Deletes by userId, equipmentId and reasonType. A row that was
-                                // just inserted for the same machine with a different user is left
-                                // alone.
+                                // Deletes by userId, equipmentId and reasonType, matched the same
+                                // way, so a row just reinserted with a new timeStamp is kept.
                                 string deleteUserQuery = "delete from User_Equipment where userId=@userId and equipmentId=@equipmentId and reasonType=@reasonType";
 
                                 conn.Execute(deleteUserQuery, new { userId = ue.userId, equipmentId = ue.equipmentId, reasonType = ue.reasonType }, trans);
