@@ -1097,9 +1097,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                     }
                 }
             }
-            // When the order is not found, this Clone call throws a NullReferenceException instead
-            // of returning null.
-            return (WorkOrder)workOrder.Clone();
+            // When the order is not found, null is returned.
+            return workOrder == null ? null : (WorkOrder)workOrder.Clone();
         }
 
         private void createWorkOrderAndOperation(int p_equipmentId, string p_workOrderNumber, string p_workOrderOperationNumber)
@@ -1376,8 +1375,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                     DataCache.UpdateItem(DataCache.CachedType.WorkOrderList, workOrder);
                 }
             }
-            // Throws when no active order exists, because workOrder is null.
-            return (WorkOrder)workOrder.Clone();
+            // Returns null when no active order exists.
+            return workOrder == null ? null : (WorkOrder)workOrder.Clone();
         }
         /// <summary>
         /// Sets the work order to closed status
@@ -1455,8 +1454,8 @@ namespace Elleza.IXRORIO.Service.DXDB
                 }
             }
 
-            // When the order number is unknown, this Clone call throws.
-            return (WorkOrder)myWorkOrder.Clone();
+            // When the order number is unknown, null is returned.
+            return myWorkOrder == null ? null : (WorkOrder)myWorkOrder.Clone();
         }
 
         /// <summary>
@@ -1553,7 +1552,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 }
             }
 
-            return (WorkOrder)myWorkOrder.Clone();
+            return myWorkOrder == null ? null : (WorkOrder)myWorkOrder.Clone();
         }
 
         /// <summary>
