@@ -151,7 +151,7 @@ namespace Elleza.DX.Service.Communication
 								OnChanged(new CVariableChangedArgs(string.Concat("prev_", VariableName), Path));
 							}
 						}
-						m_sCurrentValue = value;
+						m_sCurrentValue = value ?? string.Empty;
 					}
 
 				}
