@@ -24,7 +24,7 @@ namespace Elleza.DX.Service.Communication
 		public CChangedVariables Variables
 		{
 			get { if (m_oChangedVariables == null) { m_oChangedVariables = new CChangedVariables(); } return m_oChangedVariables; }
-			set { m_oChangedVariables = m_oChangedVariables == null ? new CChangedVariables() : value; }
+			set { m_oChangedVariables = value == null ? new CChangedVariables() : value; }
 		}
 
 	}
