@@ -144,6 +144,7 @@ namespace Elleza.DX.Service.Communication.DataListener
 			}
 			catch (Exception)
 			{
+				m_connectionWaitHandle.Set();
 			}
 
 			if (connection != null)
@@ -179,7 +180,10 @@ namespace Elleza.DX.Service.Communication.DataListener
 							// arrives.
 							if (!string.IsNullOrEmpty(m_appendString) && data.EndsWith(m_appendString))
 							{
-								m_queuedData += data.Replace(m_appendString, "").Replace(m_terminationString, "").Trim();
+								var stripped = data.Replace(m_appendString, "");
+								if (!string.IsNullOrEmpty(m_terminationString))
+									stripped = stripped.Replace(m_terminationString, "");
+								m_queuedData += stripped.Trim();
 								DXLogger.Equipment("Data Buffered: " + data + "  NAME: " + m_name + " PORT:" + m_port.ToString(), m_sParentName, LogHelper.EquipmentAppenderType.Info, m_sParentGuid);
 							}
 
