@@ -416,7 +416,7 @@ namespace Elleza.DX.Service.Communication.Focas
             catch (Exception ex)
             {
                 bool bRethrow = CExceptionHandler.HandleException(ex, this.m_sParentName, this.m_sParentGuid);
-                if (bRethrow)
+                if (!bRethrow)
                 {
                     DXLogger.Equipment(ex, this.m_sParentName, LogHelper.EquipmentAppenderType.Info, this.m_sParentGuid);
                 }
