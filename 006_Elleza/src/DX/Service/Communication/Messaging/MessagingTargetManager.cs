@@ -193,8 +193,8 @@ namespace Elleza.DX.Service.Communication.Messaging
             try
             {
                 // A template with an empty or null body is never queued. Any exception while
-                // building or queuing the request is swallowed, so the caller cannot tell whether
-                // it succeeded.
+                // building or queuing the request is logged and not rethrown, so the caller cannot
+                // tell whether it succeeded.
                 if (!string.IsNullOrEmpty(request.messageBody))
                 {
                     var template = new Elleza.IXRORIO.Core.DataContracts.Tenants.MessagingTemplate()
@@ -210,8 +210,11 @@ namespace Elleza.DX.Service.Communication.Messaging
                     UploadQueueHelper.InsertRequest(template);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DXLogger.Equipment(
+                 $"Message request could not be queued: {ex}",
+                 m_sParentName, LogHelper.EquipmentAppenderType.Message, m_sParentGuid);
             }
         }
 
