@@ -350,11 +350,14 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
         #region Value Operations
         /// <summary>
-        /// The dictionary is static and only created in RequestValue. A call before the first read
-        /// throws on the null collection.
+        /// The dictionary is static and is created here or in RequestValue when it does not exist
+        /// yet.
         /// </summary>
         public void AddItemToPrevValueCollection(string key, string value)
         {
+            if (g_previousValueCollection == null)
+                g_previousValueCollection = new Dictionary<string, string>();
+
             if (g_previousValueCollection.ContainsKey(key))
             {
                 g_previousValueCollection[key] = value;
@@ -370,6 +373,9 @@ namespace Elleza.DX.Service.Communication.PCSDB
         /// </summary>
         public string GetItemValueFromPrevCollection(string key)
         {
+            if (g_previousValueCollection == null)
+                g_previousValueCollection = new Dictionary<string, string>();
+
             if (g_previousValueCollection.ContainsKey(key))
             {
                 return g_previousValueCollection[key];
@@ -679,10 +685,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         p_sReturnValue = GetItemValueFromPrevCollection("current_pdt_status_code_time" + m_equipmentID.ToString());
                         break;
                     case PCSDBVariable.prev_updt_status_code_time:
-                        p_sReturnValue = GetItemValueFromPrevCollection("updt_status_code_time" + m_equipmentID.ToString());
+                        p_sReturnValue = GetItemValueFromPrevCollection("updt_status_code_time " + m_equipmentID.ToString() + (lstParameters.Count > 0 ? lstParameters[0] : string.Empty));
                         break;
                     case PCSDBVariable.prev_pdt_status_code_time:
-                        p_sReturnValue = GetItemValueFromPrevCollection("pdt_status_code_time" + m_equipmentID.ToString());
+                        p_sReturnValue = GetItemValueFromPrevCollection("pdt_status_code_time " + m_equipmentID.ToString() + (lstParameters.Count > 0 ? lstParameters[0] : string.Empty));
                         break;
                     case PCSDBVariable.prev_current_pdt_status_code:
                         p_sReturnValue = GetItemValueFromPrevCollection("current_pdt_status_code" + m_equipmentID.ToString());
@@ -824,13 +830,13 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         break;
                     //collection
                     case PCSDBVariable.prev_custom_variable_value:
-                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_value" + m_equipmentID.ToString());
+                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_value " + m_equipmentID.ToString() + (lstParameters.Count > 0 ? lstParameters[0] : string.Empty));
                         break;
                     case PCSDBVariable.prev_custom_variable_time:
-                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_time" + m_equipmentID.ToString());
+                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_time " + m_equipmentID.ToString() + (lstParameters.Count > 0 ? lstParameters[0] : string.Empty));
                         break;
                     case PCSDBVariable.prev_custom_variable_indicator:
-                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_indicator" + m_equipmentID.ToString());
+                        p_sReturnValue = GetItemValueFromPrevCollection("custom_variable_indicator " + m_equipmentID.ToString() + (lstParameters.Count > 0 ? lstParameters[0] : string.Empty));
                         break;
 
 
@@ -2110,10 +2116,11 @@ namespace Elleza.DX.Service.Communication.PCSDB
         private void ProcessSendPartStart(int p_equipmentId, List<string> p_lstParameters)
         {
             DateTime now = DateTime.Now;
-            // A start is treated as historical only when exactly two parameters arrive: the part
-            // number and a timestamp. If the timestamp does not parse, the current local time is
-            // used and the start is still handled as historical.
-            bool isHistorical = p_lstParameters.Count == 2;
+            // A start is treated as historical when two or more parameters arrive: the part
+            // number and a timestamp, optionally followed by a request timestamp. If the timestamp
+            // does not parse, the current local time is used and the start is still handled as
+            // historical.
+            bool isHistorical = p_lstParameters.Count >= 2;
             if (isHistorical && !DateTime.TryParse(p_lstParameters[1], out now))
             {
                 now = DateTime.Now;
@@ -2166,7 +2173,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
         private void ProcessSendPartEnd(int p_equipmentId, List<string> p_lstParameters)
         {
             DateTime now = DateTime.Now;
-            bool isHistorical = p_lstParameters.Count == 2;
+            bool isHistorical = p_lstParameters.Count >= 2;
             if (isHistorical && !DateTime.TryParse(p_lstParameters[1], out now))
             {
                 now = DateTime.Now;
@@ -2423,7 +2430,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 hasPartNumberStarted = PartsDB.GetCurrentPartNo(m_equipmentID).Key;
             }
 
-            if (hasPartNumberStarted)
+            if (hasPartNumberStarted && p_workOrderStart != null)
             {
                 List<string> lstCurrentPartNumber = new List<string>() { p_workOrderStart.partNumber };
                 ProcessSendPartStartEnd(PartsDB, lstCurrentPartNumber, isStart, now, true);
@@ -2682,7 +2689,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
             // A trailing timestamp that parses marks the change as historical for
             // AddUpdateCurrentEquipmentPart. p_dtNow is still the time that is passed to it.
-            bool isHistorical = (lstParameters.Count == 2 && DateTime.TryParse(lstParameters[1], out prIncTime)) ? true : false;
+            bool isHistorical = (lstParameters.Count >= 2 && DateTime.TryParse(lstParameters[1], out prIncTime)) ? true : false;
 
             // An unknown part number is created on the fly with statusID 1, but only if it passes
             // IsPartNumberValid. Otherwise the send fails with a CParameterException before the
@@ -2782,17 +2789,17 @@ namespace Elleza.DX.Service.Communication.PCSDB
                     newLstPara.Add(specificItem);
                 }
                 //applies to cycle start end - start and end also to planned dt and unplanned dt Start and end
-                if (item.ToLower().Contains("shift_break_dt_identifier"))
+                else if (item.ToLower().Contains("shift_break_dt_identifier"))
                 {
                     newLstPara.Add(EquipmentDB.GetEquipmentShiftBreakDTIdentifier(m_equipmentID));
                 }
                 //applies to planned dt end and unplanned dt end
-                if (item.ToLower().Contains("shift_break_dt_name"))
+                else if (item.ToLower().Contains("shift_break_dt_name"))
                 {
                     newLstPara.Add(EquipmentDB.GetEquipmentShiftBreakDTName(m_equipmentID));
                 }
                 //Part/Item Specific comparison.
-                if (item.ToLower().Contains("data.specific"))
+                else if (item.ToLower().Contains("data.specific"))
                 {
                     string specificItem = item.Replace("data.specific", "")
                         .Replace("{", "").Replace("}", "").Replace("[", "").Replace("]", "");
