@@ -134,21 +134,24 @@ namespace Elleza.DX.Service.Communication
         {
             get
             {
-                if (m_oGroupServer == null)
+                lock (m_oSyncLock)
                 {
-                    m_oGroupServer = new CGroupServer();
-                    try
+                    if (m_oGroupServer == null)
                     {
-                        var group = SConfigManagerServer.GetCommandLayout(false);
-                        m_oGroupServer.CreateComposite(group);
+                        m_oGroupServer = new CGroupServer();
+                        try
+                        {
+                            var group = SConfigManagerServer.GetCommandLayout(false);
+                            m_oGroupServer.CreateComposite(group);
+                        }
+                        catch (Exception ex)
+                        {
+                            CExceptionHandler.HandleException(ex);
+                        }
                     }
-                    catch (Exception ex)
-                    {
-                        CExceptionHandler.HandleException(ex);
-                    }
-                }
 
-                return m_oGroupServer;
+                    return m_oGroupServer;
+                }
             }
         }
 
