@@ -372,7 +372,8 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
             UserConfiguration.Current.DCIPort = int.Parse(dic["DCIPort"]);
             UserConfiguration.Current.ServiceRetriesDelayInMinutes = int.Parse(dic["ServiceRetriesDelayInMinutes"]);
             UserConfiguration.Current.ServiceRetriesDelayInSeconds = int.Parse(dic["ServiceRetriesDelayInSeconds"]);
-            UserConfiguration.Current.DxServiceId = dic["DxServiceId"];
+            if (dic.ContainsKey("DxServiceId"))
+                UserConfiguration.Current.DxServiceId = dic["DxServiceId"];
             UserConfiguration.Current.ChangeEndian = bool.Parse(dic["ChangeEndian"]);
             UserConfiguration.Current.DXServiceIdentifier = dic["DXServiceIdentifier"];
 
@@ -477,14 +478,14 @@ namespace Elleza.DX.Service.WCF.ServerConfiguration
                 foreach (var oExpression in p_oExpressions)
                 {
                     DataRow oRow = dsExp.Tables[0].NewRow();
-                    oRow[@"ExpressionName"] = oExpression.ExpressionName.Trim();
-                    oRow[@"MessagingTemplateAliasName"] = oExpression.MessagingTemplateAliasName.Trim();
-                    oRow[@"ExpressionValue"] = oExpression.Formula.Trim();
-                    oRow[@"WhenTrueSend"] = oExpression.TrueReturn.Trim();
-                    oRow[@"TrueTarget"] = oExpression.TrueTarget.Trim();
-                    oRow[@"GroupName"] = oExpression.GroupName.Trim();
-                    oRow[@"ParentGroupName"] = oExpression.ParentGroupName.Trim();
-                    oRow[@"Summary"] = oExpression.Summary.Trim();
+                    oRow[@"ExpressionName"] = oExpression.ExpressionName?.Trim() ?? string.Empty;
+                    oRow[@"MessagingTemplateAliasName"] = oExpression.MessagingTemplateAliasName?.Trim() ?? string.Empty;
+                    oRow[@"ExpressionValue"] = oExpression.Formula?.Trim() ?? string.Empty;
+                    oRow[@"WhenTrueSend"] = oExpression.TrueReturn?.Trim() ?? string.Empty;
+                    oRow[@"TrueTarget"] = oExpression.TrueTarget?.Trim() ?? string.Empty;
+                    oRow[@"GroupName"] = oExpression.GroupName?.Trim() ?? string.Empty;
+                    oRow[@"ParentGroupName"] = oExpression.ParentGroupName?.Trim() ?? string.Empty;
+                    oRow[@"Summary"] = oExpression.Summary?.Trim() ?? string.Empty;
                     dsExp.Tables[0].Rows.Add(oRow);
                 }
             }
