@@ -169,6 +169,11 @@ namespace Elleza.DX.Service
             {
                 DXLogger.Debug("Minimum services stopped.");
                 m_bMinServicesStarted = false;
+                ConfigHost = getConfigManagerServiceHost();
+                CompositeHost = getCompositeServiceHost();
+                AlertHost = getAlertServiceHost();
+                m_lstMinimumServiceHosts.Clear();
+                m_lstMinimumServiceHosts.AddRange(new ServiceHost[] { ConfigHost, CompositeHost, AlertHost });
             }
             return bResult;
         }
@@ -363,6 +368,10 @@ namespace Elleza.DX.Service
             m_oDiscoveryService?.OnStop();
             stopMinimumServiceHosts();
             stopServiceHosts(m_lstServiceHosts);
+            ProxyHost = getProxyServiceHost();
+            MTConnectProxyHost = getMTConnectProxyServiceHost();
+            m_lstServiceHosts.Clear();
+            m_lstServiceHosts.AddRange(new ServiceHost[] { ProxyHost, MTConnectProxyHost });
             m_bWCFServicesStarted = false;
         }
 
