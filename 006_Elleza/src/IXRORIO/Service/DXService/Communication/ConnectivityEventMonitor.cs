@@ -77,9 +77,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
         {
             foreach (var item in lstConnectivityToUpdate)
             {
-                // Matches on equipment id alone, so the first entry found for an id takes the new
-                // values.
-                CurrentConnectivityEvent currentlist = updateCurrentConnectivity.FirstOrDefault(x => x.equipmentId == item.equipmentId);
+                // Matches on equipment id and connectivity type, so the entry of the same type takes
+                // the new values.
+                CurrentConnectivityEvent currentlist = updateCurrentConnectivity.FirstOrDefault(x => x.equipmentId == item.equipmentId && x.connectivityType == item.connectivityType);
                 if (currentlist != null)
                 {
                     currentlist.timeStamp = item.timeStamp;
