@@ -704,6 +704,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					{
 						foreach (var spindle in oWOv1_1_0_0.Spindles)
 						{
+							if (dict.ContainsKey("Spindle"))
+							{
+								result.Add(dict);
+								dict = new Dictionary<string, string> { { "Work Offset", oWO.Offset } };
+							}
 							dict.Add("Spindle", spindle.Spindle);
 							foreach (var oMeasurement in spindle.Measurements)
 								dict.Add(oMeasurement.Name, $"{oMeasurement.Value} {oMeasurement.Unit}");
