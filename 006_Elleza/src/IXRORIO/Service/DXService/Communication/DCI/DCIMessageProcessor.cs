@@ -469,11 +469,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 					}
 				}
 			}
-			// Paths are taken from the keys of the discrete data, macro variables and parameters
-			// only. A path that has only system variables or variables produces no path entry. For
+			// Paths are taken from the keys of the discrete data, macro variables, parameters,
+			// system variables and variables. For
 			// example, discrete keys {A}, macro keys {A, B} and parameter keys {C} give the paths
 			// A, B and C in that order.
-			List<string> discreteNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).ToList();
+			List<string> discreteNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).Union(systemVariables.Keys).Union(variables.Keys).ToList();
 			if (discreteNames != null && discreteNames.Count > 0)
 			{
 				foreach (string key in discreteNames)
