@@ -22,6 +22,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas
         /// </summary>
         IFocusWrapper m_oWrapper;
 
+        /// <summary>
+        /// Sub-programs currently being scanned along the active call chain.
+        /// </summary>
+        private readonly HashSet<string> m_hsScanning = new HashSet<string>();
+
         /********************************
          * Contructor
          */
@@ -93,10 +98,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas
                             // from several places is stored once, holding the latest upload.
                             CurrentSubPrograms[sSubProgNo] = sSubProgram;
 
-                            // Recursion has no depth limit and no visited check, so a program that
-                            // calls itself, directly or through a cycle, keeps uploading and
-                            // recursing.
-                            ScanSub(sSubProgNo, sSubProgram);
+                            // A sub-program already on the active call chain is not scanned again,
+                            // so a program that calls itself, directly or through a cycle, stops.
+                            if (m_hsScanning.Add(sSubProgNo))
+                            {
+                                try
+                                {
+                                    ScanSub(sSubProgNo, sSubProgram);
+                                }
+                                finally
+                                {
+                                    m_hsScanning.Remove(sSubProgNo);
+                                }
+                            }
                         }
 
                     }
