@@ -83,8 +83,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
 
                     // IXRORIO-799 : Only request for paths which have been validated to accessed
-                    var minPath = short.Parse(requestedPaths.Min());
-                    var maxPath = short.Parse(requestedPaths.Max());
+                    var minPath = requestedPaths.Min(x => short.Parse(x));
+                    var maxPath = requestedPaths.Max(x => short.Parse(x));
 
                     // Shared by the items that read by p_paths. It carries the subscription as
                     // well as the wrapper.
@@ -301,7 +301,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         break;
 
                                     case DCIStreamedDataSubscription.ToolId:
-                                        toolIds.ToList().ForEach(x => { results[x.Key].ToolId = x.Value; }); // toolIds is already in the correct order (as the others are by the nature of the Linq query used to retrieve it).
+                                        toolIds?.ToList().ForEach(x => { results[x.Key].ToolId = x.Value; }); // toolIds is already in the correct order (as the others are by the nature of the Linq query used to retrieve it).
                                         break;
 
                                     case DCIStreamedDataSubscription.ToolOffsets:
