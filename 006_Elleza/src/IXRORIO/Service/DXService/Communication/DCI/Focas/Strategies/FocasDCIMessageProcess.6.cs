@@ -135,14 +135,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         public Dictionary<string, string> GetLinesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
             Dictionary<string, string> dictionary;
-            // Min and Max run outside the try and compare the path strings as text, not as
-            // numbers. An empty path list throws InvalidOperationException, and a non-numeric path
-            // throws FormatException, straight to the caller with no unknown fallback. Text order
-            // means "2" sorts after "10", so paths "2" and "10" give num = 10 and num2 = 2.
-            short num = short.Parse(p_lstPaths.Min());
-            short num2 = short.Parse(p_lstPaths.Max());
+            // Min and Max run inside the try and compare the path numbers, not the text. An empty
+            // or non-numeric path list leaves the range empty and is handled by the catch below.
+            short num = 0;
+            short num2 = -1;
             try
             {
+                num = p_lstPaths.Min((string x) => short.Parse(x));
+                num2 = p_lstPaths.Max((string x) => short.Parse(x));
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // The first Dictionary<short, string> in p_lstTools is taken as the program-line
                 // data. GetLineNumbersForPaths and GetOptionalStopsForPaths look up the same type,
