@@ -464,11 +464,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         focusWrapper.SetPath(short.Parse(sPath));
                         sNumber = focusWrapper.GetActiveToolDiameterOffsetNumber().ToString();
 
-                        // Reading the previous value throws KeyNotFoundException when the path has
-                        // no earlier entry, and a missing dictionary throws
-                        // NullReferenceException; either way the catch replaces an already read
-                        // number with the unknown value.
-                        string prevValue = prevOffsets[sPath];
+                        // The previous value stays null when the dictionary is missing or the
+                        // path has no earlier entry.
+                        string prevValue = prevOffsets != null && prevOffsets.TryGetValue(sPath, out string sPrev) ? sPrev : null;
                     }
                     catch (Exception ex)
                     {
@@ -518,11 +516,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         focusWrapper.SetPath(short.Parse(sPath));
                         sNumber = focusWrapper.GetActiveToolLengthOffsetNumber().ToString();
 
-                        // Reading the previous value throws KeyNotFoundException when the path has
-                        // no earlier entry, and a missing dictionary throws
-                        // NullReferenceException; either way the catch replaces an already read
-                        // number with the unknown value.
-                        string prevValue = prevOffsets[sPath];
+                        // The previous value stays null when the dictionary is missing or the
+                        // path has no earlier entry.
+                        string prevValue = prevOffsets != null && prevOffsets.TryGetValue(sPath, out string sPrev) ? sPrev : null;
                     }
                     catch (Exception ex)
                     {
