@@ -191,7 +191,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             short ushStart = dCIClientSource != null ? wrapper.GetMinPath(dCIClientSource) : wrapper.GetMinPath(msg);
             short ushEnd = dCIClientSource != null ? wrapper.GetMaxPath(dCIClientSource) : wrapper.GetMaxPath(msg);
 
-            return Enumerable.Range(ushStart, ushEnd).Select(x => x.ToString()).ToList();
+            return Enumerable.Range(ushStart, ushEnd - ushStart + 1).Select(x => x.ToString()).ToList();
         }
 
         /// <summary>
