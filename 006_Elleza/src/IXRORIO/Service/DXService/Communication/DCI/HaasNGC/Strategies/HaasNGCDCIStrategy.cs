@@ -645,6 +645,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
                 if (errorMsg == null)
                 {
+                    if (response == null)
+                    {
+                        message = factory.Create(p_request.MachineID, p_request.MachineName, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE);
+                        response = message as SystemInfoResponse;
+                        response.OriginMessageId = p_request.MessageId;
+                        response.RemoteEndpoint = p_request.RemoteEndpoint;
+                        response.PathInfo = lstPaths;
+                    }
                     lstPaths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, 0, new List<string>() { Constants.UNKNOWN_VALUE }));
                     response.MachineType = Constants.UNKNOWN_VALUE;
                     response.Model = Constants.UNKNOWN_VALUE;
@@ -957,7 +965,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     // tool's position in the lathe TOOL_ASSET_ID list; IndexOf gives -1 when the
                     // tool is absent.
                     string sLiveToolNumber = getValueFromPath(rootNode, manager, null, "/mt:ComponentStream[@name='Spindles']/mt:Events/mt:Message[@name='LiveToolNumber']");
-                    int iLiveToolNumber = getIndexFromLengthAndWearLathe(rootNode, manager, "./mt:Events/mt:Message[@name='TOOL_ASSET_ID']", sLiveToolNumber);
+                    int iLiveToolNumber = -1;
+                    try
+                    {
+                        iLiveToolNumber = getIndexFromLengthAndWearLathe(rootNode, manager, "./mt:Events/mt:Message[@name='TOOL_ASSET_ID']", sLiveToolNumber);
+                    }
+                    catch (Exception exc)
+                    {
+                        DXLogger.Equipment($"Error returning live tool index: {exc.Message}", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                    }
                     
                     // The index is added to the shared tools list so that index-based readers can
                     // take it as the first int in the list.
@@ -1193,7 +1209,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                 if (p_paths.Count == 0) { p_paths.Add(Constants.UNKNOWN_VALUE); }
                 foreach (string path in p_paths)
                 {
-                    kvpData.Add(path, getEmptyDiscrete(p_subscription, p_version));
+                    kvpData[path] = getEmptyDiscrete(p_subscription, p_version);
                 }
                 DXLogger.Equipment("Error occurred getting subscribed discrete data: " + exc.Message + Environment.NewLine + exc.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -1959,14 +1975,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         decimal value;
                         // A value that cannot be parsed leaves value at 0, so it is reported as
                         // "0" rather than failing. Units are always reported as "mm".
-                        decimal.TryParse(machinePositions[i], NumberStyles.Float, CultureInfo.CurrentCulture, out value);
+                        decimal.TryParse(machinePositions[i], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                         string machinePosition = value.ToString();
                         lstData.Add(dataFactory.Create("Machine", machinePosition, "mm"));
                     }
                     if (absolutePositions != null && i < absolutePositions.Count)
                     {
                         decimal value;
-                        decimal.TryParse(absolutePositions[i], NumberStyles.Float, CultureInfo.CurrentCulture, out value);
+                        decimal.TryParse(absolutePositions[i], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                         string absolutePosition = value.ToString();
                         lstData.Add(dataFactory.Create("Absolute", absolutePosition, "mm"));
                     }
@@ -2207,7 +2223,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
             WorkOffsetFactory offsetFactory = new WorkOffsetFactory(p_sVersion);
             List<OffsetMeasurement> lstMeasurements = new List<OffsetMeasurement>();
             // Values map to axis names by position: the first value goes to the first axis. Values
-            // beyond the axis count are ignored. decimal.Parse uses the current culture and throws
+            // beyond the axis count are ignored. decimal.Parse uses the invariant culture and throws
             // on text that is not a number.
             string[] values = p_sInput.Split(new[] { "," }, StringSplitOptions.None);
             if (values.Length == 0)
@@ -2218,7 +2234,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
             {
                 string axis = p_lstAxisNames[i];
                 string value = values[i];
-                lstMeasurements.Add(measureFactory.Create(axis, p_sUnit, decimal.Parse(value)));
+                lstMeasurements.Add(measureFactory.Create(axis, p_sUnit, decimal.Parse(value, CultureInfo.InvariantCulture)));
             }
             // Measurements are returned sorted by axis name, not in the order the agent sent them.
             return lstMeasurements.OrderBy(x => x.Name).ToList();
@@ -2321,9 +2337,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
             if (p_toolOffsetList != null && p_toolOffsetList.Any())
             {
-                // With a non-empty filter, only tool ids named in the request are kept. Null ids
-                // are dropped.
-                toolAssetIds = toolAssetIds.Where(x => x != null && p_toolOffsetList.Contains(x)).ToArray();
+                // With a non-empty filter, only tool ids named in the request are kept; the others
+                // become null so indexes still match the measurement arrays. Null ids are dropped.
+                toolAssetIds = toolAssetIds.Select(x => x != null && p_toolOffsetList.Contains(x) ? x : null).ToArray();
             }
 
             foreach (string pathName in p_pathNames)
@@ -2334,6 +2350,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     for (int i = 0; i < toolAssetIds.Length; i++)
                     {
                         var toolAssetId = toolAssetIds[i];
+                        if (toolAssetId == null && p_toolOffsetList != null && p_toolOffsetList.Any()) { continue; }
                         var mDiameterGeospec = diameterGeometry[i];
                         var mDiameterWear = diameterWear[i];
                         var mGeometryX = geometryX[i];
@@ -2350,26 +2367,26 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         decimal value;
                         var lstOffsetMeasurements = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearX, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryX, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearX, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryX, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements, "X Axis"));
                         lstOffsetMeasurements = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearY, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryY, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearY, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryY, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements, "Y Axis"));
                         lstOffsetMeasurements = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearZ, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryZ, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mWearZ, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mGeometryZ, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements, "Z Axis"));
                         lstOffsetMeasurements = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mDiameterWear, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mDiameterGeospec, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mDiameterWear, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mDiameterGeospec, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements, "Cutter radius"));
                     }
@@ -2415,7 +2432,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
 
             if (p_toolOffsetList != null && p_toolOffsetList.Any())
             {
-                toolAssetIds = toolAssetIds.Where(x => x != null && p_toolOffsetList.Contains(x)).ToArray();
+                toolAssetIds = toolAssetIds.Select(x => x != null && p_toolOffsetList.Contains(x) ? x : null).ToArray();
             }
 
             foreach (string pathName in p_pathNames)
@@ -2426,6 +2443,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                     for (int i = 0; i < toolAssetIds.Length; i++)
                     {
                         var toolAssetId = toolAssetIds[i];
+                        if (toolAssetId == null && p_toolOffsetList != null && p_toolOffsetList.Any()) { continue; }
                         var mDiameterGeospec = diameterGeometry[i];
                         var mDiameterWear = diameterWear[i];
                         var mLengthGeospec = lengthGeometry[i];
@@ -2436,14 +2454,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies
                         decimal value;
                         var lstOffsetMeasurements2 = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mLengthWear, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mLengthGeospec, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mLengthWear, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mLengthGeospec, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements2, "Tool length"));
                         lstOffsetMeasurements2 = new List<OffsetMeasurement>()
                         {
-                            measureFactory.Create("Wear", "mm", decimal.TryParse(mDiameterWear, out value) ? value : decimal.Zero),
-                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mDiameterGeospec, out value) ? value : decimal.Zero)
+                            measureFactory.Create("Wear", "mm", decimal.TryParse(mDiameterWear, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero),
+                            measureFactory.Create("Geometry", "mm", decimal.TryParse(mDiameterGeospec, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : decimal.Zero)
                         };
                         lstMeasures.Add(typeFactory.Create(lstOffsetMeasurements2, "Cutter radius"));
                     }
