@@ -414,7 +414,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             	{
             		// The fallback reuses the client's path names unshifted and the requested
             		// program identifier, with no file contents. If the failure happened before
-            		// the factory was created, this loop throws from inside the catch block.
+            		// the factory or the response was created, they are created here.
+            		eCNCProgramPathFactory = eCNCProgramPathFactory ?? new CNCProgramPathFactory(p_version);
+            		if (eResponse == null)
+            		{
+            		    eResponse = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, (eDCIMessageProperties != null) ? eDCIMessageProperties.AssociatedId : null, (eDCIMessageProperties != null) ? eDCIMessageProperties.ClientId : null);
+            		    (eResponse as CNCProgramResponse).Paths = lstPaths;
+            		    (eResponse as CNCProgramResponse).OriginMessageId = p_request.MessageId;
+            		    (eResponse as CNCProgramResponse).RemoteEndpoint = p_request.RemoteEndpoint;
+            		}
             		foreach(string sPathName in p_request?.Paths)
             	    {
             	        lstPaths.Add(eCNCProgramPathFactory.Create(sPathName, p_request.ProgramIdentifier, null));
@@ -472,6 +480,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             	ADCIMessage exErrorMessage = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, exc);
             	if(exErrorMessage == null)
             	{
+            		eCNCProgramPathFactory = eCNCProgramPathFactory ?? new CNCProgramPathFactory(p_version);
+            		if (eResponse == null)
+            		{
+            		    eResponse = new CNCProgramResponseFactory(p_version).Create(p_request.MachineID, p_request.MachineName, p_request.Paths, (eDCIMessageProperties != null) ? eDCIMessageProperties.AssociatedId : null, (eDCIMessageProperties != null) ? eDCIMessageProperties.ClientId : null);
+            		    (eResponse as CNCProgramResponse).Paths = lstPaths;
+            		    (eResponse as CNCProgramResponse).OriginMessageId = p_request.MessageId;
+            		    (eResponse as CNCProgramResponse).RemoteEndpoint = p_request.RemoteEndpoint;
+            		}
             		foreach(string sPathName in p_request?.Paths)
             	    {
             	        // The fallback uses the client's path names with an empty program name.
@@ -784,6 +800,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             		// PathInfo list gets one unknown entry appended after it.
             		eResponse = eResponse ?? new SystemInfoResponse(p_request.MachineID, p_request.MachineName);
                     eSystemInfoResponse = eResponse as SystemInfoResponse;
+                    eSystemInfoResponse.PathInfo = lstPathInfos;
+                    eSystemInfoResponse.OriginMessageId = p_request.MessageId;
+                    eSystemInfoResponse.RemoteEndpoint = p_request.RemoteEndpoint;
                     lstPathInfos.Add(ePathInfoFactory.Create(Constants.UNKNOWN_VALUE, 0, new List<string> { Constants.UNKNOWN_VALUE }));
                     eSystemInfoResponse.MachineType = Constants.UNKNOWN_VALUE;
                     eSystemInfoResponse.Model = Constants.UNKNOWN_VALUE;
@@ -2463,10 +2482,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
                     List<string> lstPercents = new List<string>();
                     try
                     {                        
-                        // Same spindle count rule as speeds. Because no path is parsed here,
-                        // axisID stays 0 and every path is stored under key "0". A second path
-                        // therefore throws on Add, and the outer catch returns placeholders for
-                        // all paths.
+                        // Same spindle count rule as speeds. The path is parsed so that each
+                        // path is stored under its own key.
+                        axisID = short.Parse(sPathName);
                         for (short iSpindleCount = 0; iSpindleCount < NumberOfSpindles; iSpindleCount++)
                         {
                             lstPercents.Add(this.m_oHeidenhainWrapper.GetSpindleLoadMeterPercent(iSpindleCount));
