@@ -12,6 +12,7 @@ using Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client;
 using Elleza.IXRORIO.Service.DXCommon.MTConnect;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Xml;
@@ -933,6 +934,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 ADCIMessage checkedMsg = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, ex);
                 if (checkedMsg == null)
                 {
+                    if (response == null)
+                    {
+                        msg = systemInfoResponseFactory.Create(p_request.MachineID, p_request.MachineName, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE);
+                        response = msg as SystemInfoResponse;
+                        response.OriginMessageId = p_request.MessageId;
+                        response.RemoteEndpoint = p_request.RemoteEndpoint;
+                        response.PathInfo = pathInfos;
+                    }
+
                     pathInfos.Add(pathInfoFactory.Create(Constants.UNKNOWN_VALUE,
                                                         (short)0,
                                                         new List<string>() { Constants.UNKNOWN_VALUE }
@@ -1021,14 +1031,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 Dictionary<string, string> toolLenghtOffsets = GetToolLengthOffsetsForPaths(toolsBase, pathNames, p_version);
 
                 // The v1.3 request may narrow the result to specific tools. A null or empty list
-                // means no filter. The filter matches on the dictionary key, which here is the
-                // path name.
+                // means no filter. The filter matches on the dictionary value, which here is the
+                // tool id.
                 if (req1_3?.ToolOffsetList != null && req1_3.ToolOffsetList.Any())
                 {
                     // toolIds is rebuilt holding only the matching keys. A path dropped by the
                     // filter makes the toolIds[pathName] lookup below throw KeyNotFoundException.
                     // That is caught per path and the path gets the default Unknown tool offset.
-                    toolIds = toolIds.Where(x => req1_3.ToolOffsetList.Contains(x.Key)).ToDictionary(x => x.Key, x => x.Value);
+                    toolIds = toolIds.Where(x => req1_3.ToolOffsetList.Contains(x.Value)).ToDictionary(x => x.Key, x => x.Value);
                 }
 
                 foreach (string pathName in pathNames)
@@ -1063,7 +1073,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
 
                                 List<OffsetMeasurement> lengths = new List<OffsetMeasurement>()
                                 {
-                                    offsetMeasurementFactory.Create("Wear", "mm", decimal.TryParse(lengthStr, out decimal res) ? res : 0.0m)
+                                    offsetMeasurementFactory.Create("Wear", "mm", decimal.TryParse(lengthStr, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal res) ? res : 0.0m)
                                 };
                                 offsetTypes2.Add(offsetTypeFactory.Create(lengths, "Tool length"));
                             }
@@ -1073,7 +1083,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
 
                                 List<OffsetMeasurement> diameters = new List<OffsetMeasurement>()
                                 {
-                                    offsetMeasurementFactory.Create("Wear", "mm", decimal.TryParse(diameterStr, out decimal res) ? res : 0.0m)
+                                    offsetMeasurementFactory.Create("Wear", "mm", decimal.TryParse(diameterStr, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal res) ? res : 0.0m)
                                 };
                                 // The diameter reading is reported under the offset type "Nose
                                 // radius". It is parsed with the same 0.0 fallback as the length.
@@ -1217,11 +1227,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                                     {
                                         string subType = cell.Attributes?.GetNamedItem("key")?.Value;
                                         string valueString = cell.InnerText;
-                                        // decimal.Parse uses the current culture and throws on
+                                        // decimal.Parse uses the invariant culture and throws on
                                         // non-numeric text such as UNAVAILABLE. That sends this
                                         // path to the default Unknown offsets through the per-path
                                         // catch.
-                                        measurements.Add(offsetMeasurementFactory.Create(subType, "mm", decimal.Parse(valueString)));
+                                        measurements.Add(offsetMeasurementFactory.Create(subType, "mm", decimal.Parse(valueString, CultureInfo.InvariantCulture)));
                                     }
                                 }
                             }
@@ -1509,14 +1519,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     p_paths.Add(Constants.UNKNOWN_VALUE);
                 }
 
-                // This can add keys that were already created in the try block if the failure
-                // happened after line 1232. Any duplicate key throws out of the catch and escapes
-                // the method.
+                // Keys that were already created in the try block are overwritten with the
+                // placeholders.
                 foreach (string path in p_paths)
                 {
                     // Each placeholder sets only the subscribed fields. Unsubscribed fields stay
                     // null, so a client can tell "not requested" apart from "unknown".
-                    data.Add(path, getEmptyDiscrete(p_subscription, p_version));
+                    data[path] = getEmptyDiscrete(p_subscription, p_version);
                 }
 
                 DXLogger.Equipment(string.Concat("Error occurred getting subscribed discrete data: ", ex.Message, Environment.NewLine, ex.StackTrace), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
@@ -1631,7 +1640,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                             {
                                 string subType = posNode.Attributes?.GetNamedItem("subType")?.Value;
                                 string posString = posNode.InnerText;
-                                bool isNumeric = decimal.TryParse(posString, out decimal posValue);
+                                bool isNumeric = decimal.TryParse(posString, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal posValue);
 
                                 PositionData positionsData = positionDataFactory.Create();
 
