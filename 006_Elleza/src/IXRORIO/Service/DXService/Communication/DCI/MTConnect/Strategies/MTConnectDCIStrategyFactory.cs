@@ -15,6 +15,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
             try
             {
                 System.Version version = new System.Version(p_version);
+                if (version.Build < 0)
+                    version = new System.Version(version.Major, version.Minor, 0);
 
                 if (version <= new System.Version("0.0.0.0"))
                     throw new System.Exception("Version must be greater than 0.");
