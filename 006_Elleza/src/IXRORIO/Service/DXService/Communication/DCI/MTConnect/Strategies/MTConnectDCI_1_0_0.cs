@@ -176,7 +176,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
           try
           {
             foreach (PositionsPath positionsPath in this.getAxisPositions(xmlNode, manager, p_lstPaths, p_version))
-              dictionary.Add(((PathBase)positionsPath).Path, ((IEnumerable<AxisPositions>)positionsPath.AxisPositions).ToList<AxisPositions>());
+              dictionary[((PathBase)positionsPath).Path] = ((IEnumerable<AxisPositions>)positionsPath.AxisPositions).ToList<AxisPositions>();
           }
           catch (Exception ex)
           {
