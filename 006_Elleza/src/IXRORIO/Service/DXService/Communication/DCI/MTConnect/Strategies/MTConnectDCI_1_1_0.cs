@@ -40,9 +40,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                     try
                     {
                         lstAlarms = new List<p0_0_0.Message.Alarm>();
-                        // The query is not scoped to strPath: every path receives the same list of
-                        // all Fault conditions in the document.
-                        foreach (XmlNode curAlarmNode in lastRoot.SelectNodes(".//mt:Condition/mt:Fault", lastManager))
+                        // Fault conditions of other Path components are left out: each path receives
+                        // its own Fault conditions and those of the non-path components.
+                        foreach (XmlNode curAlarmNode in lastRoot.SelectNodes(".//mt:ComponentStream[not(@component='Path') or @componentId='" + strPath + "']/mt:Condition/mt:Fault", lastManager))
                         {
                             string nativeCode = curAlarmNode?.Attributes.GetNamedItem("nativeCode")?.Value;
                             string message = curAlarmNode?.InnerText;
