@@ -252,19 +252,23 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                     var settingKey  = OkumaDataItem.PROGRAMNAME_DISPLAYPATH.ToString();
 					var vals = getList(new List<string>() { pathKey, settingKey });
 					// With no paths in the request, the path list and the display program names
-					// are both read from the controller. With explicit paths, programNames stays
-					// empty.
+					// are both read from the controller. With explicit paths, only the display
+					// program names are read.
 					pathNames = JsonConvert.DeserializeObject<List<string>>(vals[pathKey].ToString());
 					programNames = JsonConvert.DeserializeObject<Dictionary<string, string>>(vals[settingKey].ToString());
                 }
+				else
+				{
+					var settingKey = OkumaDataItem.PROGRAMNAME_DISPLAYPATH.ToString();
+					programNames = JsonConvert.DeserializeObject<Dictionary<string, string>>(getList(new List<string>() { settingKey })[settingKey].ToString());
+				}
 
 				Dictionary<string, object> programs = getPrograms(pathNames, pname);
 
                 foreach (string path in pathNames)
 				{
 					// An explicit program identifier is used for every path. Without one, the
-					// display name must exist for the path, and with explicit paths it never does,
-					// so the lookup throws.
+					// display name must exist for the path, or the lookup throws.
 					var spname = !string.IsNullOrEmpty(p_request?.ProgramIdentifier) ? p_request.ProgramIdentifier : programNames[path];
 					// The program map must hold every path name; a missing key throws and sends
 					// the request to the error branch.
@@ -288,8 +292,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				else
 				{
 					// The fallback lists each requested path with null content. A null Paths
-					// throws from inside this catch block.
-					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths)
+					// lists no paths.
+					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
 					{
 						paths.Add(f.Create(pathName, p_request.ProgramIdentifier, null));
 					}
@@ -327,11 +331,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                     pathNames = JsonConvert.DeserializeObject<List<string>>(vals[pathKey].ToString());
                     programNames = JsonConvert.DeserializeObject<Dictionary<string, string>>(vals[settingKey].ToString());
                 }
+                else
+                {
+                    var settingKey = OkumaDataItem.PROGRAMNAME_DISPLAYPATH.ToString();
+                    programNames = JsonConvert.DeserializeObject<Dictionary<string, string>>(getList(new List<string>() { settingKey })[settingKey].ToString());
+                }
 
                 foreach (string path in pathNames)
 				{
-					// Only the program name is returned; the content is an empty byte array. With
-					// explicit paths, programNames is empty and this lookup throws.
+					// Only the program name is returned; the content is an empty byte array. A
+					// path missing from programNames makes this lookup throw.
 					var program = programNames[path];
 					paths.Add(f.Create(path, program, Encoding.UTF8.GetBytes("")));
 				}
@@ -345,7 +354,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				}
 				else
 				{
-					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths)
+					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
 					{
 						paths.Add(f.Create(pathName, "", null));
 					}
@@ -1089,8 +1098,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						{
 							DXLogger.Equipment(new Exception("ERROR: Discrete \"" + subName + "\": " + exSub.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 							// The first failing subscription stops the loop. The outer handler
-							// then adds entries for every path with Dictionary.Add, and paths
-							// already added above would throw there.
+							// then sets entries for every path, replacing those added above.
 							throw exSub;
 						}
 					}
@@ -1110,7 +1118,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                 {
                     // The empty data carries unknown values only for the fields the client
                     // subscribed to; every other field is null.
-                    data.Add(path, getEmptyDiscrete(p_subscription, p_version));
+                    data[path] = getEmptyDiscrete(p_subscription, p_version);
                 }
 				DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 			}
@@ -1163,7 +1171,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							// An alarm is reported when the code is a positive integer or the name
 							// is non-empty. A non-numeric code with an empty name throws and is
 							// reported as the unknown alarm.
-							if ((!string.IsNullOrEmpty(code) && int.Parse(code) > 0) || !string.IsNullOrEmpty(name))
+							if (!string.IsNullOrEmpty(name) || (!string.IsNullOrEmpty(code) && int.Parse(code) > 0))
 								alarms.Add(new Elleza.DCI.Protocol.Versions.v1_0_0_0.Message.Alarm(code, name));
 						}
 						catch (Exception ex)
