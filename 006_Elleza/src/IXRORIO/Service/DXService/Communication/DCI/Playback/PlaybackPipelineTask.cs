@@ -182,8 +182,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                         //  Publish data from the previous loop now as it is consider complete
                         if (!(bufferedUpdate is null) && !isComplete)
                         {
-                            // No further index means this held pack is the last one.
-                            if (string.IsNullOrEmpty(index))
+                            // No further index and no new events means this held pack is the last one.
+                            if (string.IsNullOrEmpty(index) && (DCIEvents is null || DCIEvents.Count() == 0))
                             {
                                 bufferedUpdate.BufferPacksComplete = 1;
                             }
@@ -236,8 +236,22 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Playback
                             bufferPackIndex++;
                             bufferedUpdate.DataSubscriptionsUpdateData = data;
                             bufferedUpdate.BufferPackOrdinal = bufferPackIndex;
-                            // A new pack is pending, so it will be published on the next round.
+                            // A new pack is pending; it is published on the next round unless this was the last page.
                             isComplete = false;
+
+                            // With no further index there is no next round, so the pack is published now as the last one.
+                            if (string.IsNullOrEmpty(index))
+                            {
+                                bufferedUpdate.BufferPacksComplete = 1;
+
+                                if (!p_playback.IsBeingCancelled)
+                                {
+                                    SCommProviderEventPublisher.Instance.PublishDCIMessage(bufferedUpdate, playbackProtocolVersion,
+                                    false);
+                                }
+
+                                isComplete = true;
+                            }
                         }
 
                         //  Update index parameter to paginate next query
