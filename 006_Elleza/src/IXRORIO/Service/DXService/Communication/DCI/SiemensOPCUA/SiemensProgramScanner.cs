@@ -12,6 +12,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA
     public class SiemensProgramScanner : ADCIProgramScanner
     {
         private IOPCUASiemensBroker m_oBroker;
+        private readonly HashSet<string> m_hsActiveSubPrograms = new HashSet<string>();
 
         public SiemensProgramScanner(IOPCUASiemensBroker p_oBroker, string p_sEquipmentName) : base(p_sEquipmentName)
         {
@@ -37,9 +38,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA
                         if (!string.IsNullOrEmpty(strCurProg))
                         {
                             CurrentSubPrograms[curSubProgram] = strCurProg;
-                            // Recursion has no visited check, so a subprogram that calls itself,
-                            // directly or through others, recurses without end.
-                            ScanSub(curSubProgram, strCurProg);
+                            // A subprogram already on the current call path is not scanned again,
+                            // so a subprogram that calls itself, directly or through others, stops.
+                            if (m_hsActiveSubPrograms.Add(curSubProgram))
+                            {
+                                try
+                                {
+                                    ScanSub(curSubProgram, strCurProg);
+                                }
+                                finally
+                                {
+                                    m_hsActiveSubPrograms.Remove(curSubProgram);
+                                }
+                            }
                         }
                     }
                     catch (Exception exCurSub)
@@ -65,7 +76,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA
                                                         Regex.Replace(p_sProgram
                                                             , @"(;.*?)$", "", RegexOptions.Multiline)
                                                         , @"^N[0-9]+\s+", "", RegexOptions.Multiline)
-                                                    , @"^RET|^((DEF|SUPA)\s+.*$)|^(G|M)[0-9]{1,9}\s*.*$|^(X|Y|Z)-?[0-9]*\.?[0-9]*.*$|^(.*=.*)$", "", RegexOptions.Multiline)
+                                                    , @"^RET\b.*$|^((DEF|SUPA)\s+.*$)|^(G|M)[0-9]{1,9}\s*.*$|^(X|Y|Z)-?([0-9]+\.?[0-9]*|\.[0-9]+).*$|^(.*=.*)$", "", RegexOptions.Multiline)
                                              .Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
             foreach (string curLine in progLines)
