@@ -1044,7 +1044,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
 
                 foreach (string sPath in p_paths)
                 {
-                    data.Add(sPath, getEmptyDiscrete(p_subscription, p_version));
+                    data[sPath] = getEmptyDiscrete(p_subscription, p_version);
                 }
 
                 DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
