@@ -446,8 +446,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
                         m_sParentGuid);
 
                 // Close sets the state to Disabled, which makes the next Open ping the controller
-                // again. The read returns an empty string.
+                // again. The failure flag is then set and the read returns an empty string.
                 Close();
+                ConnectionFail = true;
             }
             catch (Exception ex)
             {
