@@ -131,7 +131,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             }
             catch (Exception ex)
             {
-                throw new Exception(ex.Message);
+                throw new Exception(ex.Message, ex);
             }
         }
 
