@@ -248,6 +248,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
             if (_scriptCompiler != null)
             {
                 _scriptCompiler.Dispose();
+                _scriptCompiler = null;
             }
 
             if (this.ConnectionState == VPLCCommunicationState.Closed)
