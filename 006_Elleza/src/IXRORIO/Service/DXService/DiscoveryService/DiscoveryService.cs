@@ -17,8 +17,8 @@ namespace Elleza.IXRORIO.Service.DXService.DiscoveryService
         private long m_delayTimePeriod;
 
         /// <summary>
-        /// One publisher for the life of the service; devices added on each tick are never removed
-        /// before being added again.
+        /// One publisher for the life of the service; devices from the previous tick are removed
+        /// before the new ones are added.
         /// </summary>
         SsdpDevicePublisher m_publisher = new SsdpDevicePublisher();
         IEnumerable<SsdpRootDevice> m_devices = new List<SsdpRootDevice>();
@@ -45,17 +45,32 @@ namespace Elleza.IXRORIO.Service.DXService.DiscoveryService
 
         public void WorkerFunction(Object stateInfo)
         {
-            // Replaces the list OnStop walks, so only devices from the last tick are removed at
-            // stop.
-            m_devices = getSSDPDevices();
-            if (m_devices != null)
+            try
             {
-                DXLogger.Debug($"DxDiscoveryService found {m_devices.Count()} device(s)", "");
-                foreach (var eachDevice in m_devices)
+                var previousDevices = m_devices;
+                // Replaces the list OnStop walks, so only devices from the last tick are removed at
+                // stop.
+                m_devices = getSSDPDevices();
+                if (previousDevices != null)
                 {
-                    DXLogger.Debug($"Publishing device at {eachDevice.Location} device(s)", "");
-                    m_publisher.AddDevice(eachDevice);
+                    foreach (var eachDevice in previousDevices)
+                    {
+                        m_publisher.RemoveDevice(eachDevice);
+                    }
                 }
+                if (m_devices != null)
+                {
+                    DXLogger.Debug($"DxDiscoveryService found {m_devices.Count()} device(s)", "");
+                    foreach (var eachDevice in m_devices)
+                    {
+                        DXLogger.Debug($"Publishing device at {eachDevice.Location} device(s)", "");
+                        m_publisher.AddDevice(eachDevice);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DXLogger.Error("DxDiscoveryService failed to publish devices\n" + ex.Message, "");
             }
         }
 
@@ -126,7 +141,7 @@ namespace Elleza.IXRORIO.Service.DXService.DiscoveryService
             // unchanged by the second sequence.
             return new HashSet<String>(Dns.GetHostEntry(hostname)
                 .AddressList.ToList()
-                .Select(eachAddress => eachAddress.MapToIPv4().ToString())
+                .Select(eachAddress => eachAddress.IsIPv4MappedToIPv6 ? eachAddress.MapToIPv4().ToString() : eachAddress.ToString())
                 .Concat(Dns.GetHostEntry(hostname).AddressList.Select(o => o.ToString()))).Select(ipAddress => getSsdDeviceInfo(ipAddress)).Where(eachDevice => eachDevice != null).ToList();
         }
     }
