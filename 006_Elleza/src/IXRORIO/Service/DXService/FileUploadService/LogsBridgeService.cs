@@ -219,14 +219,17 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
                 // get path of the uploaded log files
                 string LogDirectory = Path.Combine(FileUtil.EntryAssemblyDirectory, "UploadedLogs");
                 FileUtil.CreateIfMissing(LogDirectory);
-                // A missing file makes OpenRead throw. That ends the whole pass, and the remaining
-                // uploads wait for the next run.
+                // A missing file is not opened. Its upload is recorded with an empty response, and
+                // the remaining uploads go on.
                 string fileForUpload = Path.Combine(LogDirectory, oUpload.fileName);
 
                 string responseMessage = string.Empty;
-                using (System.IO.Stream oFileStream = System.IO.File.OpenRead(fileForUpload))
+                if (System.IO.File.Exists(fileForUpload))
                 {
-                    responseMessage = RESTClient.RestClient.Current.FileUpload(oUpload.fileName, ((FileUploadType)oUpload.fileType).ToString(), oFileStream);
+                    using (System.IO.Stream oFileStream = System.IO.File.OpenRead(fileForUpload))
+                    {
+                        responseMessage = RESTClient.RestClient.Current.FileUpload(oUpload.fileName, ((FileUploadType)oUpload.fileType).ToString(), oFileStream);
+                    }
                 }
 
                 // Records the response for this upload. The attempt limit passed here decides when
