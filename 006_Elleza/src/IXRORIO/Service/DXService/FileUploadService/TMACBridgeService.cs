@@ -248,18 +248,21 @@ namespace Elleza.IXRORIO.Service.DXService.FileUploadService
             foreach (var oEach in p_oUploadData)
             {
                 var rootDir = FileUtil.EntryAssemblyDirectory;
-                // The folder is created if missing, but a queued file that is not there makes
-                // OpenRead throw, which ends the whole batch.
+                // The folder is created if missing; a queued file that is not there is not read
+                // and is recorded with an empty response.
                 var chnFilePath = Path.Combine(rootDir, "TMAC Files");
                 FileUtil.CreateIfMissing(chnFilePath);
 
                 var fullPathToFile = Path.Combine(chnFilePath, oEach.fileName);
                 string response = string.Empty;
-                using (Stream stream = File.OpenRead(fullPathToFile))
+                if (File.Exists(fullPathToFile))
                 {
-                    response = RESTClient.RestClient.Current.FileUpload(
-                        oEach.fileName, ((FileUploadType)oEach.fileType).ToString(), stream
-                    );
+                    using (Stream stream = File.OpenRead(fullPathToFile))
+                    {
+                        response = RESTClient.RestClient.Current.FileUpload(
+                            oEach.fileName, ((FileUploadType)oEach.fileType).ToString(), stream
+                        );
+                    }
                 }
 
                 // Records the server response and the attempt limit against this entry; failed
