@@ -127,7 +127,7 @@ namespace Elleza.IXRORIO.Service.DXService.Helpers
             if (p_lstNewTrustedCerts == null || p_lstNewTrustedCerts.Count < 1)
                 return;
 
-            SecurityDB dbSecurity = new SecurityDB();
+            ISecurityDB dbSecurity = this.m_oSecurityDB;
             var savedCerts = dbSecurity.GetCertificateStore();
             var certs_existing = new List<X509Certificate2>();
             foreach (var item in savedCerts)
