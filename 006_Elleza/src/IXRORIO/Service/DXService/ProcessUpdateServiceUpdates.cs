@@ -253,8 +253,17 @@ namespace Elleza.IXRORIO.Service.DXService
 			BackupAllFiles(existDxServiceDir, backupDxServiceDir);
 
 			var newVersionDxService = new DirectoryInfo(extractedFilesPath);
-			ReplaceAllFiles(newVersionDxService, existDxServiceDir);
+			var replaced = ReplaceAllFiles(newVersionDxService, existDxServiceDir);
+			if (!replaced)
+			{
+				// restore the files saved before the copy-over
+				ReplaceAllFiles(backupDxServiceDir, existDxServiceDir);
+			}
 			Directory.Delete(extractedFilesPath, true);
+			if (!replaced)
+			{
+				throw new IOException("Unable to replace the Update Service files.");
+			}
 		}
 
 		/// <summary>
@@ -282,6 +291,7 @@ namespace Elleza.IXRORIO.Service.DXService
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 
 			return extractedPath;
@@ -410,7 +420,10 @@ namespace Elleza.IXRORIO.Service.DXService
 				foreach (DirectoryInfo subDirectory in source.GetDirectories())
 				{
 					var nextTargetSubDir = target.CreateSubdirectory(subDirectory.Name);
-					ReplaceAllFiles(subDirectory, nextTargetSubDir);
+					if (!ReplaceAllFiles(subDirectory, nextTargetSubDir))
+					{
+						return false;
+					}
 				}
 
 				return true;
