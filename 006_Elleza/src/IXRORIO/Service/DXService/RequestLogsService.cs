@@ -147,6 +147,7 @@ namespace Elleza.IXRORIO.Service.DXService
                                 // to look for it in the UploadedLogs directory, where
                                 // CreateZipFile saved it.
                                 m_oFileUploadDB.ProcessSingleFile(m_oRequestLogsHelper, sFileName);
+                                IsRequestInProcess = false;
                             }
                             else
                             {
