@@ -35,6 +35,7 @@ namespace Elleza.IXRORIO.Service.DXService.TimePeriod
 
 		public int nDelayAttemps;
 		private bool m_bDisposed;
+		private readonly object m_workerLock = new object();
 
 		public List<PPHDowntimeSum> EquipsToUpdate { get; set; }
 
@@ -68,6 +69,11 @@ namespace Elleza.IXRORIO.Service.DXService.TimePeriod
 				return;
 			}
 
+			if (!Monitor.TryEnter(m_workerLock))
+			{
+				return;
+			}
+
 			try
 			{
 				if (PreviousEquipmentData == null)
@@ -85,6 +91,10 @@ namespace Elleza.IXRORIO.Service.DXService.TimePeriod
 			{
 				Elleza.DX.Common.Logging.DXLogger.Exception(ex, "");
 			}
+			finally
+			{
+				Monitor.Exit(m_workerLock);
+			}
 		}
 
 
@@ -97,6 +107,7 @@ namespace Elleza.IXRORIO.Service.DXService.TimePeriod
 		{
 			// Adding Shiftstart Dates.
 			var equips = GetAllEquipment();
+			EquipsToUpdate = new List<PPHDowntimeSum>();
 			if(equips.Count > 0)
 			{
 				EquipsToUpdate = new List<PPHDowntimeSum>();
