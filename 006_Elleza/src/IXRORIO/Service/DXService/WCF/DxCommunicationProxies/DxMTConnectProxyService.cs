@@ -8,7 +8,7 @@ using System.Threading;
 namespace Elleza.IXRORIO.Service.DXService.WCF.DxCommunicationProxies
 {
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, IncludeExceptionDetailInFaults = true, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, IncludeExceptionDetailInFaults = false, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class DxMTConnectProxyService : IDxMTConnectProxy
     {
         public string RequestWithValidation(MTConnectProxyParameters p_parameters)
