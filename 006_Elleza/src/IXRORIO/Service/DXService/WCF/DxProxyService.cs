@@ -120,7 +120,12 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
 
         public User GetUser(string id)
         {       
-            return RESTClient.RestClient.Current.GetUser(id);
+            User user = RESTClient.RestClient.Current.GetUser(id);
+            if (user != null)
+            {
+                user.UserPassword = null;
+            }
+            return user;
         }
 
         public bool ChangePassword(User instance)
@@ -1221,7 +1226,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF
                 UserName = instance.userName,
                 UserFirstName = instance.userFirstName,
                 UserLastName = instance.userLastName,
-                UserPassword = instance.userPassword,
+                UserPassword = null,
                 PlantId = instance.plantId,
                 CompanyEmail = instance.companyEmail,
                 ExternalEmail = instance.externalEmail,
