@@ -815,10 +815,11 @@ namespace Elleza.IXRORIO.Service.DXService.WCF.ServerConfiguration
                     foreach (var proxyElement in proxyElements.ToList())
                     {
                         // A Proxy object is created only for a proxy element that has attributes.
-                        if (proxyElement.Attributes().Count() > 0)
+                        if (proxyElement.Attributes().Count() == 0)
                         {
-                            currentApplicationSetting.Proxy = new Elleza.IXRORIO.Core.DataContracts.Generic.Proxy();
+                            continue;
                         }
+                        currentApplicationSetting.Proxy = new Elleza.IXRORIO.Core.DataContracts.Generic.Proxy();
 
                         currentApplicationSetting.Proxy.usesystemdefault = getAttributeFromAppSetting(proxyElement, "usesystemdefault");
                         currentApplicationSetting.Proxy.bypassonlocal = getAttributeFromAppSetting(proxyElement, "bypassonlocal");
@@ -868,7 +869,7 @@ namespace Elleza.IXRORIO.Service.DXService.WCF.ServerConfiguration
                         }
 
                         if (m_currentProxySettings.enabled != null || m_currentProxySettings.useDefaultCredentials != null ||
-                            m_currentProxySettings.Proxy != null)
+                            m_currentProxySettings.Proxy != null || !string.IsNullOrEmpty(m_currentProxySettings.BypassList))
                         {
                             // The first existing defaultProxy is reused; a new one is appended to
                             // system.net only when none exists.
@@ -883,11 +884,11 @@ namespace Elleza.IXRORIO.Service.DXService.WCF.ServerConfiguration
                         }
                         else
                         {
-                            // When there is nothing to write, the whole content of system.net is
-                            // removed, not just defaultProxy.
-                            foreach (var xeSn in sysNetElements.ToList())
+                            // When there is nothing to write, the defaultProxy elements are
+                            // removed from system.net and its other content is kept.
+                            foreach (var xeEmptyDp in defaultProxyElements.ToList())
                             {
-                                xeSn.RemoveAll();
+                                xeEmptyDp.Remove();
                             }
                         }
                     }
