@@ -371,7 +371,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
 
                 // Parameters are keyed by number per channel, so they are read only when both the
                 // path and the name parse as integers; otherwise the result stays empty.
-                if (bPath && int.TryParse(p_sName, out iName))
+                if (bPath && int.TryParse(p_sName, out iName) && m_dictParameters.ContainsKey(iPath) && m_dictParameters[iPath].ContainsKey(iName))
                 {
                     strResult = m_dictParameters[iPath][iName];
                 }
