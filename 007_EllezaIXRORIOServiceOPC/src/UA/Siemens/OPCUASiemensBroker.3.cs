@@ -609,7 +609,7 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
 
             // Reads linShift in blocks of at most MAX_ARRAY_RANGE_TO_READ elements; with 3 axes,
             // 10 frames and a limit of 8 this gives ranges 1-8, 9-16, 17-24, 25-30.
-            for (int i = 1; i < totalOffsets;)
+            for (int i = 1; i <= totalOffsets;)
             {
                 // Elements still unread from i through totalOffsets inclusive; the last block is
                 // cut to this count so the upper index never passes totalOffsets.
@@ -689,6 +689,11 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
 
             // A leading slash is added so the fixed root prefix joins the path with exactly one
             // separator.
+            if (p_sFilename.StartsWith("//"))
+            {
+                p_sFilename = p_sFilename.Substring(1);
+            }
+
             if (!p_sFilename.StartsWith("/"))
             {
                 p_sFilename = $@"/{p_sFilename}";
