@@ -464,11 +464,13 @@ namespace Elleza.IXRORIO.Service.OPC.UA.Siemens
         && int.TryParse(p_sPath, out int iChannelNum)
       )
       {
-        // The values are taken in the dictionary's enumeration order and indexed up to the axis
-        // count; if fewer names than the count are stored, values[i] goes out of range.
-        var values = this.m_dictGeoAxisNames[iChannelNum].Values.ToArray();
+        // The values are taken in axis-number order and indexed up to the axis count or the number
+        // of stored names, whichever is smaller.
+        var values = this.m_dictGeoAxisNames.TryGetValue(iChannelNum, out var dictNames)
+          ? dictNames.OrderBy(x => x.Key).Select(x => x.Value).ToArray()
+          : new string[0];
 
-        for (short i = 0; i < shGeoAxisCount; i++)
+        for (short i = 0; i < shGeoAxisCount && i < values.Length; i++)
         {
           var sName = values[i];
           // Blank names, the literal "null" and names starting with "S" are skipped; the key stays
