@@ -77,12 +77,12 @@ namespace Elleza.Tests
 
         private static readonly string[] Restarted = { "OnStart", "OnStop", "OnStart" };
 
-        // Runs the update service until DX was restarted (or for 60 s) and the tick has seen it running.
-        private void Tick()
+        // Runs the update service until DX was restarted (or for p_iWaits quarter seconds, 60 s by default) and the tick has seen it running.
+        private void Tick(int p_iWaits = 240)
         {
             var service = new UpdateProcessingService();
             service.OnStart();
-            for (int i = 0; i < 240 && Calls.Length < 3; i++)
+            for (int i = 0; i < p_iWaits && Calls.Length < 3; i++)
             {
                 Thread.Sleep(250);
             }
@@ -134,6 +134,36 @@ namespace Elleza.Tests
             Tick();
 
             AssertUpdateApplied();
+        }
+
+        [Fact]
+        public void SqliteFailureAppliesTheUpdateOnce()
+        {
+            File.WriteAllText(Path.Combine(m_dxPath, "DXServiceDB.db"), "");
+            File.WriteAllText("TempSettings.txt", SettingDB.DownloadedPath + "|" + m_zipPath);
+
+            Tick();
+            var second = new UpdateProcessingService(); // its first tick finds the update done
+            second.OnStart();
+            Thread.Sleep(5000);
+            second.OnStop();
+
+            AssertUpdateApplied();
+        }
+
+        [Fact]
+        public void UnreadableZipLeavesDxRunning()
+        {
+            File.WriteAllText(m_zipPath, "not a zip");
+            SettingDB db = MakeDatabase();
+            db.UpdateSetting(SettingDB.DownloadedPath, m_zipPath);
+            db.UpdateSetting(SettingDB.DownloadedAndAvailable, true);
+
+            Tick(20);
+
+            Assert.Equal(new[] { "OnStart" }, Calls);
+            Assert.Equal("old", File.ReadAllText(Path.Combine(m_dxPath, "Settings.xml")));
+            Assert.True(db.GetSettingValue<bool>(SettingDB.DownloadedAndAvailable));
         }
 
         public void Dispose()
