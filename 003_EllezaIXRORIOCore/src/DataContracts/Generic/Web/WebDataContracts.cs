@@ -250,7 +250,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web
       /// <returns>Html Color and namedcolor</returns>
       public string GetColor( int pColor )
       {
-         string htmlColor = "#" + pColor.ToString( "X" );
+         string htmlColor = "#" + pColor.ToString( "X6" );
          System.Drawing.Color color = System.Drawing.ColorTranslator.FromHtml( htmlColor );
          return htmlColor + ( color.IsNamedColor ? string.Format( " ({0})", color.Name ) : "" );
       }
@@ -477,7 +477,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web
       /// <returns>Html Color and namedcolor</returns>
       public string GetColor( int pColor )
       {
-         string htmlColor = "#" + pColor.ToString( "X" );
+         string htmlColor = "#" + pColor.ToString( "X6" );
          System.Drawing.Color color = System.Drawing.ColorTranslator.FromHtml( htmlColor );
          return htmlColor + ( color.IsNamedColor ? string.Format( " ({0})", color.Name ) : "" );
       }
@@ -754,7 +754,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic.Web
       /// <returns>Html Color and namedcolor</returns>
       public string GetColor( int pColor )
       {
-         string htmlColor = "#" + pColor.ToString( "X" );
+         string htmlColor = "#" + pColor.ToString( "X6" );
          System.Drawing.Color color = System.Drawing.ColorTranslator.FromHtml( htmlColor );
          return htmlColor + ( color.IsNamedColor ? string.Format( " ({0})", color.Name ) : "" );
       }
