@@ -179,7 +179,7 @@ namespace Elleza.IXRORIO.Core
             {
                 // Formatting as hex keeps the alpha byte, so the colour is rebuilt below without
                 // it to drop transparency.
-                var originalColor = (Color)new ColorConverter().ConvertFromString("#" + nColor.ToString("X"));
+                var originalColor = (Color)new ColorConverter().ConvertFromString("#" + nColor.ToString("X6"));
 
                 var color = Color.FromArgb(originalColor.R, originalColor.G, originalColor.B);
 
