@@ -393,6 +393,31 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void DornierTelegramsInOneWriteAllReachTheManager()
+        {
+            // Two loom speed telegrams (600, then 700) from machine 7 in one write: the second is the latest speed.
+            Func<byte[], byte[]> telegram = data => new[] { 1, 28 + data.Length, 16, 7, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0, 0 }
+                .SelectMany(BitConverter.GetBytes).Concat(data).ToArray();
+            var bytes = telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0x58 }).Concat(telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0xBC })).ToArray();
+            var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.DWM,
+                "[DWM.loom_speed] > 0", null, "host", "127.0.0.1", "machinenumber", "7");
+            start(oManager);
+            System.Net.Sockets.TcpClient client = null;
+            try
+            {
+                SpinWait.SpinUntil(() => { try { client = new System.Net.Sockets.TcpClient("127.0.0.1", 12200); return true; } catch (System.Net.Sockets.SocketException) { return false; } }, 10000);
+                client.GetStream().Write(bytes, 0, bytes.Length);
+                waitFor(oManager, "loom_speed", "700");
+            }
+            finally
+            {
+                client?.Close();
+                oManager.Stop();
+                Elleza.DX.Common.Dornier.Communication.DornierServerManager.Instance.Stop();
+            }
+        }
+
+        [Fact]
         public void DataListenerTCPLinesReachTheManagerAndAChangeIsReported()
         {
             int nPort = DxServiceRestFixture.FreePort();
