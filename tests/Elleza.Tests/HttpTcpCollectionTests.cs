@@ -196,6 +196,17 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void TMACItemIsReadBesideAnEventWithoutAName()
+        {
+            // MTConnect's name attribute is optional; the agent's Availability event here has none.
+            var sStreams = "<MTConnectStreams><Streams><DeviceStream name=\"TMAC1\"><ComponentStream component=\"Device\"><Events>" +
+                "<Availability dataItemId=\"avail\">AVAILABLE</Availability>" +
+                "<ToolMonitor dataItemId=\"t0\" name=\"Machine_status\"><Value Device_XElement=\"HIGH\"/></ToolMonitor>" +
+                "</Events></ComponentStream></DeviceStream></Streams></MTConnectStreams>";
+            Assert.Equal("HIGH", new Elleza.DX.Common.MTConnect.CMTConnectUtil().GetResultFromRESTResponse(sStreams, "Device_XElement", "Machine_status"));
+        }
+
+        [Fact]
         public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
         {
             var gateway = new Devices.Okuma.OkumaGateway(Devices.StateFile.Load<Devices.Okuma.GatewayState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json")));
