@@ -38,8 +38,8 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null MACAddress throws NullReferenceException here.
-            return (MACAddress.GetHashCode() ^ equipmentId.GetHashCode());
+            // A null MACAddress hashes as 0.
+            return ((MACAddress?.GetHashCode() ?? 0) ^ equipmentId.GetHashCode());
         }
 
         public override string ToString()
