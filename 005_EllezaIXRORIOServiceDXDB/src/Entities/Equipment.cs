@@ -59,21 +59,19 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Nullable fields hash to 0 when null. Any null string field (licenseLevel,
-            // equipmentName, startup, timeZone, activeProgramNumber or dxServiceHostName) throws
-            // NullReferenceException.
+            // Nullable fields and null string fields hash to 0 when null.
             return equipmentID.GetHashCode() ^
-                   licenseLevel.GetHashCode() ^
+                   (licenseLevel?.GetHashCode() ?? 0) ^
                    equipmentGroupId.GetHashCode() ^
-                   equipmentName.GetHashCode() ^
+                   (equipmentName?.GetHashCode() ?? 0) ^
                    plantId.GetHashCode() ^
                    activePartNumberID.GetHashCode() ^
-                   startup.GetHashCode() ^
-                   timeZone.GetHashCode() ^
+                   (startup?.GetHashCode() ?? 0) ^
+                   (timeZone?.GetHashCode() ?? 0) ^
                    deSettingTimeFrame.GetHashCode() ^
                    deSettingExcludeLessThan.GetHashCode() ^
-                   activeProgramNumber.GetHashCode() ^
-                   dxServiceHostName.GetHashCode() ^
+                   (activeProgramNumber?.GetHashCode() ?? 0) ^
+                   (dxServiceHostName?.GetHashCode() ?? 0) ^
                    dxServiceHostPort.GetHashCode();
         }
 
