@@ -34,10 +34,10 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null parentGroupId hashes to 0, but a null equipmentGroupName throws.
+            // A null parentGroupId or equipmentGroupName hashes to 0.
             return equipmentGroupId.GetHashCode() ^
                    plantId.GetHashCode() ^
-                   equipmentGroupName.GetHashCode() ^
+                   (equipmentGroupName?.GetHashCode() ?? 0) ^
                    ordinal.GetHashCode() ^
                    parentGroupId.GetHashCode();
         }
