@@ -68,11 +68,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null settingName or settingValue throws NullReferenceException here; equipmentId 5
+            // A null settingName or settingValue hashes as 0; equipmentId 5
             // and settingValue "5" still hash independently.
             return (equipmentId.GetHashCode() ^
-                   settingName.GetHashCode() ^
-                   settingValue.GetHashCode());
+                   (settingName?.GetHashCode() ?? 0) ^
+                   (settingValue?.GetHashCode() ?? 0));
         }
 
         public override string ToString()
