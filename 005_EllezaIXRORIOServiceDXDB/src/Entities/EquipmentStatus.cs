@@ -47,11 +47,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
         public override int GetHashCode()
         {
             // notesRequiredId is XORed as its raw value, which is the same as its int hash. A null
-            // identifier or description throws NullReferenceException.
+            // identifier or description hashes as 0.
             return equipmentStatusID.GetHashCode() ^
                    equipmentStatusTypeID.GetHashCode() ^
-                   equipmentStatusIdentifier.GetHashCode() ^
-                   equipmentStatusDescription.GetHashCode() ^
+                   (equipmentStatusIdentifier?.GetHashCode() ?? 0) ^
+                   (equipmentStatusDescription?.GetHashCode() ?? 0) ^
                    equipmentStatusColor.GetHashCode() ^
                    equipmentParentStatusId.GetHashCode() ^
                    notesRequiredId ^
