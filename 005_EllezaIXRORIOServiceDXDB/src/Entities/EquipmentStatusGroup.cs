@@ -33,11 +33,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when equipmentStatusGroupName is null.
+            // A null equipmentStatusGroupName hashes as 0.
             return equipmentStatusGroupId.GetHashCode() ^
                    equipmentStatusTypeId.GetHashCode() ^
                    statusId.GetHashCode() ^
-                   equipmentStatusGroupName.GetHashCode();
+                   (equipmentStatusGroupName?.GetHashCode() ?? 0);
         }
 
         public override string ToString()
