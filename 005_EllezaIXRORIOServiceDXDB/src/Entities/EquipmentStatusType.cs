@@ -34,13 +34,12 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Any null string column throws NullReferenceException here, although Equals accepts
-            // two nulls as equal.
+            // Any null string column hashes as 0, as Equals accepts two nulls as equal.
             return equipmentStatusTypeID.GetHashCode() ^
-                   equipmentStatusTypeName_ResourceKey.GetHashCode() ^
-                   equipmentStatusTypeStart.GetHashCode() ^
-                   equipmentStatusTypeEnd.GetHashCode() ^
-                   equipmentStatusType.GetHashCode();
+                   (equipmentStatusTypeName_ResourceKey?.GetHashCode() ?? 0) ^
+                   (equipmentStatusTypeStart?.GetHashCode() ?? 0) ^
+                   (equipmentStatusTypeEnd?.GetHashCode() ?? 0) ^
+                   (equipmentStatusType?.GetHashCode() ?? 0);
         }
 
         public override string ToString()
