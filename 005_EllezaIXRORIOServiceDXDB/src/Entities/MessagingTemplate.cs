@@ -35,11 +35,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when the name, subject or body is null.
+            // A null name, subject or body hashes as 0.
             return messagingTemplateId.GetHashCode() ^
-                   messagingTemplateName.GetHashCode() ^
-                   messageSubject.GetHashCode() ^
-                   messageBody.GetHashCode();
+                   (messagingTemplateName?.GetHashCode() ?? 0) ^
+                   (messageSubject?.GetHashCode() ?? 0) ^
+                   (messageBody?.GetHashCode() ?? 0);
         }
 
         public object Clone()
