@@ -39,9 +39,8 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
         public override int GetHashCode()
         {
             // Null partNumber, workOrderNumber and notes hash as an empty string, so null and ""
-            // get the same hash while Equals still treats them as different; a null noteType still
-            // throws.
-            return (noteType.GetHashCode() ^
+            // get the same hash while Equals still treats them as different; a null noteType too.
+            return ((noteType == null ? String.Empty.GetHashCode() : noteType.GetHashCode()) ^
                    userId.GetHashCode() ^ equipmentId.GetHashCode() ^
                    (partNumber == null ? String.Empty.GetHashCode() : partNumber.GetHashCode()) ^
                    (workOrderNumber == null ? String.Empty.GetHashCode() : workOrderNumber.GetHashCode()) ^ 
