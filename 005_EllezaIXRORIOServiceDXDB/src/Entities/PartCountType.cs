@@ -34,13 +34,12 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // All three strings must be non-null here, or GetHashCode throws, even though Equals
-            // compares nulls without error.
+            // A null string hashes as 0, as Equals compares nulls without error.
             return partCountTypeID.GetHashCode() ^
-                   partCountTypeName_resourceKey.GetHashCode() ^
+                   (partCountTypeName_resourceKey?.GetHashCode() ?? 0) ^
                    parentpartCountTypeID.GetHashCode() ^
-                   incrementIdentifier.GetHashCode() ^
-                   decrementIdentifier.GetHashCode();
+                   (incrementIdentifier?.GetHashCode() ?? 0) ^
+                   (decrementIdentifier?.GetHashCode() ?? 0);
         }
     }
 }
