@@ -31,11 +31,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when partNumber or partDescription is null, though
-            // Equals treats two nulls as equal.
+            // A null partNumber or partDescription hashes as 0, as Equals treats two nulls as
+            // equal.
             return partNumberId.GetHashCode() ^
-                   partNumber.GetHashCode() ^
-                   partDescription.GetHashCode() ^
+                   (partNumber?.GetHashCode() ?? 0) ^
+                   (partDescription?.GetHashCode() ?? 0) ^
                    statusID.GetHashCode();
         }
     }
