@@ -34,11 +34,11 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Every string field must be non-null, or GetHashCode throws.
-            return plantName.GetHashCode() ^
-                   plantIdentifier.GetHashCode() ^
-                   timeZone.GetHashCode() ^
-                   timeZoneWeb.GetHashCode() ^
+            // A null string field hashes as 0.
+            return (plantName?.GetHashCode() ?? 0) ^
+                   (plantIdentifier?.GetHashCode() ?? 0) ^
+                   (timeZone?.GetHashCode() ?? 0) ^
+                   (timeZoneWeb?.GetHashCode() ?? 0) ^
                    plantId.GetHashCode();
         }
 
