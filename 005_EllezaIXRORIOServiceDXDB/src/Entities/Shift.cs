@@ -29,10 +29,10 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when shiftName is null.
+            // A null shiftName hashes as 0.
             return shiftGroupId.GetHashCode() ^
                    shiftId.GetHashCode() ^
-                   shiftName.GetHashCode() ^
+                   (shiftName?.GetHashCode() ?? 0) ^
                    statusId.GetHashCode();
         }
 
