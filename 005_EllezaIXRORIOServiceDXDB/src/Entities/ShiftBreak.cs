@@ -35,10 +35,10 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null start or stop time hashes to 0, but a null shiftBreakName throws.
+            // A null start or stop time or shiftBreakName hashes to 0.
             return shiftBreakId.GetHashCode() ^
                    equipmentStatusId.GetHashCode() ^
-                   shiftBreakName.GetHashCode() ^
+                   (shiftBreakName?.GetHashCode() ?? 0) ^
                    startTime.GetHashCode() ^
                    stopTime.GetHashCode() ^
                    statusId.GetHashCode();
