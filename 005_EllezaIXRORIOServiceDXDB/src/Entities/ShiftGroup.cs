@@ -29,10 +29,10 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when shiftGroupName is null.
+            // A null shiftGroupName hashes as 0.
             return shiftGroupId.GetHashCode() ^
                    plantId.GetHashCode() ^
-                   shiftGroupName.GetHashCode() ^
+                   (shiftGroupName?.GetHashCode() ?? 0) ^
                    statusId.GetHashCode();
         }
 
