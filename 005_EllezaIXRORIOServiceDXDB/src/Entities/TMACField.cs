@@ -27,9 +27,9 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when fieldIdentifier_resourceKey is null, while Equals
-            // accepts two null keys as equal.
-            return TMACFieldId.GetHashCode() ^ fieldIdentifier_resourceKey.GetHashCode();
+            // A null fieldIdentifier_resourceKey hashes as 0, as Equals accepts two null keys as
+            // equal.
+            return TMACFieldId.GetHashCode() ^ (fieldIdentifier_resourceKey?.GetHashCode() ?? 0);
         }
     }
 }
