@@ -22,10 +22,9 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
 
         public override int GetHashCode()
         {
-            // A null identifier throws NullReferenceException here, although Equals accepts two
-            // null identifiers as equal.
+            // A null identifier hashes as 0, as Equals accepts two null identifiers as equal.
             return (this.workOrderIdentifierId.GetHashCode() ^
-                this.identifier.GetHashCode());
+                (this.identifier?.GetHashCode() ?? 0));
         }
 
         public Object Clone()
