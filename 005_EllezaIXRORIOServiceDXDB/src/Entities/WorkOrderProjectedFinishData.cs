@@ -19,8 +19,8 @@ namespace Elleza.IXRORIO.Service.DXDB.Entities
             // partNumber is not part of the hash, and there is no Equals override, so hashing on
             // values alone is never used for equality.
             return equipmentId.GetHashCode() ^
-                   workOrderNumber.GetHashCode() ^
-                   operation.GetHashCode() ^
+                   (workOrderNumber?.GetHashCode() ?? 0) ^
+                   (operation?.GetHashCode() ?? 0) ^
                    projectedFinishTime.GetHashCode();
         }
 
