@@ -21,7 +21,7 @@ namespace Elleza.IXRORIO.Service.UpdateService.DB
 
         public override int GetHashCode()
         {
-            return AppSettingId.GetHashCode() ^ appSetting.GetHashCode() ^ AppSettingValue.GetHashCode();
+            return AppSettingId.GetHashCode() ^ (appSetting?.GetHashCode() ?? 0) ^ (AppSettingValue?.GetHashCode() ?? 0);
         }
     }
 }
