@@ -41,6 +41,19 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void SyncOfAListOfTheSameSizeDropsTheReplacedRow()
+        {
+            var db = new CommunicationDB();
+            db.SyncCommunication(new[] { 1, 2 }.Select(x => new Elleza.IXRORIO.Service.DXDB.Entities.Communication { communicationId = x }).ToList());
+            db.SyncCommunication(new[] { 1, 3 }.Select(x => new Elleza.IXRORIO.Service.DXDB.Entities.Communication { communicationId = x }).ToList());
+
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                Assert.Equal(new[] { 1, 3 }, connection.Query<int>("SELECT [communicationId] FROM [Communication] ORDER BY 1"));
+            }
+        }
+
+        [Fact]
         public void ServiceRegistersAndItsHeartbeatReachesTheServer()
         {
             var sId = new SyncService().CheckServiceID(true);
