@@ -18,6 +18,10 @@ using Devart.Data.SQLite;
 using Newtonsoft.Json.Linq;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using System.Threading;
+using System.Collections.Generic;
+using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
+using User_Equipment = Elleza.IXRORIO.Service.DXDB.Entities.User_Equipment;
+using User_UserGroup = Elleza.IXRORIO.Service.DXDB.Entities.User_UserGroup;
 using Xunit;
 
 namespace Elleza.Tests
@@ -51,6 +55,34 @@ namespace Elleza.Tests
             {
                 Assert.Equal(new[] { 1, 3 }, connection.Query<int>("SELECT [communicationId] FROM [Communication] ORDER BY 1"));
             }
+        }
+
+        [Fact]
+        public void SyncDeletesAMachineThatWasSwappedForAnotherOne()
+        {
+            var equipmentDB = new EquipmentDB();
+            Assert.True(equipmentDB.SyncEquipments(new List<Equipment> { new Equipment { equipmentID = 1, plantId = 1, equipmentName = "Mill 1" }, new Equipment { equipmentID = 2, plantId = 1, equipmentName = "Loom 1" } }));
+            Assert.True(equipmentDB.SyncEquipments(new List<Equipment> { new Equipment { equipmentID = 1, plantId = 1, equipmentName = "Mill 1" }, new Equipment { equipmentID = 3, plantId = 1, equipmentName = "Lathe 1" } }));
+
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                Assert.Equal(new[] { 1, 3 }, connection.Query<int>("SELECT [equipmentID] FROM [Equipment] ORDER BY [equipmentID]"));
+            }
+        }
+
+        [Fact]
+        public void SyncKeepsUserLinksThatChangedInPlace()
+        {
+            var userDB = new UserDB();
+            var tFirst = new DateTime(2024, 1, 1, 8, 0, 0);
+            Assert.True(userDB.SyncUserUserGroups(new List<User_UserGroup> { new User_UserGroup { userUserGroupId = 1, userGroupId = 1, userId = 7 } }));
+            Assert.True(userDB.SyncUserEquipments(new List<User_Equipment> { new User_Equipment { userId = 7, equipmentId = 1, reasonType = 1, timeStamp = tFirst } }));
+
+            Assert.True(userDB.SyncUserUserGroups(new List<User_UserGroup> { new User_UserGroup { userUserGroupId = 1, userGroupId = 2, userId = 7 }, new User_UserGroup { userUserGroupId = 2, userGroupId = 1, userId = 8 } }));
+            Assert.True(userDB.SyncUserEquipments(new List<User_Equipment> { new User_Equipment { userId = 7, equipmentId = 1, reasonType = 1, timeStamp = tFirst.AddHours(1) }, new User_Equipment { userId = 8, equipmentId = 2, reasonType = 1, timeStamp = tFirst } }));
+
+            Assert.Equal(new[] { 1, 2 }, userDB.GetAllUserUserGroups().Select(x => x.userUserGroupId).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2 }, userDB.GetAllUserEquipment().Select(x => x.equipmentId).OrderBy(x => x));
         }
 
         [Fact]
