@@ -180,5 +180,27 @@ namespace Elleza.Tests
                 periods.OnStop();
             }
         }
+
+        [Fact]
+        public void PartCountTuneupSkipsCountsOfEquipmentNotStoredLocally()
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("DELETE FROM [CurrentEquipmentPartCount]; DELETE FROM [Equipment]; DELETE FROM [Plant]; " +
+                    "INSERT INTO [Plant] ([plantId], [plantName], [timeZone]) VALUES (1, 'Plant 1', 'UTC'); " +
+                    "INSERT INTO [Equipment] ([equipmentID], [plantId], [equipmentName]) VALUES (1, 1, 'Mill 1'); " +
+                    "DELETE FROM [PartCount] WHERE [partCountId] = 8; INSERT INTO [PartCount] ([partCountId], [partCountTypeId]) VALUES (8, 1)");
+            }
+            DataCache.ClearCache(DataCache.CachedType.EquipmentList);
+            new EquipmentDB().SyncCurrentEquipmentPartCount(new List<CurrentEquipmentPartCount>
+            {
+                new CurrentEquipmentPartCount { equipmentId = 2, partNumber = "C-300", partCountId = 8, quantity = 1, lastTimeStamp = DateTime.Now },
+                new CurrentEquipmentPartCount { equipmentId = 1, partNumber = "A-100", partCountId = 8, quantity = 4, lastTimeStamp = DateTime.Today.AddDays(-2) },
+                new CurrentEquipmentPartCount { equipmentId = 1, partNumber = "B-200", partCountId = 8, quantity = 2, lastTimeStamp = DateTime.Now }
+            });
+
+            Assert.True(new EquipmentDB().TuneupCurrentEquipmentPartCount());
+            Assert.Equal(new[] { "B-200", "C-300" }, new PartsDB().GetCurrentEquipmentPartCountEvent().Select(x => x.partNumber).OrderBy(x => x));
+        }
     }
 }
