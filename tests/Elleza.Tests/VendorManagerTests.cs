@@ -137,6 +137,20 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void SiemensOpcUaRParameterNotServedIsEmptyAndKeepsTheConnection()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Nck/Configuration/numChannels", 1);
+            InProcessServers.SetValue(sUrl, "ns=2;s=/NC/_N_CH_GD1_ACX/E_MEAS[u1]", 1.5);
+            start(new SiemensOPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.SiemensOPCUA, opcSettings(sUrl), null,
+                "[SiemensOPCUA.variable]{SGUD,E_MEAS}", "[SiemensOPCUA.variable]{R,5}");
+
+            Assert.True(SpinWait.SpinUntil(() => value("[SiemensOPCUA.variable]{SGUD,E_MEAS}") == "1.5", 10000));
+            Assert.Equal("", value("[SiemensOPCUA.variable]{R,5}"));
+            Assert.Equal(VPLCCommunicationState.Opened, m_oManager.ConnectionState);
+        }
+
+        [Fact]
         public void OpcUaEndpointThatDoesNotExistLeavesTheValueEmpty()
         {
             // The client's certificates are there; nobody serves the endpoint asked for.
