@@ -451,6 +451,24 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void DataListenerTCPAppendedPartWithoutTerminationStringReachesTheManager()
+        {
+            int nPort = DxServiceRestFixture.FreePort();
+            var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerTCPManager("Scale 2", Guid.NewGuid().ToString()), VPLCCommunicationProvider.ListenerTCP,
+                "[ListenerTCP.tcp_data] > 0", "Scale 2", null, "host", "127.0.0.1", "port", nPort.ToString(), "name", "Scale 2", "appendstring", "+");
+            start(oManager);
+            try
+            {
+                new Devices.DataListener.DataListenerSender(new Devices.DataListener.SenderState { IntervalMs = 300, Messages = { "42+" } }).Start("127.0.0.1", nPort);
+                waitFor(oManager, "tcp_data", "42");
+            }
+            finally
+            {
+                oManager.Stop();
+            }
+        }
+
+        [Fact]
         public void DataListenerSerialLineReachesTheListenerVariable()
         {
             // A socat pty pair stands in for the port and its cable; the test runs with libSerialModemLines.so preloaded
