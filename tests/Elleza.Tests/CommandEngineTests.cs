@@ -236,5 +236,22 @@ namespace Elleza.Tests
                 Assert.True(queued("UploadQueue") > nQueued, sSend + " queued nothing");
             }
         }
+
+        [Fact]
+        public void HistoricalPartStartWithARequestTimestampKeepsItsTimestamp()
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                connection.Execute("DELETE FROM [PartNumber]; DELETE FROM [CurrentEquipmentPart]; INSERT INTO [PartNumber] ([partNumberId], [partNumber], [statusID]) VALUES (1, 'A-100', 1)");
+            }
+            DataCache.ClearCache(DataCache.CachedType.CurrentEquipmentPartList);
+            var oTarget = new PCSDBManager("Mill 1", Guid.NewGuid().ToString(), EQUIPMENT_ID);
+            oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.PCSDB, ProviderRole = VPLCCommunicationProviderRole.Target });
+
+            // [part number] [timestamp] [request timestamp]
+            oTarget.Send("[PCSDB.send_part_start_historical]{A-100,2026-01-05 08:00:00,2026-01-05 08:01:00}");
+
+            Assert.Equal(new DateTime(2026, 1, 5, 8, 0, 0), new EquipmentDB().GetCurrentEquipmentPart(1).timeStamp);
+        }
     }
 }
