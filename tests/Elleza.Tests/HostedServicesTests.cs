@@ -142,6 +142,15 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void ConfigManagerSavesAnExpressionWithoutItsOptionalTexts()
+        {
+            var oConfig = m_oFixture.Channel<IConfigManager>("Elleza.DX.CConfigManagerService");
+
+            Assert.True(oConfig.SaveCustomExpressions(new List<CExpressionWDC> { new CExpressionWDC(false) { ExpressionName = "Spindle", Formula = "2 = 2" } }));
+            Assert.Contains("<ExpressionValue>2 = 2</ExpressionValue>", File.ReadAllText(Path.Combine(m_oFixture.Dir, "ConfigFiles", "Expressions", "CustomExpressions.xml")));
+        }
+
+        [Fact]
         public void CompositeStartOfAnUnlicensedCommandReportsItFaulted()
         {
             var oComposite = m_oFixture.Channel<IComposite>("Elleza.DX.CCompositeService");
