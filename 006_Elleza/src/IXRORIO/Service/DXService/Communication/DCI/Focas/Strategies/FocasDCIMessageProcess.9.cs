@@ -33,8 +33,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 // Only the lowest and highest requested path are passed, so every path in between
                 // is read too. For paths "1" and "3", path 2 is read as well. Min and Max compare
-                // strings, so "10" sorts before "9". An empty list makes Min throw.
-                return p_oWrapper.GetStatusInfoValuesForPaths(Int16.Parse(p_paths.Min()), Int16.Parse(p_paths.Max()));
+                // path numbers, so "9" comes before "10". An empty list makes Min throw.
+                return p_oWrapper.GetStatusInfoValuesForPaths(p_paths.Min(x => Int16.Parse(x)), p_paths.Max(x => Int16.Parse(x)));
             }
 
             return new Dictionary<short, Dictionary<CFocusWrapper.StatusInfoMembers, string>>();
@@ -49,7 +49,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                                                       p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.BlockSkip) ||
                                                                       p_subscription.StreamedDataSubscriptions.Contains(DCIStreamedDataSubscription.DryRun)))
             {
-                return p_oWrapper.GetSignalsForPaths(Int16.Parse(p_paths.Min()), Int16.Parse(p_paths.Max()));
+                return p_oWrapper.GetSignalsForPaths(p_paths.Min(x => Int16.Parse(x)), p_paths.Max(x => Int16.Parse(x)));
             }
 
             return new Dictionary<short, Dictionary<CFocusWrapper.Signals, string>>();
