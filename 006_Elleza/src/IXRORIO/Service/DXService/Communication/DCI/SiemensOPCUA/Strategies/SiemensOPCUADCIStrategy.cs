@@ -252,7 +252,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 var errMsg = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, x);
                 if (errMsg == null)
                 {
-                    foreach (string path in p_request?.Paths)
+                    foreach (string path in p_request?.Paths ?? Enumerable.Empty<string>())
                     {
                         paths.Add(cncProgramPathFactory.Create(path, p_request.ProgramIdentifier, null));
                     }
@@ -294,7 +294,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 var errMsg = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, x);
                 if (errMsg == null)
                 {
-                    foreach (string path in p_request?.Paths)
+                    foreach (string path in p_request?.Paths ?? Enumerable.Empty<string>())
                     {
                         paths.Add(cncProgramPathFactory.Create(path, "", null));
                     }
