@@ -423,7 +423,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             		    (eResponse as CNCProgramResponse).OriginMessageId = p_request.MessageId;
             		    (eResponse as CNCProgramResponse).RemoteEndpoint = p_request.RemoteEndpoint;
             		}
-            		foreach(string sPathName in p_request?.Paths)
+            		foreach(string sPathName in p_request?.Paths ?? Enumerable.Empty<string>())
             	    {
             	        lstPaths.Add(eCNCProgramPathFactory.Create(sPathName, p_request.ProgramIdentifier, null));
             	    }
@@ -488,7 +488,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             		    (eResponse as CNCProgramResponse).OriginMessageId = p_request.MessageId;
             		    (eResponse as CNCProgramResponse).RemoteEndpoint = p_request.RemoteEndpoint;
             		}
-            		foreach(string sPathName in p_request?.Paths)
+            		foreach(string sPathName in p_request?.Paths ?? Enumerable.Empty<string>())
             	    {
             	        // The fallback uses the client's path names with an empty program name.
             	        lstPaths.Add(eCNCProgramPathFactory.Create(sPathName, "", null));
