@@ -1412,7 +1412,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     p_paths.Add(Constants.UNKNOWN_VALUE);
                 foreach (string path in p_paths)
                 {
-                    data.Add(path, getEmptyDiscrete(p_subscription, p_version));
+                    data[path] = getEmptyDiscrete(p_subscription, p_version);
                 }
                 DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
