@@ -148,6 +148,105 @@ namespace Elleza.Tests
             }
         }
 
+        // A Haas mill has no lathe tool table: its subscribed data is still read from the agent.
+        [Fact]
+        public void HaasMillSubscriptionIsReadFromTheAgent()
+        {
+            var agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "h1", Name = "VF2", DataItems = {
+                new DataItem { Id = "program", Type = "PROGRAM", Component = "Controller", Value = "O1234" } } } } });
+            var nPort = DxServiceRestFixture.FreePort();
+            agent.Start(nPort);
+            try
+            {
+                var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.HaasNGC.Strategies.HaasNGCDCIStrategy(
+                    new[] { new CStringDictionaryWDC("Main Program", "HAAS") }, "127.0.0.1", nPort, "VF2", Guid.NewGuid().ToString());
+                var subscription = new Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client.DCIClientMachineSubscription(new SystemInfoRequestFactory("1.0").Create(1, "VF2"))
+                    { StreamedDataSubscriptions = new List<Elleza.IXRORIO.Core.DCIStreamedDataSubscription> { Elleza.IXRORIO.Core.DCIStreamedDataSubscription.MainProgram } };
+                Assert.Equal("O1234", strategy.GetSubscribedDiscreteData(subscription, null, "1.0")["1"].MainProgram);
+            }
+            finally
+            {
+                agent.Stop();
+            }
+        }
+
+        // Each of two paths keeps its own axis positions.
+        [Fact]
+        public void MTConnectAxisPositionsAreKeptForEveryPath()
+        {
+            var agent = new MTConnectAgent(new AgentState { Devices = { new Device { Id = "m1", Name = "VMC2", DataItems = {
+                new DataItem { Id = "xpos", Type = "POSITION", Category = "SAMPLE", Component = "Linear", ComponentName = "X", Value = "12.5",
+                    Attributes = { { "subType", "ACTUAL" } } } } } } });
+            var nPort = DxServiceRestFixture.FreePort();
+            agent.Start(nPort);
+            try
+            {
+                var root = Elleza.IXRORIO.Service.DXCommon.MTConnect.MTConnectBroker.GetRoot("http://127.0.0.1:" + nPort + "/current", out System.Xml.XmlNamespaceManager manager);
+                var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategies.MTConnectDCI_1_0_0(
+                    new CStringDictionaryWDC[0], "127.0.0.1", nPort, "VMC2", "VMC2", Guid.NewGuid().ToString());
+                var positions = strategy.GetAxisPositionsForPaths(new List<object> { root, manager }, new List<string> { "p1", "p2" }, "1.0");
+                Assert.All(positions.Values, x => Assert.Equal("X", x.Single().Axis));
+            }
+            finally
+            {
+                agent.Stop();
+            }
+        }
+
+        // A program number request that names its path gets the program shown on that path.
+        [Fact]
+        public void OkumaProgramNumberForANamedPathIsRead()
+        {
+            var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "elleza" });
+            gateway.Set("PROGRAMNAME_DISPLAYPATH", new Dictionary<string, string> { { "1", "O1000.MIN" } });
+            var nPort = DxServiceRestFixture.FreePort();
+            gateway.Start(nPort);
+            try
+            {
+                var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies.OkumaDCIMessageProcess(
+                    new CStringDictionaryWDC[0], "127.0.0.1", nPort, "LB3000", Guid.NewGuid().ToString());
+                var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "LB3000", new[] { "1" }), "1.0"));
+                Assert.Equal("O1000.MIN", response.Paths.Single().ProgramIdentifier);
+            }
+            finally
+            {
+                gateway.Stop();
+            }
+        }
+
+        // A Siemens subprogram that calls itself is scanned once, not without end.
+        [Fact]
+        public void SiemensSubprogramCallingItselfEndsTheScan()
+        {
+            var broker = new SiemensPrograms();
+            var scanner = new Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.SiemensProgramScanner(
+                (Elleza.IXRORIO.Service.OPC.UA.Siemens.IOPCUASiemensBroker)broker.GetTransparentProxy(), "840D");
+            scanner.ScanSub("/_N_MPF_DIR/MAIN.MPF", "SUB1\nM30");
+            Assert.Equal("/_N_MPF_DIR/SUB1.SPF", scanner.CurrentSubPrograms.Keys.Single());
+            Assert.True(broker.Reads < 10);
+        }
+
+        // The broker's main program is /_N_MPF_DIR/MAIN.MPF; every program read gives "SUB1", a call of SUB1.
+        private class SiemensPrograms : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public int Reads;
+
+            public SiemensPrograms() : base(typeof(Elleza.IXRORIO.Service.OPC.UA.Siemens.IOPCUASiemensBroker)) { }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage p_msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)p_msg;
+                var args = call.Args;
+                object result = "/_N_MPF_DIR/MAIN.MPF";
+                if (call.MethodName == "GetProgram")
+                {
+                    args[2] = new List<string>();
+                    result = ++Reads < 100 ? "SUB1\nM17" : null;
+                }
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+            }
+        }
+
         // The listener opens on the server's 5 s licence tick.
         private static TcpClient connect()
         {
