@@ -145,6 +145,21 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void TmacFileQueuedAfterAMissingOneIsStillUploaded()
+        {
+            var sGone = "TMAC_" + Guid.NewGuid() + ".csv";
+            var sTmac = "TMAC_" + Guid.NewGuid() + ".csv";
+            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files"));
+            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files", sTmac), "tmac rows");
+            new FileUploadDB().InsertRecord(sGone, FileUploadType.TMAC);
+            new FileUploadDB().InsertRecord(sTmac, FileUploadType.TMAC);
+
+            new TMACBridgeService().ProcessUploads(null);
+
+            Assert.Equal((short)FileUploadStatus.Uploaded, new FileUploadDB().GetFileUploadByName(sTmac).uploadStatus);
+        }
+
+        [Fact]
         public void LicenceCheckCountsHoursAndRefusesUnlicensedEquipment()
         {
             var data = JObject.Parse(File.ReadAllText(g_sDataFile));
