@@ -18,6 +18,10 @@ using Devart.Data.SQLite;
 using Newtonsoft.Json.Linq;
 using Elleza.IXRORIO.Service.DXDB.Helpers;
 using System.Threading;
+using System.Collections.Generic;
+using Equipment = Elleza.IXRORIO.Service.DXDB.Entities.Equipment;
+using User_Equipment = Elleza.IXRORIO.Service.DXDB.Entities.User_Equipment;
+using User_UserGroup = Elleza.IXRORIO.Service.DXDB.Entities.User_UserGroup;
 using Xunit;
 
 namespace Elleza.Tests
@@ -38,6 +42,47 @@ namespace Elleza.Tests
             Assert.Equal(new[] { "Mill 1", "Loom 1" }, new EquipmentDB().GetAllEquipment().Select(x => x.equipmentName));
             Assert.Equal(new[] { "Day", "Night" }, new ShiftDB().GetAllShifts().Select(x => x.shiftName));
             Assert.Equal(new[] { "A-100", "B-200" }, new PartsDB().GetAllPartNumbers().Select(x => x.partNumber));
+        }
+
+        [Fact]
+        public void SyncOfAListOfTheSameSizeDropsTheReplacedRow()
+        {
+            var db = new CommunicationDB();
+            db.SyncCommunication(new[] { 1, 2 }.Select(x => new Elleza.IXRORIO.Service.DXDB.Entities.Communication { communicationId = x }).ToList());
+            db.SyncCommunication(new[] { 1, 3 }.Select(x => new Elleza.IXRORIO.Service.DXDB.Entities.Communication { communicationId = x }).ToList());
+
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                Assert.Equal(new[] { 1, 3 }, connection.Query<int>("SELECT [communicationId] FROM [Communication] ORDER BY 1"));
+            }
+        }
+
+        [Fact]
+        public void SyncDeletesAMachineThatWasSwappedForAnotherOne()
+        {
+            var equipmentDB = new EquipmentDB();
+            Assert.True(equipmentDB.SyncEquipments(new List<Equipment> { new Equipment { equipmentID = 1, plantId = 1, equipmentName = "Mill 1" }, new Equipment { equipmentID = 2, plantId = 1, equipmentName = "Loom 1" } }));
+            Assert.True(equipmentDB.SyncEquipments(new List<Equipment> { new Equipment { equipmentID = 1, plantId = 1, equipmentName = "Mill 1" }, new Equipment { equipmentID = 3, plantId = 1, equipmentName = "Lathe 1" } }));
+
+            using (var connection = new SQLiteConnection("Data Source=" + g_sDatabase))
+            {
+                Assert.Equal(new[] { 1, 3 }, connection.Query<int>("SELECT [equipmentID] FROM [Equipment] ORDER BY [equipmentID]"));
+            }
+        }
+
+        [Fact]
+        public void SyncKeepsUserLinksThatChangedInPlace()
+        {
+            var userDB = new UserDB();
+            var tFirst = new DateTime(2024, 1, 1, 8, 0, 0);
+            Assert.True(userDB.SyncUserUserGroups(new List<User_UserGroup> { new User_UserGroup { userUserGroupId = 1, userGroupId = 1, userId = 7 } }));
+            Assert.True(userDB.SyncUserEquipments(new List<User_Equipment> { new User_Equipment { userId = 7, equipmentId = 1, reasonType = 1, timeStamp = tFirst } }));
+
+            Assert.True(userDB.SyncUserUserGroups(new List<User_UserGroup> { new User_UserGroup { userUserGroupId = 1, userGroupId = 2, userId = 7 }, new User_UserGroup { userUserGroupId = 2, userGroupId = 1, userId = 8 } }));
+            Assert.True(userDB.SyncUserEquipments(new List<User_Equipment> { new User_Equipment { userId = 7, equipmentId = 1, reasonType = 1, timeStamp = tFirst.AddHours(1) }, new User_Equipment { userId = 8, equipmentId = 2, reasonType = 1, timeStamp = tFirst } }));
+
+            Assert.Equal(new[] { 1, 2 }, userDB.GetAllUserUserGroups().Select(x => x.userUserGroupId).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2 }, userDB.GetAllUserEquipment().Select(x => x.equipmentId).OrderBy(x => x));
         }
 
         [Fact]
@@ -97,6 +142,21 @@ namespace Elleza.Tests
                 logs.OnStop();
                 tmac.OnStop();
             }
+        }
+
+        [Fact]
+        public void TmacFileQueuedAfterAMissingOneIsStillUploaded()
+        {
+            var sGone = "TMAC_" + Guid.NewGuid() + ".csv";
+            var sTmac = "TMAC_" + Guid.NewGuid() + ".csv";
+            Directory.CreateDirectory(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files"));
+            File.WriteAllText(Path.Combine(FileUtil.EntryAssemblyDirectory, "TMAC Files", sTmac), "tmac rows");
+            new FileUploadDB().InsertRecord(sGone, FileUploadType.TMAC);
+            new FileUploadDB().InsertRecord(sTmac, FileUploadType.TMAC);
+
+            new TMACBridgeService().ProcessUploads(null);
+
+            Assert.Equal((short)FileUploadStatus.Uploaded, new FileUploadDB().GetFileUploadByName(sTmac).uploadStatus);
         }
 
         [Fact]

@@ -196,6 +196,17 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void TMACItemIsReadBesideAnEventWithoutAName()
+        {
+            // MTConnect's name attribute is optional; the agent's Availability event here has none.
+            var sStreams = "<MTConnectStreams><Streams><DeviceStream name=\"TMAC1\"><ComponentStream component=\"Device\"><Events>" +
+                "<Availability dataItemId=\"avail\">AVAILABLE</Availability>" +
+                "<ToolMonitor dataItemId=\"t0\" name=\"Machine_status\"><Value Device_XElement=\"HIGH\"/></ToolMonitor>" +
+                "</Events></ComponentStream></DeviceStream></Streams></MTConnectStreams>";
+            Assert.Equal("HIGH", new Elleza.DX.Common.MTConnect.CMTConnectUtil().GetResultFromRESTResponse(sStreams, "Device_XElement", "Machine_status"));
+        }
+
+        [Fact]
         public void OkumaTHINCValuesReachTheManagerAndAChangeIsReported()
         {
             var gateway = new Devices.Okuma.OkumaGateway(Devices.StateFile.Load<Devices.Okuma.GatewayState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json")));
@@ -393,6 +404,31 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void DornierTelegramsInOneWriteAllReachTheManager()
+        {
+            // Two loom speed telegrams (600, then 700) from machine 7 in one write: the second is the latest speed.
+            Func<byte[], byte[]> telegram = data => new[] { 1, 28 + data.Length, 16, 7, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0, 0 }
+                .SelectMany(BitConverter.GetBytes).Concat(data).ToArray();
+            var bytes = telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0x58 }).Concat(telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0xBC })).ToArray();
+            var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.DWM,
+                "[DWM.loom_speed] > 0", null, "host", "127.0.0.1", "machinenumber", "7");
+            start(oManager);
+            System.Net.Sockets.TcpClient client = null;
+            try
+            {
+                SpinWait.SpinUntil(() => { try { client = new System.Net.Sockets.TcpClient("127.0.0.1", 12200); return true; } catch (System.Net.Sockets.SocketException) { return false; } }, 10000);
+                client.GetStream().Write(bytes, 0, bytes.Length);
+                waitFor(oManager, "loom_speed", "700");
+            }
+            finally
+            {
+                client?.Close();
+                oManager.Stop();
+                Elleza.DX.Common.Dornier.Communication.DornierServerManager.Instance.Stop();
+            }
+        }
+
+        [Fact]
         public void DataListenerTCPLinesReachTheManagerAndAChangeIsReported()
         {
             int nPort = DxServiceRestFixture.FreePort();
@@ -407,6 +443,24 @@ namespace Elleza.Tests
                 waitForChange(changed, "tcp_data");
                 lock (oManager.m_lstLockedData)
                     Assert.Equal("NOK", oManager.m_lstLockedData.Single(v => v.VariableName == "tcp_data").AdditionalData);
+            }
+            finally
+            {
+                oManager.Stop();
+            }
+        }
+
+        [Fact]
+        public void DataListenerTCPAppendedPartWithoutTerminationStringReachesTheManager()
+        {
+            int nPort = DxServiceRestFixture.FreePort();
+            var oManager = create(new Elleza.DX.Service.Communication.DataListener.DataListenerTCPManager("Scale 2", Guid.NewGuid().ToString()), VPLCCommunicationProvider.ListenerTCP,
+                "[ListenerTCP.tcp_data] > 0", "Scale 2", null, "host", "127.0.0.1", "port", nPort.ToString(), "name", "Scale 2", "appendstring", "+");
+            start(oManager);
+            try
+            {
+                new Devices.DataListener.DataListenerSender(new Devices.DataListener.SenderState { IntervalMs = 300, Messages = { "42+" } }).Start("127.0.0.1", nPort);
+                waitFor(oManager, "tcp_data", "42");
             }
             finally
             {

@@ -252,7 +252,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 var errMsg = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, x);
                 if (errMsg == null)
                 {
-                    foreach (string path in p_request?.Paths)
+                    foreach (string path in p_request?.Paths ?? Enumerable.Empty<string>())
                     {
                         paths.Add(cncProgramPathFactory.Create(path, p_request.ProgramIdentifier, null));
                     }
@@ -294,7 +294,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
                 var errMsg = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, x);
                 if (errMsg == null)
                 {
-                    foreach (string path in p_request?.Paths)
+                    foreach (string path in p_request?.Paths ?? Enumerable.Empty<string>())
                     {
                         paths.Add(cncProgramPathFactory.Create(path, "", null));
                     }
@@ -1044,7 +1044,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.SiemensOPCUA.Strate
 
                 foreach (string sPath in p_paths)
                 {
-                    data.Add(sPath, getEmptyDiscrete(p_subscription, p_version));
+                    data[sPath] = getEmptyDiscrete(p_subscription, p_version);
                 }
 
                 DXLogger.Equipment("Error occurred getting subscribed discrete data: " + ex.Message + Environment.NewLine + ex.StackTrace, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
