@@ -20,7 +20,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // A status dictionary already in p_lstTools is used as it is. p_lstPaths is then
                 // ignored, so the result has the dictionary's keys, which may not match the paths
                 // asked for.
@@ -40,8 +40,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             // The wrapper keeps the selected path, so SetPath must come before
                             // every read. Otherwise the read returns data for whichever path was
                             // set last.
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.GetStatusInfoValues();
+                            focusWrapper.SetPath(short.Parse(lstPath));
+                            value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
                         {
@@ -91,18 +91,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                // If no wrapper is present, obj is null. Each per-path call then throws
+                // If no wrapper is present, focusWrapper is null. Each per-path call then throws
                 // NullReferenceException inside the inner try, so every path is logged and
                 // reported as unknown one by one, rather than through the outer catch.
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetFeedrateOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(lstPath));
+                        value = focusWrapper.GetFeedrateOverride(lstPath);
                     }
                     catch (Exception ex)
                     {
@@ -179,7 +179,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 // If a Dictionary<short, string> is present, its values are treated as raw
                 // current-block text and are not read from the controller again.
@@ -195,8 +195,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             // Any path that fails to parse is stored under key 0, with the same
                             // duplicate-key risk as in the estop lookup.
                             key = short.Parse(lstPath);
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.ReadLinesFromNC();
+                            focusWrapper.SetPath(short.Parse(lstPath));
+                            value = focusWrapper.ReadLinesFromNC();
                         }
                         catch (Exception ex)
                         {
@@ -229,17 +229,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(lstPath));
                         // p_bActive is false even though this returns the main programs for the
                         // paths; only the returned string is kept.
-                        value = obj.GetProgramNumber(false, out var _, true);
+                        value = focusWrapper.GetProgramNumber(false, out var _, true);
                     }
                     catch (Exception ex)
                     {
@@ -356,15 +356,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetRapidOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(lstPath));
+                        value = focusWrapper.GetRapidOverride(lstPath);
                     }
                     catch (Exception ex)
                     {
@@ -395,22 +395,22 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetProgramFileName(true);
+                        focusWrapper.SetPath(short.Parse(lstPath));
+                        value = focusWrapper.GetProgramFileName(true);
                         // If there is no file name, the program number is used instead, and that
                         // is read again with the leading O stripped.
                         if (string.IsNullOrEmpty(value))
                         {
                             // p_bActive is false here, the same as in GetMainProgramsForPaths,
                             // and the out value is discarded.
-                            value = obj.GetProgramNumber(false, out var _, true);
+                            value = focusWrapper.GetProgramNumber(false, out var _, true);
                         }
                     }
                     catch (Exception ex)
@@ -438,17 +438,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictionary = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(lstPath));
                         // The path is passed both through SetPath and as an argument; the last
                         // argument is fixed to true.
-                        value = obj.GetStopped(false, lstPath, true);
+                        value = focusWrapper.GetStopped(false, lstPath, true);
                     }
                     catch (Exception ex)
                     {
@@ -479,7 +479,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictionary;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // This is the same status dictionary that the estop lookup uses, so one cached
                 // read can serve both values.
                 Dictionary<short, Dictionary<StatusInfoMembers, string>> dictionary2 = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
@@ -496,8 +496,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             // A parse failure leaves the key at 0, the same as in the estop
                             // lookup.
                             key = short.Parse(lstPath);
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.GetStatusInfoValues();
+                            focusWrapper.SetPath(short.Parse(lstPath));
+                            value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
                         {
