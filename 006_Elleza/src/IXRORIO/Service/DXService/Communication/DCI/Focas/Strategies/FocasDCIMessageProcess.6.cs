@@ -147,14 +147,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // The first Dictionary<short, string> in p_lstTools is taken as the program-line
                 // data. GetLineNumbersForPaths and GetOptionalStopsForPaths look up the same type,
                 // so whichever such dictionary is found first serves all three.
-                Dictionary<short, string> obj = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
-                if (obj == null)
+                Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
+                if (lineInfo == null)
                 {
-                    obj = m_broker.ReadProgramFirstLineFromPaths(num, num2, focusWrapper);
+                    lineInfo = m_broker.ReadProgramFirstLineFromPaths(num, num2, focusWrapper);
                 }
                 // Like the status lookups, a line dictionary taken from p_lstTools is passed
                 // through without regard to p_lstPaths.
-                dictionary = obj.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
+                dictionary = lineInfo.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
             }
             catch (Exception ex)
             {
@@ -280,10 +280,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         // This is looked up again for each path and may be null. No SetPath call
                         // is made here, so getOptionalStopForPath is given the path number and the
                         // wrapper.
-                        Dictionary<short, string> obj = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
+                        Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
                         // short.Parse is inside the per-path try, so one non-numeric path is
                         // reported as unknown and logged on its own.
-                        value = getOptionalStopForPath(short.Parse(lstPath), obj, focusWrapper);
+                        value = getOptionalStopForPath(short.Parse(lstPath), lineInfo, focusWrapper);
                     }
                     catch (Exception ex)
                     {
