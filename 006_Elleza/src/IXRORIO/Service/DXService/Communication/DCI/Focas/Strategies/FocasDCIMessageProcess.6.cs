@@ -24,9 +24,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // A status dictionary already in p_lstTools is used as it is. p_lstPaths is then
                 // ignored, so the result has the dictionary's keys, which may not match the paths
                 // asked for.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dictionary2))
+                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo))
                 {
-                    dictionary2 = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
+                    dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
                     foreach (string lstPath in p_lstPaths)
                     {
                         // The key stays 0 if parsing fails. A second bad path, or a real path 0
@@ -64,13 +64,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             };
                             DXLogger.Equipment("Error returning estop state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        dicStatusInfo.Add(key, value);
                     }
                 }
                 // Keys come from short.ToString, so a path given as "01" comes back as "1" and may
                 // not match the caller's key. If any entry has no EstopState, the indexer
                 // throws and the whole result becomes unknown.
-                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
+                dictionary = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
             }
             catch (Exception ex)
             {
@@ -482,11 +482,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // This is the same status dictionary that the estop lookup uses, so one cached
                 // read can serve both values.
-                Dictionary<short, Dictionary<StatusInfoMembers, string>> dictionary2 = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
+                Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
                 dictionary = new Dictionary<string, string>();
-                if (dictionary2 == null)
+                if (dicStatusInfo == null)
                 {
-                    dictionary2 = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
+                    dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
                     foreach (string lstPath in p_lstPaths)
                     {
                         short key = 0;
@@ -518,12 +518,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             };
                             DXLogger.Equipment("Error returning running state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        dicStatusInfo.Add(key, value);
                     }
                 }
                 // RunState must be present for every entry; a missing key turns the whole result
                 // into unknown values.
-                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
+                dictionary = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
             }
             catch (Exception ex)
             {
