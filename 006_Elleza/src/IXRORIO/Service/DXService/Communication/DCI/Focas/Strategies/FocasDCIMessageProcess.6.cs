@@ -183,9 +183,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 dictionary = new Dictionary<string, string>();
                 // If a Dictionary<short, string> is present, its values are treated as raw
                 // current-block text and are not read from the controller again.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> dictionary2))
+                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
                 {
-                    dictionary2 = new Dictionary<short, string>();
+                    lineInfo = new Dictionary<short, string>();
                     foreach (string lstPath in p_lstPaths)
                     {
                         string value;
@@ -203,13 +203,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             value = Constants.UNKNOWN_VALUE;
                             DXLogger.Equipment("Error returning line number for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        lineInfo.Add(key, value);
                     }
                 }
                 // Each block text, including the unknown fallback value, goes through
                 // GetLineNumberFromCurrentBlock. If that throws for any entry, every path is
                 // reported as unknown.
-                dictionary = (from x in dictionary2
+                dictionary = (from x in lineInfo
                               select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> x) => x.Value);
             }
             catch (Exception ex)
