@@ -17,7 +17,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetEstopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
@@ -70,32 +70,32 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // Keys come from short.ToString, so a path given as "01" comes back as "1" and may
                 // not match the caller's key. If any entry has no EstopState, the indexer
                 // throws and the whole result becomes unknown.
-                dictionary = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
+                dictReturn = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     // If p_lstPaths holds the same path twice, this Add throws inside the catch
                     // block and the exception reaches the caller.
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning estop state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetFeedrateOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 // If no wrapper is present, focusWrapper is null. Each per-path call then throws
                 // NullReferenceException inside the inner try, so every path is logged and
                 // reported as unknown one by one, rather than through the outer catch.
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -111,21 +111,21 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     }
                     // A repeated path in p_lstPaths makes this Add throw. The outer catch then
                     // discards all values already read and reports every path as unknown.
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
                 // The outer fallback keeps the caller's path strings as keys, so there is one
                 // entry per requested path.
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning feedrate override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetLinesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             // Min and Max run inside the try and compare the path numbers, not the text. An empty
             // or non-numeric path list leaves the range empty and is handled by the catch below.
             short num = 0;
@@ -154,21 +154,21 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
                 // Like the status lookups, a line dictionary taken from p_lstTools is passed
                 // through without regard to p_lstPaths.
-                dictionary = lineInfo.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
+                dictReturn = lineInfo.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 // This fallback fills every number from num to num2, not only the requested paths.
                 // For paths "1" and "3" it also adds path 2, and if num is greater than num2 it
                 // adds nothing.
                 for (short num3 = num; num3 <= num2; num3 = (short)(num3 + 1))
                 {
-                    dictionary.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning lines: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -176,11 +176,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetLineNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 // If a Dictionary<short, string> is present, its values are treated as raw
                 // current-block text and are not read from the controller again.
                 if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
@@ -209,28 +209,28 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // Each block text, including the unknown fallback value, goes through
                 // GetLineNumberFromCurrentBlock. If that throws for any entry, every path is
                 // reported as unknown.
-                dictionary = (from x in lineInfo
+                dictReturn = (from x in lineInfo
                               select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> x) => x.Value);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath2 in p_lstPaths)
                 {
-                    dictionary.Add(lstPath2, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath2, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning line number: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetMainProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -246,19 +246,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning main program for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning main program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -267,11 +267,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetOptionalStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -290,19 +290,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning optional stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -311,11 +311,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetOptionalStopButtonEngagedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -329,19 +329,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning optional stop button engaged for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop button engaged: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetOptionalStopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
@@ -353,11 +353,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
         public Dictionary<string, string> GetRapidOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -371,19 +371,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning rapid override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -392,11 +392,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetProgramNamesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -418,28 +418,28 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning program names for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program name: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetProgramStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
                     string value;
@@ -455,19 +455,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         value = Constants.UNKNOWN_VALUE;
                         DXLogger.Equipment("Error returning program stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(lstPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -476,14 +476,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetRunningStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // This is the same status dictionary that the estop lookup uses, so one cached
                 // read can serve both values.
                 Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 if (dicStatusInfo == null)
                 {
                     dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
@@ -523,18 +523,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
                 // RunState must be present for every entry; a missing key turns the whole result
                 // into unknown values.
-                dictionary = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
+                dictReturn = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
+                dictReturn = new Dictionary<string, string>();
                 foreach (string lstPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning running state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
     }
 }
