@@ -137,12 +137,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             // Min and Max run inside the try and compare the path numbers, not the text. An empty
             // or non-numeric path list leaves the range empty and is handled by the catch below.
-            short num = 0;
-            short num2 = -1;
+            short minPath = 0;
+            short maxPath = -1;
             try
             {
-                num = p_lstPaths.Min((string x) => short.Parse(x));
-                num2 = p_lstPaths.Max((string x) => short.Parse(x));
+                minPath = p_lstPaths.Min((string x) => short.Parse(x));
+                maxPath = p_lstPaths.Max((string x) => short.Parse(x));
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 // The first Dictionary<short, string> in p_lstTools is taken as the program-line
                 // data. GetLineNumbersForPaths and GetOptionalStopsForPaths look up the same type,
@@ -150,7 +150,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
                 if (lineInfo == null)
                 {
-                    lineInfo = m_broker.ReadProgramFirstLineFromPaths(num, num2, focusWrapper);
+                    lineInfo = m_broker.ReadProgramFirstLineFromPaths(minPath, maxPath, focusWrapper);
                 }
                 // Like the status lookups, a line dictionary taken from p_lstTools is passed
                 // through without regard to p_lstPaths.
@@ -159,10 +159,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                // This fallback fills every number from num to num2, not only the requested paths.
-                // For paths "1" and "3" it also adds path 2, and if num is greater than num2 it
+                // This fallback fills every number from minPath to maxPath, not only the requested paths.
+                // For paths "1" and "3" it also adds path 2, and if minPath is greater than maxPath it
                 // adds nothing.
-                for (short num3 = num; num3 <= num2; num3 = (short)(num3 + 1))
+                for (short num3 = minPath; num3 <= maxPath; num3 = (short)(num3 + 1))
                 {
                     dictReturn.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
                 }
