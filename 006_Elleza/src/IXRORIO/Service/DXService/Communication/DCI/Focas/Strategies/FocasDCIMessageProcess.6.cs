@@ -162,9 +162,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // This fallback fills every number from minPath to maxPath, not only the requested paths.
                 // For paths "1" and "3" it also adds path 2, and if minPath is greater than maxPath it
                 // adds nothing.
-                for (short num3 = minPath; num3 <= maxPath; num3 = (short)(num3 + 1))
+                for (short nPath = minPath; nPath <= maxPath; nPath = (short)(nPath + 1))
                 {
-                    dictReturn.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(nPath.ToString(), Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning lines: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
