@@ -27,7 +27,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo))
                 {
                     dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
-                    foreach (string lstPath in p_lstPaths)
+                    foreach (string sPath in p_lstPaths)
                     {
                         // The key stays 0 if parsing fails. A second bad path, or a real path 0
                         // next to a bad one, makes Add below throw a duplicate-key error, and the
@@ -36,11 +36,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         Dictionary<StatusInfoMembers, string> value;
                         try
                         {
-                            key = short.Parse(lstPath);
+                            key = short.Parse(sPath);
                             // The wrapper keeps the selected path, so SetPath must come before
                             // every read. Otherwise the read returns data for whichever path was
                             // set last.
-                            focusWrapper.SetPath(short.Parse(lstPath));
+                            focusWrapper.SetPath(short.Parse(sPath));
                             value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
@@ -62,7 +62,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning estop state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning estop state for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         dicStatusInfo.Add(key, value);
                     }
@@ -75,11 +75,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     // If p_lstPaths holds the same path twice, this Add throws inside the catch
                     // block and the exception reaches the caller.
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning estop state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -96,22 +96,22 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // reported as unknown one by one, rather than through the outer catch.
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
-                        value = focusWrapper.GetFeedrateOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetFeedrateOverride(sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning feedrate override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning feedrate override for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     // A repeated path in p_lstPaths makes this Add throw. The outer catch then
                     // discards all values already read and reports every path as unknown.
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
@@ -119,9 +119,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // The outer fallback keeps the caller's path strings as keys, so there is one
                 // entry per requested path.
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning feedrate override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -186,7 +186,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
                 {
                     lineInfo = new Dictionary<short, string>();
-                    foreach (string lstPath in p_lstPaths)
+                    foreach (string sPath in p_lstPaths)
                     {
                         string value;
                         short key = 0;
@@ -194,14 +194,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             // Any path that fails to parse is stored under key 0, with the same
                             // duplicate-key risk as in the estop lookup.
-                            key = short.Parse(lstPath);
-                            focusWrapper.SetPath(short.Parse(lstPath));
+                            key = short.Parse(sPath);
+                            focusWrapper.SetPath(short.Parse(sPath));
                             value = focusWrapper.ReadLinesFromNC();
                         }
                         catch (Exception ex)
                         {
                             value = Constants.UNKNOWN_VALUE;
-                            DXLogger.Equipment("Error returning line number for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning line number for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         lineInfo.Add(key, value);
                     }
@@ -215,9 +215,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath2 in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath2, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning line number: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -231,12 +231,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(sPath));
                         // p_bActive is false even though this returns the main programs for the
                         // paths; only the returned string is kept.
                         value = focusWrapper.GetProgramNumber(false, out var _, true);
@@ -244,17 +244,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning main program for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning main program for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning main program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -272,7 +272,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
@@ -283,22 +283,22 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
                         // short.Parse is inside the per-path try, so one non-numeric path is
                         // reported as unknown and logged on its own.
-                        value = getOptionalStopForPath(short.Parse(lstPath), lineInfo, focusWrapper);
+                        value = getOptionalStopForPath(short.Parse(sPath), lineInfo, focusWrapper);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stops for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -316,28 +316,28 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
-                        value = focusWrapper.GetOptionalStopButtonEngaged(false, lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetOptionalStopButtonEngaged(false, sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop button engaged: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -358,28 +358,28 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
-                        value = focusWrapper.GetRapidOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetRapidOverride(sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning rapid override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning rapid override for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -397,12 +397,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(sPath));
                         value = focusWrapper.GetProgramFileName(true);
                         // If there is no file name, the program number is used instead, and that
                         // is read again with the leading O stripped.
@@ -416,17 +416,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program names for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program names for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program name: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -440,30 +440,30 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(sPath));
                         // The path is passed both through SetPath and as an argument; the last
                         // argument is fixed to true.
-                        value = focusWrapper.GetStopped(false, lstPath, true);
+                        value = focusWrapper.GetStopped(false, sPath, true);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program stops for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictReturn.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
@@ -487,7 +487,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 if (dicStatusInfo == null)
                 {
                     dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
-                    foreach (string lstPath in p_lstPaths)
+                    foreach (string sPath in p_lstPaths)
                     {
                         short key = 0;
                         Dictionary<StatusInfoMembers, string> value;
@@ -495,8 +495,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             // A parse failure leaves the key at 0, the same as in the estop
                             // lookup.
-                            key = short.Parse(lstPath);
-                            focusWrapper.SetPath(short.Parse(lstPath));
+                            key = short.Parse(sPath);
+                            focusWrapper.SetPath(short.Parse(sPath));
                             value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
@@ -516,7 +516,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning running state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning running state for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
                         dicStatusInfo.Add(key, value);
                     }
@@ -528,9 +528,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             catch (Exception ex)
             {
                 dictReturn = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictReturn.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning running state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
