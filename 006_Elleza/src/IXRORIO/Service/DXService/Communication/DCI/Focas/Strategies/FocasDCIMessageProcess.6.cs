@@ -20,11 +20,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // A status dictionary already in p_lstTools is used as it is. p_lstPaths is then
                 // ignored, so the result has the dictionary's keys, which may not match the paths
                 // asked for.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo))
+                if (!(p_lstTools.FirstOrDefault(x => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo))
                 {
                     dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
                     foreach (string sPath in p_lstPaths)
@@ -70,7 +70,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // Keys come from short.ToString, so a path given as "01" comes back as "1" and may
                 // not match the caller's key. If any entry has no EstopState, the indexer
                 // throws and the whole result becomes unknown.
-                dictReturn = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
+                dictReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.EstopState]);
             }
             catch (Exception ex)
             {
@@ -94,7 +94,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // If no wrapper is present, focusWrapper is null. Each per-path call then throws
                 // NullReferenceException inside the inner try, so every path is logged and
                 // reported as unknown one by one, rather than through the outer catch.
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -141,20 +141,20 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             short maxPath = -1;
             try
             {
-                minPath = p_lstPaths.Min((string x) => short.Parse(x));
-                maxPath = p_lstPaths.Max((string x) => short.Parse(x));
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                minPath = p_lstPaths.Min(x => short.Parse(x));
+                maxPath = p_lstPaths.Max(x => short.Parse(x));
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // The first Dictionary<short, string> in p_lstTools is taken as the program-line
                 // data. GetLineNumbersForPaths and GetOptionalStopsForPaths look up the same type,
                 // so whichever such dictionary is found first serves all three.
-                Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
+                Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) as Dictionary<short, string>;
                 if (lineInfo == null)
                 {
                     lineInfo = m_broker.ReadProgramFirstLineFromPaths(minPath, maxPath, focusWrapper);
                 }
                 // Like the status lookups, a line dictionary taken from p_lstTools is passed
                 // through without regard to p_lstPaths.
-                dictReturn = lineInfo.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
+                dictReturn = lineInfo.ToDictionary(x => x.Key.ToString(), y => y.Value);
             }
             catch (Exception ex)
             {
@@ -179,11 +179,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 // If a Dictionary<short, string> is present, its values are treated as raw
                 // current-block text and are not read from the controller again.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
+                if (!(p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
                 {
                     lineInfo = new Dictionary<short, string>();
                     foreach (string sPath in p_lstPaths)
@@ -210,7 +210,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // GetLineNumberFromCurrentBlock. If that throws for any entry, every path is
                 // reported as unknown.
                 dictReturn = (from x in lineInfo
-                              select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> x) => x.Value);
+                              select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary(x => x.Key.ToString(), x => x.Value);
             }
             catch (Exception ex)
             {
@@ -229,7 +229,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -270,7 +270,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -280,7 +280,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         // This is looked up again for each path and may be null. No SetPath call
                         // is made here, so getOptionalStopForPath is given the path number and the
                         // wrapper.
-                        Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
+                        Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) as Dictionary<short, string>;
                         // short.Parse is inside the per-path try, so one non-numeric path is
                         // reported as unknown and logged on its own.
                         value = getOptionalStopForPath(short.Parse(sPath), lineInfo, focusWrapper);
@@ -314,7 +314,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -348,7 +348,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         {
             // Only the exact value "1" maps to "Stopped". The unknown value and any other text map
             // to "Not Stopped", so a failed read cannot be told apart from a running path here.
-            return GetOptionalStopsForPaths(p_lstTools, p_lstPaths, p_version).ToDictionary((KeyValuePair<string, string> x) => x.Key, (KeyValuePair<string, string> x) => (x.Value == "1") ? "Stopped" : "Not Stopped");
+            return GetOptionalStopsForPaths(p_lstTools, p_lstPaths, p_version).ToDictionary(x => x.Key, x => (x.Value == "1") ? "Stopped" : "Not Stopped");
         }
 
         public Dictionary<string, string> GetRapidOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
@@ -356,7 +356,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -395,7 +395,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -438,7 +438,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 dictReturn = new Dictionary<string, string>();
                 foreach (string sPath in p_lstPaths)
                 {
@@ -479,10 +479,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // This is the same status dictionary that the estop lookup uses, so one cached
                 // read can serve both values.
-                Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
+                Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
                 dictReturn = new Dictionary<string, string>();
                 if (dicStatusInfo == null)
                 {
@@ -523,7 +523,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 }
                 // RunState must be present for every entry; a missing key turns the whole result
                 // into unknown values.
-                dictReturn = dicStatusInfo.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
+                dictReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.RunState]);
             }
             catch (Exception ex)
             {
