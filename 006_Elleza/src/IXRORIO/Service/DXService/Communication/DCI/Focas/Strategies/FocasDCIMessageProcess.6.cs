@@ -162,7 +162,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 // This fallback fills every number from minPath to maxPath, not only the requested paths.
                 // For paths "1" and "3" it also adds path 2, and if minPath is greater than maxPath it
                 // adds nothing.
-                for (short nPath = minPath; nPath <= maxPath; nPath = (short)(nPath + 1))
+                for (short nPath = minPath; nPath <= maxPath; nPath++)
                 {
                     dictReturn.Add(nPath.ToString(), Constants.UNKNOWN_VALUE);
                 }
