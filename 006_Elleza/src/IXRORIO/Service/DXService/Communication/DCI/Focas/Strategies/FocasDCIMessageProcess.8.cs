@@ -337,15 +337,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         private ADCIMessage processPositionsForWrapper(PositionsRequest p_request, IFocusWrapper p_wrapper, string p_version)
         {
             List<PositionsPath> paths = new List<PositionsPath>();
-            AxisPositionsFactory axisposfac = new AxisPositionsFactory(p_version);
-            PositionDataFactory posdatafac = new PositionDataFactory(p_version);
-            PositionsResponseFactory fact = new PositionsResponseFactory(p_version);
-            var p = new PositionsPathFactory(p_version);
+            AxisPositionsFactory axisPositionsFactory = new AxisPositionsFactory(p_version);
+            PositionDataFactory positionDataFactory = new PositionDataFactory(p_version);
+            PositionsResponseFactory positionsResponseFactory = new PositionsResponseFactory(p_version);
+            var positionsPathFactory = new PositionsPathFactory(p_version);
 
             // Requests from protocol version 1.1 carry an associated id and client id. For older
             // requests the cast yields null and both ids are passed as null.
             var req = (p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties);
-            var response = fact.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, req?.AssociatedId, req?.ClientId);
+            var response = positionsResponseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, req?.AssociatedId, req?.ClientId);
             // The response keeps a reference to this list, so paths added below appear in the
             // returned message without assigning it again.
             response.Paths = paths;
@@ -354,11 +354,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
             // The placeholders are built once per request and shared by every failed axis and path
             // in this response.
-            PositionData unknownPathData = posdatafac.Create();
+            PositionData unknownPathData = positionDataFactory.Create();
             unknownPathData.Name = Constants.UNKNOWN_VALUE;
             unknownPathData.Unit = Constants.UNKNOWN_VALUE;
             unknownPathData.Value = Constants.UNKNOWN_VALUE;
-            AxisPositions unknownAxisData = axisposfac.Create(Constants.UNKNOWN_VALUE, new List<PositionData> { unknownPathData });
+            AxisPositions unknownAxisData = axisPositionsFactory.Create(Constants.UNKNOWN_VALUE, new List<PositionData> { unknownPathData });
             List<AxisPositions> unknownPath = new List<AxisPositions> { unknownAxisData };
 
             try
@@ -403,11 +403,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     // keeps the digits exact in the string sent out.
                                     decimal abs = focasAbsPos.Data / (decimal)Math.Pow(10.0, focasAbsPos.Decimal);
                                     decimal machine = focasMachPos.Data / (decimal)Math.Pow(10.0, focasMachPos.Decimal);
-                                    axisData = axisposfac.Create();
+                                    axisData = axisPositionsFactory.Create();
                                     axisData.Axis = axisNames.ToList()[axisIndex].Value.ToString();
                                     axisData.PositionsData = new List<PositionData> {
-                                        posdatafac.Create("Absolute" ,abs.ToString(), focasAbsPos.Unit.ToString()) ,
-                                        posdatafac.Create("Machine", machine.ToString(), focasMachPos.Unit.ToString())
+                                        positionDataFactory.Create("Absolute" ,abs.ToString(), focasAbsPos.Unit.ToString()) ,
+                                        positionDataFactory.Create("Machine", machine.ToString(), focasMachPos.Unit.ToString())
                                     };
                                 }
                                 catch (Exception ex)
@@ -427,7 +427,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                             axisdata = unknownPath;
                             DXLogger.Equipment(string.Format("Error returning axis positions for path \"{0}\": {1}.", pathShort, ex.Message), m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
                         }
-                        paths.Add(p.Create(axisdata, pathShort.ToString()));
+                        paths.Add(positionsPathFactory.Create(axisdata, pathShort.ToString()));
                     }
                 }
             }
@@ -435,7 +435,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
             {
                 // Paths that already succeeded stay in the list, and one extra unknown path is
                 // appended after them.
-                paths.Add(p.Create(unknownPath, Constants.UNKNOWN_VALUE));
+                paths.Add(positionsPathFactory.Create(unknownPath, Constants.UNKNOWN_VALUE));
                 DXLogger.Equipment("Error returning axis positions: " + e.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid); 
             }
 
