@@ -229,8 +229,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 			List<CNCProgramPath> paths = new List<CNCProgramPath>();
-			var i = new CNCProgramResponseFactory(p_version);
-			ADCIMessage msgResponse = i.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			var responseFactory = new CNCProgramResponseFactory(p_version);
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg?.AssociatedId, msg?.ClientId);
 			CNCProgramResponse r = msgResponse as CNCProgramResponse;
 			// The response holds this list by reference, so paths added later in the method,
@@ -239,7 +239,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			r.OriginMessageId = p_request.MessageId;
 			r.RemoteEndpoint = p_request.RemoteEndpoint;
             
-			var f = new CNCProgramPathFactory(p_version);
+			var pathFactory = new CNCProgramPathFactory(p_version);
             try
             {
                 var pname = p_request.ProgramIdentifier?.Trim();
@@ -278,7 +278,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                     if (program != null)
 					{
 						// The program text is sent as UTF-8 bytes.
-						paths.Add(f.Create(path, spname, Encoding.UTF8.GetBytes(program.ToString())));
+						paths.Add(pathFactory.Create(path, spname, Encoding.UTF8.GetBytes(program.ToString())));
 					}
 				}
             }
@@ -295,7 +295,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					// lists no paths.
 					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
 					{
-						paths.Add(f.Create(pathName, p_request.ProgramIdentifier, null));
+						paths.Add(pathFactory.Create(pathName, p_request.ProgramIdentifier, null));
 					}
 				}
 				DXLogger.Equipment("Error returning CNC program: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
@@ -309,15 +309,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 
 			List<CNCProgramPath> paths = new List<CNCProgramPath>();
-			var i = new CNCProgramNumberResponseFactory(p_version);
-			ADCIMessage msgResponse = i.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			var responseFactory = new CNCProgramNumberResponseFactory(p_version);
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg?.AssociatedId, msg?.ClientId);
             CNCProgramNumberResponse r = msgResponse as CNCProgramNumberResponse;
             r.Paths = paths;
             r.OriginMessageId = p_request.MessageId;
             r.RemoteEndpoint = p_request.RemoteEndpoint;
 
-            var f = new CNCProgramPathFactory(p_version);
+            var pathFactory = new CNCProgramPathFactory(p_version);
             try
             {
                 var pathNames = ((ADCIRequestMessage)p_request).Paths != null ? ((ADCIRequestMessage)p_request).Paths.ToList() : new List<string>();
@@ -342,7 +342,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					// Only the program name is returned; the content is an empty byte array. A
 					// path missing from programNames makes this lookup throw.
 					var program = programNames[path];
-					paths.Add(f.Create(path, program, Encoding.UTF8.GetBytes("")));
+					paths.Add(pathFactory.Create(path, program, Encoding.UTF8.GetBytes("")));
 				}
             }
             catch (Exception ex)
@@ -356,7 +356,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
 					{
-						paths.Add(f.Create(pathName, "", null));
+						paths.Add(pathFactory.Create(pathName, "", null));
 					}
 				}
 				DXLogger.Equipment("Error returning CNC program number: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
@@ -422,12 +422,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessPositions(PositionsRequest p_request, string p_version)
 		{
 			List<PositionsPath> paths = new List<PositionsPath>();
-			var w = new AxisPositionsFactory(p_version);
-			var x = new PositionDataFactory(p_version);
-			var g = new PositionsPathFactory(p_version);
-			var f = new PositionsResponseFactory(p_version);
+			var axisPositionsFactory = new AxisPositionsFactory(p_version);
+			var positionDataFactory = new PositionDataFactory(p_version);
+			var pathFactory = new PositionsPathFactory(p_version);
+			var responseFactory = new PositionsResponseFactory(p_version);
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
-			ADCIMessage msgResponse = f.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg?.AssociatedId, msg?.ClientId);
 			PositionsResponse messageResponse = msgResponse as PositionsResponse;
 			messageResponse.OriginMessageId = p_request.MessageId;
@@ -448,10 +448,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				}
 				else
 				{
-					AxisPositions axisPosition = w.Create();
+					AxisPositions axisPosition = axisPositionsFactory.Create();
 					axisPosition.Axis = Constants.UNKNOWN_VALUE;
 
-					PositionData positionData = x.Create();
+					PositionData positionData = positionDataFactory.Create();
 					positionData.Name = Constants.UNKNOWN_VALUE;
 					positionData.Unit = Constants.UNKNOWN_VALUE;
 					positionData.Value = Constants.UNKNOWN_VALUE;
@@ -465,7 +465,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					};
 					// The fallback is a single unknown-value path containing one unknown axis, not
 					// one entry per requested path.
-					PositionsPath item2 = g.Create(list3, Constants.UNKNOWN_VALUE);
+					PositionsPath item2 = pathFactory.Create(list3, Constants.UNKNOWN_VALUE);
 					paths = new List<PositionsPath>
 					{
 						item2
@@ -495,8 +495,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessSystemInfo(SystemInfoRequest p_request, string p_version)
 		{
 			List<PathInfo> paths = new List<PathInfo>();
-			var f13 = new PathInfoFactory(p_version);
-			var f12 = new SystemInfoResponseFactory(p_version);
+			var pathInfoFactory = new PathInfoFactory(p_version);
+			var responseFactory = new SystemInfoResponseFactory(p_version);
 			var f14 = new ErrorFactory(p_version);
 			ADCIMessage response = null;
 			SystemInfoResponse messageResponse = null ;
@@ -517,7 +517,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				Dictionary<string, string> dictSerialNo = JsonConvert.DeserializeObject<Dictionary<string, string>>(vals[sKey].ToString());
 
 				var pathNames = dictDisplayPathNames.Keys.ToList();
-				response = f12.Create(
+				response = responseFactory.Create(
 					p_request.MachineID,
 					p_request.MachineName,
 					dictProgramNamesRaw.Values.FirstOrDefault(),
@@ -537,7 +537,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					// The serial number must fit a short; text that does not parse leaves 0. A
 					// path missing from the serial map throws.
 					short.TryParse(dictSerialNo[pathName], out serial);
-					paths.Add(f13.Create(pathName, serial, visiblePaths));
+					paths.Add(pathInfoFactory.Create(pathName, serial, visiblePaths));
 				}
 			}
 			catch (Exception ex)
@@ -553,13 +553,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					// path plus unknown model and type are added to it.
 					if (messageResponse == null)
 					{
-						response = f12.Create(p_request.MachineID, p_request.MachineName, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, "Okuma");
+						response = responseFactory.Create(p_request.MachineID, p_request.MachineName, Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, "Okuma");
 						messageResponse = response as SystemInfoResponse;
 						messageResponse.OriginMessageId = p_request.MessageId;
 						messageResponse.RemoteEndpoint = p_request.RemoteEndpoint;
 						messageResponse.PathInfo = paths;
 					}
-					paths.Add(f13.Create(Constants.UNKNOWN_VALUE, 0, new List<string>
+					paths.Add(pathInfoFactory.Create(Constants.UNKNOWN_VALUE, 0, new List<string>
                     {
                         Constants.UNKNOWN_VALUE
                     }));
@@ -574,9 +574,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessSystemVariables(SystemVariableRequest p_request, string p_version)
 		{
 			List<SystemVariablePath> paths = new List<SystemVariablePath>();
-			var f2 = new SystemVariablePathFactory(p_version);
-			var f1 = new SystemVariableResponseFactory(p_version);
-			ADCIMessage messageResponse = f1.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
+			var pathFactory = new SystemVariablePathFactory(p_version);
+			var responseFactory = new SystemVariableResponseFactory(p_version);
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
 			SystemVariableResponse messageResponse2 = messageResponse as SystemVariableResponse;
 			messageResponse2.OriginMessageId = p_request.MessageId;
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
@@ -612,7 +612,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								dictVal.Add(variable, val);
 							}
 						}
-						paths.Add(f2.Create(pathName, dictVal));
+						paths.Add(pathFactory.Create(pathName, dictVal));
 					}
 				}
 				messageResponse2.Paths = paths;
@@ -626,7 +626,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				}
 				else
 				{
-					paths.Add(f2.Create(Constants.UNKNOWN_VALUE, new Dictionary<string, string>
+					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, new Dictionary<string, string>
                     {
                         {
                             Constants.UNKNOWN_VALUE,
@@ -642,15 +642,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessToolOffsets(ToolOffsetsRequest p_request, string p_version)
 		{
 			List<ToolOffsetPath> paths = new List<ToolOffsetPath>();
-			var f8 = new OffsetMeasurementFactory(p_version);
-			var f5 = new OffsetTypeFactory(p_version);
-			var f6 = new ToolOffsetFactory(p_version);
-			var f7 = new ToolOffsetPathFactory(p_version);
-			var f4 = new ToolOffsetsResponseFactory(p_version);
+			var measurementFactory = new OffsetMeasurementFactory(p_version);
+			var offsetTypeFactory = new OffsetTypeFactory(p_version);
+			var toolOffsetFactory = new ToolOffsetFactory(p_version);
+			var pathFactory = new ToolOffsetPathFactory(p_version);
+			var responseFactory = new ToolOffsetsResponseFactory(p_version);
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg1_1 = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 			Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest msg1_3 = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest;
-			ADCIMessage messageResponse = f4.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg1_1?.AssociatedId, msg1_1?.ClientId);
 			ToolOffsetsResponse messageResponse2 = messageResponse as ToolOffsetsResponse;
 			messageResponse2.Paths = paths;
@@ -658,15 +658,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
 			List<OffsetMeasurement> measurements = new List<OffsetMeasurement>
 			{
-				f8.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, 0.0m)
+				measurementFactory.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, 0.0m)
 			};
 			List<OffsetType> series = new List<OffsetType>
 			{
-				f5.Create(measurements, Constants.UNKNOWN_VALUE)
+				offsetTypeFactory.Create(measurements, Constants.UNKNOWN_VALUE)
 			};
 			List<ToolOffset> toolOffset = new List<ToolOffset>
 			{
-				f6.Create(0, series)
+				toolOffsetFactory.Create(0, series)
 			};
 			try
 			{
@@ -712,10 +712,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 									OffsetMeasurement measurement;
 									decimal testVal;
 									// Values that do not parse as decimal are sent as 0.
-									measurement = f8.Create(val.Key, dUnit, decimal.TryParse(val.Value, out testVal) ? testVal : 0.0m);
+									measurement = measurementFactory.Create(val.Key, dUnit, decimal.TryParse(val.Value, out testVal) ? testVal : 0.0m);
 									measures.Add(measurement);
 								}
-								toolData.Add(f5.Create(measures, offsetValueName));
+								toolData.Add(offsetTypeFactory.Create(measures, offsetValueName));
 								// The offset types are re-sorted after each add, so the list stays
 								// ordered by type name.
 								toolData = toolData.OrderBy(x => x.Type).ToList();
@@ -723,7 +723,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 							// Tools whose offset types all lack measurements are skipped.
 							if (toolData.Any(x => x.Measurements.Any()))
 							{
-								allToolOffsetValues.Add(f6.Create((int.Parse(toolIndexOffset)), toolData));
+								allToolOffsetValues.Add(toolOffsetFactory.Create((int.Parse(toolIndexOffset)), toolData));
 							}
 						}
 						allToolOffsetValues = allToolOffsetValues.OrderBy(x => x.Offset).ToList();
@@ -745,7 +745,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						}
 						DXLogger.Equipment("Error returning tool offsets for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
-					paths.Add(f7.Create(pathName, allToolOffsetValues));
+					paths.Add(pathFactory.Create(pathName, allToolOffsetValues));
 				}
 			}
 			catch (Exception ex)
@@ -753,7 +753,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				ADCIMessage msg2 = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, ex);
 				if (msg2 == null)
 				{
-					paths.Add(f7.Create(Constants.UNKNOWN_VALUE, toolOffset));
+					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, toolOffset));
 				}
 				else
 				{
@@ -767,9 +767,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessVariables(Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableRequest p_request, string p_version)
 		{
 			List<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath> paths = new List<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath>();
-			var f2 = new VariablePathFactory(p_version);
-			var f1 = new VariableResponseFactory(p_version);
-			ADCIMessage messageResponse = f1.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
+			var pathFactory = new VariablePathFactory(p_version);
+			var responseFactory = new VariableResponseFactory(p_version);
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse messageResponse2 = messageResponse as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse;
 			messageResponse2.OriginMessageId = p_request.MessageId;
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
@@ -800,7 +800,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 								dictVal.Add(variable, val);
 							}
 						}
-						paths.Add(f2.Create(pathName, dictVal));
+						paths.Add(pathFactory.Create(pathName, dictVal));
 					}
 				}
 				messageResponse2.Paths = paths;
@@ -814,7 +814,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				}
 				else
 				{
-					paths.Add(f2.Create(Constants.UNKNOWN_VALUE, new Dictionary<string, string>
+					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, new Dictionary<string, string>
                     {
                         {
                             Constants.UNKNOWN_VALUE,
@@ -830,14 +830,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		public ADCIMessage ProcessWorkOffsets(WorkOffsetsRequest p_request, string p_version)
 		{
 			List<WorkOffsetPath> paths = new List<WorkOffsetPath>();
-			var f8 = new OffsetMeasurementFactory(p_version);
-			var f5 = new OffsetSpindleFactory(p_version);
-			var f6 = new WorkOffsetFactory(p_version);
-			var f7 = new WorkOffsetPathFactory(p_version);
-			var f4 = new WorkOffsetsResponseFactory(p_version);
+			var measurementFactory = new OffsetMeasurementFactory(p_version);
+			var offsetSpindleFactory = new OffsetSpindleFactory(p_version);
+			var workOffsetFactory = new WorkOffsetFactory(p_version);
+			var pathFactory = new WorkOffsetPathFactory(p_version);
+			var responseFactory = new WorkOffsetsResponseFactory(p_version);
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg1_1 = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 			Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest msg1_3 = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest;
-			ADCIMessage messageResponse = f4.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg1_1?.AssociatedId, msg1_1?.ClientId);
 			WorkOffsetsResponse messageResponse2 = messageResponse as WorkOffsetsResponse;
 			messageResponse2.Paths = paths;
@@ -845,9 +845,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
 			List<WorkOffset> list = new List<WorkOffset>
 			{
-				f6.Create(Constants.UNKNOWN_VALUE, new List<OffsetMeasurement>
+				workOffsetFactory.Create(Constants.UNKNOWN_VALUE, new List<OffsetMeasurement>
 				{
-					f8.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, 0.0m)
+					measurementFactory.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE, 0.0m)
 				})
 			};
 			try
@@ -897,16 +897,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 												// exponent form such as "1E-05" makes decimal.Parse
 												// throw and the path falls back to the unknown
 												// offset.
-												measures.Add(f8.Create(name1, dUnit, decimal.Parse(_new)));
+												measures.Add(measurementFactory.Create(name1, dUnit, decimal.Parse(_new)));
 											}
 											// Measurements are ordered by mapped axis name. For
 											// example, XA and ZB become X and Z.
 											measures = measures.OrderBy(x => x.Name).ToList();
 										}
-										offsetSpindles.Add(f5.Create(index, measures));
+										offsetSpindles.Add(offsetSpindleFactory.Create(index, measures));
 									}
 								}
-								WorkOffset item = f6.Create(allWorkOffsetVals.Key.ToString(), offsetSpindles);
+								WorkOffset item = workOffsetFactory.Create(allWorkOffsetVals.Key.ToString(), offsetSpindles);
 								list2.Add(item);
 							}
 						}
@@ -924,7 +924,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						}
 						DXLogger.Equipment("Error returning work offsets for path \"" + text + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
-					paths.Add(f7.Create(text, list2));
+					paths.Add(pathFactory.Create(text, list2));
 				}
 			}
 			catch (Exception ex)
@@ -932,7 +932,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				ADCIMessage msg2 = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, ex);
 				if (msg2 == null)
 				{
-					paths.Add(f7.Create(Constants.UNKNOWN_VALUE, list));
+					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, list));
 				}
 				else
 				{
@@ -1189,13 +1189,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			}
 			catch (Exception ex)
 			{
-				AlarmFactory f15 = new AlarmFactory(p_version);
+				AlarmFactory alarmFactory = new AlarmFactory(p_version);
 				values = new Dictionary<string, List<Alarm>>();
 				foreach (string pathName in p_lstPaths)
 				{
 					values.Add(pathName, new List<Alarm>
 						{
-							f15.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE)
+							alarmFactory.Create(Constants.UNKNOWN_VALUE, Constants.UNKNOWN_VALUE)
 						});
 				}
 				DXLogger.Equipment("Error returning active alarms: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
@@ -1222,9 +1222,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 		public Dictionary<string, List<AxisPositions>> GetAxisPositionsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
 		{
-			AxisPositionsFactory f15 = new AxisPositionsFactory(p_version);
+			AxisPositionsFactory axisPositionsFactory = new AxisPositionsFactory(p_version);
 			Dictionary<string, List<AxisPositions>> values;
-			AxisPositions axisPosition = f15.Create();
+			AxisPositions axisPosition = axisPositionsFactory.Create();
 			axisPosition.Axis = Constants.UNKNOWN_VALUE;
 			List<AxisPositions> item = new List<AxisPositions>
 			{
@@ -1608,9 +1608,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 		{
 			List<PositionsPath> list = new List<PositionsPath>();
 
-			var f15 = new AxisPositionsFactory(p_version);
-			var f = new PositionDataFactory(p_version);
-			var f16 = new PositionsPathFactory(p_version);
+			var axisPositionsFactory = new AxisPositionsFactory(p_version);
+			var positionDataFactory = new PositionDataFactory(p_version);
+			var pathFactory = new PositionsPathFactory(p_version);
 
 			var mKeyD = OkumaDataItem.DISPLAY_COORDINATE_VALUES.ToString();
 			var mKeyM = OkumaDataItem.MACHINE_COORDINATE_VALUES.ToString();
@@ -1638,7 +1638,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				List<AxisPositions> axesLst = new List<AxisPositions>();
 				// The path entry is added before its axes are filled. It holds the axesLst
 				// reference, so axes added later in this loop still appear in the result.
-				list.Add(f16.Create(axesLst, pathName));
+				list.Add(pathFactory.Create(axesLst, pathName));
 
 				// Current axis positions are in different data items, do not overwrite if null
 				var axes = displayValues[pathName].Select(x => new OkumaAxis()
@@ -1682,13 +1682,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						{
 
 							if (!string.IsNullOrEmpty(machinePosition))
-								posList.Add(f.Create("Machine", machinePosition, dUnit));
+								posList.Add(positionDataFactory.Create("Machine", machinePosition, dUnit));
 							if (!string.IsNullOrEmpty(absPosition))
-								posList.Add(f.Create("Absolute", absPosition, dUnit));
+								posList.Add(positionDataFactory.Create("Absolute", absPosition, dUnit));
 
 							// The difference value goes in separately as the offset and may be
 							// null when the controller has no entry for this axis.
-							axesLst.Add(f15.Create(axis.Name, posList, offsetPosition, axis.Mode));
+							axesLst.Add(axisPositionsFactory.Create(axis.Name, posList, offsetPosition, axis.Mode));
 						}
 					}
 				}
