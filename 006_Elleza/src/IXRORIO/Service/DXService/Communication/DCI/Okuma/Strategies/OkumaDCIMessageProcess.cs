@@ -232,12 +232,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			var responseFactory = new CNCProgramResponseFactory(p_version);
 			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg?.AssociatedId, msg?.ClientId);
-			CNCProgramResponse r = msgResponse as CNCProgramResponse;
+			CNCProgramResponse programResponse = msgResponse as CNCProgramResponse;
 			// The response holds this list by reference, so paths added later in the method,
 			// including in the error branch, still reach the client.
-			r.Paths = paths;
-			r.OriginMessageId = p_request.MessageId;
-			r.RemoteEndpoint = p_request.RemoteEndpoint;
+			programResponse.Paths = paths;
+			programResponse.OriginMessageId = p_request.MessageId;
+			programResponse.RemoteEndpoint = p_request.RemoteEndpoint;
             
 			var pathFactory = new CNCProgramPathFactory(p_version);
             try
@@ -312,10 +312,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			var responseFactory = new CNCProgramNumberResponseFactory(p_version);
 			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
 				msg?.AssociatedId, msg?.ClientId);
-            CNCProgramNumberResponse r = msgResponse as CNCProgramNumberResponse;
-            r.Paths = paths;
-            r.OriginMessageId = p_request.MessageId;
-            r.RemoteEndpoint = p_request.RemoteEndpoint;
+            CNCProgramNumberResponse programNumberResponse = msgResponse as CNCProgramNumberResponse;
+            programNumberResponse.Paths = paths;
+            programNumberResponse.OriginMessageId = p_request.MessageId;
+            programNumberResponse.RemoteEndpoint = p_request.RemoteEndpoint;
 
             var pathFactory = new CNCProgramPathFactory(p_version);
             try
