@@ -459,16 +459,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 					{
 						positionData
 					};
-					List<AxisPositions> list3 = new List<AxisPositions>
+					List<AxisPositions> unknownAxes = new List<AxisPositions>
 					{
 						axisPosition
 					};
 					// The fallback is a single unknown-value path containing one unknown axis, not
 					// one entry per requested path.
-					PositionsPath item2 = pathFactory.Create(list3, Constants.UNKNOWN_VALUE);
+					PositionsPath unknownPath = pathFactory.Create(unknownAxes, Constants.UNKNOWN_VALUE);
 					paths = new List<PositionsPath>
 					{
-						item2
+						unknownPath
 					};
 				}
 				DXLogger.Equipment("Error returning axis positions: " + ex.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
