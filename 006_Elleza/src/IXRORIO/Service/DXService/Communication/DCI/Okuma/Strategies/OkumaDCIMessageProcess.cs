@@ -843,7 +843,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			messageResponse2.Paths = paths;
 			messageResponse2.OriginMessageId = p_request.MessageId;
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
-			List<WorkOffset> list = new List<WorkOffset>
+			List<WorkOffset> unknownWorkOffsets = new List<WorkOffset>
 			{
 				workOffsetFactory.Create(Constants.UNKNOWN_VALUE, new List<OffsetMeasurement>
 				{
@@ -859,12 +859,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				var allWorkOffsets = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<int, Dictionary<int, Dictionary<string, double>>>>>(vals[wKey].ToString());
 
                 var pathNames = GetPathNames(new List<object>() { ((ADCIRequestMessage)p_request).Paths, allWorkOffsets.Keys.ToList() });
-                foreach (string text in pathNames)
+                foreach (string pathName in pathNames)
 				{
 					var dUnit = getDataUnit(0);
 
-					var mvals = allWorkOffsets[text];
-					List<WorkOffset> list2 = new List<WorkOffset>();
+					var mvals = allWorkOffsets[pathName];
+					List<WorkOffset> workOffsets = new List<WorkOffset>();
 					try
 					{
 						// A path with no offsets yields an empty offset list, not the unknown
@@ -907,7 +907,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 									}
 								}
 								WorkOffset item = workOffsetFactory.Create(allWorkOffsetVals.Key.ToString(), offsetSpindles);
-								list2.Add(item);
+								workOffsets.Add(item);
 							}
 						}
 					}
@@ -916,15 +916,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 						ADCIMessage msg2 = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, ex);
 						if (msg2 == null)
 						{
-							list2 = list;
+							workOffsets = unknownWorkOffsets;
 						}
 						else
 						{
 							messageResponse = msg2;
 						}
-						DXLogger.Equipment("Error returning work offsets for path \"" + text + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
+						DXLogger.Equipment("Error returning work offsets for path \"" + pathName + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
 					}
-					paths.Add(pathFactory.Create(text, list2));
+					paths.Add(pathFactory.Create(pathName, workOffsets));
 				}
 			}
 			catch (Exception ex)
@@ -932,7 +932,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				ADCIMessage msg2 = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, ex);
 				if (msg2 == null)
 				{
-					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, list));
+					paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, unknownWorkOffsets));
 				}
 				else
 				{
