@@ -497,7 +497,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			List<PathInfo> paths = new List<PathInfo>();
 			var pathInfoFactory = new PathInfoFactory(p_version);
 			var responseFactory = new SystemInfoResponseFactory(p_version);
-			var f14 = new ErrorFactory(p_version);
 			ADCIMessage response = null;
 			SystemInfoResponse messageResponse = null ;
 			try
