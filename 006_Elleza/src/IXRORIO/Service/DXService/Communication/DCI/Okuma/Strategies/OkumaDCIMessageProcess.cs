@@ -230,7 +230,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 			List<CNCProgramPath> paths = new List<CNCProgramPath>();
 			var responseFactory = new CNCProgramResponseFactory(p_version);
-			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
 				msg?.AssociatedId, msg?.ClientId);
 			CNCProgramResponse programResponse = msgResponse as CNCProgramResponse;
 			// The response holds this list by reference, so paths added later in the method,
@@ -243,7 +243,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
             try
             {
                 var pname = p_request.ProgramIdentifier?.Trim();
-                var pathNames = ((ADCIRequestMessage)p_request).Paths != null ? ((ADCIRequestMessage)p_request).Paths.ToList() : new List<string>();
+                var pathNames = p_request.Paths != null ? p_request.Paths.ToList() : new List<string>();
                 Dictionary<string, string> programNames = new Dictionary<string, string>();
 
                 if (pathNames.Count == 0)
@@ -293,7 +293,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				{
 					// The fallback lists each requested path with null content. A null Paths
 					// lists no paths.
-					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
+					foreach (string pathName in p_request?.Paths ?? Enumerable.Empty<string>())
 					{
 						paths.Add(pathFactory.Create(pathName, p_request.ProgramIdentifier, null));
 					}
@@ -310,7 +310,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 			List<CNCProgramPath> paths = new List<CNCProgramPath>();
 			var responseFactory = new CNCProgramNumberResponseFactory(p_version);
-			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
 				msg?.AssociatedId, msg?.ClientId);
             CNCProgramNumberResponse programNumberResponse = msgResponse as CNCProgramNumberResponse;
             programNumberResponse.Paths = paths;
@@ -320,7 +320,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
             var pathFactory = new CNCProgramPathFactory(p_version);
             try
             {
-                var pathNames = ((ADCIRequestMessage)p_request).Paths != null ? ((ADCIRequestMessage)p_request).Paths.ToList() : new List<string>();
+                var pathNames = p_request.Paths != null ? p_request.Paths.ToList() : new List<string>();
                 Dictionary<string, string> programNames = new Dictionary<string, string>();
 
                 if (pathNames.Count == 0)
@@ -354,7 +354,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				}
 				else
 				{
-					foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths ?? Enumerable.Empty<string>())
+					foreach (string pathName in p_request?.Paths ?? Enumerable.Empty<string>())
 					{
 						paths.Add(pathFactory.Create(pathName, "", null));
 					}
@@ -427,7 +427,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			var pathFactory = new PositionsPathFactory(p_version);
 			var responseFactory = new PositionsResponseFactory(p_version);
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
-			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage msgResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
 				msg?.AssociatedId, msg?.ClientId);
 			PositionsResponse messageResponse = msgResponse as PositionsResponse;
 			messageResponse.OriginMessageId = p_request.MessageId;
@@ -437,7 +437,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			{
 				// Passing null for the snapshot makes getAxisPositions fetch the coordinate items
 				// itself.
-				paths = getAxisPositions(null, ((ADCIRequestMessage)p_request)?.Paths?.ToList(), p_version);
+				paths = getAxisPositions(null, p_request?.Paths?.ToList(), p_version);
 			}
 			catch (Exception ex)
 			{
@@ -575,7 +575,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			List<SystemVariablePath> paths = new List<SystemVariablePath>();
 			var pathFactory = new SystemVariablePathFactory(p_version);
 			var responseFactory = new SystemVariableResponseFactory(p_version);
-			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, "", "");
 			SystemVariableResponse messageResponse2 = messageResponse as SystemVariableResponse;
 			messageResponse2.OriginMessageId = p_request.MessageId;
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
@@ -589,7 +589,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
                 // Only the paths named in the request are read. A null Paths throws and ends in
                 // the error branch, and a path missing from the controller data throws
                 // KeyNotFoundException.
-                foreach (string pathName in ((ADCIRequestMessage)p_request)?.Paths)
+                foreach (string pathName in p_request?.Paths)
 				{
 					List<string> dict = allMacroVars[pathName];
 					// With no variables requested, no path entry is added at all, so the response
@@ -649,7 +649,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg1_1 = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 
 			Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest msg1_3 = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.ToolOffsetsRequest;
-			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
 				msg1_1?.AssociatedId, msg1_1?.ClientId);
 			ToolOffsetsResponse messageResponse2 = messageResponse as ToolOffsetsResponse;
 			messageResponse2.Paths = paths;
@@ -675,7 +675,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 				Dictionary<string, Dictionary<int, Dictionary<string, Dictionary<string, string>>>> allToolData = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<int, Dictionary<string, Dictionary<string, string>>>>>(vals[tKey].ToString());
 				// An empty request path list returns all paths in the tool data.
-				var pathNames = GetPathNames(new List<object>() { ((ADCIRequestMessage)p_request).Paths, allToolData.Keys.ToList() });
+				var pathNames = GetPathNames(new List<object>() { p_request.Paths, allToolData.Keys.ToList() });
 				foreach (string pathName in pathNames)
 				{
 					var dUnit = getDataUnit(0);
@@ -768,7 +768,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			List<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath> paths = new List<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.Path.VariablePath>();
 			var pathFactory = new VariablePathFactory(p_version);
 			var responseFactory = new VariableResponseFactory(p_version);
-			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths, "", "");
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths, "", "");
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse messageResponse2 = messageResponse as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse;
 			messageResponse2.OriginMessageId = p_request.MessageId;
 			messageResponse2.RemoteEndpoint = p_request.RemoteEndpoint;
@@ -781,7 +781,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 				Dictionary<string, List<string>> allMacroVars = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(vals[mKey].ToString());
 				// Unlike system variables, an empty or null path list here means every path the
 				// controller reports.
-				var pathNames = GetPathNames(new List<object>() { ((ADCIRequestMessage)p_request)?.Paths, allMacroVars.Keys.ToList() });
+				var pathNames = GetPathNames(new List<object>() { p_request?.Paths, allMacroVars.Keys.ToList() });
 				foreach (string pathName in pathNames)
 				{
 					List<string> dict = allMacroVars[pathName];
@@ -836,7 +836,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			var responseFactory = new WorkOffsetsResponseFactory(p_version);
 			Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties msg1_1 = p_request as Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.IDCIMessageProperties;
 			Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest msg1_3 = p_request as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.WorkOffsetsRequest;
-			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, ((ADCIRequestMessage)p_request).Paths,
+			ADCIMessage messageResponse = responseFactory.Create(p_request.MachineID, p_request.MachineName, p_request.Paths,
 				msg1_1?.AssociatedId, msg1_1?.ClientId);
 			WorkOffsetsResponse messageResponse2 = messageResponse as WorkOffsetsResponse;
 			messageResponse2.Paths = paths;
@@ -857,7 +857,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 
 				var allWorkOffsets = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<int, Dictionary<int, Dictionary<string, double>>>>>(vals[wKey].ToString());
 
-                var pathNames = GetPathNames(new List<object>() { ((ADCIRequestMessage)p_request).Paths, allWorkOffsets.Keys.ToList() });
+                var pathNames = GetPathNames(new List<object>() { p_request.Paths, allWorkOffsets.Keys.ToList() });
                 foreach (string pathName in pathNames)
 				{
 					var dUnit = getDataUnit(0);
