@@ -346,11 +346,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			foreach (IDCIMessageProcess process in processes)
 			{
 				// An empty or missing path list is passed as null to the getters.
-				List<string> paths2 = ((p_subscription?.Paths?.Count() > 0) ? p_subscription.Paths.ToList() : null);
+				List<string> subscribedPaths = ((p_subscription?.Paths?.Count() > 0) ? p_subscription.Paths.ToList() : null);
 				Dictionary<string, DiscreteData> discreteData = null;
 				try
 				{
-					discreteData = process.GetSubscribedDiscreteData(p_subscription, paths2, p_version);
+					discreteData = process.GetSubscribedDiscreteData(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex)
 				{
@@ -376,7 +376,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				Dictionary<string, Dictionary<string, string>> macroVariables2 = null;
 				try
 				{
-					macroVariables2 = process.GetSubscribedMacroVariables(p_subscription, paths2, p_version);
+					macroVariables2 = process.GetSubscribedMacroVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex2)
 				{
@@ -399,7 +399,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				Dictionary<string, Dictionary<string, string>> parameters2 = null;
 				try
 				{
-					parameters2 = process.GetSubscribedParameters(p_subscription, paths2, p_version);
+					parameters2 = process.GetSubscribedParameters(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex3)
 				{
@@ -422,7 +422,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				Dictionary<string, Dictionary<string, string>> systemVariables2 = null;
 				try
 				{
-					systemVariables2 = process.GetSubscribedSystemVariables(p_subscription, paths2, p_version);
+					systemVariables2 = process.GetSubscribedSystemVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex4)
 				{
@@ -445,7 +445,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				Dictionary<string, Dictionary<string, string>> variables2 = null;
 				try
 				{
-					variables2 = process.GetSubscribedVariables(p_subscription, paths2, p_version);
+					variables2 = process.GetSubscribedVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex5)
 				{
