@@ -373,18 +373,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> macroVariables2 = null;
+				Dictionary<string, Dictionary<string, string>> processMacroVariables = null;
 				try
 				{
-					macroVariables2 = process.GetSubscribedMacroVariables(p_subscription, subscribedPaths, p_version);
+					processMacroVariables = process.GetSubscribedMacroVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex2)
 				{
 					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (macroVariables2 != null && macroVariables2.Count > 0)
+				if (processMacroVariables != null && processMacroVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair2 in macroVariables2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair2 in processMacroVariables)
 					{
 						if (!macroVariables.ContainsKey(pair2.Key))
 						{
@@ -396,18 +396,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> parameters2 = null;
+				Dictionary<string, Dictionary<string, string>> processParameters = null;
 				try
 				{
-					parameters2 = process.GetSubscribedParameters(p_subscription, subscribedPaths, p_version);
+					processParameters = process.GetSubscribedParameters(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex3)
 				{
 					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (parameters2 != null && parameters2.Count > 0)
+				if (processParameters != null && processParameters.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair3 in parameters2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair3 in processParameters)
 					{
 						if (!parameters.ContainsKey(pair3.Key))
 						{
@@ -419,18 +419,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> systemVariables2 = null;
+				Dictionary<string, Dictionary<string, string>> processSystemVariables = null;
 				try
 				{
-					systemVariables2 = process.GetSubscribedSystemVariables(p_subscription, subscribedPaths, p_version);
+					processSystemVariables = process.GetSubscribedSystemVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex4)
 				{
 					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (systemVariables2 != null && systemVariables2.Count > 0)
+				if (processSystemVariables != null && processSystemVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair4 in systemVariables2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair4 in processSystemVariables)
 					{
 						if (!systemVariables.ContainsKey(pair4.Key))
 						{
@@ -442,10 +442,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> variables2 = null;
+				Dictionary<string, Dictionary<string, string>> processVariables = null;
 				try
 				{
-					variables2 = process.GetSubscribedVariables(p_subscription, subscribedPaths, p_version);
+					processVariables = process.GetSubscribedVariables(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex5)
 				{
@@ -453,11 +453,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				// When there are no variables, the loop skips to the next process. This is the
 				// last category, so nothing else is lost.
-				if (variables2 == null || variables2.Count <= 0)
+				if (processVariables == null || processVariables.Count <= 0)
 				{
 					continue;
 				}
-				foreach (KeyValuePair<string, Dictionary<string, string>> pair5 in variables2)
+				foreach (KeyValuePair<string, Dictionary<string, string>> pair5 in processVariables)
 				{
 					if (!variables.ContainsKey(pair5.Key))
 					{
