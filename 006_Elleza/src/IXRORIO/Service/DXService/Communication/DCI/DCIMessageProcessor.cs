@@ -378,9 +378,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					processMacroVariables = process.GetSubscribedMacroVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed macro variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (processMacroVariables != null && processMacroVariables.Count > 0)
 				{
@@ -401,9 +401,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					processParameters = process.GetSubscribedParameters(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex3)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed parameters: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (processParameters != null && processParameters.Count > 0)
 				{
@@ -424,9 +424,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					processSystemVariables = process.GetSubscribedSystemVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex4)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed system variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				if (processSystemVariables != null && processSystemVariables.Count > 0)
 				{
@@ -447,9 +447,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					processVariables = process.GetSubscribedVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex5)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				// When there are no variables, the loop skips to the next process. This is the
 				// last category, so nothing else is lost.
