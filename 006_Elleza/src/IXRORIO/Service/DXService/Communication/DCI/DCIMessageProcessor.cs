@@ -384,15 +384,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				if (processMacroVariables != null && processMacroVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair2 in processMacroVariables)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processMacroVariables)
 					{
-						if (!macroVariables.ContainsKey(pair2.Key))
+						if (!macroVariables.ContainsKey(pair.Key))
 						{
-							macroVariables.Add(pair2.Key, pair2.Value);
+							macroVariables.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							macroVariables[pair2.Key] = pair2.Value;
+							macroVariables[pair.Key] = pair.Value;
 						}
 					}
 				}
@@ -407,15 +407,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				if (processParameters != null && processParameters.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair3 in processParameters)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processParameters)
 					{
-						if (!parameters.ContainsKey(pair3.Key))
+						if (!parameters.ContainsKey(pair.Key))
 						{
-							parameters.Add(pair3.Key, pair3.Value);
+							parameters.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							parameters[pair3.Key] = pair3.Value;
+							parameters[pair.Key] = pair.Value;
 						}
 					}
 				}
@@ -430,15 +430,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				}
 				if (processSystemVariables != null && processSystemVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair4 in processSystemVariables)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processSystemVariables)
 					{
-						if (!systemVariables.ContainsKey(pair4.Key))
+						if (!systemVariables.ContainsKey(pair.Key))
 						{
-							systemVariables.Add(pair4.Key, pair4.Value);
+							systemVariables.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							systemVariables[pair4.Key] = pair4.Value;
+							systemVariables[pair.Key] = pair.Value;
 						}
 					}
 				}
@@ -457,15 +457,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					continue;
 				}
-				foreach (KeyValuePair<string, Dictionary<string, string>> pair5 in processVariables)
+				foreach (KeyValuePair<string, Dictionary<string, string>> pair in processVariables)
 				{
-					if (!variables.ContainsKey(pair5.Key))
+					if (!variables.ContainsKey(pair.Key))
 					{
-						variables.Add(pair5.Key, pair5.Value);
+						variables.Add(pair.Key, pair.Value);
 					}
 					else
 					{
-						variables[pair5.Key] = pair5.Value;
+						variables[pair.Key] = pair.Value;
 					}
 				}
 			}
