@@ -473,10 +473,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			// system variables and variables. For
 			// example, discrete keys {A}, macro keys {A, B} and parameter keys {C} give the paths
 			// A, B and C in that order.
-			List<string> discreteNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).Union(systemVariables.Keys).Union(variables.Keys).ToList();
-			if (discreteNames != null && discreteNames.Count > 0)
+			List<string> pathNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).Union(systemVariables.Keys).Union(variables.Keys).ToList();
+			if (pathNames != null && pathNames.Count > 0)
 			{
-				foreach (string key in discreteNames)
+				foreach (string key in pathNames)
 				{
 					// Each path looks up its value in every category, and a category with no entry
 					// for that key contributes null.
