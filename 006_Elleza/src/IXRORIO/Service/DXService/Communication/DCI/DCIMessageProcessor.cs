@@ -262,7 +262,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				OffsetMeasurementFactory measurementFactory = new(p_version);
 				// AssociatedId and ClientId exist only from protocol version 1.1 on, so an older
 				// response passes null for both.
-				retResponse = toolResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select((ToolOffsetPath x) => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
+				retResponse = toolResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select(x => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
 				List<ToolOffsetPath> paths = new();
 				foreach (ToolOffsetPath full in response.Paths)
 				{
@@ -302,7 +302,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				WorkOffsetPathFactory workPathFactory = new(p_version);
 				WorkOffsetFactory workOffsetFactory = new(p_version);
 				OffsetMeasurementFactory measurementFactory = new(p_version);
-				retResponse = workResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select((WorkOffsetPath x) => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
+				retResponse = workResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select(x => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
 				List<WorkOffsetPath> paths = new();
 				foreach (WorkOffsetPath full in response.Paths)
 				{
@@ -480,7 +480,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				{
 					// Each path looks up its value in every category, and a category with no entry
 					// for that key contributes null.
-					paths.Add(pathFactory.Create(key, discreteDatas?.FirstOrDefault((KeyValuePair<string, DiscreteData> x) => x.Key == key).Value, macroVariables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, parameters?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, systemVariables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, variables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value));
+					paths.Add(pathFactory.Create(key, discreteDatas?.FirstOrDefault(x => x.Key == key).Value, macroVariables?.FirstOrDefault(x => x.Key == key).Value, parameters?.FirstOrDefault(x => x.Key == key).Value, systemVariables?.FirstOrDefault(x => x.Key == key).Value, variables?.FirstOrDefault(x => x.Key == key).Value));
 				}
 			}
 			DataSubscriptionsNotification dataSubscriptionsNotification = notificationFactory.Create(p_subscription.MachineID, p_subscription.MachineName, paths, p_subscription.AssociatedId, p_subscription.ClientId);
