@@ -37,7 +37,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 if (focasWrapper == null)
                     return results;
 
-                // IXRORIO-499 : In this version of FocasDCIMessageProcess, all Discrete Data requests use the handle returned after call to cnc_allclibhndl3().
+                // In this version of FocasDCIMessageProcess, all Discrete Data requests use the handle returned after call to cnc_allclibhndl3().
 
                 var discreteData = p_subscription.StreamedDataSubscriptions?.Where(x => m_maps.Any(y => y.Key.Equals(x.GetDescription())));
                 // discreteData is a deferred query filtered to items that have an entry in m_maps.
@@ -57,7 +57,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         p_paths = GetPathNames(new List<object> {p_subscription, focasWrapper});
                     }
 
-                    // IXRORIO-799 : Unknown value - if format of path is unknown/does not exist, unable to access data - skip processing it to avoid error which stops further data processing
+                    // Unknown value - if format of path is unknown/does not exist, unable to access data - skip processing it to avoid error which stops further data processing
                     requestedPaths = new List<string>();
                     // requestedPaths ends up holding only paths that parse as short and that the
                     // controller accepts. Most items below are read for these paths only.
@@ -82,7 +82,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         results.Add(path, dataFactory.Create());
                     }
 
-                    // IXRORIO-799 : Only request for paths which have been validated to accessed
+                    // Only request for paths which have been validated to accessed
                     var minPath = requestedPaths.Min(x => short.Parse(x));
                     var maxPath = requestedPaths.Max(x => short.Parse(x));
 
@@ -90,7 +90,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     // well as the wrapper.
                     var parameters = new List<object> { focasWrapper, p_subscription };
 
-                    // IXRORIO-499 : Properties which rely on data from the "current subprogram" (i.e. Line, LineNumber, MainProgram) must read that data during the same handle as reading the current path's subprogram.
+                    // Properties which rely on data from the "current subprogram" (i.e. Line, LineNumber, MainProgram) must read that data during the same handle as reading the current path's subprogram.
                     if (p_subscription != null && p_subscription.StreamedDataSubscriptions != null)
                     {
                         // The same membership test gates the Line and LineNumber cases, so
@@ -100,7 +100,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             // The read covers the range minPath..maxPath taken from the validated
                             // paths, all through the handle already set up.
-                            lineInfo = m_broker.ReadProgramFirstLineFromPaths(minPath, maxPath, focasWrapper); // IXRORIO-457 (Line & LineNumber are hence defunct, since this functionality is only available in 2.1.100+)
+                            lineInfo = m_broker.ReadProgramFirstLineFromPaths(minPath, maxPath, focasWrapper); // Line & LineNumber are hence defunct, since this functionality is only available in 2.1.100+
                             var lineInfoFormatted = lineInfo.Select(x => new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value)))
                                                         .ToDictionary(x => x.Key, x => x.Value);
                         }
