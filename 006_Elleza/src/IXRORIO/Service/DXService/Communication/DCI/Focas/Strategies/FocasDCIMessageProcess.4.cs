@@ -181,7 +181,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         // p_paths includes paths that failed SetPath, so these
                                         // values may cover more paths than the
                                         // requestedPaths-based items do.
-                                        var cools = GetCoolantOnOffsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path; fixes LM11110
+                                        var cools = GetCoolantOnOffsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path
                                         cools.ForEach(x => { results[x.Key].CoolantOnOff = x.Value; }); // default set in GetCoolantOnOffsForPaths
                                         break;
 
@@ -221,19 +221,19 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         break;
 
                                     case DCIStreamedDataSubscription.OptionalStop:
-                                        var optSt = GetOptionalStopsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path; fixes LM11110
+                                        var optSt = GetOptionalStopsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path
                                         optSt.ForEach(x => { results[x.Key].OptionalStop = x.Value; }); // default set in GetOptionalStopsForPaths
                                         break;
 
                                     case DCIStreamedDataSubscription.OptionalStopButtonEngaged:
-                                        var optEBSt = GetOptionalStopButtonEngagedsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path; fixes LM11110
+                                        var optEBSt = GetOptionalStopButtonEngagedsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path
                                         // Same precondition as BlockNumber, but the factory must
                                         // build the v1_3_0_0 record type.
                                         optEBSt.ForEach(x => { (results[x.Key] as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData).OptionalStopButtonEngaged = x.Value; }); // default set in GetOptionalStopButtonEngagedsForPaths
                                         break;
 
                                     case DCIStreamedDataSubscription.OptionalStopState:
-                                        var optESt = GetOptionalStopStatesForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path; fixes LM11110
+                                        var optESt = GetOptionalStopStatesForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path
                                         // Needs the v1_3_0_0 record type, as
                                         // OptionalStopButtonEngaged does.
                                         optESt.ForEach(x => { (results[x.Key] as Elleza.DCI.Protocol.Versions.v1_3_0_0.Message.DiscreteData).OptionalStopState = x.Value; }); // default set in GetOptionalStopStatesForPaths
@@ -250,7 +250,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                         break;
 
                                     case DCIStreamedDataSubscription.ProgramStop:
-                                        var pgmSt = GetProgramStopsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path; fixes LM11110
+                                        var pgmSt = GetProgramStopsForPaths(parameters, p_paths, p_version).ToList(); // Use paths which are passed in the "subscribed" payload directly; no need for current cnc path
                                         pgmSt.ForEach(x => { results[x.Key].ProgramStop = x.Value; }); // default set in GetProgramStopsForPaths
                                         break;
 
