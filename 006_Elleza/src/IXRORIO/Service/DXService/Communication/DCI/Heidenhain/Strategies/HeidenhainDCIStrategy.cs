@@ -406,7 +406,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             catch (Exception exc)
             {
                 //Connection to Heidenhain TNC is lost [ConnectionError]
-            	/*Defect-7709*/
             	ADCIMessage exErrorMessage = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, exc);
             	// A null from the handler means the error was not a lost connection. In that case
             	// the response built so far is kept and padded with the client's own path names.
@@ -434,7 +433,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 				  // message is returned instead.
 				  eResponse = exErrorMessage;
 			    } 
-                /*Defect-7709*/
                 DXLogger.Equipment("Error returning CNC program: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
@@ -476,7 +474,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
             catch (Exception exc)
             {
                 //Connection to Heidenhain TNC is lost [ConnectionError]
-            	/*Defect-7709*/
             	ADCIMessage exErrorMessage = DCIMessageErrorHandler.CheckForConnectionError(p_request, p_version, exc);
             	if(exErrorMessage == null)
             	{
@@ -498,7 +495,6 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Heidenhain.Strategi
 			    {
 				  eResponse = exErrorMessage;
 			    }
-                /*Defect-7709*/
                 DXLogger.Equipment("Error returning CNC program number: " + exc.Message, m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid);
             }
 
