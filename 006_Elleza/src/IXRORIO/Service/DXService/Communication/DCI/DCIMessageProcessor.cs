@@ -262,7 +262,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				OffsetMeasurementFactory measurementFactory = new(p_version);
 				// AssociatedId and ClientId exist only from protocol version 1.1 on, so an older
 				// response passes null for both.
-				retResponse = toolResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select((ToolOffsetPath x) => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
+				retResponse = toolResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select(x => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
 				List<ToolOffsetPath> paths = new();
 				foreach (ToolOffsetPath full in response.Paths)
 				{
@@ -302,7 +302,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 				WorkOffsetPathFactory workPathFactory = new(p_version);
 				WorkOffsetFactory workOffsetFactory = new(p_version);
 				OffsetMeasurementFactory measurementFactory = new(p_version);
-				retResponse = workResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select((WorkOffsetPath x) => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
+				retResponse = workResponseFactory.Create(response.MachineID, response.MachineName, response.Paths.Select(x => x.Path), response_v11?.AssociatedId, response_v11?.ClientId);
 				List<WorkOffsetPath> paths = new();
 				foreach (WorkOffsetPath full in response.Paths)
 				{
@@ -346,11 +346,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			foreach (IDCIMessageProcess process in processes)
 			{
 				// An empty or missing path list is passed as null to the getters.
-				List<string> paths2 = ((p_subscription?.Paths?.Count() > 0) ? p_subscription.Paths.ToList() : null);
+				List<string> subscribedPaths = ((p_subscription?.Paths?.Count() > 0) ? p_subscription.Paths.ToList() : null);
 				Dictionary<string, DiscreteData> discreteData = null;
 				try
 				{
-					discreteData = process.GetSubscribedDiscreteData(p_subscription, paths2, p_version);
+					discreteData = process.GetSubscribedDiscreteData(p_subscription, subscribedPaths, p_version);
 				}
 				catch (Exception ex)
 				{
@@ -373,99 +373,99 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> macroVariables2 = null;
+				Dictionary<string, Dictionary<string, string>> processMacroVariables = null;
 				try
 				{
-					macroVariables2 = process.GetSubscribedMacroVariables(p_subscription, paths2, p_version);
+					processMacroVariables = process.GetSubscribedMacroVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed macro variables: " + ex2.Message + "." + ex2.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed macro variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (macroVariables2 != null && macroVariables2.Count > 0)
+				if (processMacroVariables != null && processMacroVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair2 in macroVariables2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processMacroVariables)
 					{
-						if (!macroVariables.ContainsKey(pair2.Key))
+						if (!macroVariables.ContainsKey(pair.Key))
 						{
-							macroVariables.Add(pair2.Key, pair2.Value);
+							macroVariables.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							macroVariables[pair2.Key] = pair2.Value;
+							macroVariables[pair.Key] = pair.Value;
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> parameters2 = null;
+				Dictionary<string, Dictionary<string, string>> processParameters = null;
 				try
 				{
-					parameters2 = process.GetSubscribedParameters(p_subscription, paths2, p_version);
+					processParameters = process.GetSubscribedParameters(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex3)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed parameters: " + ex3.Message + "." + ex3.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed parameters: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (parameters2 != null && parameters2.Count > 0)
+				if (processParameters != null && processParameters.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair3 in parameters2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processParameters)
 					{
-						if (!parameters.ContainsKey(pair3.Key))
+						if (!parameters.ContainsKey(pair.Key))
 						{
-							parameters.Add(pair3.Key, pair3.Value);
+							parameters.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							parameters[pair3.Key] = pair3.Value;
+							parameters[pair.Key] = pair.Value;
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> systemVariables2 = null;
+				Dictionary<string, Dictionary<string, string>> processSystemVariables = null;
 				try
 				{
-					systemVariables2 = process.GetSubscribedSystemVariables(p_subscription, paths2, p_version);
+					processSystemVariables = process.GetSubscribedSystemVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex4)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed system variables: " + ex4.Message + "." + ex4.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed system variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
-				if (systemVariables2 != null && systemVariables2.Count > 0)
+				if (processSystemVariables != null && processSystemVariables.Count > 0)
 				{
-					foreach (KeyValuePair<string, Dictionary<string, string>> pair4 in systemVariables2)
+					foreach (KeyValuePair<string, Dictionary<string, string>> pair in processSystemVariables)
 					{
-						if (!systemVariables.ContainsKey(pair4.Key))
+						if (!systemVariables.ContainsKey(pair.Key))
 						{
-							systemVariables.Add(pair4.Key, pair4.Value);
+							systemVariables.Add(pair.Key, pair.Value);
 						}
 						else
 						{
-							systemVariables[pair4.Key] = pair4.Value;
+							systemVariables[pair.Key] = pair.Value;
 						}
 					}
 				}
-				Dictionary<string, Dictionary<string, string>> variables2 = null;
+				Dictionary<string, Dictionary<string, string>> processVariables = null;
 				try
 				{
-					variables2 = process.GetSubscribedVariables(p_subscription, paths2, p_version);
+					processVariables = process.GetSubscribedVariables(p_subscription, subscribedPaths, p_version);
 				}
-				catch (Exception ex5)
+				catch (Exception ex)
 				{
-					DXLogger.Equipment("Error getting subscribed variables: " + ex5.Message + "." + ex5.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
+					DXLogger.Equipment("Error getting subscribed variables: " + ex.Message + "." + ex.StackTrace, p_subscription.MachineName, EquipmentAppenderType.DCI);
 				}
 				// When there are no variables, the loop skips to the next process. This is the
 				// last category, so nothing else is lost.
-				if (variables2 == null || variables2.Count <= 0)
+				if (processVariables == null || processVariables.Count <= 0)
 				{
 					continue;
 				}
-				foreach (KeyValuePair<string, Dictionary<string, string>> pair5 in variables2)
+				foreach (KeyValuePair<string, Dictionary<string, string>> pair in processVariables)
 				{
-					if (!variables.ContainsKey(pair5.Key))
+					if (!variables.ContainsKey(pair.Key))
 					{
-						variables.Add(pair5.Key, pair5.Value);
+						variables.Add(pair.Key, pair.Value);
 					}
 					else
 					{
-						variables[pair5.Key] = pair5.Value;
+						variables[pair.Key] = pair.Value;
 					}
 				}
 			}
@@ -473,14 +473,14 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI
 			// system variables and variables. For
 			// example, discrete keys {A}, macro keys {A, B} and parameter keys {C} give the paths
 			// A, B and C in that order.
-			List<string> discreteNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).Union(systemVariables.Keys).Union(variables.Keys).ToList();
-			if (discreteNames != null && discreteNames.Count > 0)
+			List<string> pathNames = discreteDatas?.Keys.Union(macroVariables.Keys).Union(parameters?.Keys).Union(systemVariables.Keys).Union(variables.Keys).ToList();
+			if (pathNames != null && pathNames.Count > 0)
 			{
-				foreach (string key in discreteNames)
+				foreach (string key in pathNames)
 				{
 					// Each path looks up its value in every category, and a category with no entry
 					// for that key contributes null.
-					paths.Add(pathFactory.Create(key, discreteDatas?.FirstOrDefault((KeyValuePair<string, DiscreteData> x) => x.Key == key).Value, macroVariables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, parameters?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, systemVariables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value, variables?.FirstOrDefault((KeyValuePair<string, Dictionary<string, string>> x) => x.Key == key).Value));
+					paths.Add(pathFactory.Create(key, discreteDatas?.FirstOrDefault(x => x.Key == key).Value, macroVariables?.FirstOrDefault(x => x.Key == key).Value, parameters?.FirstOrDefault(x => x.Key == key).Value, systemVariables?.FirstOrDefault(x => x.Key == key).Value, variables?.FirstOrDefault(x => x.Key == key).Value));
 				}
 			}
 			DataSubscriptionsNotification dataSubscriptionsNotification = notificationFactory.Create(p_subscription.MachineID, p_subscription.MachineName, paths, p_subscription.AssociatedId, p_subscription.ClientId);

@@ -17,17 +17,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetEstopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // A status dictionary already in p_lstTools is used as it is. p_lstPaths is then
                 // ignored, so the result has the dictionary's keys, which may not match the paths
                 // asked for.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dictionary2))
+                if (!(p_lstTools.FirstOrDefault(x => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) is Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo))
                 {
-                    dictionary2 = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
-                    foreach (string lstPath in p_lstPaths)
+                    dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
+                    foreach (string sPath in p_lstPaths)
                     {
                         // The key stays 0 if parsing fails. A second bad path, or a real path 0
                         // next to a bad one, makes Add below throw a duplicate-key error, and the
@@ -36,12 +36,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         Dictionary<StatusInfoMembers, string> value;
                         try
                         {
-                            key = short.Parse(lstPath);
+                            key = short.Parse(sPath);
                             // The wrapper keeps the selected path, so SetPath must come before
                             // every read. Otherwise the read returns data for whichever path was
                             // set last.
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.GetStatusInfoValues();
+                            focusWrapper.SetPath(short.Parse(sPath));
+                            value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
                         {
@@ -62,70 +62,70 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning estop state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning estop state for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        dicStatusInfo.Add(key, value);
                     }
                 }
                 // Keys come from short.ToString, so a path given as "01" comes back as "1" and may
                 // not match the caller's key. If any entry has no EstopState, the indexer
                 // throws and the whole result becomes unknown.
-                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.EstopState]);
+                dictReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.EstopState]);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     // If p_lstPaths holds the same path twice, this Add throws inside the catch
                     // block and the exception reaches the caller.
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning estop state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetFeedrateOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                // If no wrapper is present, obj is null. Each per-path call then throws
+                // If no wrapper is present, focusWrapper is null. Each per-path call then throws
                 // NullReferenceException inside the inner try, so every path is logged and
                 // reported as unknown one by one, rather than through the outer catch.
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetFeedrateOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetFeedrateOverride(sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning feedrate override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning feedrate override for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
                     // A repeated path in p_lstPaths makes this Add throw. The outer catch then
                     // discards all values already read and reports every path as unknown.
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
                 // The outer fallback keeps the caller's path strings as keys, so there is one
                 // entry per requested path.
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning feedrate override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -134,41 +134,41 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetLinesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             // Min and Max run inside the try and compare the path numbers, not the text. An empty
             // or non-numeric path list leaves the range empty and is handled by the catch below.
-            short num = 0;
-            short num2 = -1;
+            short minPath = 0;
+            short maxPath = -1;
             try
             {
-                num = p_lstPaths.Min((string x) => short.Parse(x));
-                num2 = p_lstPaths.Max((string x) => short.Parse(x));
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                minPath = p_lstPaths.Min(x => short.Parse(x));
+                maxPath = p_lstPaths.Max(x => short.Parse(x));
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // The first Dictionary<short, string> in p_lstTools is taken as the program-line
                 // data. GetLineNumbersForPaths and GetOptionalStopsForPaths look up the same type,
                 // so whichever such dictionary is found first serves all three.
-                Dictionary<short, string> obj = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
-                if (obj == null)
+                Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) as Dictionary<short, string>;
+                if (lineInfo == null)
                 {
-                    obj = m_broker.ReadProgramFirstLineFromPaths(num, num2, focusWrapper);
+                    lineInfo = m_broker.ReadProgramFirstLineFromPaths(minPath, maxPath, focusWrapper);
                 }
                 // Like the status lookups, a line dictionary taken from p_lstTools is passed
                 // through without regard to p_lstPaths.
-                dictionary = obj.ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> y) => y.Value);
+                dictReturn = lineInfo.ToDictionary(x => x.Key.ToString(), y => y.Value);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                // This fallback fills every number from num to num2, not only the requested paths.
-                // For paths "1" and "3" it also adds path 2, and if num is greater than num2 it
+                dictReturn = new Dictionary<string, string>();
+                // This fallback fills every number from minPath to maxPath, not only the requested paths.
+                // For paths "1" and "3" it also adds path 2, and if minPath is greater than maxPath it
                 // adds nothing.
-                for (short num3 = num; num3 <= num2; num3 = (short)(num3 + 1))
+                for (short nPath = minPath; nPath <= maxPath; nPath++)
                 {
-                    dictionary.Add(num3.ToString(), Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(nPath.ToString(), Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning lines: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -176,17 +176,17 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetLineNumbersForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
                 // If a Dictionary<short, string> is present, its values are treated as raw
                 // current-block text and are not read from the controller again.
-                if (!(p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) is Dictionary<short, string> dictionary2))
+                if (!(p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) is Dictionary<short, string> lineInfo))
                 {
-                    dictionary2 = new Dictionary<short, string>();
-                    foreach (string lstPath in p_lstPaths)
+                    lineInfo = new Dictionary<short, string>();
+                    foreach (string sPath in p_lstPaths)
                     {
                         string value;
                         short key = 0;
@@ -194,71 +194,71 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             // Any path that fails to parse is stored under key 0, with the same
                             // duplicate-key risk as in the estop lookup.
-                            key = short.Parse(lstPath);
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.ReadLinesFromNC();
+                            key = short.Parse(sPath);
+                            focusWrapper.SetPath(short.Parse(sPath));
+                            value = focusWrapper.ReadLinesFromNC();
                         }
                         catch (Exception ex)
                         {
                             value = Constants.UNKNOWN_VALUE;
-                            DXLogger.Equipment("Error returning line number for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning line number for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        lineInfo.Add(key, value);
                     }
                 }
                 // Each block text, including the unknown fallback value, goes through
                 // GetLineNumberFromCurrentBlock. If that throws for any entry, every path is
                 // reported as unknown.
-                dictionary = (from x in dictionary2
-                              select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary((KeyValuePair<short, string> x) => x.Key.ToString(), (KeyValuePair<short, string> x) => x.Value);
+                dictReturn = (from x in lineInfo
+                              select new KeyValuePair<short, string>(x.Key, m_broker.GetLineNumberFromCurrentBlock(x.Value))).ToDictionary(x => x.Key.ToString(), x => x.Value);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath2 in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath2, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning line number: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetMainProgramsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(sPath));
                         // p_bActive is false even though this returns the main programs for the
                         // paths; only the returned string is kept.
-                        value = obj.GetProgramNumber(false, out var _, true);
+                        value = focusWrapper.GetProgramNumber(false, out var _, true);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning main program for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning main program for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning main program: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -267,12 +267,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetOptionalStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
@@ -280,29 +280,29 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         // This is looked up again for each path and may be null. No SetPath call
                         // is made here, so getOptionalStopForPath is given the path number and the
                         // wrapper.
-                        Dictionary<short, string> obj = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, string>) as Dictionary<short, string>;
+                        Dictionary<short, string> lineInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, string>) as Dictionary<short, string>;
                         // short.Parse is inside the per-path try, so one non-numeric path is
                         // reported as unknown and logged on its own.
-                        value = getOptionalStopForPath(short.Parse(lstPath), obj, focusWrapper);
+                        value = getOptionalStopForPath(short.Parse(sPath), lineInfo, focusWrapper);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stops for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -311,79 +311,79 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetOptionalStopButtonEngagedsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        focusWrapper.SetPath(short.Parse(lstPath));
-                        value = focusWrapper.GetOptionalStopButtonEngaged(false, lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetOptionalStopButtonEngaged(false, sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning optional stop button engaged for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning optional stop button engaged: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetOptionalStopStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
             // Only the exact value "1" maps to "Stopped". The unknown value and any other text map
             // to "Not Stopped", so a failed read cannot be told apart from a running path here.
-            return GetOptionalStopsForPaths(p_lstTools, p_lstPaths, p_version).ToDictionary((KeyValuePair<string, string> x) => x.Key, (KeyValuePair<string, string> x) => (x.Value == "1") ? "Stopped" : "Not Stopped");
+            return GetOptionalStopsForPaths(p_lstTools, p_lstPaths, p_version).ToDictionary(x => x.Key, x => (x.Value == "1") ? "Stopped" : "Not Stopped");
         }
 
         public Dictionary<string, string> GetRapidOverridesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetRapidOverride(lstPath);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetRapidOverride(sPath);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning rapid override for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning rapid override for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning rapid override: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -392,82 +392,82 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetProgramNamesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
-                        value = obj.GetProgramFileName(true);
+                        focusWrapper.SetPath(short.Parse(sPath));
+                        value = focusWrapper.GetProgramFileName(true);
                         // If there is no file name, the program number is used instead, and that
                         // is read again with the leading O stripped.
                         if (string.IsNullOrEmpty(value))
                         {
                             // p_bActive is false here, the same as in GetMainProgramsForPaths,
                             // and the out value is discarded.
-                            value = obj.GetProgramNumber(false, out var _, true);
+                            value = focusWrapper.GetProgramNumber(false, out var _, true);
                         }
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program names for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program names for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program name: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         public Dictionary<string, string> GetProgramStopsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
                     string value;
                     try
                     {
-                        obj.SetPath(short.Parse(lstPath));
+                        focusWrapper.SetPath(short.Parse(sPath));
                         // The path is passed both through SetPath and as an argument; the last
                         // argument is fixed to true.
-                        value = obj.GetStopped(false, lstPath, true);
+                        value = focusWrapper.GetStopped(false, sPath, true);
                     }
                     catch (Exception ex)
                     {
                         value = Constants.UNKNOWN_VALUE;
-                        DXLogger.Equipment("Error returning program stops for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                        DXLogger.Equipment("Error returning program stops for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                     }
-                    dictionary.Add(lstPath, value);
+                    dictReturn.Add(sPath, value);
                 }
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning program stop: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
 
         /// <summary>
@@ -476,18 +476,18 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
         /// </summary>
         public Dictionary<string, string> GetRunningStatesForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> dictReturn;
             try
             {
-                IFocusWrapper obj = p_lstTools.FirstOrDefault((object x) => x is IFocusWrapper) as IFocusWrapper;
+                IFocusWrapper focusWrapper = p_lstTools.FirstOrDefault(x => x is IFocusWrapper) as IFocusWrapper;
                 // This is the same status dictionary that the estop lookup uses, so one cached
                 // read can serve both values.
-                Dictionary<short, Dictionary<StatusInfoMembers, string>> dictionary2 = p_lstTools.FirstOrDefault((object x) => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
-                dictionary = new Dictionary<string, string>();
-                if (dictionary2 == null)
+                Dictionary<short, Dictionary<StatusInfoMembers, string>> dicStatusInfo = p_lstTools.FirstOrDefault(x => x is Dictionary<short, Dictionary<StatusInfoMembers, string>>) as Dictionary<short, Dictionary<StatusInfoMembers, string>>;
+                dictReturn = new Dictionary<string, string>();
+                if (dicStatusInfo == null)
                 {
-                    dictionary2 = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
-                    foreach (string lstPath in p_lstPaths)
+                    dicStatusInfo = new Dictionary<short, Dictionary<StatusInfoMembers, string>>();
+                    foreach (string sPath in p_lstPaths)
                     {
                         short key = 0;
                         Dictionary<StatusInfoMembers, string> value;
@@ -495,9 +495,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                         {
                             // A parse failure leaves the key at 0, the same as in the estop
                             // lookup.
-                            key = short.Parse(lstPath);
-                            obj.SetPath(short.Parse(lstPath));
-                            value = obj.GetStatusInfoValues();
+                            key = short.Parse(sPath);
+                            focusWrapper.SetPath(short.Parse(sPath));
+                            value = focusWrapper.GetStatusInfoValues();
                         }
                         catch (Exception ex)
                         {
@@ -516,25 +516,25 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                     Constants.UNKNOWN_VALUE
                                 }
                             };
-                            DXLogger.Equipment("Error returning running state for path \"" + lstPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
+                            DXLogger.Equipment("Error returning running state for path \"" + sPath + "\": " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
                         }
-                        dictionary2.Add(key, value);
+                        dicStatusInfo.Add(key, value);
                     }
                 }
                 // RunState must be present for every entry; a missing key turns the whole result
                 // into unknown values.
-                dictionary = dictionary2.ToDictionary((KeyValuePair<short, Dictionary<StatusInfoMembers, string>> x) => x.Key.ToString(), (KeyValuePair<short, Dictionary<StatusInfoMembers, string>> y) => y.Value[StatusInfoMembers.RunState]);
+                dictReturn = dicStatusInfo.ToDictionary(x => x.Key.ToString(), y => y.Value[StatusInfoMembers.RunState]);
             }
             catch (Exception ex)
             {
-                dictionary = new Dictionary<string, string>();
-                foreach (string lstPath in p_lstPaths)
+                dictReturn = new Dictionary<string, string>();
+                foreach (string sPath in p_lstPaths)
                 {
-                    dictionary.Add(lstPath, Constants.UNKNOWN_VALUE);
+                    dictReturn.Add(sPath, Constants.UNKNOWN_VALUE);
                 }
                 DXLogger.Equipment("Error returning running state: " + ex.Message + ".", m_sParentName, LogHelper.EquipmentAppenderType.DCI, m_sParentGuid, "");
             }
-            return dictionary;
+            return dictReturn;
         }
     }
 }
