@@ -51,13 +51,13 @@ namespace Elleza.DX.Common.Mazak
 			{
 				// Only part_number_fep uses the executing program; every other variable uses the
 				// main program's comments.
-				bool flag = p_enumVar != MazakVariable.part_number_fep;
+				bool useMainProgram = p_enumVar != MazakVariable.part_number_fep;
 
-				updateComments(flag);
+				updateComments(useMainProgram);
 
 				string path = p_parameters.Count == 1 ? p_parameters[0] : "";
 
-				string comments = flag ? m_comments : m_commentsExec;
+				string comments = useMainProgram ? m_comments : m_commentsExec;
 
 				switch (p_enumVar)
 				{
@@ -102,39 +102,39 @@ namespace Elleza.DX.Common.Mazak
 		/// </summary>
 		private void updateComments(bool p_main)
 		{
-			string text;
-			bool flag = false;
+			string progNum;
+			bool progNumChanged = false;
 
 			if (p_main)
 			{
-				text = m_wrapper.GetMainPro(0).Key;
-				if (m_progNumMain != text)
+				progNum = m_wrapper.GetMainPro(0).Key;
+				if (m_progNumMain != progNum)
 				{
-					m_progNumMain = text;
-					flag = true;
+					m_progNumMain = progNum;
+					progNumChanged = true;
 				}
 			}
 			else
 			{
 				int num, num2;
 
-				text = m_wrapper.GetRunningPro2(0, out num, out num2);
+				progNum = m_wrapper.GetRunningPro2(0, out num, out num2);
 
-				if (m_progNumExecuting != text)
+				if (m_progNumExecuting != progNum)
 				{
-					m_progNumExecuting = text;
-					flag = true;
+					m_progNumExecuting = progNum;
+					progNumChanged = true;
 				}
 			}
 
-			if (flag)
+			if (progNumChanged)
 			{
 				if (p_main)
 				{
-					m_comments = getComments(text, true);
+					m_comments = getComments(progNum, true);
 					return;
 				}
-				m_commentsExec = getComments(text, false);
+				m_commentsExec = getComments(progNum, false);
 			}
 		}
 
