@@ -116,9 +116,7 @@ namespace Elleza.DX.Common.Mazak
 			}
 			else
 			{
-				int num, num2;
-
-				progNum = m_wrapper.GetRunningPro2(0, out num, out num2);
+				progNum = m_wrapper.GetRunningPro2(0, out _, out _);
 
 				if (m_progNumExecuting != progNum)
 				{
