@@ -482,16 +482,11 @@ namespace Elleza.DX.Common.OkumaTHINC
             IDictionary<T, U> itemValue = getItemDictionary<IDictionary<T, U>>(p_eDataItem, p_lstPaths).Values.FirstOrDefault((IDictionary<T, U> x) => x != null);
             if (itemValue is IDictionary<T, U>)
             {
-                IDictionary<T, U> dict = itemValue as IDictionary<T, U>;
                 if (p_tKey != null)
                 {
-                    KeyValuePair<T, U> item = dict.FirstOrDefault((KeyValuePair<T, U> x) => x.Key.Equals(p_tKey));
-                    U val = item.Value;
-                    return val?.ToString() ?? p_sDefaultValue;
+                    return itemValue.FirstOrDefault((KeyValuePair<T, U> x) => x.Key.Equals(p_tKey)).Value?.ToString() ?? p_sDefaultValue;
                 }
-                KeyValuePair<T, U> item2 = dict.FirstOrDefault();
-                U val2 = item2.Value;
-                return val2?.ToString() ?? p_sDefaultValue;
+                return itemValue.FirstOrDefault().Value?.ToString() ?? p_sDefaultValue;
             }
             if (itemValue == null || string.IsNullOrEmpty(itemValue.ToString()))
             {
