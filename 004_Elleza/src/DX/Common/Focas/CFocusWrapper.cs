@@ -3855,12 +3855,12 @@ namespace Elleza.DX.Common.Focas
             // Set Path
             SetPath(p_pathNum);
 
-            short num;
+            short numSpindles;
             logVerbose("CFocusWrapper.ReadNumberOfSpindles: calling cnc_rdnspdl...");
-            var ret = SFocasHelper.GetReturn(Focas1.cnc_rdnspdl(m_hLibraryHandle, out num), FocasFunctionType.CNC);
+            var ret = SFocasHelper.GetReturn(Focas1.cnc_rdnspdl(m_hLibraryHandle, out numSpindles), FocasFunctionType.CNC);
             SFocasHelper.ThrowExceptionIfNecessary(ret, "CFocusWrapper.ReadNumberOfSpindles: cnc_rdnspdl()");
-            logVerbose(String.Format("CFocusWrapper.ReadNumberOfSpindles: cnc_rdnspdl returned {0}...", num));
-            return num;
+            logVerbose(String.Format("CFocusWrapper.ReadNumberOfSpindles: cnc_rdnspdl returned {0}...", numSpindles));
+            return numSpindles;
         }
 
         /// <summary>
