@@ -81,7 +81,7 @@ namespace Elleza.IXRORIO.Service.DXCommon
         /// one entry is returned. Any other member of the enum is skipped until an if branch is
         /// added here.
         /// </summary>
-        public static List<CVPLCVariable> GeSystemtVariables()
+        public static List<CVPLCVariable> GetSystemVariables()
         {
             List<CVPLCVariable> vars = new List<CVPLCVariable>();
             string name = string.Empty;
