@@ -790,7 +790,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
             List<Tuple<string, string, string>> lstResult = new List<Tuple<string, string, string>>();
             HeidenhainDataAccess objectDataAccess = null;
             HeidenhainDataEntry objectDataEntry = null;
-            HeidenhainheidenDataEntryPropertyList olstPropertyList = null;
+            HeidenhainDataEntryPropertyList olstPropertyList = null;
             HeidenhainDataEntryProperty objectDataEntryProperty = null;
             try
             {
@@ -810,7 +810,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
                     objectDataEntry = new HeidenhainDataEntry(objectDataAccess, p_sPath);
                     if (objectDataEntry != null)
                     {
-                        olstPropertyList = new HeidenhainheidenDataEntryPropertyList(objectDataEntry.ComObject.propertyList);
+                        olstPropertyList = new HeidenhainDataEntryPropertyList(objectDataEntry.ComObject.propertyList);
                         if (olstPropertyList != null)
                         {
                             for (int nPropertyCounter = 0; nPropertyCounter < olstPropertyList.ComObject.Count; nPropertyCounter++)
@@ -2115,7 +2115,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
         /// Takes ownership of the property list RCW passed in, just like
         /// HeidenhainDataEntryProperty.
         /// </summary>
-        private class HeidenhainheidenDataEntryPropertyList : IDisposable
+        private class HeidenhainDataEntryPropertyList : IDisposable
         {
             private HeidenhainDNCLib.IJHDataEntryPropertyList _object;
             private bool disposed;
@@ -2124,7 +2124,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
                 get { return _object; }
             }
 
-            public HeidenhainheidenDataEntryPropertyList(HeidenhainDNCLib.IJHDataEntryPropertyList p_oDataEntryPropertyList)
+            public HeidenhainDataEntryPropertyList(HeidenhainDNCLib.IJHDataEntryPropertyList p_oDataEntryPropertyList)
             {
                 try
                 {
@@ -2138,7 +2138,7 @@ namespace Elleza.IXRORIO.Service.DXCommon.Heidenhain.Wrappers
 
             }
 
-            ~HeidenhainheidenDataEntryPropertyList()
+            ~HeidenhainDataEntryPropertyList()
             {
                 Dispose(false);
             }
