@@ -495,7 +495,7 @@ namespace Elleza.DX.Common.Focas
                 if (sRC == Focas1.EW_OK)
                 {
                     SFocasHelper.ThrowExceptionIfNecessary(sRC, string.Format("CFocasAlarmHelper.GetAlarmMessageFor30sAnd0D: cnc_rdalmmsg2({0},{1},{2},_)", p_hLibraryHandle, lsActiveAlarmBitIndexes[i], sNumberOfMessageToRead));
-                    sRetValMessage = p_bGetAlarmCode ? ODBALMMSG2.msg1.alm_no.ToString() : ODBALMMSG2.msg1.alm_no + ": " + GetMessageFromOBALMMSG2_data(ODBALMMSG2.msg1);
+                    sRetValMessage = p_bGetAlarmCode ? ODBALMMSG2.msg1.alm_no.ToString() : ODBALMMSG2.msg1.alm_no + ": " + GetMessageFromODBALMMSG2_data(ODBALMMSG2.msg1);
 
                     if (p_bAllAlarmInfo)
                     {
@@ -588,61 +588,61 @@ namespace Elleza.DX.Common.Focas
             {
                 case 1:
                     sAlarmNumber = p_oODBALMMSG2.msg1.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg1);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg1);
                     sAlarmActiveType = p_oODBALMMSG2.msg1.type;
                     break;
 
                 case 2:
                     sAlarmNumber = p_oODBALMMSG2.msg2.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg2);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg2);
                     sAlarmActiveType = p_oODBALMMSG2.msg2.type;
                     break;
 
                 case 3:
                     sAlarmNumber = p_oODBALMMSG2.msg3.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg3);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg3);
                     sAlarmActiveType = p_oODBALMMSG2.msg3.type;
                     break;
 
                 case 4:
                     sAlarmNumber = p_oODBALMMSG2.msg4.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg4);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg4);
                     sAlarmActiveType = p_oODBALMMSG2.msg4.type;
                     break;
 
                 case 5:
                     sAlarmNumber = p_oODBALMMSG2.msg5.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg5);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg5);
                     sAlarmActiveType = p_oODBALMMSG2.msg5.type;
                     break;
 
                 case 6:
                     sAlarmNumber = p_oODBALMMSG2.msg6.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg6);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg6);
                     sAlarmActiveType = p_oODBALMMSG2.msg6.type;
                     break;
 
                 case 7:
                     sAlarmNumber = p_oODBALMMSG2.msg7.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg7);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg7);
                     sAlarmActiveType = p_oODBALMMSG2.msg7.type;
                     break;
 
                 case 8:
                     sAlarmNumber = p_oODBALMMSG2.msg8.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg8);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg8);
                     sAlarmActiveType = p_oODBALMMSG2.msg8.type;
                     break;
 
                 case 9:
                     sAlarmNumber = p_oODBALMMSG2.msg9.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg9);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg9);
                     sAlarmActiveType = p_oODBALMMSG2.msg9.type;
                     break;
 
                 case 10:
                     sAlarmNumber = p_oODBALMMSG2.msg10.alm_no.ToString();
-                    sAlarmMessage = GetMessageFromOBALMMSG2_data(p_oODBALMMSG2.msg10);
+                    sAlarmMessage = GetMessageFromODBALMMSG2_data(p_oODBALMMSG2.msg10);
                     sAlarmActiveType = p_oODBALMMSG2.msg10.type;
                     break;
             }
@@ -662,7 +662,7 @@ namespace Elleza.DX.Common.Focas
 
         }
 
-        public string GetMessageFromOBALMMSG2_data(ODBALMMSG2_data p_oData)
+        public string GetMessageFromODBALMMSG2_data(ODBALMMSG2_data p_oData)
         {
             if (p_oData == null)
             {
