@@ -110,7 +110,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 return null;
             }
 
-            return getCahcedObject<List<T>>(p_enumListType.ToString());
+            return getCachedObject<List<T>>(p_enumListType.ToString());
         }
 
 
@@ -1188,7 +1188,7 @@ namespace Elleza.IXRORIO.Service.DXDB
         /// wait. A missing key yields null. A cast that fails also yields null, because the catch
         /// returns null, so asking with the wrong element type looks the same as an empty slot.
         /// </summary>
-        private static T getCahcedObject<T>(string p_sKey) where T : class
+        private static T getCachedObject<T>(string p_sKey) where T : class
         {
             m_oCacheLock.EnterReadLock();
 
