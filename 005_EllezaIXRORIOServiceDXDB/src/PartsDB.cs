@@ -686,12 +686,12 @@ namespace Elleza.IXRORIO.Service.DXDB
                 // Only the first matching type is read. A missing or empty identifier comes back
                 // as "NA", never null. The equipment id is not used.
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string incrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return incrementIdentifier;
             }
         }
 
@@ -704,12 +704,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string decrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return decrementIdentifier;
             }
         }
 
@@ -1068,12 +1068,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string incrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return incrementIdentifier;
             }
         }
 
@@ -1086,12 +1086,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string decrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return decrementIdentifier;
             }
         }
 
