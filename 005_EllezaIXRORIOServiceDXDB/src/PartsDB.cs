@@ -863,7 +863,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             this.EquipmentDB.GetAllStatuses(), this.EquipmentDB.GetAllEquipmentStatusTypes());
                         if (this.EquipmentDB.GetAllPPHExcludedDowntimeIds().Any((PPHExcludedDowntimeIds x) => x.equipmentStatusId == m_currentActivePlannedDowntimeStatus))
                         {
-                            PPHDowntimeEvent m_PPHDowntimeEvent = new PPHDowntimeEvent()
+                            PPHDowntimeEvent pphDowntimeEvent = new PPHDowntimeEvent()
                             {
                                 EquipmentId = currentPart.equipmentID,
                                 EquipmentStatusId = m_currentActivePlannedDowntimeStatus,
@@ -871,7 +871,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 timeStamp = currentPart.timeStamp,
                                 PPHDowntimeEventAction = PPHDowntimeEventAction.StatusChanged
                             };
-                            UploadQueueHelper.InsertRequest(m_PPHDowntimeEvent);
+                            UploadQueueHelper.InsertRequest(pphDowntimeEvent);
                             DataCache.UpdateItem<PPHDowntimeSum>(DataCache.CachedType.PPHDowntimeSum, new PPHDowntimeSum()
                             {
                                 equipmentId = currentPart.equipmentID,
