@@ -686,7 +686,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                 // Only the first matching type is read. A missing or empty identifier comes back
                 // as "NA", never null. The equipment id is not used.
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string incrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                string incrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
                 if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
@@ -704,7 +704,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string decrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                string decrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
                 if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
@@ -1068,7 +1068,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string incrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                string incrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
                 if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
@@ -1086,7 +1086,7 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string decrementIdentifier = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
+                string decrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
                 if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
