@@ -107,7 +107,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 {
                                     EquipmentId = currentEquipmentStatus.equipmentID,
                                     EquipmentStatusId = m_previouslyActivePlannedDowntimeStatus,
-                                    StatusAction = 0,
+                                    StatusAction = (int)StatusActionTypes.End,
                                     timeStamp = currentEquipmentStatus.timeStamp,
                                     PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
@@ -152,7 +152,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             {
                                 EquipmentId = currentEquipmentStatus.equipmentID,
                                 EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
-                                StatusAction = 1,
+                                StatusAction = (int)StatusActionTypes.Start,
                                 timeStamp = currentEquipmentStatus.timeStamp,
                                 PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                             };
@@ -195,7 +195,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                                 {
                                     EquipmentId = currentEquipmentStatus.equipmentID,
                                     EquipmentStatusId = currentEquipmentStatus.equipmentStatusID,
-                                    StatusAction = 0,
+                                    StatusAction = (int)StatusActionTypes.End,
                                     timeStamp = currentEquipmentStatus.timeStamp,
                                     PPHDowntimeEventAction = PPHDowntimeEventAction.Delete
                                 };
