@@ -867,7 +867,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                             {
                                 EquipmentId = currentPart.equipmentID,
                                 EquipmentStatusId = m_currentActivePlannedDowntimeStatus,
-                                StatusAction = 1,
+                                StatusAction = (int)StatusActionTypes.Start,
                                 timeStamp = currentPart.timeStamp,
                                 PPHDowntimeEventAction = PPHDowntimeEventAction.StatusChanged
                             };
