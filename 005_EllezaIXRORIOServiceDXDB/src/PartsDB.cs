@@ -686,12 +686,12 @@ namespace Elleza.IXRORIO.Service.DXDB
                 // Only the first matching type is read. A missing or empty identifier comes back
                 // as "NA", never null. The equipment id is not used.
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string incrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
+                if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return incrementIdentifier;
             }
         }
 
@@ -704,12 +704,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.GoodPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string decrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
+                if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return decrementIdentifier;
             }
         }
 
@@ -863,15 +863,15 @@ namespace Elleza.IXRORIO.Service.DXDB
                             this.EquipmentDB.GetAllStatuses(), this.EquipmentDB.GetAllEquipmentStatusTypes());
                         if (this.EquipmentDB.GetAllPPHExcludedDowntimeIds().Any((PPHExcludedDowntimeIds x) => x.equipmentStatusId == m_currentActivePlannedDowntimeStatus))
                         {
-                            PPHDowntimeEvent m_PPHDowntimeEvent = new PPHDowntimeEvent()
+                            PPHDowntimeEvent pphDowntimeEvent = new PPHDowntimeEvent()
                             {
                                 EquipmentId = currentPart.equipmentID,
                                 EquipmentStatusId = m_currentActivePlannedDowntimeStatus,
-                                StatusAction = 1,
+                                StatusAction = (int)StatusActionTypes.Start,
                                 timeStamp = currentPart.timeStamp,
                                 PPHDowntimeEventAction = PPHDowntimeEventAction.StatusChanged
                             };
-                            UploadQueueHelper.InsertRequest(m_PPHDowntimeEvent);
+                            UploadQueueHelper.InsertRequest(pphDowntimeEvent);
                             DataCache.UpdateItem<PPHDowntimeSum>(DataCache.CachedType.PPHDowntimeSum, new PPHDowntimeSum()
                             {
                                 equipmentId = currentPart.equipmentID,
@@ -1068,12 +1068,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select incrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string incrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
+                if (string.IsNullOrEmpty(incrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return incrementIdentifier;
             }
         }
 
@@ -1086,12 +1086,12 @@ namespace Elleza.IXRORIO.Service.DXDB
             using (Devart.Data.SQLite.SQLiteConnection openConnection = this.GetOpenConnection())
             {
                 string sql = "Select decrementIdentifier from PartCountType where partCountTypeName_resourceKey='PartCount.ScrapPart'";
-                string text = openConnection.Query<string>(sql, null, null, true, null, null).FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(text))
+                string decrementIdentifier = openConnection.Query<string>(sql).FirstOrDefault();
+                if (string.IsNullOrEmpty(decrementIdentifier))
                 {
                     return "NA";
                 }
-                return text;
+                return decrementIdentifier;
             }
         }
 
