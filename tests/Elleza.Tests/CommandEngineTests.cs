@@ -21,7 +21,7 @@ using static Elleza.IXRORIO.Core.LicenseEnums;
 namespace Elleza.Tests
 {
     /// <summary>
-    /// The command engine (job 17): a command's sources, expressions and targets. The machine start
+    /// The command engine: a command's sources, expressions and targets. The machine start
     /// is licence-gated and the REST stand-in issues no licence, so the managers are driven directly
     /// behind the gate.
     /// </summary>
