@@ -20,7 +20,7 @@ namespace Elleza.Tests
 {
     /// <summary>
     /// The periodic update check (SyncService.CheckForUpdates): a new DX version is fetched and flagged for the update
-    /// service, and a new update-service version is fetched and put in place of the update service (job 9).
+    /// service, and a new update-service version is fetched and put in place of the update service.
     /// </summary>
     public class DxServiceSelfUpdateTests : DxServiceRestFixture, IDisposable
     {
