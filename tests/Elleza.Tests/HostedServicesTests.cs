@@ -107,7 +107,7 @@ namespace Elleza.Tests
     }
 
     /// <summary>
-    /// The hosts WCFServices opens (jobs 10, 11, 12, 14) called by their clients over loopback, and the SSDP announce (job 15).
+    /// The hosts WCFServices opens (config manager, composite, alert and MTConnect proxy) called by their clients over loopback, and the SSDP announce.
     /// </summary>
     public class HostedServicesTests : IClassFixture<HostedServicesFixture>
     {
