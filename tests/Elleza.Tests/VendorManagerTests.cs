@@ -20,7 +20,7 @@ using Xunit;
 namespace Elleza.Tests
 {
     /// <summary>
-    /// Data collection through the vendor libraries' stand-ins (jobs 18, 23, 24, 29, 30), behind the licence gate:
+    /// Data collection through the vendor libraries' stand-ins (FOCAS, Mazak, Heidenhain, OPC UA, Siemens over OPC UA), behind the licence gate:
     /// each manager is built and started directly, as CCommandManager does for a command's sources.
     /// </summary>
     public class VendorManagerTests : DxServiceRestFixture, IDisposable
