@@ -19,7 +19,7 @@ namespace RestServer
 {
     public static class Handler
     {
-        // The operations the DX service calls for its jobs 1-8, 10 and 13 and its command layout; every other one answers 501.
+        // The operations the DX service calls for the jobs it runs from its start, its hosted services and its command layout; every other one answers 501.
         static readonly HashSet<string> g_called = new HashSet<string>((
             "Login ValidateAccount FindAccountId InsertAppUsage GetGlobalSecuritySettings GetSecuritySettingsForAccountNumber " +
             "FindDxService CreateDxService UpdateDxService UpdateHeartBeat UpdateConnectivityHeartBeat UpdateDevicesHeartBeat " +
