@@ -88,11 +88,11 @@ namespace Elleza.Tests
 
     public class DxProxyTests : IClassFixture<DxProxyFixture>
     {
-        private readonly DxProxyFixture m_f;
+        private readonly DxProxyFixture m_oFixture;
 
-        public DxProxyTests(DxProxyFixture p_f)
+        public DxProxyTests(DxProxyFixture p_oFixture)
         {
-            m_f = p_f;
+            m_oFixture = p_oFixture;
         }
 
         private static string xml<T>(T p_value)
@@ -108,12 +108,12 @@ namespace Elleza.Tests
         [Fact]
         public void LoginAndUsers()
         {
-            Assert.Equal(21, (int)JObject.Parse(m_f.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"x\" } }"))["LoginResult"]["UserID"]);
-            var mobile = JObject.Parse(m_f.Call("MobileLogin", "{ \"AppUserName\": \"op1\", \"AppPassword\": \"op-pass\", \"MACAddress\": \"112233445566\" }"));
+            Assert.Equal(21, (int)JObject.Parse(m_oFixture.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"x\" } }"))["LoginResult"]["UserID"]);
+            var mobile = JObject.Parse(m_oFixture.Call("MobileLogin", "{ \"AppUserName\": \"op1\", \"AppPassword\": \"op-pass\", \"MACAddress\": \"112233445566\" }"));
             Assert.Equal(21, (int)mobile["UserID"]);
             Assert.Equal("2", (string)mobile["ModifyTimeStampReplaceData"]);
-            Assert.Equal("Olga", (string)JObject.Parse(m_f.Call("User/21"))["UserFirstName"]);
-            Assert.Equal(new[] { "op1" }, JArray.Parse(m_f.Call("UsersList/")).Select(u => (string)u["UserName"]));
+            Assert.Equal("Olga", (string)JObject.Parse(m_oFixture.Call("User/21"))["UserFirstName"]);
+            Assert.Equal(new[] { "op1" }, JArray.Parse(m_oFixture.Call("UsersList/")).Select(u => (string)u["UserName"]));
 
             // Two body parameters in one wrapped body reach the REST server's account service.
             var saved = Console.Out;
@@ -121,7 +121,7 @@ namespace Elleza.Tests
             Console.SetOut(trace);
             try
             {
-                m_f.Call("InsertAuthenticationLog", "{ \"p_oAuthenticationLog\": { \"Username\": \"op1\", \"Platform\": \"Android\" }, \"p_bSuccess\": true }");
+                m_oFixture.Call("InsertAuthenticationLog", "{ \"p_oAuthenticationLog\": { \"Username\": \"op1\", \"Platform\": \"Android\" }, \"p_bSuccess\": true }");
             }
             finally
             {
@@ -133,46 +133,46 @@ namespace Elleza.Tests
         [Fact]
         public void OfflineLoginChecksTheLocalUsersAndRefusesAnEmptyPassword()
         {
-            m_f.Rest.Abort();
+            m_oFixture.Rest.Abort();
             try
             {
-                var login = JObject.Parse(m_f.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"" + SecurityHelper.Encrypt("op-pass") + "\" } }"))["LoginResult"];
+                var login = JObject.Parse(m_oFixture.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"" + SecurityHelper.Encrypt("op-pass") + "\" } }"))["LoginResult"];
                 Assert.Equal(21, (int)login["UserID"]);
                 Assert.Equal(JTokenType.Null, login["Error"].Type);
 
-                var refused = JObject.Parse(m_f.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"\" } }"))["LoginResult"];
+                var refused = JObject.Parse(m_oFixture.Call("login", "{ \"request\": { \"AppUserName\": \"op1\", \"AppPassword\": \"\" } }"))["LoginResult"];
                 Assert.Equal(1002, (int)refused["Error"]["ErrorCode"]);
             }
             finally
             {
-                m_f.Rest = RestServer.Program.Start(m_f.RestPort, Path.Combine(m_f.Dir, "rest.json"));
+                m_oFixture.Rest = RestServer.Program.Start(m_oFixture.RestPort, Path.Combine(m_oFixture.Dir, "rest.json"));
             }
         }
 
         [Fact]
         public void ReferenceData()
         {
-            Assert.Contains("Mill 1", JArray.Parse(m_f.Call("Equipments/")).Select(e => (string)e["EquipmentName"]));
-            Assert.Equal(new[] { "Running" }, JArray.Parse(m_f.Call("Statuses/")).Select(s => (string)s["EquipmentStatusDescription"]));
-            Assert.Equal(new[] { "A-100", "B-200" }, JArray.Parse(m_f.Call("PartNumbers/")).Select(p => (string)p["partNumber"]));
-            Assert.Equal(new[] { 11 }, JArray.Parse(m_f.Call("AllEquipmentStatusesForEquipments/", "[1]")).Select(s => (int)s["EquipmentStatusId"]));
+            Assert.Contains("Mill 1", JArray.Parse(m_oFixture.Call("Equipments/")).Select(e => (string)e["EquipmentName"]));
+            Assert.Equal(new[] { "Running" }, JArray.Parse(m_oFixture.Call("Statuses/")).Select(s => (string)s["EquipmentStatusDescription"]));
+            Assert.Equal(new[] { "A-100", "B-200" }, JArray.Parse(m_oFixture.Call("PartNumbers/")).Select(p => (string)p["partNumber"]));
+            Assert.Equal(new[] { 11 }, JArray.Parse(m_oFixture.Call("AllEquipmentStatusesForEquipments/", "[1]")).Select(s => (int)s["EquipmentStatusId"]));
         }
 
         [Fact]
         public void LiveCurrentDataAndOdiLayout()
         {
-            var current = JArray.Parse(m_f.Call("AllCurrentDataForEquipment/21/AABBCCDDEEFF", "[1]")).Single();
+            var current = JArray.Parse(m_oFixture.Call("AllCurrentDataForEquipment/21/AABBCCDDEEFF", "[1]")).Single();
             Assert.Equal("Mill 1", (string)current["EquipmentName"]);
             Assert.Equal("spindle warm", (string)current["EquipmentStatus"]["Notes"]);
-            Assert.Equal(new[] { 11 }, JArray.Parse(m_f.Call("CurrentEquipmentStatus/")).Select(s => (int)s["EquipmentStatusId"]));
-            Assert.NotEmpty(JObject.Parse(m_f.Call("ODILayout/"))["EquipmentCard"]);
-            Assert.NotEmpty(JArray.Parse(m_f.Call("AllEquipmentODILayouts/")));
+            Assert.Equal(new[] { 11 }, JArray.Parse(m_oFixture.Call("CurrentEquipmentStatus/")).Select(s => (int)s["EquipmentStatusId"]));
+            Assert.NotEmpty(JObject.Parse(m_oFixture.Call("ODILayout/"))["EquipmentCard"]);
+            Assert.NotEmpty(JArray.Parse(m_oFixture.Call("AllEquipmentODILayouts/")));
         }
 
         [Fact]
         public void DeviceAssignment()
         {
-            var assignment = JObject.Parse(m_f.Call("GetDeviceEquipment/21/AABBCCDDEEFF"));
+            var assignment = JObject.Parse(m_oFixture.Call("GetDeviceEquipment/21/AABBCCDDEEFF"));
 
             Assert.Equal("Single", (string)assignment["AssignmentType"]);
             Assert.Equal(new[] { 2 }, assignment["EquipmentIds"].Select(e => (int)e));
@@ -181,46 +181,46 @@ namespace Elleza.Tests
         [Fact]
         public void DataEntry()
         {
-            Assert.Equal("true", m_f.Call("ProcessDataEntryRequest", xml(new DataEntryRequest { EquipmentID = 1, Command = "PRT", Data = "A-100" }), "application/xml"));
-            Assert.Equal("01:30", (string)JObject.Parse(m_f.Call("UnknownDowntimeEvents/1"))["UnknownDowntimeEvents"][0]["deDuration"]);
+            Assert.Equal("true", m_oFixture.Call("ProcessDataEntryRequest", xml(new DataEntryRequest { EquipmentID = 1, Command = "PRT", Data = "A-100" }), "application/xml"));
+            Assert.Equal("01:30", (string)JObject.Parse(m_oFixture.Call("UnknownDowntimeEvents/1"))["UnknownDowntimeEvents"][0]["deDuration"]);
         }
 
         [Fact]
         public void ConfigWrites()
         {
             var equipment = new List<Equipment> { new Equipment { EquipmentId = 2, EquipmentGroupId = 1, PlantId = 1, EquipmentName = "Loom 2" } };
-            Assert.Equal("true", m_f.Call("UpdateEquipments/", xml(equipment), "application/xml"));
-            Assert.Equal("Loom 2", m_f.Query<string>("SELECT equipmentName FROM Equipment WHERE equipmentID = 2"));
+            Assert.Equal("true", m_oFixture.Call("UpdateEquipments/", xml(equipment), "application/xml"));
+            Assert.Equal("Loom 2", m_oFixture.Query<string>("SELECT equipmentName FROM Equipment WHERE equipmentID = 2"));
 
             var setting = new EquipmentCommunicationSetting { EquipmentCommunicationSettingId = 77, EquipmentCommunicationId = 5, SettingName = "IPAddress", SettingValue = "127.0.0.1" };
-            Assert.Equal("true", m_f.Call("UpdateEquipmentCommunicationSetting/", xml(setting), "application/xml"));
-            Assert.Equal("127.0.0.1", m_f.Query<string>("SELECT settingValue FROM EquipmentCommunicationSetting WHERE equipmentCommunicationSettingId = 77"));
+            Assert.Equal("true", m_oFixture.Call("UpdateEquipmentCommunicationSetting/", xml(setting), "application/xml"));
+            Assert.Equal("127.0.0.1", m_oFixture.Query<string>("SELECT settingValue FROM EquipmentCommunicationSetting WHERE equipmentCommunicationSettingId = 77"));
         }
 
         [Fact]
         public void FileUploadWritesScriptsAndRefusesTmacOfAnUnknownProcess()
         {
-            Assert.Equal("0", m_f.Call("FileUpload/Shift.cs/Script", Encoding.UTF8.GetBytes("// script"), "application/octet-stream"));
-            Assert.Equal("// script", File.ReadAllText(Path.Combine(m_f.Dir, "Script", "Shift.cs")));
+            Assert.Equal("0", m_oFixture.Call("FileUpload/Shift.cs/Script", Encoding.UTF8.GetBytes("// script"), "application/octet-stream"));
+            Assert.Equal("// script", File.ReadAllText(Path.Combine(m_oFixture.Dir, "Script", "Shift.cs")));
 
             // The harmless mistake: a TMAC file named for a process this service does not know is refused, not stored.
-            Assert.Equal("4", m_f.Call("FileUpload/Grinder;;1;;J7;;20261213.csv/TMAC", Encoding.UTF8.GetBytes("a,b"), "application/octet-stream"));
-            Assert.False(File.Exists(Path.Combine(m_f.Dir, "TMAC Files", "Grinder;;1;;J7;;20261213.csv")));
+            Assert.Equal("4", m_oFixture.Call("FileUpload/Grinder;;1;;J7;;20261213.csv/TMAC", Encoding.UTF8.GetBytes("a,b"), "application/octet-stream"));
+            Assert.False(File.Exists(Path.Combine(m_oFixture.Dir, "TMAC Files", "Grinder;;1;;J7;;20261213.csv")));
         }
 
         [Fact]
         public void StatusClientAddressSsdpDescriptionAndCorsPreflight()
         {
-            Assert.Equal("true", m_f.Call("DxStatus/"));
-            var preflight = (HttpWebRequest)WebRequest.Create(m_f.Url + "login");
+            Assert.Equal("true", m_oFixture.Call("DxStatus/"));
+            var preflight = (HttpWebRequest)WebRequest.Create(m_oFixture.Url + "login");
             preflight.Method = "OPTIONS";
             using (var response = (HttpWebResponse)preflight.GetResponse())
             {
                 Assert.Equal(HttpStatusCode.NoContent, response.StatusCode);
                 Assert.Equal("*", response.Headers["Access-Control-Allow-Origin"]);
             }
-            Assert.Equal("\"127.0.0.1\"", m_f.Call("IPAddress/Client/"));
-            Assert.Contains("<UDN>uuid:" + m_f.SsdpId + "</UDN>", m_f.Call("SSDP/description"));
+            Assert.Equal("\"127.0.0.1\"", m_oFixture.Call("IPAddress/Client/"));
+            Assert.Contains("<UDN>uuid:" + m_oFixture.SsdpId + "</UDN>", m_oFixture.Call("SSDP/description"));
         }
     }
 }
