@@ -117,22 +117,22 @@ namespace Elleza.DX.Service.Communication.DataListener
                 else
                                     if (setting.Key.ToLower().Equals("ls_dtr"))
                 {
-                    bool flag;
+                    bool bDtr;
 
 
-                    if (Boolean.TryParse(setting.Value, out flag))
+                    if (Boolean.TryParse(setting.Value, out bDtr))
                                         {
-                        m_lsDtr = flag;
+                        m_lsDtr = bDtr;
                     }
                 }
                 else
                                         if (setting.Key.ToLower().Equals("ls_rts"))
                 {
-                    bool flag;
+                    bool bRts;
 
-                    if (Boolean.TryParse(setting.Value, out flag))
+                    if (Boolean.TryParse(setting.Value, out bRts))
                                             {
-                        m_lsRts = flag;
+                        m_lsRts = bRts;
 
                     }
                 }
