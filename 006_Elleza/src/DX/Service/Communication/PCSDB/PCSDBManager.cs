@@ -1532,26 +1532,26 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             // ResolveAlarmsToUpload treats it as no alarms.
                             CurrentAlarm = "NONE";
                         }
-                        string AlramsToSet = string.Empty;
+                        string alarmsToSet = string.Empty;
                         // A single parameter is passed on as the raw alarm string. Several
                         // parameters are joined with US and closed with one RS, which produces a
                         // single alarm record from the parameters in order.
                         if (parameters.Count() == 1)
                         {
-                            AlramsToSet = parameters[0];
+                            alarmsToSet = parameters[0];
                         }
                         else
                         {
                             foreach (string alarm in parameters)
                             {
-                                AlramsToSet = AlramsToSet + alarm + "\u001F";
+                                alarmsToSet = alarmsToSet + alarm + "\u001F";
                             }
-                            AlramsToSet = AlramsToSet + "\u001E";
+                            alarmsToSet = alarmsToSet + "\u001E";
                         }
 
-                        List<AlarmStatusEvent> alarmsToUpload = this.ResolveAlarmsToUpload(AlramsToSet, CurrentAlarm);
+                        List<AlarmStatusEvent> alarmsToUpload = this.ResolveAlarmsToUpload(alarmsToSet, CurrentAlarm);
 
-                        AlarmDB.SetAlarms(m_equipmentID, AlramsToSet, alarmsToUpload);
+                        AlarmDB.SetAlarms(m_equipmentID, alarmsToSet, alarmsToUpload);
                         break;
 
                     case PCSDBVariable.send_custom_variable_value:
