@@ -2556,24 +2556,24 @@ namespace Elleza.DX.Service.Communication.PCSDB
             {
                 // Records are separated by RS (U+001E) and fields by US (U+001F). Each record must
                 // hold at least code, description and type, or indexing the fields throws.
-                string[] alarmList1 = currentAlarmString.Split('\u001E'); //RS                
-                foreach (string alarm in alarmList1.Where((string x) => x != ""))
+                string[] currentAlarmRecords = currentAlarmString.Split('\u001E'); //RS                
+                foreach (string alarm in currentAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] alarmCollection1 = alarm.Split('\u001F'); //US
+                    string[] currentAlarmFields = alarm.Split('\u001F'); //US
 
-                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 1, AlarmCode = alarmCollection1[0], AlarmDescription = alarmCollection1[1], AlarmType = alarmCollection1[2], timeStamp = DateTime.Now });
+                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 1, AlarmCode = currentAlarmFields[0], AlarmDescription = currentAlarmFields[1], AlarmType = currentAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
             List<AlarmStatusEvent> dbAlarms = new List<AlarmStatusEvent>();
             if (dbAlarmString != "NONE")
             {
-                string[] alarmList2 = dbAlarmString.Split('\u001E'); //RS            
-                foreach (string alarm in alarmList2.Where((string x) => x != ""))
+                string[] dbAlarmRecords = dbAlarmString.Split('\u001E'); //RS            
+                foreach (string alarm in dbAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] alarmCollection2 = alarm.Split('\u001F'); //US
+                    string[] dbAlarmFields = alarm.Split('\u001F'); //US
 
-                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 0, AlarmCode = alarmCollection2[0], AlarmDescription = alarmCollection2[1], AlarmType = alarmCollection2[2], timeStamp = DateTime.Now });
+                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 0, AlarmCode = dbAlarmFields[0], AlarmDescription = dbAlarmFields[1], AlarmType = dbAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
