@@ -2561,7 +2561,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 {
                     string[] currentAlarmFields = alarm.Split('\u001F'); //US
 
-                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 1, AlarmCode = currentAlarmFields[0], AlarmDescription = currentAlarmFields[1], AlarmType = currentAlarmFields[2], timeStamp = DateTime.Now });
+                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.Start, AlarmCode = currentAlarmFields[0], AlarmDescription = currentAlarmFields[1], AlarmType = currentAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
@@ -2573,7 +2573,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
                 {
                     string[] dbAlarmFields = alarm.Split('\u001F'); //US
 
-                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 0, AlarmCode = dbAlarmFields[0], AlarmDescription = dbAlarmFields[1], AlarmType = dbAlarmFields[2], timeStamp = DateTime.Now });
+                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.End, AlarmCode = dbAlarmFields[0], AlarmDescription = dbAlarmFields[1], AlarmType = dbAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
