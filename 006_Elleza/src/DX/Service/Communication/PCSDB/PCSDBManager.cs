@@ -1544,9 +1544,9 @@ namespace Elleza.DX.Service.Communication.PCSDB
                         {
                             foreach (string alarm in parameters)
                             {
-                                alarmsToSet = alarmsToSet + alarm + "\u001F";
+                                alarmsToSet = alarmsToSet + alarm + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR;
                             }
-                            alarmsToSet = alarmsToSet + "\u001E";
+                            alarmsToSet = alarmsToSet + Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR;
                         }
 
                         List<AlarmStatusEvent> alarmsToUpload = this.ResolveAlarmsToUpload(alarmsToSet, CurrentAlarm);
@@ -2556,10 +2556,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
             {
                 // Records are separated by RS (U+001E) and fields by US (U+001F). Each record must
                 // hold at least code, description and type, or indexing the fields throws.
-                string[] currentAlarmRecords = currentAlarmString.Split('\u001E'); //RS                
+                string[] currentAlarmRecords = currentAlarmString.Split(Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR); //RS                
                 foreach (string alarm in currentAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] currentAlarmFields = alarm.Split('\u001F'); //US
+                    string[] currentAlarmFields = alarm.Split(Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR); //US
 
                     currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.Start, AlarmCode = currentAlarmFields[0], AlarmDescription = currentAlarmFields[1], AlarmType = currentAlarmFields[2], timeStamp = DateTime.Now });
                 }
@@ -2568,10 +2568,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
             List<AlarmStatusEvent> dbAlarms = new List<AlarmStatusEvent>();
             if (dbAlarmString != "NONE")
             {
-                string[] dbAlarmRecords = dbAlarmString.Split('\u001E'); //RS            
+                string[] dbAlarmRecords = dbAlarmString.Split(Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR); //RS            
                 foreach (string alarm in dbAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] dbAlarmFields = alarm.Split('\u001F'); //US
+                    string[] dbAlarmFields = alarm.Split(Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR); //US
 
                     dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.End, AlarmCode = dbAlarmFields[0], AlarmDescription = dbAlarmFields[1], AlarmType = dbAlarmFields[2], timeStamp = DateTime.Now });
                 }
