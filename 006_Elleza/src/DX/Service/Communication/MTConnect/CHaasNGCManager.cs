@@ -357,7 +357,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                 // keeps three fields.
                                 sMessage = "None";
                             }
-                            strResultToUse += sUid + "\u001F" + sMessage + "\u001F" + sType + "\u001F" + "\u001E";
+                            strResultToUse += sUid + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + sMessage + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + sType + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR;
                         }
                     }
                 }
