@@ -425,7 +425,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
                                     }
                                     // Example: code 1010, text "Door open", type SYSTEM gives
                                     // 1010␟Door open␟SYSTEM␟␞.
-                                    strValue = strValue + code + '\u001f' + description + '\u001f' + type + '\u001f' + '\u001e';
+                                    strValue = strValue + code + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + description + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + type + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR + Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR;
                                 }
                             }
                         }
