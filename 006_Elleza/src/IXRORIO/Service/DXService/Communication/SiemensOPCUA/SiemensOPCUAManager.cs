@@ -29,8 +29,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         private IOPCUASiemensBroker m_oBroker;
         private Dictionary<string, string> m_dicEndpoint;
         private readonly string MANAGER_PREFIX = "Siemens OPC UA:";
-        private readonly int SUBSCRIPTON_TIMEOUT = 6 * 1000;
-        private readonly int SUBSCRIPTON_CHECK_DELAY = 100;
+        private readonly int SUBSCRIPTION_TIMEOUT = 6 * 1000;
+        private readonly int SUBSCRIPTION_CHECK_DELAY = 100;
         private CertificateHelper m_oCertificateHelper;
 
         public override VPLCCommunicationProvider CommunicationProvider
@@ -419,7 +419,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         private bool waitUntilSubscriptionReady()
         {
             // wait a few seconds to allow the subscription to work and the initial call list to create some content (the timestamp is required)
-            Thread.Sleep(SUBSCRIPTON_TIMEOUT);
+            Thread.Sleep(SUBSCRIPTION_TIMEOUT);
             return true;
         }
     }
