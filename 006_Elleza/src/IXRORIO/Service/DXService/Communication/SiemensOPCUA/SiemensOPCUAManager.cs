@@ -29,7 +29,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA
         private IOPCUASiemensBroker m_oBroker;
         private Dictionary<string, string> m_dicEndpoint;
         private readonly string MANAGER_PREFIX = "Siemens OPC UA:";
-        private readonly int SUBSCRIPTION_TIMEOUT = 6 * 1000;
+        private readonly int SUBSCRIPTION_TIMEOUT = 6 * Elleza.IXRORIO.Service.DXCommon.Constants.MILLISECONDS_IN_ONE_SECOND;
         private readonly int SUBSCRIPTION_CHECK_DELAY = 100;
         private CertificateHelper m_oCertificateHelper;
 
