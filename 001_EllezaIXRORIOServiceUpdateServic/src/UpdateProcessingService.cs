@@ -467,7 +467,7 @@ namespace Elleza.IXRORIO.Service.UpdateService
 
                 if (lPendingRequests == null || lPendingRequests > 0)
                 {
-                    Thread.Sleep(5 * 60000); //5 minutes
+                    Thread.Sleep(5 * Elleza.IXRORIO.Service.DXCommon.Constants.MILLISECONDS_IN_ONE_MINUTE); //5 minutes
                     lPendingRequests = 0;
                 }
 
