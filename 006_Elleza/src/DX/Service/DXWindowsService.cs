@@ -27,7 +27,7 @@ namespace Elleza.DX.Service
         private bool m_bHasRESTConnection;
         private Timer m_oRESTConnectionTimer;
         private IContainer components;
-        private readonly int MILLISECONDS_TO_WAIT_BETWEEN_RECONNECT_ATTEMPTS = 60000;
+        private readonly int MILLISECONDS_TO_WAIT_BETWEEN_RECONNECT_ATTEMPTS = Constants.MILLISECONDS_IN_ONE_MINUTE;
 
         private int m_nConnectAttempts = 1;
 
