@@ -11,7 +11,7 @@ namespace Elleza.IXRORIO.Service.DXService
     /// </summary>
     public class HeartbeatConnectivityService
     {
-        private const int HEARTBEAT_PERIOD = 60000;
+        private const int HEARTBEAT_PERIOD = Elleza.IXRORIO.Service.DXCommon.Constants.MILLISECONDS_IN_ONE_MINUTE;
 
         private readonly SettingDB m_oSettingDB = new SettingDB();
         private Timer m_oTimer;
