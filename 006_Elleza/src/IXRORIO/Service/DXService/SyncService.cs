@@ -19,7 +19,7 @@ namespace Elleza.IXRORIO.Service.DXService
     public class SyncService
     {
         private const string DX_SERVICE_ID = "DXServiceID";
-        private const int HEARTBEAT_PERIOD = 60000;
+        private const int HEARTBEAT_PERIOD = Constants.MILLISECONDS_IN_ONE_MINUTE;
 
         private readonly SettingDB m_oSettingDB = new SettingDB();
         private Timer m_oTimer;
