@@ -26,7 +26,7 @@ namespace Elleza.DX.Service.Communication
 
 		#region Constants
 
-		private const Int32 CHECK_STATUS_DELAY = 10 * 1000; // milliseconds
+		private const Int32 CHECK_STATUS_DELAY = 10 * Elleza.IXRORIO.Service.DXCommon.Constants.MILLISECONDS_IN_ONE_SECOND; // milliseconds
 
 		#endregion
 
