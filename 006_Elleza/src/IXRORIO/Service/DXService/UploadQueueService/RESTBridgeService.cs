@@ -80,35 +80,23 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
                 }
 
                 //Parts Sync
-                var Partsclient = new PartsSync();
-                var result1 = Partsclient.SyncDBWithRESTService(false);
-
-                if (!result1)
+                if (!new PartsSync().SyncDBWithRESTService(false))
                 {
                     DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync Parts data with the Tenant Database, Using the Old Parts Data for Now.", "");
                 }
 
-                var CustomCommandClient = new CustomCommandSync();
-                var result2 = CustomCommandClient.SyncDBWithRESTService(false);
-
-                if (!result2)
+                if (!new CustomCommandSync().SyncDBWithRESTService(false))
                 {
                     DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync Custom Command data with the Tenant Database, Using the Old Custom Command Data for Now.", "");
                 }
 
-                var TMACClient = new TMACSync();
-                var result3 = TMACClient.SyncDBWithRESTService(false);
-
-                if (!result3)
+                if (!new TMACSync().SyncDBWithRESTService(false))
                 {
                     DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync TMAC data with the Tenant Database, Using the Old TMAC Data for Now.", "");
                 }
 
                 // Item Sync
-                var ITEMSyncClient = new ItemsSync();
-                var result4 = ITEMSyncClient.SyncDBWithRESTService(false);
-
-                if (!result4)
+                if (!new ItemsSync().SyncDBWithRESTService(false))
                 {
                     DXLogger.Debug("RESTBridgeService.OnStart - Unable to Sync Items data with the Tenant Database, Using the Old Items Data for Now.", "");
                 }
