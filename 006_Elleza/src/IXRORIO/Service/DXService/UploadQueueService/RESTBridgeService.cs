@@ -554,7 +554,7 @@ namespace Elleza.IXRORIO.Service.DXService.UploadQueueService
             // not yield an event are marked the same way even though they are not sent.
             m_requestQueueManager.UpdateQueueStatus(p_lstRequestData, TaskStatus.PendingResponse);
 
-            // Extra log lines for BUG 2458...
+            // Extra log lines for the messaging templates in the batch.
             try
             {
                 // Let's get the messages out of the Wrk_lstBatchAdxEvents list so that we can log what is in it...
