@@ -960,9 +960,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 return null;
             }
         }
-        /// <summary>
-        /// Task#2016030209000159
-        /// </summary>
         // temporary used for PPH Calculation in CurrentStatus 
         public List<PPHDowntimeSum> GetPPHDowntimeSum()
         {
