@@ -164,7 +164,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             
         }
 
-        //Defect 8942 Modified this method to add logging statements to get more insight into
+        //Modified this method to add logging statements to get more insight into
         //   what is going wrong when DX creates repeated sqlite data files in the ConnectionString field of the SettingDB.
         //   This level of detail will also be very useful for debugging future problems that are sure to come up that relate to
         //   the sqlite data file or Account service retrieval of the ConnectionString.
@@ -291,7 +291,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
 
         /// <summary>
         /// Called from DX as first time connection to get the connectionstring for the local Database.
-        /// Reason: Defect No: 2482
         /// Description: Added so that user has granular control over various settings
         /// </summary>
         /// <param name="request">Parameter values that need to be passed when user requests for login to a DX service request</param>
@@ -329,7 +328,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                     InsertAuthenticationLog(authLog, loginResponse.Error == null);
                 }
 
-                //Defect 11003 capture the new update time that login wil update the server with when successful so the 
+                //capture the new update time that login wil update the server with when successful so the 
                 //device does not get updated again by MasterDeviceSync
                 if (!string.IsNullOrEmpty(request.MACAddress))
                 {
@@ -592,7 +591,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
         }
 
-        //Defect 10923, new method DownloadUpdateServiceLatestVersion to handle the updating of the update service separate from
+        //new method DownloadUpdateServiceLatestVersion to handle the updating of the update service separate from
         //   DX service to not allow ixrorioDX to auto install an update to the ixrorioDXUpdateService.
         public Stream DownloadUpdateServiceLatestVersion()
         {
@@ -805,7 +804,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
             catch (Exception ex)
             {
-                //Defect 9424 - let caller handle
+                //let caller handle
                 ProcessException(ex);
                 return null;
             }
@@ -933,15 +932,12 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
             catch (Exception ex)
             {
-                //Defect 9424 - let caller handle
+                //let caller handle
                 ProcessException(ex);
                 return null;
             }
         }
 
-        /// <summary>
-        /// Defect 11049
-        /// </summary>
         /// <returns></returns>
         public List<EquipmentStatus> GetAllEquipmentsStatuses()
         {
@@ -1000,7 +996,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
         }
 
-        //Defect 11064 added EquipmentStatusType
+        //added EquipmentStatusType
         public List<EquipmentStatusType> GetAllEquipmentsStatusTypes()
         {
             try
@@ -1020,7 +1016,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         }
 
         /// <summary>
-        /// Defect 11064, changed return type to EquipmentStatusEvent.
+        /// changed return type to EquipmentStatusEvent.
         /// </summary>
         /// <returns></returns>
         public List<EquipmentStatusEvent> GetCurrentEquipmentStatusEvents()
@@ -1990,7 +1986,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         #endregion
         #region DX Service
 
-        //Defect 10966 so that we wait until our last transactional database write is committed in the service, then return true.
+        //so that we wait until our last transactional database write is committed in the service, then return true.
         //ixrorioDX has to wait for this action to complete before it proceeds or it can get the wrong true/false answer based on 
         //the race condition of whether the service has updated the activating server's db.
         public bool CheckRequestLogs(string id)
@@ -2531,7 +2527,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
         #endregion
 
         #region WorkOrders
-        //Defect 8056
         public List<WorkOrder> GetWorkOrdersForSync(string dxServiceID)
         {
             try
@@ -2549,7 +2544,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
         }
 
-        //Defect 10324, 
         public List<WorkOrderProjectedFinishData> GetWorkOrdersProjectedFinishForSync(string dxServiceID)
         {
             try
@@ -2567,7 +2561,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
             }
         }
 
-        //Defect 11049
         public WorkOrder GetWorkOrderToValidate(string p_workOrderNumber)
         {
             try
@@ -2584,7 +2577,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 return null;
             }
         }
-        //Defect 11049
         public WorkOrderOperation GetWorkOrderOperationToValidate(string p_workOrderNumber, string p_workOrderOperation, string p_equipmentName)
         {
             try
@@ -2606,9 +2598,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
 
         #region Logging - Connectivity Event
 
-        /// <summary>
-        /// Defect 11064
-        /// </summary>
         /// <returns></returns>
         public List<DxServiceLogSetting> GetDxServiceLogSettingsForSync()
         {
@@ -2645,9 +2634,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 return null;
             }
         }
-        /// <summary>
-        /// Defect 11064
-        /// </summary>
         /// <param name="dxServiceId"></param>
         /// <returns></returns>
         public List<CurrentConnectivityEvent> GetCurrentConnectivityEvents(int dxServiceId)
