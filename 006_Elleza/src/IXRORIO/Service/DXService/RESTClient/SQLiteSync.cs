@@ -443,7 +443,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
             List<EquipmentStatus> equipementStatusesConverted = new List<EquipmentStatus>();
 
-            //DXSERVICE-262,02/06/2017,select only status 1 (active) for dxservice
+            //select only status 1 (active) for dxservice
             foreach (var equipmentStatus in equipementStatuses.Where(t => t.StatusId == 1)) {
                 equipementStatusesConverted.Add(new EquipmentStatus { equipmentStatusID = equipmentStatus.EquipmentStatusId, equipmentStatusIdentifier = equipmentStatus.EquipmentStatusIdentifier, equipmentStatusColor=equipmentStatus.EquipmentStatusColor, equipmentStatusDescription = equipmentStatus.EquipmentStatusDescription, equipmentStatusTypeID = equipmentStatus.EquipmentStatusTypeId, statusID = equipmentStatus.StatusId, notesRequiredId = equipmentStatus.NotesRequiredId, equipmentParentStatusId = equipmentStatus.equipmentParentStatusId });
             }
@@ -484,7 +484,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
             List<EquipmentStatusGroup> equipStatusGroups = new List<EquipmentStatusGroup>();
 
-            //DXSERVICE-252,02/02/2017,select only active = 1
+            //select only active = 1
             foreach (var equipmentStatusGroup in equipmentStatusGroups.Where(t => t.StatusId == 1)) {
                 equipStatusGroups.Add(new EquipmentStatusGroup() { equipmentStatusGroupId = equipmentStatusGroup.EquipmentStatusGroupId, equipmentStatusGroupName = equipmentStatusGroup.EquipmentStatusGroupName, equipmentStatusTypeId = equipmentStatusGroup.EquipmentStatusTypeId, statusId = equipmentStatusGroup.StatusId });
             }
@@ -687,7 +687,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             //ShiftBreak_ShiftHour
             List<ShiftBreak_ShiftHour> shiftBreak_ShiftHoursConverted = new List<ShiftBreak_ShiftHour>();
 
-            //DXSERVICE-256,02/02/2017,select only active = 1
+            //select only active = 1
             foreach (var shiftBreak in shiftBreaks.Where(t => t.StatusId == 1)) {
                 foreach (var shiftHourId in shiftBreak.ShiftHourIds) {
                     shiftBreak_ShiftHoursConverted.Add(new ShiftBreak_ShiftHour() { shiftBreakId = shiftBreak.ShiftBreakId, shiftHourId = shiftHourId });
@@ -1107,7 +1107,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
             this.addToDeleteList(TablesSync.MetricDefinition.ToString());
 
-            //DXSERVICE-388: sync the excluded planned downtime status IDs from the metric value (CSV)
+            //sync the excluded planned downtime status IDs from the metric value (CSV)
             List<Entities.PPHExcludedDowntimeIds> plannedDowntimeIds = new List<Entities.PPHExcludedDowntimeIds> ();
             // Only definitions 14 and 17 are read; the rest of the reply is not stored here.
             var metric = metricDefinitions.Where(x => x.metricDefinitionId == 14).FirstOrDefault();
@@ -1122,7 +1122,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             this.EquipmentDB.SyncPPHExludedDowntimeStatuses(plannedDowntimeIds);
 
 
-            //DXSERVICE-389: sync the DisplayAs metric value (string)
+            //sync the DisplayAs metric value (string)
             var metricField2 = metricDefinitions.Where(x => x.metricDefinitionId == 17).FirstOrDefault();
             // DisplayAs is updated only when a non-empty value arrives. Otherwise the stored
             // setting is kept.
@@ -1360,7 +1360,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
             WorkOrderDB.SyncWorkOrderIdentifier(workOrderIdentifier);
         }
 
-        //DXSERVICE-31
         private void syncDxServiceLogSetting() {
             LogTimeStampCallStart("GetDxServiceLogSettingsForSync");
             var dxServiceLogSettings = RestClient.Current.GetDxServiceLogSettingsForSync();
