@@ -22,7 +22,7 @@ namespace Elleza.IXRORIO.Core.DataContracts.Tenants
 		public string CommunicationRole { get; set; }
 		public string CommunicationType { get; set; }
 		public string ConnectionSettings { get; set; }
-		// fields added to support ios  User Story:7156 Equipment- Communications 
+		// fields added to support ios
 		public string EquipmentName { get; set; }
 		public string Maps { get; set; }
 		public string OPCUAProperties { get; set; }
