@@ -1532,26 +1532,26 @@ namespace Elleza.DX.Service.Communication.PCSDB
                             // ResolveAlarmsToUpload treats it as no alarms.
                             CurrentAlarm = "NONE";
                         }
-                        string AlramsToSet = string.Empty;
+                        string alarmsToSet = string.Empty;
                         // A single parameter is passed on as the raw alarm string. Several
                         // parameters are joined with US and closed with one RS, which produces a
                         // single alarm record from the parameters in order.
                         if (parameters.Count() == 1)
                         {
-                            AlramsToSet = parameters[0];
+                            alarmsToSet = parameters[0];
                         }
                         else
                         {
                             foreach (string alarm in parameters)
                             {
-                                AlramsToSet = AlramsToSet + alarm + "\u001F";
+                                alarmsToSet = alarmsToSet + alarm + Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR;
                             }
-                            AlramsToSet = AlramsToSet + "\u001E";
+                            alarmsToSet = alarmsToSet + Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR;
                         }
 
-                        List<AlarmStatusEvent> alarmsToUpload = this.ResolveAlarmsToUpload(AlramsToSet, CurrentAlarm);
+                        List<AlarmStatusEvent> alarmsToUpload = this.ResolveAlarmsToUpload(alarmsToSet, CurrentAlarm);
 
-                        AlarmDB.SetAlarms(m_equipmentID, AlramsToSet, alarmsToUpload);
+                        AlarmDB.SetAlarms(m_equipmentID, alarmsToSet, alarmsToUpload);
                         break;
 
                     case PCSDBVariable.send_custom_variable_value:
@@ -2556,24 +2556,24 @@ namespace Elleza.DX.Service.Communication.PCSDB
             {
                 // Records are separated by RS (U+001E) and fields by US (U+001F). Each record must
                 // hold at least code, description and type, or indexing the fields throws.
-                string[] alarmList1 = currentAlarmString.Split('\u001E'); //RS                
-                foreach (string alarm in alarmList1.Where((string x) => x != ""))
+                string[] currentAlarmRecords = currentAlarmString.Split(Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR); //RS                
+                foreach (string alarm in currentAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] alarmCollection1 = alarm.Split('\u001F'); //US
+                    string[] currentAlarmFields = alarm.Split(Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR); //US
 
-                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 1, AlarmCode = alarmCollection1[0], AlarmDescription = alarmCollection1[1], AlarmType = alarmCollection1[2], timeStamp = DateTime.Now });
+                    currentAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.Start, AlarmCode = currentAlarmFields[0], AlarmDescription = currentAlarmFields[1], AlarmType = currentAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
             List<AlarmStatusEvent> dbAlarms = new List<AlarmStatusEvent>();
             if (dbAlarmString != "NONE")
             {
-                string[] alarmList2 = dbAlarmString.Split('\u001E'); //RS            
-                foreach (string alarm in alarmList2.Where((string x) => x != ""))
+                string[] dbAlarmRecords = dbAlarmString.Split(Elleza.IXRORIO.Service.DXCommon.Constants.RECORD_SEPARATOR); //RS            
+                foreach (string alarm in dbAlarmRecords.Where((string x) => x != ""))
                 {
-                    string[] alarmCollection2 = alarm.Split('\u001F'); //US
+                    string[] dbAlarmFields = alarm.Split(Elleza.IXRORIO.Service.DXCommon.Constants.FIELD_SEPARATOR); //US
 
-                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = 0, AlarmCode = alarmCollection2[0], AlarmDescription = alarmCollection2[1], AlarmType = alarmCollection2[2], timeStamp = DateTime.Now });
+                    dbAlarms.Add(new AlarmStatusEvent() { EquipmentId = m_equipmentID, StatusAction = (int)StatusActionTypes.End, AlarmCode = dbAlarmFields[0], AlarmDescription = dbAlarmFields[1], AlarmType = dbAlarmFields[2], timeStamp = DateTime.Now });
                 }
             }
 
