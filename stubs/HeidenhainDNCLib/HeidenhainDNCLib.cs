@@ -1,5 +1,5 @@
 // Stand-in for the HEIDENHAIN DNC COM library (HeidenhainDNCLib): there is no COM on Mono, so these are plain
-// interfaces and classes with the members the DX code calls (the five interfaces 004 embeds stay in 004).
+// interfaces and classes with the members the DX code calls (the five interfaces DXCommon embeds stay in DXCommon).
 // It simulates one control whose values come from the run's input: a text file of "key=value" lines named by
 // the environment variable HEIDENHAIN_INPUT (default: Heidenhain.txt in the working directory), read on each
 // ConnectRequest4. Keys: state, mode, status, override.feed|speed|rapid, axis.<channel>.<axis>=<name>,<type>,
@@ -7,7 +7,7 @@
 // program=<selected program>, position.<n>=<program>,<block number>,<block text>,
 // software.<type>=<ident>,<description>, and data entries as data.<path>=<value> (a path's children are
 // the keys below it, parts parted by backslashes, in the file's order).
-// The interfaces 004 declares itself (IJHProgramPosition(List), IJHSoftwareVersion(List), IJHVersion) are
+// The interfaces DXCommon declares itself (IJHProgramPosition(List), IJHSoftwareVersion(List), IJHVersion) are
 // handed out as JHInterface proxies, which this assembly can build without referring to them.
 using System;
 using System.Collections;

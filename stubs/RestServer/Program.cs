@@ -1,5 +1,5 @@
 // Stand-in for the central REST server that the DX service calls through the service contracts of
-// Elleza.IXRORIO.Core (names as in 006's ServiceContext.GetServiceURL). Each contract is served at
+// Elleza.IXRORIO.Core (names as in DXService's ServiceContext.GetServiceURL). Each contract is served at
 // http://127.0.0.1:<port>/<ServiceName>/ by one class emitted at start whose methods all hand on to
 // Handler.Invoke; GET DX/Ping/ answers the plain text true.
 // Start: mono RestServer.exe [port] [data.json]   (defaults from RestServer.exe.config)
