@@ -173,7 +173,7 @@ namespace Elleza.DX.Service.Communication
 			// started on every poll.
 			var lstStoppedEquipment = m_currentCommandStates.Where(x => x.Startup == VPLCStartupType.Automatic && x.State != VPLCCommunicationState.Opening && x.State != VPLCCommunicationState.Opened);
 
-			Defect8710Debug(lstStoppedEquipment);
+			LogStoppedAutomaticEquipment(lstStoppedEquipment);
 			// ToList fixes the set before starting, because StartCommand can change the states
 			// that the query reads.
 			foreach (var oEquipmentStopped in lstStoppedEquipment.ToList())
@@ -182,7 +182,7 @@ namespace Elleza.DX.Service.Communication
 			}
 		}
 
-		private void Defect8710Debug(IEnumerable<CommandState> p_lstStoppedEquipment)
+		private void LogStoppedAutomaticEquipment(IEnumerable<CommandState> p_lstStoppedEquipment)
 		{
 			var sbLog = new System.Text.StringBuilder();
 			sbLog.AppendLine("Entered StartStoppedAutomaticEquipment()...");
