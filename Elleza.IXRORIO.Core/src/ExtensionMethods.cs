@@ -172,7 +172,7 @@ namespace Elleza.IXRORIO.Core
             {
                 return (T)(object)result;
             }
-            return (T)new BinaryFormatter().Deserialize(result);
+            return (T)new BinaryFormatter { Binder = new Serialization.PayloadBinder() }.Deserialize(result);
         }
 
         public static T DeepClone<T>(this T p_obj)

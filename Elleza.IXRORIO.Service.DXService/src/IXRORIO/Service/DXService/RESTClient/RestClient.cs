@@ -16,7 +16,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.ServiceModel;
@@ -684,7 +683,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                                 var oMemoryStream = Elleza.IXRORIO.Core.ExtensionMethods.ToDecompressedStream<MemoryStream>(mstream);
                                 oMemoryStream.Position = 0;
                                 BinaryFormatter binaryFormatter = new BinaryFormatter();
-                                binaryFormatter.Binder = new PayloadBinder();
+                                binaryFormatter.Binder = new Elleza.IXRORIO.Core.Serialization.PayloadBinder();
                                 data = binaryFormatter.Deserialize(oMemoryStream) as List<ADxDCIEvent>;
                                 if (data?.Count() > 0)
                                 {
@@ -700,49 +699,6 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 ProcessException(ex);
             }
             return message;
-        }
-
-        private static T fromCompressedStream<T>(Stream p_stream)
-        {
-            return (T)new BinaryFormatter { Binder = new PayloadBinder() }.Deserialize(Elleza.IXRORIO.Core.ExtensionMethods.ToDecompressedStream<MemoryStream>(p_stream));
-        }
-
-        private sealed class PayloadBinder : SerializationBinder
-        {
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                Type type = Type.GetType(typeName + ", " + assemblyName, false);
-                if (type == null || !IsAllowed(type))
-                {
-                    throw new SerializationException("Unexpected type in server payload: " + typeName);
-                }
-                return type;
-            }
-
-            private static bool IsAllowed(Type type)
-            {
-                if (type.IsArray)
-                {
-                    return IsAllowed(type.GetElementType());
-                }
-                if (type.IsGenericType && !type.GetGenericArguments().All(IsAllowed))
-                {
-                    return false;
-                }
-                if (type.Assembly == typeof(ADxDCIEvent).Assembly)
-                {
-                    return true;
-                }
-                if (type.Assembly != typeof(object).Assembly)
-                {
-                    return false;
-                }
-                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-                    || type == typeof(DateTime) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan) || type == typeof(Guid)
-                    || (type.IsGenericType && type.Namespace == "System.Collections.Generic")
-                    || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>))
-                    || typeof(StringComparer).IsAssignableFrom(type) || type == typeof(System.Globalization.CompareInfo);
-            }
         }
 
         public IEnumerable<DCIKeyEvent> GetKeyEventList(DCIDataFilter p_filter)
@@ -1508,7 +1464,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 IPartService _instance = ServiceContext.GetServiceChannel<IPartService>(false);
                 using (new ServiceContext(_instance, ConnectionString, UserID))
                 {
-                    return fromCompressedStream<List<PartNumber>>(_instance.GetPartsForSync(dxServiceID, isForced.ToString()));
+                    return _instance.GetPartsForSync(dxServiceID, isForced.ToString()).ToDecompressedStream<List<PartNumber>>();
                 }
             }
             catch (Exception ex)
@@ -2134,7 +2090,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 IIdealTimeService _instance = ServiceContext.GetServiceChannel<IIdealTimeService>(false);
                 using (new ServiceContext(_instance, ConnectionString, UserID))
                 {
-                   return fromCompressedStream<List<IdealTime>>(_instance.GetIdealTimesForSync(dxServiceID, isForced.ToString()));
+                   return _instance.GetIdealTimesForSync(dxServiceID, isForced.ToString()).ToDecompressedStream<List<IdealTime>>();
                 }
             }
             catch (Exception ex)
@@ -2395,7 +2351,7 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient
                 IExpressionService _instance = ServiceContext.GetServiceChannel<IExpressionService>(false);
                 using (new ServiceContext(_instance, ConnectionString, UserID))
                 {
-                    return fromCompressedStream<List<EquipmentCommandConfiguration>>(_instance.GetEquipmentConfigurationStream(p_equipmentIds));
+                    return _instance.GetEquipmentConfigurationStream(p_equipmentIds).ToDecompressedStream< List<EquipmentCommandConfiguration>>();
                 }
             }
             catch (Exception ex)
