@@ -43,8 +43,8 @@ namespace Elleza.DX.Service
         private readonly DiscoveryService m_oDiscoveryService = new DiscoveryService();
         private readonly SettingDB m_oSettingDB;
 
-        private readonly List<ServiceHost> m_lstServiceHosts;
-        private readonly List<ServiceHost> m_lstMinimumServiceHosts;
+        private readonly List<ServiceHost> m_lstServiceHosts = new List<ServiceHost>();
+        private readonly List<ServiceHost> m_lstMinimumServiceHosts = new List<ServiceHost>();
 
         public CServiceHost<AlertService> AlertHost;
         public CServiceHost<CCompositeService> CompositeHost;
@@ -60,14 +60,8 @@ namespace Elleza.DX.Service
         {
             m_bMinServicesStarted = false;
 
-            ConfigHost = getConfigManagerServiceHost();
-            CompositeHost = getCompositeServiceHost();
-            AlertHost = getAlertServiceHost();
-            m_lstMinimumServiceHosts = new List<ServiceHost> { ConfigHost, CompositeHost, AlertHost };
-
-            ProxyHost = getProxyServiceHost();
-            MTConnectProxyHost = getMTConnectProxyServiceHost();
-            m_lstServiceHosts = new List<ServiceHost> { ProxyHost, MTConnectProxyHost };
+            createMinimumServiceHosts();
+            createServiceHosts();
 
             m_bgService = new RESTBridgeService();
             m_syncService = new SyncService();
@@ -169,13 +163,33 @@ namespace Elleza.DX.Service
             {
                 DXLogger.Debug("Minimum services stopped.");
                 m_bMinServicesStarted = false;
-                ConfigHost = getConfigManagerServiceHost();
-                CompositeHost = getCompositeServiceHost();
-                AlertHost = getAlertServiceHost();
-                m_lstMinimumServiceHosts.Clear();
-                m_lstMinimumServiceHosts.AddRange(new ServiceHost[] { ConfigHost, CompositeHost, AlertHost });
+                createMinimumServiceHosts();
             }
             return bResult;
+        }
+
+        /// <summary>
+        /// Builds the config, composite and alert hosts. A closed ServiceHost cannot be opened
+        /// again, so they are built anew after each stop.
+        /// </summary>
+        private void createMinimumServiceHosts()
+        {
+            ConfigHost = getConfigManagerServiceHost();
+            CompositeHost = getCompositeServiceHost();
+            AlertHost = getAlertServiceHost();
+            m_lstMinimumServiceHosts.Clear();
+            m_lstMinimumServiceHosts.AddRange(new ServiceHost[] { ConfigHost, CompositeHost, AlertHost });
+        }
+
+        /// <summary>
+        /// Builds the proxy and MTConnect proxy hosts, anew after each stop as above.
+        /// </summary>
+        private void createServiceHosts()
+        {
+            ProxyHost = getProxyServiceHost();
+            MTConnectProxyHost = getMTConnectProxyServiceHost();
+            m_lstServiceHosts.Clear();
+            m_lstServiceHosts.AddRange(new ServiceHost[] { ProxyHost, MTConnectProxyHost });
         }
 
         private Boolean stopServiceHosts(List<ServiceHost> p_lstServiceHosts)
@@ -368,10 +382,7 @@ namespace Elleza.DX.Service
             m_oDiscoveryService?.OnStop();
             stopMinimumServiceHosts();
             stopServiceHosts(m_lstServiceHosts);
-            ProxyHost = getProxyServiceHost();
-            MTConnectProxyHost = getMTConnectProxyServiceHost();
-            m_lstServiceHosts.Clear();
-            m_lstServiceHosts.AddRange(new ServiceHost[] { ProxyHost, MTConnectProxyHost });
+            createServiceHosts();
             m_bWCFServicesStarted = false;
         }
 
