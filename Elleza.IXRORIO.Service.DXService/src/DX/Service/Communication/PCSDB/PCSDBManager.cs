@@ -35,7 +35,7 @@ namespace Elleza.DX.Service.Communication.PCSDB
         /// Shared by every instance. Keys carry the equipment id so that different equipment do not
         /// collide.
         /// </summary>
-        private static Dictionary<string, string> g_previousValueCollection;
+        private static Dictionary<string, string> g_previousValueCollection = new Dictionary<string, string>();
         private readonly string m_siCycleEnd;
         private readonly string m_siCycleStart;
         private readonly string m_siPlannedDtEnd;
@@ -350,14 +350,10 @@ namespace Elleza.DX.Service.Communication.PCSDB
 
         #region Value Operations
         /// <summary>
-        /// The dictionary is static and is created here or in RequestValue when it does not exist
-        /// yet.
+        /// The dictionary is static and created with the class, so it exists before the first read.
         /// </summary>
         public void AddItemToPrevValueCollection(string key, string value)
         {
-            if (g_previousValueCollection == null)
-                g_previousValueCollection = new Dictionary<string, string>();
-
             if (g_previousValueCollection.ContainsKey(key))
             {
                 g_previousValueCollection[key] = value;
@@ -373,9 +369,6 @@ namespace Elleza.DX.Service.Communication.PCSDB
         /// </summary>
         public string GetItemValueFromPrevCollection(string key)
         {
-            if (g_previousValueCollection == null)
-                g_previousValueCollection = new Dictionary<string, string>();
-
             if (g_previousValueCollection.ContainsKey(key))
             {
                 return g_previousValueCollection[key];
