@@ -154,9 +154,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    // Stale rows are local rows whose id is absent from the received list; they
-                    // can exist even when the local and received counts are equal.
-                    if (pwItemIdentifierList.Any(p => !dxItemList.Exists(t => t.itemIdentifierId == p.itemIdentifierId)))
+                    // The removal pass runs whenever local rows exist, since stale rows can exist
+                    // even when the local and received counts are equal.
+                    if (pwItemIdentifierList.Count > 0)
                     {
                         foreach (var itemIdentifier in pwItemIdentifierList)
                         {
@@ -210,7 +210,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                         }
                     }
 
-                    if (pwItemIdentifierList.Any(p => !dxItemList.Exists(t => t.itemFormatId == p.itemFormatId)))
+                    if (pwItemIdentifierList.Count > 0)
                     {
                         foreach (var itemIdentifier in pwItemIdentifierList)
                         {
