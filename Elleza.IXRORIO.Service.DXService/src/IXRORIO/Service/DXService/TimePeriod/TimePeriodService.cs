@@ -110,7 +110,6 @@ namespace Elleza.IXRORIO.Service.DXService.TimePeriod
 			EquipsToUpdate = new List<PPHDowntimeSum>();
 			if(equips.Count > 0)
 			{
-				EquipsToUpdate = new List<PPHDowntimeSum>();
 				foreach (Equipment equipment in equips)
 				{
 					DateTime timeStamp = dxServiceNow.DateTime;
