@@ -1035,7 +1035,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.MTConnect.Strategie
                 // tool id.
                 if (req1_3?.ToolOffsetList != null && req1_3.ToolOffsetList.Any())
                 {
-                    // toolIds is rebuilt holding only the matching keys. A path dropped by the
+                    // toolIds is rebuilt holding only the paths whose tool matches. A path dropped by the
                     // filter makes the toolIds[pathName] lookup below throw KeyNotFoundException.
                     // That is caught per path and the path gets the default Unknown tool offset.
                     toolIds = toolIds.Where(x => req1_3.ToolOffsetList.Contains(x.Value)).ToDictionary(x => x.Key, x => x.Value);
