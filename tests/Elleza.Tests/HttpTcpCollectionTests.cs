@@ -406,23 +406,19 @@ namespace Elleza.Tests
         [Fact]
         public void DornierTelegramsInOneWriteAllReachTheManager()
         {
-            // Two loom speed telegrams (600, then 700) from machine 7 in one write: the second is the latest speed.
-            Func<byte[], byte[]> telegram = data => new[] { 1, 28 + data.Length, 16, 7, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0, 0 }
-                .SelectMany(BitConverter.GetBytes).Concat(data).ToArray();
-            var bytes = telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0x58 }).Concat(telegram(new byte[] { 0x2A, 0x00, 0x01, 0x02, 0xBC })).ToArray();
+            var loom = new Devices.Dornier.DornierLoom(new Devices.Dornier.LoomState { MachineNumber = 7 });
             var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.Dornier.DornierManager("Loom 1", Guid.NewGuid().ToString(), "63", false), VPLCCommunicationProvider.DWM,
                 "[DWM.loom_speed] > 0", null, "host", "127.0.0.1", "machinenumber", "7");
             start(oManager);
-            System.Net.Sockets.TcpClient client = null;
             try
             {
-                SpinWait.SpinUntil(() => { try { client = new System.Net.Sockets.TcpClient("127.0.0.1", 12200); return true; } catch (System.Net.Sockets.SocketException) { return false; } }, 10000);
-                client.GetStream().Write(bytes, 0, bytes.Length);
+                loom.Start("127.0.0.1", 12200);
+                // Two loom speed telegrams (600, then 700) in one write: the second is the latest speed.
+                loom.Send("2A 00 01 02 58", "2A 00 01 02 BC");
                 waitFor(oManager, "loom_speed", "700");
             }
             finally
             {
-                client?.Close();
                 oManager.Stop();
                 Elleza.DX.Common.Dornier.Communication.DornierServerManager.Instance.Stop();
             }

@@ -46,7 +46,7 @@ namespace Devices.Dornier
                 m_oSendStream = send.GetStream();
                 m_hConnected.Set();
                 lock (State)
-                    State.Unsolicited.ForEach(Send);
+                    State.Unsolicited.ForEach(sData => Send(sData));
                 try
                 {
                     var stream = requests.GetStream();
@@ -74,15 +74,18 @@ namespace Devices.Dornier
                 catch (SocketException) { Thread.Sleep(500); }
         }
 
-        // Sends one telegram with the given data (hex, e.g. "2A 00 01 02 58") once connected, in one write and
-        // 100 ms apart, since the server takes one telegram per read.
-        public void Send(string p_sData)
+        // Sends one telegram for each given data (hex, e.g. "2A 00 01 02 58") once connected, all in one write;
+        // writes are 100 ms apart.
+        public void Send(params string[] p_asData)
         {
             m_hConnected.WaitOne();
-            var data = p_sData.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(b => Convert.ToByte(b, 16)).ToArray();
-            var header = new[] { 1, 28 + data.Length, 16, State.MachineNumber, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0,
-                (int)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds }.SelectMany(fromInt);
-            var telegram = header.Concat(data).ToArray();
+            var telegram = p_asData.SelectMany(sData =>
+            {
+                var data = sData.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(b => Convert.ToByte(b, 16)).ToArray();
+                var header = new[] { 1, 28 + data.Length, 16, State.MachineNumber, BitConverter.ToInt32(new byte[] { 127, 0, 0, 1 }, 0), 0,
+                    (int)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds }.SelectMany(fromInt);
+                return header.Concat(data);
+            }).ToArray();
             lock (this)
             {
                 m_oSendStream.Write(telegram, 0, telegram.Length);
