@@ -107,9 +107,14 @@ namespace Elleza.IXRORIO.Core.DataContracts.Generic
         /// <returns></returns>
         public IBaseContainer Copy()
         {
-            // MemberwiseClone is shallow: the copy shares the same child list and payload object.
-            // Use DeepCopy for an independent tree.
-            return this.MemberwiseClone() as IBaseContainer;
+            // Every level gets its own node and child list, so adding or removing nodes in the
+            // copy leaves this tree alone; the payload objects are shared. Use DeepCopy to copy
+            // the payloads as well.
+            CTreeNode oCopy = this.MemberwiseClone() as CTreeNode;
+            if (m_lstChildren != null)
+                oCopy.m_lstChildren = m_lstChildren.ConvertAll(oChild => oChild?.Copy() as CTreeNode);
+
+            return oCopy;
         }
 
         
