@@ -1090,7 +1090,7 @@ namespace Elleza.IXRORIO.Core
                 }
             }
 
-            if (p_filterSettings.ShiftSection != null)
+            if (p_filterSettings.ShiftSection != null && p_filterSettings.TimeFrameSection != null)
             {
                 // With shift filters the range may start and stop at the same moment.
                 if (!string.IsNullOrEmpty(p_filterSettings.ShiftSection.ShiftIdsFilter) ||
