@@ -648,9 +648,9 @@ namespace Elleza.IXRORIO.Core
         /// <returns>DateTimeOffset.</returns>
         public static DateTimeOffset GetCurrentStartTimeOfTheDay(DateTimeOffset p_clientDateTimeOffset, string p_clientTimeZoneId, string p_equipmentTimeZoneId)
         {
-            // Round-tripping through ToString keeps only the wall-clock date of the client value,
-            // so the start of day is the client's own calendar date.
-            DateTime clientDateTime = DateTime.Parse(p_clientDateTimeOffset.ToString());
+            // The wall-clock date of the client value, so the start of day is the client's own
+            // calendar date.
+            DateTime clientDateTime = p_clientDateTimeOffset.DateTime;
             clientDateTime = clientDateTime.Date;
             DateTime startOfDay = DateTime.Parse(clientDateTime.ToString());
             // The client offset is taken at midnight, so on a daylight-saving change day the
