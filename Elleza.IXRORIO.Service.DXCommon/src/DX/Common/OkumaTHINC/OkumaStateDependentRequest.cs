@@ -87,8 +87,8 @@ namespace Elleza.DX.Common.OkumaTHINC
 
         #region Private Method(s)
         /// <summary>
-        /// The comparison uses the last name seen, so the first call always loads comments because
-        /// the cached name starts as null.
+        /// The comparison uses the last name whose comments loaded, so a failed load is tried again
+        /// and the first call always loads comments because the cached name starts as null.
         /// </summary>
         private void updateComments(bool p_main)
         {
@@ -100,7 +100,6 @@ namespace Elleza.DX.Common.OkumaTHINC
                 progNum = m_wrapper.GetActiveProgramName(null);
                 if (m_progNumMain != progNum)
                 {
-                    m_progNumMain = progNum;
                     needsUpdate = true;
                 }
             }
@@ -109,7 +108,6 @@ namespace Elleza.DX.Common.OkumaTHINC
                 progNum = m_wrapper.GetRunningProgramName(null);
                 if (m_progNumExecuting != progNum)
                 {
-                    m_progNumExecuting = progNum;
                     needsUpdate = true;
                 }
             }
@@ -118,10 +116,12 @@ namespace Elleza.DX.Common.OkumaTHINC
                 if (p_main)
                 {
                     m_comments = getComments(true);
+                    m_progNumMain = progNum;
                 }
                 else
                 {
                     m_commentsExec = getComments(false);
+                    m_progNumExecuting = progNum;
                 }
             }
         }
