@@ -71,6 +71,21 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasProgramCommentsAreReadAgainAfterAFailedUpload()
+        {
+            // Main program O1000, which the controller cannot upload at first.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            var sInput = "sysinfo.cnc_type=16\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdprgnum.mdata=1000\n";
+            File.WriteAllText(m_sInput, sInput);
+            var oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+            m_oManager = oManager;
+
+            Assert.Equal("NONE", oManager.RequestValue(new CVPLCVariable("[Focas.comments]"), 1000));
+            File.WriteAllText(m_sInput, sInput + "upload.O1000=%\\nO1000(SHAFT)\\nM30\\n%\n");
+            Assert.Equal("SHAFT", oManager.RequestValue(new CVPLCVariable("[Focas.comments]"), 1000));
+        }
+
+        [Fact]
         public void MazakValuesReachTheVariables()
         {
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".

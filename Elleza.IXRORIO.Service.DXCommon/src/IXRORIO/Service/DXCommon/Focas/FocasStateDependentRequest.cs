@@ -113,7 +113,6 @@ namespace Elleza.IXRORIO.Service.DXCommon.Focas
                 prog = m_wrapper.GetProgramNumber(false, out progName, true);
                 if (m_progNumMain != prog)
                 {
-                    m_progNumMain = prog;
                     changed = true;
                 }
             }
@@ -122,7 +121,6 @@ namespace Elleza.IXRORIO.Service.DXCommon.Focas
                 prog = m_wrapper.GetProgramNumber(true, out progName, true);
                 if (m_progNumExecuting != prog)
                 {
-                    m_progNumExecuting = prog;
                     changed = true;
                 }
             }
@@ -132,10 +130,12 @@ namespace Elleza.IXRORIO.Service.DXCommon.Focas
                 if (p_main)
                 {
                     m_comments = getComments(prog, true);
+                    m_progNumMain = prog;
                 }
                 else
                 {
                     m_commentsExec = getComments(prog, false);
+                    m_progNumExecuting = prog;
                 }
             }
         }
