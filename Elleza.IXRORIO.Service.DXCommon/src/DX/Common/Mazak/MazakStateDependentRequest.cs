@@ -110,7 +110,6 @@ namespace Elleza.DX.Common.Mazak
 				progNum = m_wrapper.GetMainPro(0).Key;
 				if (m_progNumMain != progNum)
 				{
-					m_progNumMain = progNum;
 					progNumChanged = true;
 				}
 			}
@@ -120,7 +119,6 @@ namespace Elleza.DX.Common.Mazak
 
 				if (m_progNumExecuting != progNum)
 				{
-					m_progNumExecuting = progNum;
 					progNumChanged = true;
 				}
 			}
@@ -130,9 +128,11 @@ namespace Elleza.DX.Common.Mazak
 				if (p_main)
 				{
 					m_comments = getComments(progNum, true);
+					m_progNumMain = progNum;
 					return;
 				}
 				m_commentsExec = getComments(progNum, false);
+				m_progNumExecuting = progNum;
 			}
 		}
 
