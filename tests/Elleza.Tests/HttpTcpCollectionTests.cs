@@ -263,6 +263,26 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void OkumaTHINCPartNumberIsReadFromTheMainProgramsComments()
+        {
+            var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "elleza" });
+            gateway.Set("Active_Program_Name", new Dictionary<string, string> { { "1", "O1000" } });
+            gateway.Set("Program_File_Name", new Dictionary<string, string> { { "1", "O1000.MIN" } });
+            gateway.State.Programs["1"] = new Dictionary<string, string> { { "O1000.MIN", "O1000(PARTNUMBER=P-7)\nM30" } };
+            int nPort = DxServiceRestFixture.FreePort();
+            gateway.Start(nPort);
+            try
+            {
+                var request = new Elleza.DX.Common.OkumaTHINC.OkumaStateDependentRequest(new Elleza.DX.Common.OkumaTHINC.OkumaTHINCWrapper("127.0.0.1", nPort, 2000), null, null);
+                Assert.Equal("P-7", request.GetValue(OkumaVariable.part_number_fmp, new List<string>()));
+            }
+            finally
+            {
+                gateway.Stop();
+            }
+        }
+
+        [Fact]
         public void ModbusTCPRegistersAndCoilsReachTheManagerAndAChangeIsReported()
         {
             var device = new Devices.Modbus.ModbusDevice(new Devices.Modbus.ModbusState());

@@ -32,11 +32,12 @@ namespace Elleza.DX.Common
 
         /// <summary>
         /// A part-number comment that starts with the given prefix, e.g. (PARTNUMBER=123) for the
-        /// prefix PARTNUMBER=; the closing parenthesis may be missing.
+        /// prefix PARTNUMBER=, or PARTNUMBER=123 in comments whose parentheses were already stripped;
+        /// the closing parenthesis may be missing.
         /// </summary>
         public static Regex GetPartNumberRegex(string p_sPrefix)
         {
-            return new Regex(@"\(\s*" + Regex.Escape(p_sPrefix) + @"[^\)\r\n]*\)?");
+            return new Regex(@"\(?\s*" + Regex.Escape(p_sPrefix) + @"[^\)\r\n]*\)?");
         }
     }
 }
