@@ -71,6 +71,20 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasPmcBitWriteKeepsTheFollowingAddresses()
+        {
+            // G0020 holds 4 and G0021 9; setting bit 0 of G0020 leaves G0021 as it was.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdpmcrng.0.20.cdata=4,9\n");
+            using (var oTarget = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000))
+            {
+                oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.Focas, ProviderRole = VPLCCommunicationProviderRole.Target, KeepOpen = oTarget.KeepOpen, ConnectionSettings = settings() });
+                oTarget.Send("[Focas.send_on_bit]{G0020,0}");
+                Assert.Equal((5 + 9 * 256).ToString(), oTarget.RequestValue(new CVPLCVariable("[Focas.pmc_address_value]{G0020,G0021}"), 1000));
+            }
+        }
+
+        [Fact]
         public void MazakValuesReachTheVariables()
         {
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".

@@ -1584,9 +1584,9 @@ namespace Elleza.DX.Common.Focas
             ushort length = (ushort)(numberOfAddressElements + 8);
 
             logVerbose("CFocusWrapper.writeBitData: calling pmc_rdpmcrng...");
-            // Reads the range into pmcData. cdata is replaced below, so only the header fields of
-            // this structure are used for the write.
-            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)p_shEndAddress, length, pmcData);
+            // Reads the widened range into pmcData, so the write below sends back the bytes that
+            // the other addresses hold now.
+            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)pmcData.datano_e, length, pmcData);
             logVerbose("CFocusWrapper.writeBitData: pmc_rdpmcrng returned.");
             check_pmc_rdwrpmcrng_return(ret);
             
@@ -1606,9 +1606,8 @@ namespace Elleza.DX.Common.Focas
                 val = "0" + val;
             }
 
-            // The new byte goes into element 0. The remaining addresses of the widened range are
-            // written as 0.
-            pmcData.cdata = new Byte[numberOfAddressElements];
+            // The new byte goes into element 0. The remaining addresses of the widened range keep
+            // the bytes read above.
             pmcData.cdata[0] = orgByte;
 
             logVerbose("CFocusWrapper.writeBitData: calling pmc_wrpmcrng...");
