@@ -85,6 +85,17 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasSingleBlockIsTheCheckSignalOfTheFourthFAddress()
+        {
+            // F0000 bit 7 (automatic operation) and F0004 bit 3 (single block check) set.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdpmcrng.1.0.cdata=128,0,0,0,8\n");
+            m_oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+
+            Assert.Equal("1", m_oManager.RequestValue(new CVPLCVariable("[Focas.single_block_status]"), 1000));
+        }
+
+        [Fact]
         public void MazakValuesReachTheVariables()
         {
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".

@@ -1814,8 +1814,8 @@ namespace Elleza.DX.Common.Focas
             addressType = 1; // F ADDRESS
             datatype = 0;
             fromAdd = (short)p_pathAdjust;
-            // The second read covers the same start address through start + 4, so cdata[0] again
-            // holds the byte at the path's first F address.
+            // The second read covers the same start address through start + 4, so cdata[4]
+            // holds the byte at the path's fifth F address (F0004 on path 1).
             toAdd = (short)(p_pathAdjust + 4);
             pmcData = new Focas1.IODBPMC0();
             numOfData = 13;
@@ -1825,8 +1825,9 @@ namespace Elleza.DX.Common.Focas
 
             check_pmc_rdwrpmcrng_return(fstatus);
 
-            // Bit 3 of that first byte decides the result when bit 7 was set.
-            data = getBitValue(pmcData.cdata[0], 3);
+            // Bit 3 of that fifth byte (F0004.3, single block check) decides the result when bit
+            // 7 was set.
+            data = getBitValue(pmcData.cdata[4], 3);
 
             return data.ToString();
         }
