@@ -96,6 +96,22 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasAlarmsOfTwoTypesListEachMessage()
+        {
+            // Two alarm types active on a 30i: each cnc_rdalmmsg2 read answers its one message in msg1.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nalarm2=3\n" +
+                "rdalmmsg2.0.msg1.alm_no=100\nrdalmmsg2.0.msg1.msg_len=4\nrdalmmsg2.0.msg1.alm_msg=DOOR\n" +
+                "rdalmmsg2.1.msg1.alm_no=200\nrdalmmsg2.1.msg1.msg_len=5\nrdalmmsg2.1.msg1.alm_msg=OILLV\n");
+            m_oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+
+            var sAlarms = m_oManager.RequestValue(new CVPLCVariable("[Focas.alarms]"), 1000);
+            Assert.Contains("DOOR", sAlarms);
+            Assert.Contains("200", sAlarms);
+            Assert.Contains("OILLV", sAlarms);
+        }
+
+        [Fact]
         public void MazakValuesReachTheVariables()
         {
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".

@@ -499,7 +499,7 @@ namespace Elleza.DX.Common.Focas
 
                     if (p_bAllAlarmInfo)
                     {
-                        CAlarm oAlarm = GetAlarmFor30sAndOdForODBALMMSG2ForOrdinal(ODBALMMSG2, i + 1);
+                        CAlarm oAlarm = GetAlarmFor30sAndOdForODBALMMSG2ForOrdinal(ODBALMMSG2, 1);
                         if (oAlarm != null)
                         {
                             lsAlarms.Add(oAlarm);
