@@ -85,6 +85,19 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasPmcByteWriteKeepsTheFollowingAddresses()
+        {
+            // G0040 holds 4 and G0041 9; writing 7 to G0040 leaves G0041 as it was.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "rdpmcrng.0.40.cdata=4,9\n");
+            var oWrapper = new Elleza.DX.Common.Focas.CFocusWrapper();
+            oWrapper.ConnectEthernet("127.0.0.1", 8193, 1000);
+            oWrapper.WriteToPMC("7", new List<string> { "G0040" }, FanucAddressDataType.Byte, 0);
+            Assert.Equal((7 + 9 * 256).ToString(), oWrapper.ReadPMCAddressRange(new List<string> { "G0040", "G0041" }));
+            oWrapper.Disconnect();
+        }
+
+        [Fact]
         public void FocasSingleBlockIsTheCheckSignalOfTheFourthFAddress()
         {
             // F0000 bit 7 (automatic operation) and F0004 bit 3 (single block check) set.

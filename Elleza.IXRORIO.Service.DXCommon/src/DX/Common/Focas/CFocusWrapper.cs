@@ -1536,12 +1536,16 @@ namespace Elleza.DX.Common.Focas
             ushort length = (ushort)(numberOfAddressElements + 8);
 
             pmcData.cdata = new Byte[numberOfAddressElements];
+            logVerbose("CFocusWrapper.writeByteData: calling pmc_rdpmcrng...");
+            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)pmcData.datano_e, length, pmcData);
+            logVerbose("CFocusWrapper.writeByteData: pmc_rdpmcrng returned.");
+            check_pmc_rdwrpmcrng_return(ret);
             // Only the first element carries data. The other bytes of the widened range are
-            // written as 0, so a byte write also clears the next four addresses.
+            // written back as read above, so the next four addresses keep their values.
             pmcData.cdata[0] = (byte)p_bufData;
 
             logVerbose("CFocusWrapper.writeByteData: calling pmc_wrpmcrng...");
-            var ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
+            ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
             logVerbose("CFocusWrapper.writeByteData: pmc_wrpmcrng return.");
             check_pmc_rdwrpmcrng_return(ret);
         }
@@ -1649,15 +1653,19 @@ namespace Elleza.DX.Common.Focas
             ushort length = (ushort)(numberOfAddressElements + 8);
 
             pmcData.cdata = new Byte[numberOfAddressElements];
+            logVerbose("CFocusWrapper.writeByteData: calling pmc_rdpmcrng...");
+            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)pmcData.datano_e, length, pmcData);
+            logVerbose("CFocusWrapper.writeByteData: pmc_rdpmcrng returned.");
+            check_pmc_rdwrpmcrng_return(ret);
 
             // Copies no more than the widened range holds. A 10-character string sent to a single
             // address keeps only its first 5 bytes, and a 2-character string leaves the last 3
-            // bytes as 0.
+            // bytes as read above.
             int lengthOfCopyFromArray = byteData.Length > pmcData.cdata.Length ? pmcData.cdata.Length : byteData.Length;
             Buffer.BlockCopy(byteData, 0, pmcData.cdata, 0, lengthOfCopyFromArray);
 
             logVerbose("CFocusWrapper.writeByteData: calling pmc_wrpmcrng...");
-            var ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
+            ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
             logVerbose("CFocusWrapper.writeByteData: pmc_wrpmcrng returned.");
             check_pmc_rdwrpmcrng_return(ret);
         }
@@ -1681,8 +1689,12 @@ namespace Elleza.DX.Common.Focas
             ushort length = (ushort)(numberOfAddressElements * bytesPerGroup + 8);
 
             // One Int16 per address of the widened range. Only element 0 gets the parsed value;
-            // the rest are written as 0.
+            // the rest are written back as read here.
             pmcData.idata = new Int16[numberOfAddressElements];
+            logVerbose("CFocusWrapper.writeWordData: calling pmc_rdpmcrng...");
+            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)pmcData.datano_e, length, pmcData);
+            logVerbose("CFocusWrapper.writeWordData: pmc_rdpmcrng returned.");
+            check_pmc_rdwrpmcrng_return(ret);
 
             Int16 val = Int16.MinValue;
             // A value outside -32768 to 32767, or one that is not an integer, throws before
@@ -1698,7 +1710,7 @@ namespace Elleza.DX.Common.Focas
             }
 
             logVerbose("CFocusWrapper.writeWordData: calling pmc_wrpmcrng...");
-            var ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
+            ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
             logVerbose("CFocusWrapper.writeWordData: pmc_wrpmcrng returned.");
             check_pmc_rdwrpmcrng_return(ret);
         }
@@ -1721,8 +1733,13 @@ namespace Elleza.DX.Common.Focas
             int bytesPerGroup = (Int16)sizeof(UInt32);
             ushort length = (ushort)(numberOfAddressElements * bytesPerGroup + 8);
 
-            // One Int32 per address of the widened range. Only element 0 gets the parsed value.
+            // One Int32 per address of the widened range. Only element 0 gets the parsed value;
+            // the rest are written back as read here.
             pmcData.ldata = new Int32[numberOfAddressElements];
+            logVerbose("CFocusWrapper.writeLongData: calling pmc_rdpmcrng...");
+            var ret = Focas1.pmc_rdpmcrng(m_hLibraryHandle, p_shIDCode, p_shDataTye, (UInt16)p_shStartAdddress, (UInt16)pmcData.datano_e, length, pmcData);
+            logVerbose("CFocusWrapper.writeLongData: pmc_rdpmcrng returned.");
+            check_pmc_rdwrpmcrng_return(ret);
 
             Int32 val = Int32.MinValue;
             if (!Int32.TryParse(p_sData, out val))
@@ -1736,7 +1753,7 @@ namespace Elleza.DX.Common.Focas
             }
 
             logVerbose("CFocusWrapper.writeLongData: calling pmc_wrpmcrng...");
-            var ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
+            ret = Focas1.pmc_wrpmcrng(m_hLibraryHandle, length, pmcData);
             logVerbose("CFocusWrapper.writeLongData: pmc_wrpmcrng returned.");
             check_pmc_rdwrpmcrng_return(ret);
         }
