@@ -86,6 +86,60 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasPmcBitWriteKeepsTheFollowingAddresses()
+        {
+            // G0020 holds 4 and G0021 9; setting bit 0 of G0020 leaves G0021 as it was.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdpmcrng.0.20.cdata=4,9\n");
+            using (var oTarget = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000))
+            {
+                oTarget.CreateTarget(new CCommObjectWDC { Provider = VPLCCommunicationProvider.Focas, ProviderRole = VPLCCommunicationProviderRole.Target, KeepOpen = oTarget.KeepOpen, ConnectionSettings = settings() });
+                oTarget.Send("[Focas.send_on_bit]{G0020,0}");
+                Assert.Equal((5 + 9 * 256).ToString(), oTarget.RequestValue(new CVPLCVariable("[Focas.pmc_address_value]{G0020,G0021}"), 1000));
+            }
+        }
+
+        [Fact]
+        public void FocasPmcByteWriteKeepsTheFollowingAddresses()
+        {
+            // G0040 holds 4 and G0041 9; writing 7 to G0040 leaves G0041 as it was.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "rdpmcrng.0.40.cdata=4,9\n");
+            var oWrapper = new Elleza.DX.Common.Focas.CFocusWrapper();
+            oWrapper.ConnectEthernet("127.0.0.1", 8193, 1000);
+            oWrapper.WriteToPMC("7", new List<string> { "G0040" }, FanucAddressDataType.Byte, 0);
+            Assert.Equal((7 + 9 * 256).ToString(), oWrapper.ReadPMCAddressRange(new List<string> { "G0040", "G0041" }));
+            oWrapper.Disconnect();
+        }
+
+        [Fact]
+        public void FocasSingleBlockIsTheCheckSignalOfTheFourthFAddress()
+        {
+            // F0000 bit 7 (automatic operation) and F0004 bit 3 (single block check) set.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nrdpmcrng.1.0.cdata=128,0,0,0,8\n");
+            m_oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+
+            Assert.Equal("1", m_oManager.RequestValue(new CVPLCVariable("[Focas.single_block_status]"), 1000));
+        }
+
+        [Fact]
+        public void FocasAlarmsOfTwoTypesListEachMessage()
+        {
+            // Two alarm types active on a 30i: each cnc_rdalmmsg2 read answers its one message in msg1.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=03\ngetpath.maxpath_no=1\nalarm2=3\n" +
+                "rdalmmsg2.0.msg1.alm_no=100\nrdalmmsg2.0.msg1.msg_len=4\nrdalmmsg2.0.msg1.alm_msg=DOOR\n" +
+                "rdalmmsg2.1.msg1.alm_no=200\nrdalmmsg2.1.msg1.msg_len=5\nrdalmmsg2.1.msg1.alm_msg=OILLV\n");
+            m_oManager = new CFocasManager("Mill 1", Guid.NewGuid().ToString(), 1000);
+
+            var sAlarms = m_oManager.RequestValue(new CVPLCVariable("[Focas.alarms]"), 1000);
+            Assert.Contains("DOOR", sAlarms);
+            Assert.Contains("200", sAlarms);
+            Assert.Contains("OILLV", sAlarms);
+        }
+
+        [Fact]
         public void MazakValuesReachTheVariables()
         {
             // The native stand-in reads its input as the bytes of Ntif.cs' blocks: a count of 37, program "1234".
