@@ -82,6 +82,22 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void SourceFaultWhileRunningLeavesNoFaultSignalForTheNextStart()
+        {
+            var oExpression = new CExpressionWDC(false) { ExpressionName = "cycle", Formula = "[PCSDB.current_time] > 0", TrueReturn = "[PCSDB.send_start_cycle]" };
+            var oCommand = new CCommandManager(command(VPLCCommunicationProvider.PCSDB, VPLCCommunicationProvider.PCSDB, oExpression));
+            oCommand.Refresh(oCommand.CommandWDC);
+            // The source faults after Start's wait for the sources has ended.
+            oCommand.StateChanged(oCommand.SourceMgrs.Single(), new CThreadStateChangeArgs(VPLCCommunicationState.Faulted));
+
+            oCommand.Start();
+
+            // Start's wait for the sources lies past the licence gate: the fault handle it waits on is read instead.
+            var hFaulted = (EventWaitHandle)typeof(CCommandManager).GetField("m_hSpawnedThreadFaulted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oCommand);
+            Assert.False(hFaulted.WaitOne(0));
+        }
+
+        [Fact]
         public void SourceVariableChangeDrivesAnExpressionThatWritesTheTarget()
         {
             var agent = new Devices.MTConnect.MTConnectAgent(Devices.StateFile.Load<Devices.MTConnect.AgentState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MTConnect", "state.json")));

@@ -169,6 +169,9 @@ namespace Elleza.DX.Service.Communication
                 // Start consumes a single Set.
                 m_hSpawnedThreadFaulted = new EventWaitHandle(false, EventResetMode.AutoReset);
             }
+            // A fault signalled after an earlier Start's wait, or by the managers just replaced,
+            // was consumed by no WaitAny and must not end the next wait at once.
+            m_hSpawnedThreadFaulted.Reset();
 
             m_enumState = VPLCCommunicationState.Created;
 
