@@ -511,6 +511,10 @@ namespace Elleza.DX.Service.Communication
 
                 foreach (IPacedTaskThread oMgr in SourceMgrs)
                 {
+                    // A source that faulted has had StateChanged stop every manager, so no
+                    // further one is started.
+                    if (m_enumState == VPLCCommunicationState.Faulted) { break; }
+
                     ACommObjectManager manager = oMgr as ACommObjectManager;
                     if (manager != null)
                     {
@@ -524,8 +528,9 @@ namespace Elleza.DX.Service.Communication
                     {
                         DXLogger.Equipment($"COMMAND MANAGER: Starting source command #{index}. It's a {oMgr.GetType().Name}.", m_sCommandName, LogHelper.EquipmentAppenderType.Info, "", "");
                         //due to requirements of CTM agents starting sequence is important.
-                        oMgr.Start();
+                        // Attached before it starts, so a fault on its first poll reaches StateChanged.
                         ((ACommObjectManager)oMgr).Attach(this);
+                        oMgr.Start();
                     }
                 }
 
@@ -533,6 +538,8 @@ namespace Elleza.DX.Service.Communication
 
                 foreach (IPacedTaskThread oMgr in TargetMgrs)
                 {
+                    if (m_enumState == VPLCCommunicationState.Faulted) { break; }
+
                     ACommObjectManager manager = oMgr as ACommObjectManager;
                     int index = TargetMgrs.IndexOf(manager) + 1;
 
@@ -575,8 +582,9 @@ namespace Elleza.DX.Service.Communication
                     throw new Exception("Timeout waiting for sources to startup. ");
                 }
 
-                // A fault during the wait has already been handled by StateChanged, which stopped
-                // every manager and posted FAULTED. The expressions are therefore not started.
+                // A fault while the managers started or during the wait has already been handled
+                // by StateChanged, which stopped every manager and posted FAULTED. The expressions
+                // are therefore not started.
                 if (m_enumState == VPLCCommunicationState.Faulted) { return; }
 
                 // Expressions start only after the sources have signalled or the wait loop has
