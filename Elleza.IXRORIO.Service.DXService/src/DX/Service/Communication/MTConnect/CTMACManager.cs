@@ -43,7 +43,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             if (m_tmacVariableValues == null)
             {
-                m_tmacVariableValues = new Dictionary<string, string>();
+                m_tmacVariableValues = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             }
             else
             {
@@ -383,7 +383,7 @@ namespace Elleza.DX.Service.Communication.MTConnect
         {
             if (m_tmacVariableValues == null)
             {
-                m_tmacVariableValues = new Dictionary<string, string>();
+                m_tmacVariableValues = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             }
             m_tmacVariableValues.Clear();
 
