@@ -226,6 +226,21 @@ namespace Elleza.Tests
             Assert.True(broker.Reads < 10);
         }
 
+        // A Mazak thread's connection that Close shut is opened again on the thread's next read, not read through the shut handle.
+        [Fact]
+        public void MazakThreadConnectionOpensAgainAfterClose()
+        {
+            var sInput = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", sInput);
+            File.WriteAllText(sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetMachineType=\nMazGetPartsCount.0=25000000\n");
+            var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy(
+                new CStringDictionaryWDC[0], "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
+            strategy.GetWrapperForThread();
+            strategy.Close();
+            Assert.Equal(37, strategy.GetWrapperForThread().GetPartsCount(0));
+            File.Delete(sInput);
+        }
+
         // The broker's main program is /_N_MPF_DIR/MAIN.MPF; every program read gives "SUB1", a call of SUB1.
         private class SiemensPrograms : System.Runtime.Remoting.Proxies.RealProxy
         {

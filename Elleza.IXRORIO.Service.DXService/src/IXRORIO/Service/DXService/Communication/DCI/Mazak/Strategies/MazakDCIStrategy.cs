@@ -2098,13 +2098,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         #region Helpers
 
         /// <summary>
-        /// Disconnects only the calling thread's connection. The dictionary entry is left in place.
+        /// Disconnects only the calling thread's connection and drops its dictionary entry, so the
+        /// thread's next GetWrapperForThread opens a new one.
         /// </summary>
         public void CloseWrapper()
         {
             IMazakWrapper wr = null;
-            if (m_dictWrappers.ContainsKey(Thread.CurrentThread))
-                wr = m_dictWrappers[Thread.CurrentThread];
+            m_dictWrappers.TryRemove(Thread.CurrentThread, out wr);
 
             if (wr != null)
             {
@@ -2197,10 +2197,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         // Only a connection exception, or a message starting with "ERROR -
                         // Allocation", counts as a dead link. Any other probe failure is ignored
                         // and the wrapper is still returned. In the dead-link case the wrapper is
-                        // disconnected and null is returned, so the caller's next wrapper call
+                        // disconnected and dropped from the dictionary, so the thread's next call
+                        // opens a new one, and null is returned, so the caller's next wrapper call
                         // throws and falls into its own fallback handling.
                         if (ex is CConnectionException || ex.Message.StartsWith("ERROR - Allocation"))
                         {
+                            m_dictWrappers.TryRemove(Thread.CurrentThread, out _);
                             CloseNew(wrapper);
                             wrapper = null;
                         }
