@@ -226,6 +226,15 @@ namespace Elleza.Tests
             Assert.True(broker.Reads < 10);
         }
 
+        // The subprograms an Okuma main program calls are what its program change reports beside it.
+        [Fact]
+        public void OkumaMainProgramCallsAreItsSubprograms()
+        {
+            var scanner = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.OkumaProgramScanner("LB3000");
+            scanner.ScanMain("O1000.MIN", "CALL O100\nCALL O200 (CALL O300)\nM30");
+            Assert.Equal(new[] { "O100", "O200" }, scanner.CurrentSubPrograms.Keys);
+        }
+
         // A Mazak thread's connection that Close shut is opened again on the thread's next read, not read through the shut handle.
         [Fact]
         public void MazakThreadConnectionOpensAgainAfterClose()

@@ -25,6 +25,12 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma
                     toBeScannedPrograms.Add(item.Value);
                 }
             }
+
+            // Each called program is kept by name; its text is not read.
+            foreach (var sProgram in toBeScannedPrograms)
+            {
+                CurrentSubPrograms[sProgram] = "";
+            }
         }
     }
 }
