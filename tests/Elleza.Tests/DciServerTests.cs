@@ -235,6 +235,14 @@ namespace Elleza.Tests
             Assert.Equal(new[] { "O100", "O200" }, scanner.CurrentSubPrograms.Keys);
         }
 
+        // The DCI comparer counts Vericut as DCI, in a hashed lookup too.
+        [Fact]
+        public void DciProviderComparerFindsVericutUnderDci()
+        {
+            var comparer = (System.Collections.IEqualityComparer)Activator.CreateInstance(typeof(CCommandManager).Assembly.GetType("Elleza.IXRORIO.Service.DXService.Communication.DCIProviderComparer"));
+            Assert.True(new System.Collections.Hashtable(comparer) { { VPLCCommunicationProvider.DCI, 1 } }.ContainsKey(VPLCCommunicationProvider.Vericut));
+        }
+
         // A Mazak thread's connection that Close shut is opened again on the thread's next read, not read through the shut handle.
         [Fact]
         public void MazakThreadConnectionOpensAgainAfterClose()

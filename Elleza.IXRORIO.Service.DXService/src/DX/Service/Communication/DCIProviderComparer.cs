@@ -20,5 +20,11 @@ namespace Elleza.DX.Service.Communication
             return base.Equals(valX, valY) || ((valX.Value == VPLCCommunicationProvider.NTDCI || valX.Value == VPLCCommunicationProvider.NTDCI_EnterpriseSimulator)
                     && (valY.Value == VPLCCommunicationProvider.NTDCI || valY.Value == VPLCCommunicationProvider.NTDCI_EnterpriseSimulator));
         }
+
+        public override int GetHashCode(object obj)
+        {
+            // NTDCI_EnterpriseSimulator hashes as NTDCI, since Equals counts the two as one provider.
+            return base.GetHashCode(obj is VPLCCommunicationProvider.NTDCI_EnterpriseSimulator ? VPLCCommunicationProvider.NTDCI : obj);
+        }
     }
 }

@@ -15,10 +15,9 @@ namespace Elleza.DX.Service.Communication
             return valX.HasValue && valY.HasValue && valX.Value == valY.Value;
         }
 
-        public int GetHashCode(object obj)
+        public virtual int GetHashCode(object obj)
         {
-            // The hash ignores the DCI grouping above, so hashed lookups can separate values this
-            // comparer calls equal.
+            // Equal provider values hash alike.
             return obj.GetHashCode();
         }
     }

@@ -20,5 +20,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
                    ((prov1 == VPLCCommunicationProvider.DCI || prov1 == VPLCCommunicationProvider.Vericut) && 
                     (prov2 == VPLCCommunicationProvider.DCI || prov2 == VPLCCommunicationProvider.Vericut));
         }
+
+        public override int GetHashCode(object obj)
+        {
+            // Vericut hashes as DCI, since Equals counts the two as one provider.
+            return base.GetHashCode(obj is VPLCCommunicationProvider.Vericut ? VPLCCommunicationProvider.DCI : obj);
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication
             return prov1.HasValue && prov2.HasValue && prov1.Value == prov2.Value;
         }
 
-        public int GetHashCode(object obj)
+        public virtual int GetHashCode(object obj)
         {
             // Equal provider values hash alike.
             return obj.GetHashCode();
