@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Elleza.DX.Common;
 using Elleza.DX.Common.WCF.DataContracts;
@@ -11,6 +12,7 @@ using Elleza.IXRORIO.Service.DXService.Communication.Heidenhain;
 using Elleza.IXRORIO.Service.DXService.Communication.Mazak;
 using Elleza.IXRORIO.Service.DXService.Communication.OPC;
 using Elleza.IXRORIO.Service.DXService.Communication.SiemensOPCUA;
+using Elleza.IXRORIO.Service.DXService.Helpers;
 using Elleza.IXRORIO.Core.DataContracts.Main;
 using Elleza.IXRORIO.Security;
 using Elleza.IXRORIO.Service.DXDB;
@@ -101,9 +103,9 @@ namespace Elleza.Tests
         {
             var sUrl = opcServer();
             InProcessServers.SetValue(sUrl, "ns=2;s=PartCount", 1200);
-            // The server's certificate is not trusted yet: the first connection is refused, the certificate helper
-            // trusts it (through the REST server into the local store) and the next poll connects.
+            // The server's certificate has been trusted: it is in the local certificate store.
             var sCertificate = Convert.ToBase64String(SecurityHelper.CreateCertSettings("Server", "", true)["ClientCert256"]);
+            new CertificateHelper("Mill 1", "", "").AddTrustedCertificates(new List<X509Certificate2> { new X509Certificate2(Convert.FromBase64String(sCertificate)) });
             var oMap = new CMapWDC { Key = Mappings.OPCUA.ToString() };
             oMap.MappingsList.Add(new CStringDictionaryWDC("part_count", "ns=2;s=PartCount"));
             var changed = start(new COPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.OPCUA,
@@ -134,6 +136,20 @@ namespace Elleza.Tests
             InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/GeometricAxis/feedRateOvr[u1]", 80.0);
             Assert.True(changed.WaitOne(10000));
             Assert.Equal("80", value("[SiemensOPCUA.feedrate_override]"));
+        }
+
+        [Fact]
+        public void SiemensOpcUaServerCertificateNotTrustedIsRefusedAndNotTrusted()
+        {
+            var sUrl = opcServer();
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Nck/Configuration/numChannels", 1);
+            InProcessServers.SetValue(sUrl, "ns=2;s=/Channel/ProgramPointer/progName[u1]", "PART1.MPF");
+            var sCertificate = Convert.ToBase64String(SecurityHelper.CreateCertSettings("Server", "", true)["ClientCert256"]);
+            start(new SiemensOPCUAManager("Mill 1", Guid.NewGuid().ToString()), VPLCCommunicationProvider.SiemensOPCUA,
+                opcSettings(sUrl).Append(new CStringDictionaryWDC("servercertificate", sCertificate)).ToArray(), null, "[SiemensOPCUA.program_filename]");
+
+            Assert.False(SpinWait.SpinUntil(() => value("[SiemensOPCUA.program_filename]") == "PART1.MPF", 5000));
+            Assert.DoesNotContain(new SecurityDB().GetCertificateStore(), x => Convert.ToBase64String(x.certificate) == sCertificate);
         }
 
         [Fact]

@@ -308,8 +308,8 @@ namespace Elleza.IXRORIO.Service.OPC.UA
         }
 
         /// <summary>
-        /// A server certificate that is not among the trusted ones raises InvalidCertificate and is
-        /// refused unless p_bAutoAccept is set.
+        /// A server certificate that is not among the trusted ones is refused unless p_bAutoAccept is
+        /// set; only an accepted one raises InvalidCertificate.
         /// </summary>
         private void checkServerCertificate(byte[] p_arrCertificate, Dictionary<string, object> p_oDicConnectionSettings, bool p_bAutoAccept)
         {
@@ -321,10 +321,10 @@ namespace Elleza.IXRORIO.Service.OPC.UA
                 return;
 
             var oCertificate = new X509Certificate2(p_arrCertificate);
-            InvalidCertificate?.Invoke(this, new InvalidCertificateArgs(oCertificate));
-
             if(!p_bAutoAccept)
                 throw new ServiceResultException(StatusCodes.BadCertificateUntrusted, "The server certificate " + oCertificate.Subject + " is not trusted.");
+
+            InvalidCertificate?.Invoke(this, new InvalidCertificateArgs(oCertificate));
         }
     }
 }
