@@ -56,6 +56,11 @@ namespace Elleza.Tests
             data["DxService"] = new JArray(new JObject { ["DxServiceId"] = 1, ["DxServiceHostName"] = Dns.GetHostName() });
             data["EquipmentCommandConfiguration"] = new JArray(new[] { "1, EquipmentName: 'Mill 1'", "2, EquipmentName: 'Loom 1'" }.Select(s => JObject.Parse("{ EquipmentId: " + s +
                 ", StartUp: 'Manual', Expressions: [], EquipmentCommunicationSettings: [], EquipmentCommunications: [{ EquipmentCommunicationId: 1, CommunicationType: 'PCSDB', CommunicationRole: 'Source', PollRateInt: 500 }] }")));
+            // Mill 1 also reads the MTConnect agent stand-in: its host and port are the agent the MTConnect proxy may request.
+            var mill = (JObject)data["EquipmentCommandConfiguration"][0];
+            ((JArray)mill["EquipmentCommunications"]).Add(JObject.Parse("{ EquipmentCommunicationId: 2, CommunicationType: 'MTC', CommunicationRole: 'Source', PollRateInt: 500 }"));
+            ((JArray)mill["EquipmentCommunicationSettings"]).Add(new JObject { ["EquipmentCommunicationSettingId"] = 1, ["EquipmentCommunicationId"] = 2, ["SettingName"] = "ConnectionSettings",
+                ["SettingValue"] = Elleza.IXRORIO.Core.ExtensionMethods.ToXml(new List<CStringDictionaryWDC> { new CStringDictionaryWDC("host", "127.0.0.1"), new CStringDictionaryWDC("port", AgentPort.ToString()) }) });
             File.WriteAllText(Path.Combine(Dir, "rest.json"), data.ToString());
             m_oRest = RestServer.Program.Start(nRestPort, Path.Combine(Dir, "rest.json"));
 
@@ -226,6 +231,13 @@ namespace Elleza.Tests
 
             Assert.Contains(">42</PartCount>", post("Elleza.DX.MTConnectProxyService/Request/", new { URL = sAgent, Timeout = "5000" }));
             Assert.Equal("42", post("Elleza.DX.MTConnectProxyService/RequestWithValidation/", new { URL = sAgent + "?path=//*[@id=\"partcount\"]", ReturnDataType = "VALUE" }));
+        }
+
+        [Fact]
+        public void MTConnectProxyRequestsNoAddressButTheAgents()
+        {
+            // The service's own status page is no command's agent.
+            Assert.Equal("Invalid parameters", post("Elleza.DX.MTConnectProxyService/Request/", new { URL = m_oFixture.Url("Elleza.DX.DxProxyService/DxStatus/"), Timeout = "5000" }));
         }
 
         [Fact]
