@@ -214,6 +214,30 @@ namespace Elleza.Tests
             }
         }
 
+        // The gateway account is a setting: a changed user name is the one the gateway is sent.
+        [Fact]
+        public void OkumaRequestsCarryTheConfiguredUser()
+        {
+            var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "lathe" });
+            gateway.Set("PROGRAMNAME_DISPLAYPATH", new Dictionary<string, string> { { "1", "O2000.MIN" } });
+            var nPort = DxServiceRestFixture.FreePort();
+            gateway.Start(nPort);
+            var sUser = UserConfiguration.Current.OkumaTHINCUserName;
+            UserConfiguration.Current.OkumaTHINCUserName = "lathe";
+            try
+            {
+                var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies.OkumaDCIMessageProcess(
+                    new CStringDictionaryWDC[0], "127.0.0.1", nPort, "LB3000", Guid.NewGuid().ToString());
+                var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "LB3000", new[] { "1" }), "1.0"));
+                Assert.Equal("O2000.MIN", response.Paths.Single().ProgramIdentifier);
+            }
+            finally
+            {
+                UserConfiguration.Current.OkumaTHINCUserName = sUser;
+                gateway.Stop();
+            }
+        }
+
         // A Siemens subprogram that calls itself is scanned once, not without end.
         [Fact]
         public void SiemensSubprogramCallingItselfEndsTheScan()

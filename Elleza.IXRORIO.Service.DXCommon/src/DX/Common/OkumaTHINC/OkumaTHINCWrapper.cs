@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Elleza.IXRORIO.Core;
 using Elleza.IXRORIO.Security;
+using Elleza.IXRORIO.Service.DXCommon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,9 +26,9 @@ namespace Elleza.DX.Common.OkumaTHINC
 
         private string serverUrl => $"http://{m_host}:{m_port}";
 
-        private readonly string username = "elleza";
+        private readonly string username = UserConfiguration.Current.OkumaTHINCUserName;
 
-        private readonly string password = "<password>";
+        private readonly string password = UserConfiguration.Current.OkumaTHINCPassword;
 
         /// <summary>
         /// The timeout is in milliseconds and applies to every request made through the shared

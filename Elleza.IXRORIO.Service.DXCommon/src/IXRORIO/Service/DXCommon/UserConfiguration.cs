@@ -56,6 +56,11 @@ namespace Elleza.IXRORIO.Service.DXCommon
         public int ServiceRetriesDelayInSeconds { get; set; }
         public bool ChangeEndian { get; set; }
         public bool MockDCIData { get; set; }
+        // The Okuma THINC gateway's account: the THINC manager's requests send OkumaTHINCPassword,
+        // the DCI's requests OkumaDCIPassword.
+        public string OkumaTHINCUserName { get; set; }
+        public string OkumaTHINCPassword { get; set; }
+        public string OkumaDCIPassword { get; set; }
         public ProxySettings ProxySettings { get; set; }
 
         [XmlArrayItem("WorkOffsetOverride")]

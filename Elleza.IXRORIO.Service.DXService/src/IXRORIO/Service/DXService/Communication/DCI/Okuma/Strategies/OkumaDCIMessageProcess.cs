@@ -122,8 +122,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies
 			get { return $"http://{m_host}:{m_port}"; }
 		}
 
-        private readonly string username = "elleza";
-        private readonly string password = "<PASSWORD>";
+        private readonly string username = UserConfiguration.Current.OkumaTHINCUserName;
+        private readonly string password = UserConfiguration.Current.OkumaDCIPassword;
 
         public OkumaDCIMessageProcess(IEnumerable<CStringDictionaryWDC> p_maps, string p_host, int p_port, string p_sParentName, string p_sParentGuid)
 		{
