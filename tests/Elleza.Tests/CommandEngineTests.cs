@@ -174,6 +174,25 @@ namespace Elleza.Tests
                 oSource.Stop();
             }
         }
+        // A run past the script's timeout is stopped, not left running beside the next one on the same instance.
+        [Fact]
+        public void ScriptRunPastItsTimeoutIsStopped()
+        {
+            const string SCRIPT = "using System.Collections.Generic;\n" +
+                "public class DataXchangeScript {\n" +
+                "    public Dictionary<string, string> Process(Dictionary<string, string> vars) {\n" +
+                "        System.Threading.Thread.Sleep(2000);\n" +
+                "        vars[\"done\"] = \"yes\";\n" +
+                "        return vars;\n" +
+                "    }\n" +
+                "}\n";
+            var dicVars = new Dictionary<string, string>();
+            var oCompiler = new CSharpScriptCompiler(SCRIPT, 1);
+
+            Assert.IsType<TimeoutException>(Assert.ThrowsAny<Exception>(() => oCompiler.ScriptExecute(dicVars)).InnerException);
+            Thread.Sleep(2500);
+            Assert.False(dicVars.ContainsKey("done"));
+        }
         [Fact]
         public void MessagingTemplateBecomesAQueuedMessageAndWaitsForTheLicence()
         {

@@ -117,7 +117,13 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                     m_oScriptInstance = CompiledResult.CompiledAssembly.CreateInstance("DataXchangeScript");
                 }
 
-                var task = Task<Dictionary<string, string>>.Factory.StartNew(() => Run(vars, m_oScriptInstance), t);
+                Thread runner = null;
+                var task = Task<Dictionary<string, string>>.Factory.StartNew(() =>
+                {
+                    runner = Thread.CurrentThread;
+                    t.ThrowIfCancellationRequested();
+                    return Run(vars, m_oScriptInstance);
+                }, t, TaskCreationOptions.LongRunning, TaskScheduler.Default);
                 // The timeout is in seconds, so 30 becomes 30000 ms. The ushort maximum of 65535
                 // becomes 65535000 ms, which still fits in an int.
                 if (task.Wait(_timeout * 1000, t))
@@ -126,6 +132,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.Script
                 }
                 else
                 {
+                    // The script cannot watch the token, so a run that has begun is aborted on its own
+                    // thread: none outlives its timeout and the next call does not share the instance
+                    // with it.
+                    source.Cancel();
+                    runner?.Abort();
                     throw new TimeoutException("The Script timed out");
                 }
             }
