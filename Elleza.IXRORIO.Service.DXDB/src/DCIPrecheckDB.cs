@@ -115,7 +115,7 @@ namespace Elleza.IXRORIO.Service.DXDB
                     var oEventId = oConn.Query<long>(strSQLEventId, parameters, oTransaction).FirstOrDefault();
 
                     // A null PrecheckData throws here, which rolls back the deletes and the event
-                    // insert as well.
+                    // insert as well and reaches the caller.
                     foreach (var oPrecheckValue in p_oEvent.PrecheckData)
                     {
                         var strSQLPrecheckValue = "INSERT INTO " + "[DCIPrecheckValue]" + " (" + "[dciPrecheckEventId]" + ", " + "[name]" + ", " + "[value]" + ") VALUES (@dciPrecheckEventId, @name, @value);";
@@ -134,6 +134,9 @@ namespace Elleza.IXRORIO.Service.DXDB
                 {
                     oTransaction.Rollback();
                     DXLogger.Exception(e);
+                    // Rethrown so the caller does not take the event as saved; the DCI client is
+                    // answered with an error.
+                    throw;
                 }
             }
         }

@@ -238,6 +238,14 @@ namespace Elleza.Tests
             }
         }
 
+        // A precheck event that cannot be stored is not taken as stored: its caller sees the failure.
+        [Fact]
+        public void PrecheckEventThatIsNotStoredReachesTheCaller()
+        {
+            var oEvent = new Elleza.IXRORIO.Core.DataContracts.Tenants.DCI.DCIPrecheckEvent { EquipmentId = 1, ClientGUID = Guid.NewGuid(), Timestamp = DateTimeOffset.UtcNow };
+            Assert.ThrowsAny<Exception>(() => new DCIPrecheckDB().InsertPrecheckEvent(oEvent));
+        }
+
         // A Siemens subprogram that calls itself is scanned once, not without end.
         [Fact]
         public void SiemensSubprogramCallingItselfEndsTheScan()
