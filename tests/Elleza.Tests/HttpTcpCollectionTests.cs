@@ -239,6 +239,35 @@ namespace Elleza.Tests
             }
         }
 
+        // A name the manager reads nothing for (NONE, its no-match marker) is logged and skipped: the poll goes on.
+        [Fact]
+        public void OkumaTHINCNameWithoutAReadLeavesTheOtherValuesPolled()
+        {
+            var gateway = new Devices.Okuma.OkumaGateway(Devices.StateFile.Load<Devices.Okuma.GatewayState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json")));
+            int nPort = DxServiceRestFixture.FreePort();
+            gateway.Start(nPort);
+            try
+            {
+                var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
+                    "[OkumaTHINC.NONE] == 1 || [OkumaTHINC.part_count_1] > 3", null, "host", "127.0.0.1", "port", nPort.ToString());
+                start(oManager);
+                try
+                {
+                    waitFor(oManager, "part_count_1", "42");
+                    gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
+                    waitFor(oManager, "part_count_1", "43");
+                }
+                finally
+                {
+                    oManager.Stop();
+                }
+            }
+            finally
+            {
+                gateway.Stop();
+            }
+        }
+
         [Fact]
         public void ModbusTCPRegistersAndCoilsReachTheManagerAndAChangeIsReported()
         {

@@ -125,7 +125,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC
 
             if (okumaVariable == OkumaVariable.NONE)
             {
-                throw new Exception("Okuma THINC Function not supported: " + variable.GetFormattedVariable());
+                throw new VariableAssignmentException("Okuma THINC Function not supported: " + variable.GetFormattedVariable());
             }
             
             switch (okumaVariable)
