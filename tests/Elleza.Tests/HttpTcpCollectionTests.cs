@@ -269,7 +269,7 @@ namespace Elleza.Tests
         }
 
         [Fact]
-        public void OkumaTHINCProgramCommentsAreReadAgainAfterAFailedRead()
+        public void OkumaTHINCProgramCommentsAndPartNumberAreReadAgainAfterAFailedRead()
         {
             // Main program O1000, whose text the gateway does not serve at first.
             var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "elleza" });
@@ -282,28 +282,9 @@ namespace Elleza.Tests
                 var request = new Elleza.DX.Common.OkumaTHINC.OkumaStateDependentRequest(new Elleza.DX.Common.OkumaTHINC.OkumaTHINCWrapper("127.0.0.1", nPort, 2000), null, null);
                 Assert.Equal("NONE", request.GetValue(OkumaVariable.comments, new List<string>()));
                 lock (gateway.State)
-                    gateway.State.Programs["1"] = new Dictionary<string, string> { { "O1000.MIN", "O1000(SHAFT)\nM30" } };
-                Assert.Equal("SHAFT", request.GetValue(OkumaVariable.comments, new List<string>()));
-            }
-            finally
-            {
-                gateway.Stop();
-            }
-        }
-
-        [Fact]
-        public void OkumaTHINCPartNumberIsReadFromTheMainProgramsComments()
-        {
-            var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "elleza" });
-            gateway.Set("Active_Program_Name", new Dictionary<string, string> { { "1", "O1000" } });
-            gateway.Set("Program_File_Name", new Dictionary<string, string> { { "1", "O1000.MIN" } });
-            gateway.State.Programs["1"] = new Dictionary<string, string> { { "O1000.MIN", "O1000(PARTNUMBER=P-7)\nM30" } };
-            int nPort = DxServiceRestFixture.FreePort();
-            gateway.Start(nPort);
-            try
-            {
-                var request = new Elleza.DX.Common.OkumaTHINC.OkumaStateDependentRequest(new Elleza.DX.Common.OkumaTHINC.OkumaTHINCWrapper("127.0.0.1", nPort, 2000), null, null);
-                Assert.Equal("P-7", request.GetValue(OkumaVariable.part_number_fmp, new List<string>()));
+                    gateway.State.Programs["1"] = new Dictionary<string, string> { { "O1000.MIN", "O1000(PARTNUMBER=SHAFT)\nM30" } };
+                Assert.Equal("PARTNUMBER=SHAFT", request.GetValue(OkumaVariable.comments, new List<string>()));
+                Assert.Equal("SHAFT", request.GetValue(OkumaVariable.part_number_fmp, new List<string>()));
             }
             finally
             {
