@@ -215,8 +215,9 @@ namespace Elleza.Tests
             gateway.Start(nPort);
             try
             {
+                // NONE, the manager's no-match marker, has nothing to read: it is logged and skipped, and the poll goes on.
                 var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
-                    "[OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\" && [OkumaTHINC.mode_selection] == [OkumaTHINC.MDI]", null,
+                    "[OkumaTHINC.NONE] == 1 || [OkumaTHINC.part_count_1] > 3 && [OkumaTHINC.program_number] != \"\" && [OkumaTHINC.mode_selection] == [OkumaTHINC.MDI]", null,
                     "host", "127.0.0.1", "port", nPort.ToString());
                 var changed = start(oManager);
                 try
@@ -227,35 +228,6 @@ namespace Elleza.Tests
                     waitFor(oManager, "MDI", "1");
                     gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
                     waitForChange(changed, "part_count_1");
-                }
-                finally
-                {
-                    oManager.Stop();
-                }
-            }
-            finally
-            {
-                gateway.Stop();
-            }
-        }
-
-        // A name the manager reads nothing for (NONE, its no-match marker) is logged and skipped: the poll goes on.
-        [Fact]
-        public void OkumaTHINCNameWithoutAReadLeavesTheOtherValuesPolled()
-        {
-            var gateway = new Devices.Okuma.OkumaGateway(Devices.StateFile.Load<Devices.Okuma.GatewayState>(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Okuma", "state.json")));
-            int nPort = DxServiceRestFixture.FreePort();
-            gateway.Start(nPort);
-            try
-            {
-                var oManager = create(new Elleza.IXRORIO.Service.DXService.Communication.OkumaTHINC.OkumaTHINCManager("Lathe 1", Guid.NewGuid().ToString(), 2000), VPLCCommunicationProvider.OkumaTHINC,
-                    "[OkumaTHINC.NONE] == 1 || [OkumaTHINC.part_count_1] > 3", null, "host", "127.0.0.1", "port", nPort.ToString());
-                start(oManager);
-                try
-                {
-                    waitFor(oManager, "part_count_1", "42");
-                    gateway.Set("Workpiece_Counter_A", new Dictionary<string, string> { { "1", "43" } });
-                    waitFor(oManager, "part_count_1", "43");
                 }
                 finally
                 {
