@@ -193,33 +193,13 @@ namespace Elleza.Tests
             }
         }
 
-        // A program number request that names its path gets the program shown on that path.
+        // A program number request that names its path gets the program shown on that path; the gateway is sent the
+        // account's user name from the settings.
         [Fact]
         public void OkumaProgramNumberForANamedPathIsRead()
         {
-            var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "elleza" });
-            gateway.Set("PROGRAMNAME_DISPLAYPATH", new Dictionary<string, string> { { "1", "O1000.MIN" } });
-            var nPort = DxServiceRestFixture.FreePort();
-            gateway.Start(nPort);
-            try
-            {
-                var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies.OkumaDCIMessageProcess(
-                    new CStringDictionaryWDC[0], "127.0.0.1", nPort, "LB3000", Guid.NewGuid().ToString());
-                var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "LB3000", new[] { "1" }), "1.0"));
-                Assert.Equal("O1000.MIN", response.Paths.Single().ProgramIdentifier);
-            }
-            finally
-            {
-                gateway.Stop();
-            }
-        }
-
-        // The gateway account is a setting: a changed user name is the one the gateway is sent.
-        [Fact]
-        public void OkumaRequestsCarryTheConfiguredUser()
-        {
             var gateway = new Devices.Okuma.OkumaGateway(new Devices.Okuma.GatewayState { User = "lathe" });
-            gateway.Set("PROGRAMNAME_DISPLAYPATH", new Dictionary<string, string> { { "1", "O2000.MIN" } });
+            gateway.Set("PROGRAMNAME_DISPLAYPATH", new Dictionary<string, string> { { "1", "O1000.MIN" } });
             var nPort = DxServiceRestFixture.FreePort();
             gateway.Start(nPort);
             var sUser = UserConfiguration.Current.OkumaTHINCUserName;
@@ -229,7 +209,7 @@ namespace Elleza.Tests
                 var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Okuma.Strategies.OkumaDCIMessageProcess(
                     new CStringDictionaryWDC[0], "127.0.0.1", nPort, "LB3000", Guid.NewGuid().ToString());
                 var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "LB3000", new[] { "1" }), "1.0"));
-                Assert.Equal("O2000.MIN", response.Paths.Single().ProgramIdentifier);
+                Assert.Equal("O1000.MIN", response.Paths.Single().ProgramIdentifier);
             }
             finally
             {
