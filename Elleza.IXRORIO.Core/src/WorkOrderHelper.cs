@@ -842,8 +842,8 @@ namespace Elleza.IXRORIO.Core
         }
 
         /// <summary>
-        /// Changes the input operations in place. A matching shared IdealTime gets the operation's
-        /// own time written into it, so other operations that share that object see the change.
+        /// Changes the input operations in place. An operation with its own ideal operation time
+        /// gets a copy of the matching IdealTime with that time, so the shared object is unchanged.
         /// </summary>
         public static List<WorkOrderOperation> SetIdealTimeToWorkOrderOperatios(List<WorkOrderOperation> p_lstWOOs, List<IdealTime> p_idealTimes)
         {
@@ -859,6 +859,7 @@ namespace Elleza.IXRORIO.Core
                     woo.IdealTime = idealItem;
                     if (woo.IdealOperationTime != null)
                     {
+                        woo.IdealTime = idealItem.DeepClone();
                         woo.IdealTime.OperationTime = woo.IdealOperationTime.Value;
                     }
                 }
