@@ -291,12 +291,12 @@ namespace Elleza.IXRORIO.Core
 
                         case QuickSelect.This_Month:
                             startDate = startDate.AddDays(-(startDate.Day - 1));
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
 
                         case QuickSelect.This_Quarter:
                             startDate = GetStartOfCurrentQuarter(p_dtCurrentDateTime);
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
                         case QuickSelect.Last_Quarter:
 
@@ -591,12 +591,12 @@ namespace Elleza.IXRORIO.Core
 
                         case QuickSelect.This_Month:
                             startDate = startDate.AddDays(-(startDate.Day - 1));
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
 
                         case QuickSelect.This_Quarter:
                             startDate = GetStartOfCurrentQuarter(p_dtCurrentDateTime);
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
                         case QuickSelect.Last_Quarter:
 
