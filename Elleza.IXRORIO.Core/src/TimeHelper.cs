@@ -411,7 +411,7 @@ namespace Elleza.IXRORIO.Core
 
                     DayOfWeek weekDayNow = dtNow.DayOfWeek;
                     // Unlike SetQuickDateTimeRange, an unsaved start weekday stays null here and
-                    // takes the stop weekday instead of today's.
+                    // takes the stop weekday instead of today's; with neither saved it is today's.
                     DayOfWeek? startDay = null;
                     DayOfWeek? endDay = null;
 
@@ -425,7 +425,7 @@ namespace Elleza.IXRORIO.Core
                     }
                     if (!startDay.HasValue)
                     {
-                        startDay = endDay;
+                        startDay = endDay ?? weekDayNow;
                     }
                     if (!endDay.HasValue)
                     {
