@@ -1596,12 +1596,10 @@ namespace Elleza.IXRORIO.Core
                         {
                             p_dtStop = p_dtStop.AddDays(-1);
                         }
-
-                        p_dtStop = p_dtStop.AddDays(-1);
                     }
                     else
                     {
-                        p_dtStop = p_dtStop.AddDays(nDaysDiff + 1);
+                        p_dtStop = p_dtStop.AddDays(nDaysDiff);
                     }
 
                     int week = 0;
