@@ -291,12 +291,12 @@ namespace Elleza.IXRORIO.Core
 
                         case QuickSelect.This_Month:
                             startDate = startDate.AddDays(-(startDate.Day - 1));
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
 
                         case QuickSelect.This_Quarter:
                             startDate = GetStartOfCurrentQuarter(p_dtCurrentDateTime);
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
                         case QuickSelect.Last_Quarter:
 
@@ -411,7 +411,7 @@ namespace Elleza.IXRORIO.Core
 
                     DayOfWeek weekDayNow = dtNow.DayOfWeek;
                     // Unlike SetQuickDateTimeRange, an unsaved start weekday stays null here and
-                    // takes the stop weekday instead of today's.
+                    // takes the stop weekday instead of today's; with neither saved it is today's.
                     DayOfWeek? startDay = null;
                     DayOfWeek? endDay = null;
 
@@ -425,7 +425,7 @@ namespace Elleza.IXRORIO.Core
                     }
                     if (!startDay.HasValue)
                     {
-                        startDay = endDay;
+                        startDay = endDay ?? weekDayNow;
                     }
                     if (!endDay.HasValue)
                     {
@@ -591,12 +591,12 @@ namespace Elleza.IXRORIO.Core
 
                         case QuickSelect.This_Month:
                             startDate = startDate.AddDays(-(startDate.Day - 1));
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
 
                         case QuickSelect.This_Quarter:
                             startDate = GetStartOfCurrentQuarter(p_dtCurrentDateTime);
-                            stopDate = DateTime.Now;
+                            stopDate = dtNow;
                             break;
                         case QuickSelect.Last_Quarter:
 
@@ -1596,12 +1596,10 @@ namespace Elleza.IXRORIO.Core
                         {
                             p_dtStop = p_dtStop.AddDays(-1);
                         }
-
-                        p_dtStop = p_dtStop.AddDays(-1);
                     }
                     else
                     {
-                        p_dtStop = p_dtStop.AddDays(nDaysDiff + 1);
+                        p_dtStop = p_dtStop.AddDays(nDaysDiff);
                     }
 
                     int week = 0;
