@@ -86,6 +86,28 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void HeartbeatSyncClearsOnlyTheMarkersOfItsOwnRun()
+        {
+            new SettingDB().UpdateSetting(SettingDB.DXServiceID, 1);
+            var data = JObject.Parse(File.ReadAllText(g_sDataFile));
+            data["TableSync"] = new JArray(new JObject { ["TableSyncId"] = 1, ["DxServiceId"] = 1, ["TableName"] = "Plant" });
+            File.WriteAllText(g_sDataFile, data.ToString());
+            RestServer.Handler.Load(g_sDataFile);
+            RestClient.Current.ResetConnectionString();
+            var sync = new SQLiteSync();
+            sync.SyncDBWithRESTService(true);
+            Assert.Empty(RestClient.Current.GetTableSyncByServiceId("1"));
+
+            // Plants are flagged again on the same row, and this time the server cannot send them.
+            data["Plant"][0]["PlantId"] = "none";
+            File.WriteAllText(g_sDataFile, data.ToString());
+            RestServer.Handler.Load(g_sDataFile);
+            sync.SyncDBWithRESTService(true);
+
+            Assert.Single(RestClient.Current.GetTableSyncByServiceId("1"));
+        }
+
+        [Fact]
         public void ServiceRegistersAndItsHeartbeatReachesTheServer()
         {
             var sId = new SyncService().CheckServiceID(true);

@@ -106,8 +106,8 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
         #region Constructors
 
         /// <summary>
-        /// The list of markers to clear is created once, here. This class only ever adds to it, so
-        /// it carries over between runs of the same instance.
+        /// The list of markers to clear is created once, here. Each run empties it before it
+        /// queues its own markers.
         /// </summary>
         public SQLiteSync() {
             this.m_tableSyncToDelete = new List<TableSync>();
@@ -129,8 +129,9 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
 
                 
                 // Must be fetched before any sync step, because addToDeleteList searches this list
-                // to find markers to clear.
+                // to find markers to clear. Markers queued by an earlier run are dropped.
                 this.m_tableSyncList = RestClient.Current.GetTableSyncByServiceId(p_svcID.ToString()).ToList<TableSync>();
+                this.m_tableSyncToDelete.Clear();
 
                 LogTimeStampCallStart("ValidateTenantAccountInfo");
 
