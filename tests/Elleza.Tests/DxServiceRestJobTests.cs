@@ -108,6 +108,26 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void HeartbeatSyncKeepsTheCachedScriptsWhenOneFileTypeCannotBeFetched()
+        {
+            new SettingDB().UpdateSetting(SettingDB.DXServiceID, 1);
+            var data = JObject.Parse(File.ReadAllText(g_sDataFile));
+            data.Remove("Equipment");
+            data["TableSync"] = new JArray(new JObject { ["TableSyncId"] = 1, ["DxServiceId"] = 1, ["TableName"] = "DXFile" });
+            // The server can send the Isolated files but not the Shared ones.
+            data["DxFile"] = new JArray(new JObject { ["DxFileId"] = 1, ["DxFileType"] = "Isolated", ["DxFileName"] = "pump" },
+                new JObject { ["DxFileId"] = "none", ["DxFileType"] = "Shared", ["DxFileName"] = "valve" });
+            File.WriteAllText(g_sDataFile, data.ToString());
+            RestServer.Handler.Load(g_sDataFile);
+            RestClient.Current.ResetConnectionString();
+            DataCache.UpdateList(DataCache.CachedType.DXFile, new List<DxFile> { new DxFile { DxFileId = 7, DxFileType = "Shared", DxFileName = "valve" } });
+
+            Assert.True(new SQLiteSync().SyncDBWithRESTService(true));
+            Assert.Equal(new[] { 7 }, DataCache.GetList<DxFile>(DataCache.CachedType.DXFile).Select(x => x.DxFileId));
+            Assert.Single(RestClient.Current.GetTableSyncByServiceId("1"));
+        }
+
+        [Fact]
         public void ServiceRegistersAndItsHeartbeatReachesTheServer()
         {
             var sId = new SyncService().CheckServiceID(true);

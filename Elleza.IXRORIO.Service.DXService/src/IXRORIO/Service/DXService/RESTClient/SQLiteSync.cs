@@ -1619,17 +1619,20 @@ namespace Elleza.IXRORIO.Service.DXService.RESTClient {
         }
 
         private void syncDXFile(string[] p_fileTypes) {
-            // The marker is queued before the files are fetched. The cache is emptied first, so a
-            // failed fetch leaves it empty until the next successful sync.
+            List<Core.DataContracts.Tenants.DxFile> tenantDXFiles = new List<Core.DataContracts.Tenants.DxFile>();
+            foreach(string type in p_fileTypes) {
+                // A null reply for any type leaves the cached files and their marker as they are.
+                List<Core.DataContracts.Tenants.DxFile> files = RestClient.Current.GetFilesByType(type);
+                if (files == null) {
+                    return;
+                }
+                tenantDXFiles.AddRange(files);
+            }
+
+            // The marker is queued and the cache emptied only once every type has arrived.
             this.addToDeleteList(TablesSync.DXFile.ToString());
 
             DataCache.ClearCache(DataCache.CachedType.DXFile);
-
-            List<Core.DataContracts.Tenants.DxFile> tenantDXFiles = new List<Core.DataContracts.Tenants.DxFile>();
-            foreach(string type in p_fileTypes) {
-                // AddRange needs a non-null list; a null reply throws here.
-                tenantDXFiles.AddRange(RestClient.Current.GetFilesByType(type));
-            }
             DataCache.UpdateList<Core.DataContracts.Tenants.DxFile>(DataCache.CachedType.DXFile, tenantDXFiles);
         }
 
