@@ -249,6 +249,20 @@ namespace Elleza.Tests
             Assert.Equal(VPLCCommunicationState.Closed, oManager.ConnectionState);
         }
 
+        [Fact]
+        public void OpcUaEndpointPasswordAsSavedIsDecryptedForTheConnection()
+        {
+            var sUrl = opcServer();
+            // Saving the endpoint stores its password encrypted with the global key, under its VPLC name.
+            var lstSaved = OPCUASettingsHelper.FromOPCUASettings(new Dictionary<string, object> { { "Password", SecurityHelper.ToReadOnlySecureString("secret") } },
+                SecurityHelper.GetGlobalPfk(SecurityDB.GetGlobalSettingsAsDictionary()));
+            var dicEndpoint = opcSettings(sUrl).Concat(lstSaved).ToDictionary(x => x.Key, x => x.Value);
+
+            var dicConnection = OPCUASettingsHelper.LoadOPCConnectionSettings(dicEndpoint, null, out _, out _);
+
+            Assert.Equal("secret", SecurityHelper.ToStringFromSecureString((System.Security.SecureString)dicConnection["Password"]));
+        }
+
         // An OPC UA server in this process (no security, anonymous), and the client certificates and global key the
         // DX service's sync would have stored from the REST server.
         private string opcServer()

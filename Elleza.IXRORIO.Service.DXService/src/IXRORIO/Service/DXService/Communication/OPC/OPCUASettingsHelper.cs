@@ -152,10 +152,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 dic.Add(OPCConnectionSetting.RequestedSecurityPolicyId.ToString(), sReqSecProfile);
             }
 
-            // The password is searched only under the OPCUASettings key, not under the VPLC key
-            // used for sReqPassword above. The value must be Base64 text, or FromBase64String
-            // throws a FormatException.
-            var reqPwrd = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(OPCUASettings.Password.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
+            // The password is searched under the VPLC key it is stored with and under the
+            // OPCUASettings key. The value must be Base64 text, or FromBase64String throws a
+            // FormatException.
+            var reqPwrd = p_dicEndpoint != null ? p_dicEndpoint.FirstOrDefault(x => x.Key.Equals(VPLCConnectionKey.PLCEndpointPassword.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
+                                                                                  x.Key.Equals(OPCUASettings.Password.ToString(), StringComparison.CurrentCultureIgnoreCase)).Value
                                                 : null;
 
             // Stays null unless a password was found, so callers can pass it back to
