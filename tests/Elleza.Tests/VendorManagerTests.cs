@@ -263,6 +263,15 @@ namespace Elleza.Tests
             Assert.Equal("secret", SecurityHelper.ToStringFromSecureString((System.Security.SecureString)dicConnection["Password"]));
         }
 
+        [Fact]
+        public void OpcUaEndpointPasswordWithoutAKeyIsNotSaved()
+        {
+            var dicConnection = new Dictionary<string, object> { { "Password", SecurityHelper.ToReadOnlySecureString("secret") } };
+
+            Assert.Empty(OPCUASettingsHelper.FromOPCUASettings(dicConnection, null));
+            Assert.Empty(OPCUASettingsHelper.FilterCommunicationSettings(dicConnection));
+        }
+
         // An OPC UA server in this process (no security, anonymous), and the client certificates and global key the
         // DX service's sync would have stored from the REST server.
         private string opcServer()

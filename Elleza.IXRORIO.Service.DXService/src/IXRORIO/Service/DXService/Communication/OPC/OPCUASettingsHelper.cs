@@ -160,7 +160,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                                                 : null;
 
             // Stays null unless a password was found, so callers can pass it back to
-            // SaveOPCUASettings. FromOPCUASettings then skips encryption when it receives null.
+            // SaveOPCUASettings. FromOPCUASettings then stores no password when it receives null.
             p_oGPfk = null;
 
             if (!string.IsNullOrEmpty(reqPwrd))
@@ -381,12 +381,15 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                 {
                     sKey = VPLCConnectionKey.PLCEndpointPassword.ToString();
                     var pwrd = SecurityHelper.ToStringFromSecureString((keyValueObject.Value as SecureString));
-                    // When there is no password or no key, sCipher stays null. The value then
-                    // falls back to keyValueObject.Value.ToString(), which for a SecureString is
-                    // its type name and not the password. A null Value would throw there.
+                    // When there is no password or no key, nothing is stored for it: the
+                    // password is only kept encrypted, and an existing entry stays as it is.
                     if (!string.IsNullOrEmpty(pwrd) && p_oGfk != null)
                     {
                         sCipher = Convert.ToBase64String(ScyX509Certificate.EncryptString(pwrd, p_oGfk));
+                    }
+                    else
+                    {
+                        sKey = null;
                     }
                 }
                 else if (keyValueObject.Key == OPCUASettings.SecurityLevel.ToString())
@@ -447,7 +450,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
 
         /// <summary>
         /// Same flattening as FromOPCUASettings, but keys stay in OPCUASettings names. Values are
-        /// copied as their ToString() text with no encryption, and only known keys are kept.
+        /// copied as their ToString() text with no encryption, and only known keys are kept. The
+        /// password, a SecureString, is left out, as its text would be the type name.
         /// </summary>
         public static IEnumerable<CStringDictionaryWDC> FilterCommunicationSettings(Dictionary<string, object> p_dict, string p_sExtendedData = "")
         {
@@ -544,7 +548,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.OPC
                     sKey = keyValueObject.Key;
                 }
 
-                if (!string.IsNullOrEmpty(sKey) && !lstRet.Any(x => sKey == x.Key))
+                if (!string.IsNullOrEmpty(sKey) && !(keyValueObject.Value is SecureString) && !lstRet.Any(x => sKey == x.Key))
                 {
                     lstRet.AddIfNotContainsKey(sKey, sCipher ?? keyValueObject.Value.ToString(), p_sExtendedData);
                 }
