@@ -2947,12 +2947,12 @@ namespace Elleza.DX.Common.Focas
 
             Focas1.ODBAXDT axisData = new Focas1.ODBAXDT();
             logVerbose("CFocusWrapper.GetAxisPositions: calling cnc_rdaxisdata...");
-            short ret = Focas1.cnc_rdaxisdata(m_hLibraryHandle, type, axisNumbersArray, 4, ref length, axisData);
+            short ret = Focas1.cnc_rdaxisdata(m_hLibraryHandle, type, axisNumbersArray, (Int16)axisNumbersArray.Length, ref length, axisData);
             logVerbose("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata returned.");
             if (ret != Focas1.EW_OK)
             {
                 SFocasHelper.ThrowExceptionIfNecessary(SFocasHelper.GetReturn(ret, FocasFunctionType.CNC),
-                    String.Format("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata(a={0},b=[0,1,2],c=4,d={1})", type, length));
+                    String.Format("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata(a={0},b=[0,1,2],c={1},d={2})", type, axisNumbersArray.Length, length));
             }
             return string.Format("{0}:{1}|{2}:{3}|{4}:{5}", axisData.data1.name, axisData.data1.data, axisData.data2.name, axisData.data2.data, axisData.data3.name, axisData.data3.data);
         }
