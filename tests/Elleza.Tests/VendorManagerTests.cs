@@ -115,6 +115,19 @@ namespace Elleza.Tests
         }
 
         [Fact]
+        public void FocasWorkOffsetThatFailsToReadIsNotReported()
+        {
+            // One work offset on axis X; the handle is freed before it is read, so cnc_rdzofs answers EW_HANDLE.
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", m_sInput);
+            File.WriteAllText(m_sInput, "sysinfo.cnc_type=30\nsysinfo.mt_type= M\nsysinfo.axes=01\ngetpath.maxpath_no=1\nrdzofsinfo=1\nrdaxisname.data1.name=X\n");
+            var oWrapper = new Elleza.DX.Common.Focas.CFocusWrapper();
+            oWrapper.ConnectEthernet("127.0.0.1", 8193, 1000);
+            oWrapper.SetupDCI();
+            oWrapper.Disconnect();
+            Assert.Contains("cnc_rdzofs", Assert.ThrowsAny<Exception>(() => oWrapper.ReadWorkOffsets()).Message);
+        }
+
+        [Fact]
         public void FocasSingleBlockIsTheCheckSignalOfTheFourthFAddress()
         {
             // F0000 bit 7 (automatic operation) and F0004 bit 3 (single block check) set.

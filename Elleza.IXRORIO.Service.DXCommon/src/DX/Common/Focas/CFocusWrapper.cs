@@ -4197,10 +4197,10 @@ namespace Elleza.DX.Common.Focas
                             else
                             {
                                 logVerbose(String.Format("CFocusWrapper.ReadWorkOffsets: calling cnc_rdzofs for work offset #{0}, axis #{1}, length {2}...", workOffsetNum, axis, length));
-                                // The return code is not checked, so a failed read stores whatever
-                                // data[0] holds in the reused structure. That can be the value
-                                // from the previous offset.
-                                SFocasHelper.GetReturn(Focas1.cnc_rdzofs(m_hLibraryHandle, workOffsetNum, axis, length, pDBZOFS), FocasFunctionType.CNC);
+                                // A failed read throws, rather than store what data[0] still holds
+                                // from the previous offset in the reused structure.
+                                SFocasHelper.ThrowExceptionIfNecessary(SFocasHelper.GetReturn(Focas1.cnc_rdzofs(m_hLibraryHandle, workOffsetNum, axis, length, pDBZOFS), FocasFunctionType.CNC),
+                                    String.Format("CFocusWrapper.ReadWorkOffsets: cnc_rdzofs({0},{1},{2},_)", workOffsetNum, axis, length));
                                 logVerbose(String.Format("CFocusWrapper.ReadWorkOffsets: cnc_rdzofs for work offset #{0}, axis #{1}, length {2} returned {3}...",
                                     workOffsetNum, axis, length, pDBZOFS.data[0]));
                                 oWO.Data = pDBZOFS.data[0];
