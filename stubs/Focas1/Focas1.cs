@@ -278,7 +278,7 @@ public class Focas1
     public class ODBCMD { public ODBCMD_data cmd0, cmd1, cmd2, cmd3, cmd4, cmd5, cmd6, cmd7, cmd8, cmd9, cmd10, cmd11, cmd12, cmd13, cmd14, cmd15, cmd16, cmd17, cmd18, cmd19, cmd20, cmd21, cmd22, cmd23, cmd24, cmd25, cmd26, cmd27, cmd28, cmd29; }
     public class ODBSPDI_data { public byte sgnl1; }
     public class ODBSPDI { public ODBSPDI_data di1, di2, di3, di4, di5, di6, di7, di8; }
-    public class POS { public int[] absolute = new int[3]; }
+    public class POS { public int[] absolute = new int[8]; }
     public class ODBDY2_1 { public short axis; public int alarm; public int prgnum; public int prgmnum; public int seqnum; public int actf; public int acts; public POS pos; }
     public class ODBM { public short datano; public int mcr_val; public short dec_val; }
     public class IODBSGNL { public short datano; public short type; public short mode; public short hndl_ax; public short hndl_mv; public short rpd_ovrd; public short jog_ovrd; public short feed_ovrd; public short spdl_ovrd; public short blck_del; public short sngl_blck; public short machn_lock; public short dry_run; public short mem_prtct; public short feed_hold; }

@@ -3839,7 +3839,8 @@ namespace Elleza.DX.Common.Focas
         {
             Focas1.ODBDY2_1 dyData = new Focas1.ODBDY2_1();
             logVerbose(String.Format("CFocusWrapper.ReadInfo: calling cnc_rddynamic2 for axis #{0}...", p_axisNum));
-            // 44 is the length value passed to cnc_rddynamic2.
+            // 44 is the length of a one-axis read: the absolute, machine, relative and distance-to-go
+            // positions then come back one after another, in the first four elements of pos.absolute.
             short FSt = Focas1.cnc_rddynamic2(m_hLibraryHandle, p_axisNum, 44, dyData);
             logVerbose(String.Format("CFocusWrapper.ReadInfo: cnc_rddynamic2 for axis #{0} returned.", p_axisNum));
             SFocasHelper.ThrowExceptionIfNecessary(FSt, String.Format("CFocusWrapper.ReadInfo: cnc_rddynamic2({0},{1},44,_)", m_hLibraryHandle, p_axisNum));
