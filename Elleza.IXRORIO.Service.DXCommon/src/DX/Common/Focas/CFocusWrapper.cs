@@ -2947,12 +2947,12 @@ namespace Elleza.DX.Common.Focas
 
             Focas1.ODBAXDT axisData = new Focas1.ODBAXDT();
             logVerbose("CFocusWrapper.GetAxisPositions: calling cnc_rdaxisdata...");
-            short ret = Focas1.cnc_rdaxisdata(m_hLibraryHandle, type, axisNumbersArray, 4, ref length, axisData);
+            short ret = Focas1.cnc_rdaxisdata(m_hLibraryHandle, type, axisNumbersArray, (Int16)axisNumbersArray.Length, ref length, axisData);
             logVerbose("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata returned.");
             if (ret != Focas1.EW_OK)
             {
                 SFocasHelper.ThrowExceptionIfNecessary(SFocasHelper.GetReturn(ret, FocasFunctionType.CNC),
-                    String.Format("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata(a={0},b=[0,1,2],c=4,d={1})", type, length));
+                    String.Format("CFocusWrapper.GetAxisPositions: cnc_rdaxisdata(a={0},b=[0,1,2],c={1},d={2})", type, axisNumbersArray.Length, length));
             }
             return string.Format("{0}:{1}|{2}:{3}|{4}:{5}", axisData.data1.name, axisData.data1.data, axisData.data2.name, axisData.data2.data, axisData.data3.name, axisData.data3.data);
         }
@@ -3839,7 +3839,8 @@ namespace Elleza.DX.Common.Focas
         {
             Focas1.ODBDY2_1 dyData = new Focas1.ODBDY2_1();
             logVerbose(String.Format("CFocusWrapper.ReadInfo: calling cnc_rddynamic2 for axis #{0}...", p_axisNum));
-            // 44 is the length value passed to cnc_rddynamic2.
+            // 44 is the length of a one-axis read: the absolute, machine, relative and distance-to-go
+            // positions then come back one after another, in the first four elements of pos.absolute.
             short FSt = Focas1.cnc_rddynamic2(m_hLibraryHandle, p_axisNum, 44, dyData);
             logVerbose(String.Format("CFocusWrapper.ReadInfo: cnc_rddynamic2 for axis #{0} returned.", p_axisNum));
             SFocasHelper.ThrowExceptionIfNecessary(FSt, String.Format("CFocusWrapper.ReadInfo: cnc_rddynamic2({0},{1},44,_)", m_hLibraryHandle, p_axisNum));
@@ -4197,10 +4198,10 @@ namespace Elleza.DX.Common.Focas
                             else
                             {
                                 logVerbose(String.Format("CFocusWrapper.ReadWorkOffsets: calling cnc_rdzofs for work offset #{0}, axis #{1}, length {2}...", workOffsetNum, axis, length));
-                                // The return code is not checked, so a failed read stores whatever
-                                // data[0] holds in the reused structure. That can be the value
-                                // from the previous offset.
-                                SFocasHelper.GetReturn(Focas1.cnc_rdzofs(m_hLibraryHandle, workOffsetNum, axis, length, pDBZOFS), FocasFunctionType.CNC);
+                                // A failed read throws, rather than store what data[0] still holds
+                                // from the previous offset in the reused structure.
+                                SFocasHelper.ThrowExceptionIfNecessary(SFocasHelper.GetReturn(Focas1.cnc_rdzofs(m_hLibraryHandle, workOffsetNum, axis, length, pDBZOFS), FocasFunctionType.CNC),
+                                    String.Format("CFocusWrapper.ReadWorkOffsets: cnc_rdzofs({0},{1},{2},_)", workOffsetNum, axis, length));
                                 logVerbose(String.Format("CFocusWrapper.ReadWorkOffsets: cnc_rdzofs for work offset #{0}, axis #{1}, length {2} returned {3}...",
                                     workOffsetNum, axis, length, pDBZOFS.data[0]));
                                 oWO.Data = pDBZOFS.data[0];
