@@ -270,6 +270,27 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
+        // A Focas variable that a request names twice is answered with its value, once.
+        [Fact]
+        public void FocasVariableNamedTwiceIsAnswered()
+        {
+            var sInput = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", sInput);
+            File.WriteAllText(sInput, "sysinfo.axes=03\ngetpath.maxpath_no=1\nrdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\n");
+            var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies.FocasDCIMessageProcess(
+                new CStringDictionaryWDC[0], "127.0.0.1", 8193, "", "Mill 1", Guid.NewGuid().ToString(), 1000, 0, new Elleza.DX.Common.Focas.FocasBroker());
+            var request = new SystemVariableRequestFactory("1.0").Create(1, "Mill 1", null);
+            request.Variables = new List<string> { "500", "500" };
+            var response = Assert.IsAssignableFrom<SystemVariableResponse>(strategy.ProcessSystemVariables(request, "1.0"));
+            Assert.Equal("12.34", response.Paths.Single().Variables.Single().Value);
+            var variables = new VariableRequestFactory("1.1").Create(1, "Mill 1", null);
+            variables.Variables = new List<string> { "500", "500" };
+            var answer = Assert.IsAssignableFrom<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse>(strategy.ProcessVariables(variables, "1.1"));
+            Assert.Equal("12.34", answer.Paths.Single().Variables.Single().Value);
+            strategy.Close();
+            File.Delete(sInput);
+        }
+
         // The broker's main program is /_N_MPF_DIR/MAIN.MPF; every program read gives "SUB1", a call of SUB1.
         private class SiemensPrograms : System.Runtime.Remoting.Proxies.RealProxy
         {

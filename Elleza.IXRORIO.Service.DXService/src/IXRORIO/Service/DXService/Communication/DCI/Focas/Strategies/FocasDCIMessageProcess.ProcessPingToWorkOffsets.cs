@@ -336,10 +336,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 }
                             }
 
-                            // A duplicate variable name in the request makes Add throw, and the
-                            // outer catch then replaces this request's per-path results with an
-                            // unknown path appended after any paths already collected.
-                            variables.Add(variable, value);
+                            // A variable named twice in the request is answered once.
+                            variables[variable] = value;
                         }
 
                         systemVariablesPath.Add(systemVariablesPathFactory.Create(pathAsShort.ToString(), variables));
@@ -354,7 +352,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     var variablesUnknown = new Dictionary<string, string>();
                     foreach (var variable in p_request.Variables)
                     {
-                        variablesUnknown.Add(variable, Constants.UNKNOWN_VALUE);
+                        variablesUnknown[variable] = Constants.UNKNOWN_VALUE;
                     }
                     systemVariablesPath.Add(systemVariablesPathFactory.Create(Constants.UNKNOWN_VALUE, variablesUnknown));
                 }

@@ -244,9 +244,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 }
                             }
 
-                            // Duplicate variable names in the request throw on this Add, which
-                            // ends the whole request in the outer catch.
-                            values.Add(variable, value);
+                            // A variable named twice in the request is answered once.
+                            values[variable] = value;
                         }
 
                         paths.Add(pathFactory.Create(pathNumber.ToString(), values));
@@ -263,9 +262,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     var values = new Dictionary<string, string>();
                     foreach (var variable in p_request.Variables)
                     {
-                        // Each requested variable is marked unknown under a single unknown path;
-                        // duplicates throw here as well, leaving the catch.
-                        values.Add(variable, Constants.UNKNOWN_VALUE);
+                        // Each requested variable is marked unknown under a single unknown path.
+                        values[variable] = Constants.UNKNOWN_VALUE;
                     }
                     paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, values));
                 }
