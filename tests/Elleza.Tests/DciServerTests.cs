@@ -270,9 +270,10 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
-        // A Focas variable that a request names twice is answered with its value, once.
+        // A Focas variable that a request names twice is answered with its value, once; system info whose read fails
+        // (no axis count) is answered to its sender with an unknown path.
         [Fact]
-        public void FocasVariableNamedTwiceIsAnswered()
+        public void FocasVariableNamedTwiceAndSystemInfoThatFailsAreAnswered()
         {
             var sInput = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("FOCAS1_INPUT", sInput);
@@ -287,6 +288,14 @@ namespace Elleza.Tests
             variables.Variables = new List<string> { "500", "500" };
             var answer = Assert.IsAssignableFrom<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse>(strategy.ProcessVariables(variables, "1.1"));
             Assert.Equal("12.34", answer.Paths.Single().Variables.Single().Value);
+            File.WriteAllText(sInput, "getpath.maxpath_no=1\n");
+            new Elleza.DX.Common.Focas.CFocusWrapper().ConnectEthernet("127.0.0.1", 8193, 1000); // the stand-in reads its input on a connect
+            var infoRequest = new SystemInfoRequestFactory("1.0").Create(1, "Mill 1");
+            infoRequest.RemoteEndpoint = new IPEndPoint(IPAddress.Loopback, 1);
+            var info = Assert.IsAssignableFrom<SystemInfoResponse>(strategy.ProcessSystemInfo(infoRequest, "1.0"));
+            Assert.Equal("UNKNOWN", info.PathInfo.Single().Path);
+            Assert.Equal(infoRequest.MessageId, info.OriginMessageId);
+            Assert.Equal(infoRequest.RemoteEndpoint, info.RemoteEndpoint);
             strategy.Close();
             File.Delete(sInput);
         }

@@ -220,8 +220,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                 if (responseFromConnectionError == null)
                 {
                     // On a non-connection error the response is rebuilt with unknown fields, and
-                    // the unknown path is appended after any paths already collected; this list is
-                    // never attached to the new response.
+                    // the unknown path is appended after any paths already collected.
                     systemInfoPaths.Add(pathInfoFactory.Create(Constants.UNKNOWN_VALUE,
                                                                0,
                                                                new List<string>() { Constants.UNKNOWN_VALUE }));
@@ -231,6 +230,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                                                 Constants.UNKNOWN_VALUE,
                                                                 Constants.UNKNOWN_VALUE,
                                                                 Constants.UNKNOWN_VALUE);
+                    ((SystemInfoResponse)response).OriginMessageId = ((SystemInfoRequest)p_request).MessageId;
+                    ((SystemInfoResponse)response).RemoteEndpoint = ((SystemInfoRequest)p_request).RemoteEndpoint;
+                    ((SystemInfoResponse)response).PathInfo = systemInfoPaths;
                 }
                 else
                 {
