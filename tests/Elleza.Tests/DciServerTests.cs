@@ -270,10 +270,10 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
-        // A Focas variable that a request names twice is answered with its value, once; system info whose read fails
-        // (no axis count) is answered to its sender with an unknown path.
+        // A Focas variable that a request names twice is answered with its value, once; a parameter named twice (for two
+        // axes) and system info whose read fails (no axis count) are answered with an unknown path, to their sender.
         [Fact]
-        public void FocasVariableNamedTwiceAndSystemInfoThatFailsAreAnswered()
+        public void FocasRequestsWithANameTwiceOrAFailedReadAreAnswered()
         {
             var sInput = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("FOCAS1_INPUT", sInput);
@@ -288,6 +288,9 @@ namespace Elleza.Tests
             variables.Variables = new List<string> { "500", "500" };
             var answer = Assert.IsAssignableFrom<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse>(strategy.ProcessVariables(variables, "1.1"));
             Assert.Equal("12.34", answer.Paths.Single().Variables.Single().Value);
+            var parameters = new ParameterRequestFactory("1.0").Create(1, "Mill 1", null);
+            parameters.Parameters = new List<Parameter> { new Parameter { Name = "1320", Axis = "1" }, new Parameter { Name = "1320", Axis = "2" } };
+            Assert.Equal("UNKNOWN", Assert.IsAssignableFrom<ParameterResponse>(strategy.ProcessParameters(parameters, "1.0")).Paths.Single().Path);
             File.WriteAllText(sInput, "getpath.maxpath_no=1\n");
             new Elleza.DX.Common.Focas.CFocusWrapper().ConnectEthernet("127.0.0.1", 8193, 1000); // the stand-in reads its input on a connect
             var infoRequest = new SystemInfoRequestFactory("1.0").Create(1, "Mill 1");

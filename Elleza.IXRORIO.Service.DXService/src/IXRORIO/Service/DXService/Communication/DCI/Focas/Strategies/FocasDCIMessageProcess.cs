@@ -638,9 +638,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
 
                     foreach (Parameter parameter in p_request.Parameters)
                     {
-                        // A duplicate parameter name throws here as well, and this time the
-                        // exception leaves the method.
-                        dictParameterValues.Add(parameter.Name, Constants.UNKNOWN_VALUE);
+                        // A parameter named twice gets one entry here.
+                        dictParameterValues[parameter.Name] = Constants.UNKNOWN_VALUE;
                     }
 
                     // Whatever the number of paths, the fallback is a single path named
