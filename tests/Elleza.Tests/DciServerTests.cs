@@ -270,8 +270,8 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
-        // A Focas variable that a request names twice is answered with its value, once; a parameter named twice (for two
-        // axes) and system info whose read fails (no axis count) are answered with an unknown path, to their sender.
+        // Focas requests that name a variable or a parameter twice, and system info whose read fails (no axis count), are
+        // answered with an unknown path, to their sender.
         [Fact]
         public void FocasRequestsWithANameTwiceOrAFailedReadAreAnswered()
         {
@@ -283,11 +283,11 @@ namespace Elleza.Tests
             var request = new SystemVariableRequestFactory("1.0").Create(1, "Mill 1", null);
             request.Variables = new List<string> { "500", "500" };
             var response = Assert.IsAssignableFrom<SystemVariableResponse>(strategy.ProcessSystemVariables(request, "1.0"));
-            Assert.Equal("12.34", response.Paths.Single().Variables.Single().Value);
+            Assert.Equal("UNKNOWN", response.Paths.Single().Variables.Single().Value);
             var variables = new VariableRequestFactory("1.1").Create(1, "Mill 1", null);
             variables.Variables = new List<string> { "500", "500" };
             var answer = Assert.IsAssignableFrom<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse>(strategy.ProcessVariables(variables, "1.1"));
-            Assert.Equal("12.34", answer.Paths.Single().Variables.Single().Value);
+            Assert.Equal("UNKNOWN", answer.Paths.Single().Variables.Single().Value);
             var parameters = new ParameterRequestFactory("1.0").Create(1, "Mill 1", null);
             parameters.Parameters = new List<Parameter> { new Parameter { Name = "1320", Axis = "1" }, new Parameter { Name = "1320", Axis = "2" } };
             Assert.Equal("UNKNOWN", Assert.IsAssignableFrom<ParameterResponse>(strategy.ProcessParameters(parameters, "1.0")).Paths.Single().Path);

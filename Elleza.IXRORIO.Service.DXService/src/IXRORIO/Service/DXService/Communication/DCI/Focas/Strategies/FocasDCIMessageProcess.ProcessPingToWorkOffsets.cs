@@ -338,8 +338,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 }
                             }
 
-                            // A variable named twice in the request is answered once.
-                            variables[variable] = value;
+                            // A duplicate variable name in the request makes Add throw, and the
+                            // outer catch then replaces this request's per-path results with an
+                            // unknown path appended after any paths already collected.
+                            variables.Add(variable, value);
                         }
 
                         systemVariablesPath.Add(systemVariablesPathFactory.Create(pathAsShort.ToString(), variables));

@@ -244,8 +244,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                                 }
                             }
 
-                            // A variable named twice in the request is answered once.
-                            values[variable] = value;
+                            // Duplicate variable names in the request throw on this Add, which
+                            // ends the whole request in the outer catch.
+                            values.Add(variable, value);
                         }
 
                         paths.Add(pathFactory.Create(pathNumber.ToString(), values));
