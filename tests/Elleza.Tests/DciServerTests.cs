@@ -270,6 +270,39 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
+        // Focas requests that name a variable or a parameter twice, and system info whose read fails (no axis count), are
+        // answered with an unknown path, to their sender.
+        [Fact]
+        public void FocasRequestsWithANameTwiceOrAFailedReadAreAnswered()
+        {
+            var sInput = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("FOCAS1_INPUT", sInput);
+            File.WriteAllText(sInput, "sysinfo.axes=03\ngetpath.maxpath_no=1\nrdmacro.500.mcr_val=1234\nrdmacro.500.dec_val=2\n");
+            var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies.FocasDCIMessageProcess(
+                new CStringDictionaryWDC[0], "127.0.0.1", 8193, "", "Mill 1", Guid.NewGuid().ToString(), 1000, 0, new Elleza.DX.Common.Focas.FocasBroker());
+            var request = new SystemVariableRequestFactory("1.0").Create(1, "Mill 1", null);
+            request.Variables = new List<string> { "500", "500" };
+            var response = Assert.IsAssignableFrom<SystemVariableResponse>(strategy.ProcessSystemVariables(request, "1.0"));
+            Assert.Equal("UNKNOWN", response.Paths.Single().Variables.Single().Value);
+            var variables = new VariableRequestFactory("1.1").Create(1, "Mill 1", null);
+            variables.Variables = new List<string> { "500", "500" };
+            var answer = Assert.IsAssignableFrom<Elleza.DCI.Protocol.Versions.v1_1_0_0.Message.VariableResponse>(strategy.ProcessVariables(variables, "1.1"));
+            Assert.Equal("UNKNOWN", answer.Paths.Single().Variables.Single().Value);
+            var parameters = new ParameterRequestFactory("1.0").Create(1, "Mill 1", null);
+            parameters.Parameters = new List<Parameter> { new Parameter { Name = "1320", Axis = "1" }, new Parameter { Name = "1320", Axis = "2" } };
+            Assert.Equal("UNKNOWN", Assert.IsAssignableFrom<ParameterResponse>(strategy.ProcessParameters(parameters, "1.0")).Paths.Single().Path);
+            File.WriteAllText(sInput, "getpath.maxpath_no=1\n");
+            new Elleza.DX.Common.Focas.CFocusWrapper().ConnectEthernet("127.0.0.1", 8193, 1000); // the stand-in reads its input on a connect
+            var infoRequest = new SystemInfoRequestFactory("1.0").Create(1, "Mill 1");
+            infoRequest.RemoteEndpoint = new IPEndPoint(IPAddress.Loopback, 1);
+            var info = Assert.IsAssignableFrom<SystemInfoResponse>(strategy.ProcessSystemInfo(infoRequest, "1.0"));
+            Assert.Equal("UNKNOWN", info.PathInfo.Single().Path);
+            Assert.Equal(infoRequest.MessageId, info.OriginMessageId);
+            Assert.Equal(infoRequest.RemoteEndpoint, info.RemoteEndpoint);
+            strategy.Close();
+            File.Delete(sInput);
+        }
+
         // The broker's main program is /_N_MPF_DIR/MAIN.MPF; every program read gives "SUB1", a call of SUB1.
         private class SiemensPrograms : System.Runtime.Remoting.Proxies.RealProxy
         {

@@ -263,9 +263,8 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Focas.Strategies
                     var values = new Dictionary<string, string>();
                     foreach (var variable in p_request.Variables)
                     {
-                        // Each requested variable is marked unknown under a single unknown path;
-                        // duplicates throw here as well, leaving the catch.
-                        values.Add(variable, Constants.UNKNOWN_VALUE);
+                        // Each requested variable is marked unknown under a single unknown path.
+                        values[variable] = Constants.UNKNOWN_VALUE;
                     }
                     paths.Add(pathFactory.Create(Constants.UNKNOWN_VALUE, values));
                 }
