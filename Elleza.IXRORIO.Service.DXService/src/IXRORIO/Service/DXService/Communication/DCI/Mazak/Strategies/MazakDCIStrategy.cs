@@ -324,9 +324,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 foreach (string path in GetPathNames(new List<object>() { null, wrapper, p_request }))
                 {
                     UInt16 pathNum;
-                    // The parsed path number is passed as it stands, without the one-based to
-                    // zero-based shift made by the other handlers.
-                    UInt16.TryParse(path, out pathNum);
+                    // One-based path names become zero-based indexes. For example, "1" gives 0.
+                    if (UInt16.TryParse(path, out pathNum))
+                        pathNum = (UInt16)(pathNum - 1);
                     KeyValuePair<string, MazakProgramType> mainPro = wrapper.GetMainPro(pathNum);
                     string programName = mainPro.Key;
                     string text = "";
