@@ -1544,7 +1544,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         public Dictionary<string, string> GetBlockSkipsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
             // Block skip is "1" if bit 15 of the first signal word is set, or if any of bits 0–7
-            // of the second word, read 16 addresses higher, is set.
+            // of the second word, read 16 addresses higher as the next word of the ranged read, is set.
             Dictionary<string, string> data;
             try
             {
@@ -1558,16 +1558,16 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         pathNum = (UInt16)(pathNum - 1);
                     Int16 tmp1 = 0;
                     Int16 tmp2 = 0;
-                    // Only path indexes 0 and 1 are read. Index 1 reads at 560, and index 0 reads
+                    // Only path indexes 0 and 1 are read. Index 0 reads at 560, and index 1 reads
                     // at 1328. Other paths keep both words at 0 and report "0".
                     if (pathNum <= 1)
                     {
-                        int hexAddr = pathNum == 1 ? 560 : 1328;
+                        int hexAddr = pathNum == 0 ? 560 : 1328;
                         var rangedReg = wrapper.GetRangedPLCDevSignal(1, hexAddr, 2);
-                        // The returned dictionary is keyed by address, so both addresses must be
-                        // present in the ranged read of length 2.
+                        // The returned dictionary keys the two words of the ranged read of
+                        // length 2 by hexAddr and hexAddr + 1.
                         tmp1 = rangedReg[hexAddr];
-                        tmp2 = rangedReg[hexAddr + 16];
+                        tmp2 = rangedReg[hexAddr + 1];
                     }
                     blockVal = ((tmp1.GetBit(15) ||
                         tmp2.GetBit(0) ||
