@@ -270,19 +270,23 @@ namespace Elleza.Tests
             File.Delete(sInput);
         }
 
-        // Path 1 of a two-path Mazak reads its own program number and block skip.
+        // Path 1 of a two-path Mazak reads its own program number, block skip and controller mode.
         [Fact]
         public void MazakFirstPathIsReadAtItsOwnIndex()
         {
             var sInput = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("NTIFDLL_INPUT", sInput);
             File.WriteAllText(sInput, "MazGetMachineUnit=0000\nMazGetMachineType=\nMazGetAxisInfo=" + string.Concat(Enumerable.Repeat("01" + new string('0', 30), 2)) +
-                "\nMazGetMainPro.0=4f3130303000\nMazGetMainPro.1=4f3230303000\nMazGetRangedPLCDevSignal.1.560.2=00800000\nMazGetRangedPLCDevSignal.1.1328.2=00000000\n");
+                "\nMazGetMainPro.0=4f3130303000\nMazGetMainPro.1=4f3230303000\nMazGetRangedPLCDevSignal.1.560.2=00800000\nMazGetRangedPLCDevSignal.1.1328.2=00000000\n" +
+                "MazGetRunningInfo=01000000000000000200\n");
             var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy(
-                new CStringDictionaryWDC[0], "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
+                new[] { new CStringDictionaryWDC("Controller Mode", "MAZAK") }, "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
             var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "Mill 1", new[] { "1" }), "1.0"));
             Assert.Equal("O1000", response.Paths.Single().ProgramIdentifier);
             Assert.Equal(new[] { "1", "0" }, strategy.GetBlockSkipsForPaths(new List<object> { strategy.GetWrapperForThread() }, new List<string> { "1", "2" }, "1.0").Values);
+            var subscription = new Elleza.IXRORIO.Service.DXCommon.DCI.Communication.Client.DCIClientMachineSubscription(new SystemInfoRequestFactory("1.0").Create(1, "Mill 1"))
+                { StreamedDataSubscriptions = new List<Elleza.IXRORIO.Core.DCIStreamedDataSubscription> { Elleza.IXRORIO.Core.DCIStreamedDataSubscription.ControllerMode } };
+            Assert.Equal("Handle", strategy.GetSubscribedDiscreteData(subscription, new List<string> { "1" }, "1.0")["1"].ControllerMode);
             File.Delete(sInput);
         }
 

@@ -1142,6 +1142,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     // SPINDLE_OVERRIDE must stay in this condition, because the SPINDLE_OVERRIDE
                     // case looks up dictRunningInfo and would fail on a missing key without it.
                     if (subs.Contains(DCIStreamedDataSubscription.ToolId) ||
+                        subs.Contains(DCIStreamedDataSubscription.ControllerMode) ||
                         subs.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ||
                         subs.Contains(DCIStreamedDataSubscription.RapidOverride) ||
                         subs.Contains(DCIStreamedDataSubscription.SpindleOverrides) ||
