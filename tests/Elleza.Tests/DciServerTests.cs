@@ -255,7 +255,8 @@ namespace Elleza.Tests
             Assert.True(new System.Collections.Hashtable(comparer) { { VPLCCommunicationProvider.DCI, 1 } }.ContainsKey(VPLCCommunicationProvider.Vericut));
         }
 
-        // A Mazak thread's connection that Close shut is opened again on the thread's next read, not read through the shut handle.
+        // A Mazak thread's connection that Close shut is opened again on the thread's next read, not read through the shut handle;
+        // a connection whose machine-type read fails after the connect is shut.
         [Fact]
         public void MazakThreadConnectionOpensAgainAfterClose()
         {
@@ -266,7 +267,12 @@ namespace Elleza.Tests
                 new CStringDictionaryWDC[0], "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
             strategy.GetWrapperForThread();
             strategy.Close();
-            Assert.Equal(37, strategy.GetWrapperForThread().GetPartsCount(0));
+            var wrapper = strategy.GetWrapperForThread();
+            Assert.Equal(37, wrapper.GetPartsCount(0));
+            File.WriteAllText(sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetPartsCount.0=25000000\n");
+            Assert.Throws<CConnectionException>(() => strategy.OpenNew());
+            int nCount = 0;
+            Assert.Equal((short)Elleza.DX.Common.Mazak.Ntif.MazError.MAZERR_HNDL, Elleza.DX.Common.Mazak.Ntif.MazGetPartsCount((ushort)(wrapper.LibraryHandle + 1), 0, ref nCount));
             File.Delete(sInput);
         }
 

@@ -2220,9 +2220,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         /// </summary>
         public IMazakWrapper OpenNew(string p_sVendorCode = "", string p_sAppName = "", string p_sPwd = "")
         {
+            MazakWrapper newWrapper = null;
             try
             {
-                MazakWrapper newWrapper = new MazakWrapper(m_sParentName);
+                newWrapper = new MazakWrapper(m_sParentName);
                 bool ok = false;
                 if (!string.IsNullOrEmpty(p_sVendorCode) &&
                     !string.IsNullOrEmpty(p_sAppName) &&
@@ -2254,7 +2255,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 // Every failure is rethrown as a CConnectionException after the shared handler has
                 // seen it. This is what lets DCIMessageErrorHandler.CheckForConnectionError in the
                 // callers turn an open failure into an error message rather than into "unknown"
-                // placeholders.
+                // placeholders. A connection made before the failure is disconnected first, since
+                // the caller never gets the wrapper to close.
+                CloseNew(newWrapper);
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException("Could not connect to DCI socket: " + ex.Message);
             }
