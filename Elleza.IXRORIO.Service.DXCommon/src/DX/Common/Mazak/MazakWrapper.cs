@@ -766,7 +766,8 @@ namespace Elleza.DX.Common.Mazak
         {
             var arrValues = new short[p_iNum];
             check(Ntif.MazGetRangedPLCDevSignal(m_ushHandle, p_shSDevID, p_iStart, p_iNum, arrValues));
-            return arrValues.Select((x, i) => new { x, i }).ToDictionary(y => p_iStart + y.i, y => y.x);
+            // Signal addresses count bits, so each word read is keyed 16 addresses after the one before.
+            return arrValues.Select((x, i) => new { x, i }).ToDictionary(y => p_iStart + 16 * y.i, y => y.x);
         }
 
         public Dictionary<int, short> GetRangedRRegister(int p_iIRegTop, int p_iIRange)

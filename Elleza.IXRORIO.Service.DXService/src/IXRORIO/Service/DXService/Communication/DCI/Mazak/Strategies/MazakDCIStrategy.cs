@@ -1545,7 +1545,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         public Dictionary<string, string> GetBlockSkipsForPaths(List<object> p_lstTools, List<string> p_lstPaths, string p_version)
         {
             // Block skip is "1" if bit 15 of the first signal word is set, or if any of bits 0–7
-            // of the second word, read 16 addresses higher as the next word of the ranged read, is set.
+            // of the second word, read 16 addresses higher, is set.
             Dictionary<string, string> data;
             try
             {
@@ -1565,10 +1565,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     {
                         int hexAddr = pathNum == 0 ? 560 : 1328;
                         var rangedReg = wrapper.GetRangedPLCDevSignal(1, hexAddr, 2);
-                        // The returned dictionary keys the two words of the ranged read of
-                        // length 2 by hexAddr and hexAddr + 1.
+                        // The returned dictionary is keyed by address, so both addresses must be
+                        // present in the ranged read of length 2.
                         tmp1 = rangedReg[hexAddr];
-                        tmp2 = rangedReg[hexAddr + 1];
+                        tmp2 = rangedReg[hexAddr + 16];
                     }
                     blockVal = ((tmp1.GetBit(15) ||
                         tmp2.GetBit(0) ||
