@@ -324,9 +324,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 foreach (string path in GetPathNames(new List<object>() { null, wrapper, p_request }))
                 {
                     UInt16 pathNum;
-                    // The parsed path number is passed as it stands, without the one-based to
-                    // zero-based shift made by the other handlers.
-                    UInt16.TryParse(path, out pathNum);
+                    // One-based path names become zero-based indexes. For example, "1" gives 0.
+                    if (UInt16.TryParse(path, out pathNum))
+                        pathNum = (UInt16)(pathNum - 1);
                     KeyValuePair<string, MazakProgramType> mainPro = wrapper.GetMainPro(pathNum);
                     string programName = mainPro.Key;
                     string text = "";
@@ -1142,6 +1142,7 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                     // SPINDLE_OVERRIDE must stay in this condition, because the SPINDLE_OVERRIDE
                     // case looks up dictRunningInfo and would fail on a missing key without it.
                     if (subs.Contains(DCIStreamedDataSubscription.ToolId) ||
+                        subs.Contains(DCIStreamedDataSubscription.ControllerMode) ||
                         subs.Contains(DCIStreamedDataSubscription.FeedRateOverrides) ||
                         subs.Contains(DCIStreamedDataSubscription.RapidOverride) ||
                         subs.Contains(DCIStreamedDataSubscription.SpindleOverrides) ||
@@ -1558,11 +1559,11 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                         pathNum = (UInt16)(pathNum - 1);
                     Int16 tmp1 = 0;
                     Int16 tmp2 = 0;
-                    // Only path indexes 0 and 1 are read. Index 1 reads at 560, and index 0 reads
+                    // Only path indexes 0 and 1 are read. Index 0 reads at 560, and index 1 reads
                     // at 1328. Other paths keep both words at 0 and report "0".
                     if (pathNum <= 1)
                     {
-                        int hexAddr = pathNum == 1 ? 560 : 1328;
+                        int hexAddr = pathNum == 0 ? 560 : 1328;
                         var rangedReg = wrapper.GetRangedPLCDevSignal(1, hexAddr, 2);
                         // The returned dictionary is keyed by address, so both addresses must be
                         // present in the ranged read of length 2.
@@ -2219,9 +2220,10 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
         /// </summary>
         public IMazakWrapper OpenNew(string p_sVendorCode = "", string p_sAppName = "", string p_sPwd = "")
         {
+            MazakWrapper newWrapper = null;
             try
             {
-                MazakWrapper newWrapper = new MazakWrapper(m_sParentName);
+                newWrapper = new MazakWrapper(m_sParentName);
                 bool ok = false;
                 if (!string.IsNullOrEmpty(p_sVendorCode) &&
                     !string.IsNullOrEmpty(p_sAppName) &&
@@ -2253,7 +2255,9 @@ namespace Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies
                 // Every failure is rethrown as a CConnectionException after the shared handler has
                 // seen it. This is what lets DCIMessageErrorHandler.CheckForConnectionError in the
                 // callers turn an open failure into an error message rather than into "unknown"
-                // placeholders.
+                // placeholders. A connection made before the failure is disconnected first, since
+                // the caller never gets the wrapper to close.
+                CloseNew(newWrapper);
                 CExceptionHandler.HandleException(ex, m_sParentName, m_sParentGuid);
                 throw new CConnectionException("Could not connect to DCI socket: " + ex.Message);
             }
