@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -58,6 +59,28 @@ namespace Elleza.Tests
             Assert.True(answers("Elleza.DX.CCompositeService?wsdl"));
             Assert.True(answers("Elleza.DX.AlertService?wsdl"));
             Assert.False(answers("Elleza.DX.DxProxyService/DxStatus/", 2));
+        }
+
+        [Fact]
+        public void HostsThatCannotOpenAreEachLogged()
+        {
+            // Another program holds the service's HTTP port.
+            var oPortHolder = new TcpListener(IPAddress.Any, m_nHttpPort);
+            oPortHolder.Start();
+            try
+            {
+                startService();
+
+                var sErrorLog = Path.Combine(m_dir, "Logs", "Common", "Error.log");
+                Func<string> errors = () => { try { using (var oReader = new StreamReader(new FileStream(sErrorLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return oReader.ReadToEnd(); } catch (IOException) { return ""; } };
+                Assert.True(SpinWait.SpinUntil(() => errors().Contains("AlertService could not open"), 60000));
+                Assert.Contains("CConfigManagerService could not open", errors());
+                Assert.Contains("CCompositeService could not open", errors());
+            }
+            finally
+            {
+                oPortHolder.Stop();
+            }
         }
 
         [Fact]

@@ -129,16 +129,27 @@ namespace Elleza.DX.Service
         private Boolean startServiceHosts(List<ServiceHost> p_lstServiceHosts)
         {
             if (p_lstServiceHosts == null || p_lstServiceHosts.Count < 1) return false;
+
+            Boolean bResult = true;
             try
             {
                 foreach (ServiceHost sh in p_lstServiceHosts)
                 {
                     if (sh == null) continue;
                     if (sh.State == CommunicationState.Opened || sh.State == CommunicationState.Opening) continue;
-                    DXLogger.Debug(string.Format("{0} opening...", sh.GetType()));
-                    sh.Open();
+                    try
+                    {
+                        DXLogger.Debug(string.Format("{0} opening...", sh.GetType()));
+                        sh.Open();
+                    }
+                    catch (Exception e)
+                    {
+                        // One host that cannot open, e.g. on a port in use, does not keep the others closed.
+                        DXLogger.Error(string.Format("{0} could not open: {1}", sh.Description.ServiceType, e.Message));
+                        bResult = false;
+                    }
                 }
-                return true;
+                return bResult;
             }
             catch
             {
