@@ -396,7 +396,8 @@ namespace Elleza.DX.Service.Communication
         }
 
         /// <summary>
-        /// The rebuilt expression manager is neither started nor attached here.
+        /// The rebuilt expression manager is started and attached here only while the command is
+        /// RUNNING; otherwise Start does so.
         /// </summary>
         public void RefreshExpressions()
         {
@@ -427,6 +428,16 @@ namespace Elleza.DX.Service.Communication
             }
 
             createExpressions(m_CommandWDC);
+
+            // A running command keeps its expressions running, started and attached as in Start.
+            if (m_enumState == VPLCCommunicationState.Opened)
+            {
+                foreach (CExpressionManager expMgr in ExpressionMgrs)
+                {
+                    ((IPacedTaskThread)expMgr).Start();
+                    ((CExpressionManager)expMgr).Attach(this);
+                }
+            }
         }
 
         /// <summary>
