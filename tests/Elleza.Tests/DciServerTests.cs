@@ -261,10 +261,7 @@ namespace Elleza.Tests
         public void MazakThreadConnectionOpensAgainAfterClose()
         {
             var sInput = Path.GetTempFileName();
-            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", sInput);
-            File.WriteAllText(sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetMachineType=\nMazGetPartsCount.0=25000000\n");
-            var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy(
-                new CStringDictionaryWDC[0], "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
+            var strategy = mazakStrategy(sInput, "MazGetMachineUnit=0000\nMazGetAxisInfo=\nMazGetMachineType=\nMazGetPartsCount.0=25000000\n");
             strategy.GetWrapperForThread();
             strategy.Close();
             var wrapper = strategy.GetWrapperForThread();
@@ -281,12 +278,9 @@ namespace Elleza.Tests
         public void MazakFirstPathIsReadAtItsOwnIndex()
         {
             var sInput = Path.GetTempFileName();
-            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", sInput);
-            File.WriteAllText(sInput, "MazGetMachineUnit=0000\nMazGetMachineType=\nMazGetAxisInfo=" + string.Concat(Enumerable.Repeat("01" + new string('0', 30), 2)) +
+            var strategy = mazakStrategy(sInput, "MazGetMachineUnit=0000\nMazGetMachineType=\nMazGetAxisInfo=" + string.Concat(Enumerable.Repeat("01" + new string('0', 30), 2)) +
                 "\nMazGetMainPro.0=4f3130303000\nMazGetMainPro.1=4f3230303000\nMazGetRangedPLCDevSignal.1.560.2=00800000\nMazGetRangedPLCDevSignal.1.1328.2=00000000\n" +
-                "MazGetRunningInfo=01000000000000000200\n");
-            var strategy = new Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy(
-                new[] { new CStringDictionaryWDC("Controller Mode", "MAZAK") }, "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
+                "MazGetRunningInfo=01000000000000000200\n", new CStringDictionaryWDC("Controller Mode", "MAZAK"));
             var response = Assert.IsAssignableFrom<CNCProgramNumberResponse>(strategy.ProcessCncProgramNumber(new CNCProgramNumberRequestFactory("1.0").Create(1, "Mill 1", new[] { "1" }), "1.0"));
             Assert.Equal("O1000", response.Paths.Single().ProgramIdentifier);
             Assert.Equal(new[] { "1", "0" }, strategy.GetBlockSkipsForPaths(new List<object> { strategy.GetWrapperForThread() }, new List<string> { "1", "2" }, "1.0").Values);
@@ -294,6 +288,15 @@ namespace Elleza.Tests
                 { StreamedDataSubscriptions = new List<Elleza.IXRORIO.Core.DCIStreamedDataSubscription> { Elleza.IXRORIO.Core.DCIStreamedDataSubscription.ControllerMode } };
             Assert.Equal("Handle", strategy.GetSubscribedDiscreteData(subscription, new List<string> { "1" }, "1.0")["1"].ControllerMode);
             File.Delete(sInput);
+        }
+
+        // A Mazak DCI strategy over the NTIFDLL stand-in, which reads p_sInputText from p_sInput on each connect.
+        private static Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy mazakStrategy(string p_sInput, string p_sInputText, params CStringDictionaryWDC[] p_settings)
+        {
+            Environment.SetEnvironmentVariable("NTIFDLL_INPUT", p_sInput);
+            File.WriteAllText(p_sInput, p_sInputText);
+            return new Elleza.IXRORIO.Service.DXService.Communication.DCI.Mazak.Strategies.MazakDCIStrategy(
+                p_settings, "127.0.0.1", 683, "Mill 1", Guid.NewGuid().ToString(), 1000, 1000, new Elleza.DX.Common.Mazak.MazakBroker("Mill 1", Guid.NewGuid().ToString()));
         }
 
         // Focas requests that name a variable or a parameter twice, and system info whose read fails (no axis count), are
